@@ -1,0 +1,355 @@
+using CashRegisters.Classes.Case;
+using ControlLibrary2015;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+
+namespace CashRegisters.Classes.Case
+{
+    public class ActivaPrinter : BaseCashRegister
+    {
+        public ActivaPrinter()
+        {
+            this.ClassName = "ActivaPrinter";
+            this._useText = true;
+            this.Nume = "ACTIVA (Activa, Total, Zeka, Tremol)";
+            this.Descriere = "";
+            this.PoateAfisaRest = false;
+            this.PoateIntroduceSume = true;
+            this.PoateScoateSume = true;
+            this._poateAfisaDenumireaCompleta = true;
+            this.DefaultDriverList = new List<string>()
+            {
+                "FPRWIN",
+                "ZFP Server",
+                "FiscalNet",
+                "KFPrint",
+                "EcrBridge",
+                "ServerTremol"
+            };
+            this.DriverImplicit = "FiscalNet";
+            this.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(this.ActivaPrinter_PropertyChanged);
+        }
+
+        private void ActivaPrinter_PropertyChanged(
+          object sender,
+          System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (!(e.PropertyName == "Driver"))
+                return;
+            this.PoateTipariRaportX = false;
+            this.PoateTipariRaportZ = false;
+            this.SupportsRezidentMode = false;
+            this.RezidentMode = false;
+            this.Descriere = "Driver-ul casei de marcat poate fi obtinut de la furnizorul casei de marcat";
+            string driver = this.Driver;
+            if (!(driver == "FiscalNet"))
+            {
+                if (!(driver == "ZFP Server"))
+                {
+                    if (!(driver == "FPRWIN"))
+                        return;
+                    this.Descriere = "Pentru configurare modificati fisierul start.bat din directorul FPRWIN astfel incat sa contina linia" + Environment.NewLine + "    fprwin.exe tx.txt 'serie_casa' 'numar port comunicatie'" + Environment.NewLine + "si alegeti acest fisier la cale fisier de interfata.";
+                }
+                else
+                    this.SupportsRezidentMode = true;
+            }
+            else
+            {
+                this.PoateTipariRaportX = true;
+                this.PoateTipariRaportZ = true;
+            }
+        }
+
+        public override void InitCoteTva()
+        {
+            this.IndiciTVA = new List<string>();
+            this.IndiciTVA.AddRange(new string[9]
+            {
+        "0",
+        "1",
+        "2",
+        "3",
+        "4",
+        "5",
+        "6 ",
+        "7",
+        "8"
+            });
+            this.BindingListCoteTVA = new System.ComponentModel.BindingList<CotaTVA>();
+            this.BindingListCoteTVA.Add(new CotaTVA(0.0M, "0"));
+            this.BindingListCoteTVA.Add(new CotaTVA(5M, "1"));
+            this.BindingListCoteTVA.Add(new CotaTVA(9M, "2"));
+            this.BindingListCoteTVA.Add(new CotaTVA(TvaMare, "3"));
+        }
+
+        protected override TaskResult TiparesteBonInternal()
+        {
+            if (this.InternalDriver != null)
+                return this.InternalDriver.TiparesteBonFiscal();
+            if (this.Driver == "ServerTremol")
+                return this.TiparesteBonServerTremol();
+            string path = Path.GetDirectoryName(this.Cale) + "/fprwin.exe";
+            if (!new FileInfo(path).Exists)
+                return new TaskResult("Fisierul fprwin.exe nu exista in locatia aleasa.");
+            return FileVersionInfo.GetVersionInfo(path).FileMajorPart >= 3 ? this.TiparesteBonFPRWIN_Nou() : this.TiparesteBonFPRWIN_Vechi();
+        }
+
+        private TaskResult TiparesteBonFPRWIN_Nou()
+        {
+            NumberFormatInfo numberFormatInfo = new NumberFormatInfo();
+            numberFormatInfo.NumberGroupSeparator = "";
+            numberFormatInfo.NumberDecimalSeparator = ".";
+            numberFormatInfo.CurrencyGroupSeparator = "";
+            numberFormatInfo.CurrencyDecimalSeparator = ".";
+            StringBuilder stringBuilder1 = new StringBuilder();
+            stringBuilder1.AppendLine("KARAT");
+            if (this.Client != null && Functions.IsCFValid(this.Client.CodFiscal))
+                stringBuilder1.AppendLine("Rd0" + VFP.PADR(this.Client.CodFiscal.Trim().ToUpper(), 15, ' ') + VFP.PADR(this.Client.Denumire, 30, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(this.Client.Adresa, 30, ' '));
+            foreach (Articol current in this.Articole)
+            {
+                string str = current.Denumire.Trim();
+                string indice = this.BindingListCoteTVA.Where<CotaTVA>(a => a.TVA == current.TVA).DefaultIfEmpty<CotaTVA>(new CotaTVA(0.0M, "0")).Single<CotaTVA>().Indice;
+                if (!current.Denumire.StartsWith("DISCOUNT") && !(current.Cantitate < 0M))
+                {
+                    string chars1 = VFP.PADL((current.PretTVA * 100M).ToString("N0", numberFormatInfo), 8, '0');
+                    string chars2 = VFP.PADL((current.Cantitate * 1000M).ToString("N0", numberFormatInfo), 9, '0');
+                    if (this.PoateAfisaDenumireaCompleta && this.AfiseazaDenumireaCompleta)
+                    {
+                        List<string> list = this.GetChunks(str, 20).ToList<string>();
+                        for (int index = 0; index < list.Count - 1; ++index)
+                            stringBuilder1.AppendLine("P" + list[index]);
+                        str = list[list.Count - 1];
+                    }
+                    string s = VFP.PADR(str, 20, ' ');
+                    stringBuilder1.Append("Rp");
+                    stringBuilder1.Append(s + "`" + VFP.PADR(current.UnitateMasura, 3, ' '));
+                    stringBuilder1.Append(chars1);
+                    stringBuilder1.Append("2");
+                    stringBuilder1.Append(chars2);
+                    stringBuilder1.Append(indice);
+                    stringBuilder1.Append("0");
+                    stringBuilder1.Append("0");
+                    stringBuilder1.AppendLine();
+                }
+            }
+            if (this.TotalDiscountIncludingStorno != 0M)
+            {
+                string chars = VFP.PADL(Math.Abs(this.TotalDiscountIncludingStorno * 100M).ToString("N0").Replace(" ", ""), 8, '0');
+                stringBuilder1.Append("RM-$s");
+                stringBuilder1.Append(chars);
+                stringBuilder1.Append("2");
+                stringBuilder1.AppendLine();
+            }
+            if (this.UseText)
+            {
+                if (this.AfiseazaOperatorPeBon)
+                    stringBuilder1.AppendLine("P" + VFP.LEFT("Operator:" + this.Operator, 22));
+                if (this.AfiseazaComandaPeBon)
+                    stringBuilder1.AppendLine("P" + VFP.LEFT("Comanda:" + this.Comanda, 22));
+                if (this.Text != string.Empty)
+                {
+                    foreach (string chunk in this.GetChunks(this.Text.Trim(), 22))
+                        stringBuilder1.AppendLine("P" + chunk);
+                }
+            }
+
+            foreach (IncasareCasaMarcat casaMarcat in Incasari
+                .Where<IncasareCasaMarcat>(a => a.Suma > 0M && a.MetodaIncasare.Denumire != "NUMERAR")
+                .OrderBy<IncasareCasaMarcat, bool>(a => a.MetodaIncasare.AcceptaRest)
+                .ThenBy<IncasareCasaMarcat, string>(b => b.MetodaIncasare.Denumire))
+            {
+                stringBuilder1.Append("RQ");
+                stringBuilder1.Append(casaMarcat.MetodaIncasare.Indice);
+                stringBuilder1.Append(VFP.PADR(casaMarcat.MetodaIncasare.Denumire, 10, ' '));
+                stringBuilder1.Append(VFP.PADL((casaMarcat.Suma * 100M).ToString("N0").Replace(" ", ""), 8, '0'));
+                stringBuilder1.Append("2");
+                stringBuilder1.AppendLine();
+            }
+
+            string str1;
+            stringBuilder1.Append("T000001000" + (str1 = BindingListModalitatiPlata
+                .Where<ModalitatePlata>(item => item.Denumire.Trim().ToUpper() == "NUMERAR")
+                .Select<ModalitatePlata, string>(item => item.Indice)
+                .FirstOrDefault<string>() ?? "0") + " TOTAL");
+            stringBuilder1.AppendLine();
+            stringBuilder1.Append("END KARAT");
+            return this.SendToPrinter(stringBuilder1);
+        }
+
+        private TaskResult TiparesteBonServerTremol()
+        {
+            return new TaskResult("Driver-ul ServerTremol nu a fost implementat.");
+        }
+
+        private TaskResult TiparesteBonFPRWIN_Vechi()
+        {
+            StringBuilder stringBuilder1 = new StringBuilder();
+            stringBuilder1.AppendLine("KARAT");
+            foreach (Articol current in this.Articole)
+            {
+                string str1 = current.Denumire.Trim();
+                decimal pretTva = current.PretTVA;
+                string str2 = VFP.PADL((current.Cantitate * 1000M).ToString("N0").Replace(" ", ""), 9, '0');
+                string indice = this.BindingListCoteTVA.Where<CotaTVA>(a => a.TVA == current.TVA).DefaultIfEmpty<CotaTVA>(new CotaTVA(0.0M, "0")).Single<CotaTVA>().Indice;
+                if (str1.StartsWith("DISCOUNT"))
+                {
+                    string str3 = VFP.PADL(Math.Abs(current.Total * 100M).ToString("N0").Replace(" ", ""), 8, '0');
+                    stringBuilder1.Append("-");
+                    stringBuilder1.Append(str3);
+                    stringBuilder1.Append("2");
+                    stringBuilder1.Append(indice);
+                    stringBuilder1.AppendLine();
+                }
+                else if (str1 == "ADAOS")
+                {
+                    string str3 = VFP.PADL(Math.Abs(current.Total * 100M).ToString("N0").Replace(" ", ""), 8, '0');
+                    stringBuilder1.Append("+");
+                    stringBuilder1.Append(str3);
+                    stringBuilder1.Append("2");
+                    stringBuilder1.Append(indice);
+                    stringBuilder1.AppendLine();
+                }
+                else
+                {
+                    if (this.PoateAfisaDenumireaCompleta && this.AfiseazaDenumireaCompleta)
+                    {
+                        while (str1.Length > 24)
+                        {
+                            string str3 = str1.Substring(0, 22);
+                            str1 = str1.Substring(str3.Length);
+                            stringBuilder1.AppendLine("P" + str3);
+                        }
+                    }
+                    string str4 = VFP.PADR(str1, 24, ' ');
+                    stringBuilder1.Append("*");
+                    stringBuilder1.Append(str4);
+                    stringBuilder1.Append(VFP.PADL((pretTva * 100M).ToString("N0").Replace(" ", ""), 8, '0'));
+                    stringBuilder1.Append("2");
+                    stringBuilder1.Append(str2);
+                    stringBuilder1.Append(indice);
+                    stringBuilder1.Append("0");
+                    stringBuilder1.Append("0");
+                    stringBuilder1.AppendLine();
+                }
+            }
+            if (this.UseText)
+            {
+                if (this.AfiseazaOperatorPeBon)
+                    stringBuilder1.AppendLine("P" + VFP.LEFT("Operator:" + this.Operator, 22));
+                if (this.AfiseazaComandaPeBon)
+                    stringBuilder1.AppendLine("P" + VFP.LEFT("Comanda:" + this.Comanda, 22));
+                if (this.Client != null && Functions.IsCFValid(this.Client.CodFiscal))
+                {
+                    stringBuilder1.AppendLine("P" + VFP.LEFT("*************************************************************", 24));
+                    if (this.Client.Denumire.Trim() != string.Empty)
+                        stringBuilder1.AppendLine("P" + VFP.LEFT(this.Client.Denumire.Trim().ToUpper(), 24));
+                    stringBuilder1.AppendLine("PCUI: " + this.Client.CodFiscal.Trim().ToUpper());
+                    stringBuilder1.AppendLine("P" + VFP.LEFT("*************************************************************", 24));
+                    if (this.Text != string.Empty)
+                    {
+                        foreach (string chunk in this.GetChunks(this.Text.Trim(), 22))
+                            stringBuilder1.AppendLine("P" + chunk);
+                    }
+                }
+            }
+            decimal num1 = 0M;
+            foreach (IncasareCasaMarcat casaMarcat in Incasari
+                .Where<IncasareCasaMarcat>(a => a.Suma > 0M && a.MetodaIncasare.Denumire != "NUMERAR")
+                .OrderBy<IncasareCasaMarcat, bool>(a => a.MetodaIncasare.AcceptaRest)
+                .ThenBy<IncasareCasaMarcat, string>(b => b.MetodaIncasare.Denumire))
+            {
+                if (num1 + casaMarcat.Suma > this.TotalBon && !casaMarcat.MetodaIncasare.AcceptaRest)
+                    break;
+                stringBuilder1.Append("RQ");
+                stringBuilder1.Append(casaMarcat.MetodaIncasare.Indice);
+                stringBuilder1.Append(VFP.PADR(casaMarcat.MetodaIncasare.Denumire, 10, ' '));
+                stringBuilder1.Append(VFP.PADL((casaMarcat.Suma * 100M).ToString("N0").Replace(" ", ""), 8, '0'));
+                stringBuilder1.Append("2");
+                stringBuilder1.AppendLine();
+                num1 += casaMarcat.Suma;
+            }
+            string str5 = this.BindingListModalitatiPlata
+                .Where<ModalitatePlata>(item => item.Denumire.Trim().ToUpper() == "NUMERAR")
+                .Select<ModalitatePlata, string>(item => item.Indice)
+                .FirstOrDefault<string>() ?? "0";
+            stringBuilder1.Append("T000001000");
+            stringBuilder1.Append(str5);
+            stringBuilder1.Append(" TOTAL");
+            stringBuilder1.AppendLine();
+            stringBuilder1.Append("END KARAT");
+            return this.SendToPrinter(stringBuilder1);
+        }
+
+        private TaskResult SendToPrinter(StringBuilder sb)
+        {
+            try
+            {
+                string str = Application.StartupPath + "/bon_activa.inp";
+                File.WriteAllText(str, sb.ToString());
+                File.Copy(str, Path.GetDirectoryName(this.Cale) + "/Tx.TXT", true);
+                Process.Start(new ProcessStartInfo(this.Cale)
+                {
+                    WorkingDirectory = Path.GetDirectoryName(this.Cale)
+                });
+            }
+            catch (Exception ex)
+            {
+                return new TaskResult(Functions.GetFullErrorMessage(ex, true));
+            }
+            return new TaskResult(true);
+        }
+
+        public override TaskResult TiparesteRaportX()
+        {
+            if (this.InternalDriver != null)
+                return this.InternalDriver.TiparesteRaportX();
+            return new TaskResult("Alegeti driverul casei de marcat.");
+        }
+
+        public override TaskResult TiparesteRaportZ()
+        {
+            if (this.InternalDriver != null)
+                return this.InternalDriver.TiparesteRaportZ();
+            return new TaskResult("Alegeti driverul casei de marcat.");
+        }
+
+        public override TaskResult IntroduSuma(decimal suma, string explicatie)
+        {
+            if (this.InternalDriver != null)
+                return this.InternalDriver.IntroduSuma(suma, explicatie);
+            StringBuilder sb = new StringBuilder();
+            sb.AppendLine("KARAT");
+            string indice = this.BindingListModalitatiPlata.Where<ModalitatePlata>(a => a.Denumire == "NUMERAR").DefaultIfEmpty<ModalitatePlata>(new ModalitatePlata("NUMERAR", "0", true, "", "")).Single<ModalitatePlata>().Indice;
+            sb.AppendLine("RI+" + VFP.PADL((suma * 100M).ToString("N0").Replace(" ", ""), 8, '0') + "2  Cash" + indice);
+            sb.AppendLine("T000001000" + indice + "   lei");
+            sb.AppendLine("END KARAT");
+            return this.SendToPrinter(sb);
+        }
+
+        public override TaskResult ScoateSuma(decimal suma, string explicatie)
+        {
+            if (this.InternalDriver != null)
+                return this.InternalDriver.ScoateSuma(suma, explicatie);
+            StringBuilder sb = new StringBuilder();
+            sb.AppendLine("KARAT");
+            string indice = this.BindingListModalitatiPlata.Where<ModalitatePlata>(a => a.Denumire == "NUMERAR").DefaultIfEmpty<ModalitatePlata>(new ModalitatePlata("NUMERAR", "0", true, "", "")).Single<ModalitatePlata>().Indice;
+            sb.AppendLine("RI-" + VFP.PADL((suma * 100M).ToString("N0").Replace(" ", ""), 8, '0') + "2  Cash" + indice);
+            sb.AppendLine("T000001000" + indice + "   lei");
+            sb.AppendLine("END KARAT");
+            return this.SendToPrinter(sb);
+        }
+
+        public override TaskResult ExportToXml(string cale, DateTime deLa, DateTime panaLa)
+        {
+            if (this.InternalDriver != null)
+                return this.InternalDriver.ExportToXml(cale, deLa, panaLa);
+            return new TaskResult() { Message = "Alegeti driver-ul casei de marcat." };
+        }
+    }
+}

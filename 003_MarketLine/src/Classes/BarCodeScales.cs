@@ -1,0 +1,65 @@
+using ControlLibrary2005.Barcodes;
+
+namespace MarketLine.Classes
+{
+    public class BarCodeScales
+    {
+        private string _barcode;
+
+        public BarCodeScales(string barcode)
+        {
+            BarCode = barcode;
+        }
+
+        public string BarCode
+        {
+            get
+            {
+                return _barcode;
+            }
+            set
+            {
+                if (value.Length == 13 && Ean13.IsEan13Valid(value))
+                {
+                    _barcode = value;
+                    CountryCode = _barcode.Substring(0, 2);
+                    PluCode = _barcode.Substring(2, 5);
+                    Cantitate = _barcode.Substring(7, 5);
+                    ControlDigit = _barcode.Substring(12, 1);
+                }
+                else
+                {
+                    _barcode = string.Empty;
+                    CountryCode = string.Empty;
+                    PluCode = string.Empty;
+                    Cantitate = string.Empty;
+                    ControlDigit = string.Empty;
+                }
+            }
+        }
+
+        public string CountryCode
+        {
+            get;
+            protected set;
+        }
+
+        public string PluCode
+        {
+            get;
+            protected set;
+        }
+
+        public string Cantitate
+        {
+            get;
+            protected set;
+        }
+
+        public string ControlDigit
+        {
+            get;
+            protected set;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using BaseLine.Classes;
+using BaseLine.Classes.User_Autentication;
+
+namespace MarketLine.Classes
+{
+    public class UserAutentication : IUserAutentication
+    {
+        public bool LogIn(User user)
+        {
+            globalShare.currentUser = user; //setarea userului global
+            if (globalShare.currentUser.StartRestaurant)
+            {   //daca are drepturi de start in submodulul master.restaurant
+                @global.StartModVanzare();
+            }
+            else
+            {
+                globalShare.StartAdmin();
+            }
+            return true;
+        }
+
+        public void LogOff()
+        {
+        }
+    }   
+}
