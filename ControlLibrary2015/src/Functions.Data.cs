@@ -1,0 +1,45 @@
+using System.Data;
+using System.Data.Common;
+
+namespace ControlLibrary2015
+{
+    public static partial class Functions
+    {
+        /// <summary>
+        /// Fills the table with the rows the command selects, through its provider's data adapter.
+        /// </summary>
+        public static void LoadUsingDataAdapter(DataTable table, DbCommand command, LoadOption loadOption)
+        {
+            using (var adapter = DbProviderFactories.GetFactory(command.Connection).CreateDataAdapter())
+            {
+                adapter.SelectCommand = command;
+                adapter.FillLoadOption = loadOption;
+                adapter.Fill(table);
+            }
+        }
+
+        /// <summary>Opens the connection unless it is open.</summary>
+        public static void OpenConnection(this DbConnection connection)
+        {
+            if (connection.State != ConnectionState.Open)
+                connection.Open();
+        }
+
+        public static void CloseConnection(this DbConnection connection)
+        {
+            if (connection.State != ConnectionState.Closed)
+                connection.Close();
+        }
+
+        /// <summary>Opens the command's connection unless it is open.</summary>
+        public static void OpenConnection(this DbCommand command)
+        {
+            command.Connection.OpenConnection();
+        }
+
+        public static void CloseConnection(this DbCommand command)
+        {
+            command.Connection.CloseConnection();
+        }
+    }
+}
