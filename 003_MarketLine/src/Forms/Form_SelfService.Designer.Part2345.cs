@@ -213,12 +213,12 @@ namespace MarketLine.Forms
 			this.cbo_Gestiuni.DataGridViewComboBox.Columns.AddRange(new DataGridViewColumn[] { this.dENUMIREGESTIUNEDataGridViewTextBoxColumn1 });
 			this.cbo_Gestiuni.DataGridViewComboBox.DataSource = this.bs_GestiuniSetari;
 			this.cbo_Gestiuni.DataSource = this.bs_GestiuniSetari;
-			this.cbo_Gestiuni.DisplayMember = "denumire_gestiune";
+			this.cbo_Gestiuni.DisplayMember = "DENUMIRE_GESTIUNE";
 			this.cbo_Gestiuni.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.cbo_Gestiuni.Location = new Point(302, 0);
 			this.cbo_Gestiuni.Name = "cbo_Gestiuni";
 			this.cbo_Gestiuni.Size = new Size(300, 36);
-			this.cbo_Gestiuni.ValueMember = "cod_gestiune";
+			this.cbo_Gestiuni.ValueMember = "COD_GESTIUNE";
 			this.cbo_Gestiuni.SelectionChangeCommitted += new EventHandler(this.multiColumnComboboxEx_Gestiuni_SelectionChangeCommitted);
 			this.dataGridViewTextBoxColumn3.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 			this.dataGridViewTextBoxColumn3.DataPropertyName = "DENUMIRE";
@@ -301,10 +301,8 @@ namespace MarketLine.Forms
 			this.panel_Rapoarte.Name = "panel_Rapoarte";
 			this.panel_Rapoarte.Size = new Size(1001, 762);
 			this.panel_Rapoarte.Visible = false;
-			this.customTabControl_Rapoarte.Controls.Add(this.customTabPage1);
 			this.customTabControl_Rapoarte.Dock = DockStyle.Fill;
 			this.customTabControl_Rapoarte.Name = "customTabControl_Rapoarte";
-			this.customTabPage1.Name = "customTabPage1";
 			this.panel_RaportFactura.Controls.Add(this.vistaRadioButton_FormatA4);
 			this.panel_RaportFactura.Controls.Add(this.vistaRadioButton_FormatA5);
 			this.panel_RaportFactura.Controls.Add(this.vistaRadioButton_FormatPersonalizat);
