@@ -13,6 +13,10 @@ namespace MarketLine.Forms
 		private void InitializeComponentPart4()
 		{
 			this.dENUMIREDataGridViewTextBoxColumn.ReadOnly = true;
+			this.extendedDataGridView_Articole.AutoGenerateColumns = false;
+			this.extendedDataGridView_ArticoleVandute.AutoGenerateColumns = false;
+			this.extendedDataGridView_Clienti.AutoGenerateColumns = false;
+			this.extendedDataGridView_Istoric.AutoGenerateColumns = false;
 			this.dataGridViewTextBoxColumn1.DataPropertyName = "UM";
 			this.dataGridViewTextBoxColumn1.HeaderText = "UM";
 			this.dataGridViewTextBoxColumn1.Name = "dataGridViewTextBoxColumn1";
@@ -43,7 +47,6 @@ namespace MarketLine.Forms
 			this.Column_ArticoleGestiune.HeaderText = "Gestiune";
 			this.Column_ArticoleGestiune.Name = "Column_ArticoleGestiune";
 			this.Column_ArticoleGestiune.ReadOnly = true;
-			this.Column_ArticoleGrupa.DataPropertyName = "COD_GRUPA";
 			this.Column_ArticoleGrupa.HeaderText = "Grupa";
 			this.Column_ArticoleGrupa.Name = "Column_ArticoleGrupa";
 			this.Column_ArticoleGrupa.ReadOnly = true;

@@ -86,6 +86,7 @@ namespace MarketLine.Forms
 			this.lbl_TotalPlata.Name = "lbl_TotalPlata";
 			this.lbl_TotalPlata.Size = new Size(250, 50);
 			this.lbl_TotalPlata.TextAlign = ContentAlignment.MiddleLeft;
+			this.extendedDataGridView_ArticoleVandute.AutoGenerateColumns = false;
 			this.extendedDataGridView_ArticoleVandute.Columns.AddRange(new DataGridViewColumn[] { this.dENUMIREARTICOLDataGridViewTextBoxColumn, this.uMDataGridViewTextBoxColumn, this.cANTITATEDataGridViewTextBoxColumn, this.PRET_TVA, this.tOTALDataGridViewTextBoxColumn, this.dataGridViewScrollBarHelperColumn1 });
 			this.extendedDataGridView_ArticoleVandute.DataSource = this.bs_ComenziDetalii;
 			this.extendedDataGridView_ArticoleVandute.Dock = DockStyle.Fill;
@@ -238,6 +239,7 @@ namespace MarketLine.Forms
 			this.panel_ArticoleListViewSecondary.Location = new Point(0, 40);
 			this.panel_ArticoleListViewSecondary.Name = "panel_ArticoleListViewSecondary";
 			this.panel_ArticoleListViewSecondary.Size = new Size(1001, 658);
+			this.extendedDataGridView_Articole.AutoGenerateColumns = false;
 			this.extendedDataGridView_Articole.Columns.AddRange(new DataGridViewColumn[] { this.cODDataGridViewTextBoxColumn, this.dENUMIREDataGridViewTextBoxColumn, this.dataGridViewTextBoxColumn1, this.dataGridViewTextBoxColumn_COD_PLU, this.pRETTVADataGridViewTextBoxColumn, this.TIP, this.dataGridViewTextBoxColumn_COD_BARE, this.sTOCDataGridViewTextBoxColumn, this.dataGridViewTextBoxColumn_Gestiune, this.dataGridViewMultiColumnComboboxEx_CodGrupa, this.dataGridViewScrollBarHelperColumn4 });
 			this.extendedDataGridView_Articole.DataSource = this.bs_Articole;
 			this.extendedDataGridView_Articole.Dock = DockStyle.Fill;
@@ -272,7 +274,6 @@ namespace MarketLine.Forms
 			this.dataGridViewTextBoxColumn_Gestiune.DataPropertyName = "DENUMIRE_GESTIUNE";
 			this.dataGridViewTextBoxColumn_Gestiune.HeaderText = "Gestiune";
 			this.dataGridViewTextBoxColumn_Gestiune.Name = "dataGridViewTextBoxColumn_Gestiune";
-			this.dataGridViewMultiColumnComboboxEx_CodGrupa.DataPropertyName = "COD_GRUPA";
 			this.dataGridViewMultiColumnComboboxEx_CodGrupa.HeaderText = "Grupa";
 			this.dataGridViewMultiColumnComboboxEx_CodGrupa.Name = "dataGridViewMultiColumnComboboxEx_CodGrupa";
 			this.dataGridViewScrollBarHelperColumn4.Name = "dataGridViewScrollBarHelperColumn4";
@@ -409,6 +410,7 @@ namespace MarketLine.Forms
 			this.label_RestClient.Name = "label_RestClient";
 			this.label_RestClient.Size = new Size(150, 40);
 			this.extendedDataGridView_Incasari.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.extendedDataGridView_Incasari.AutoGenerateColumns = false;
 			this.extendedDataGridView_Incasari.Columns.AddRange(new DataGridViewColumn[] { this.Column_ModPlata, this.Column_Valoare, this.eXPLICATIEDataGridViewTextBoxColumn, this.Column_ScrollBarIncasari });
 			this.extendedDataGridView_Incasari.DataSource = this.bs_Incasari;
 			this.extendedDataGridView_Incasari.Location = new Point(0, 44);
@@ -420,7 +422,6 @@ namespace MarketLine.Forms
 			this.extendedDataGridView_Incasari.DataError += new DataGridViewDataErrorEventHandler(this.extendedDataGridView_Incasari_DataError);
 			this.extendedDataGridView_Incasari.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(this.extendedDataGridView_Incasari_EditingControlShowing);
 			this.extendedDataGridView_Incasari.KeyDown += new KeyEventHandler(this.extendedDataGridView_Incasari_KeyDown);
-			this.extendedDataGridView_Incasari.AutoGenerateColumns = false;
 			this.Column_ModPlata.DataPropertyName = "mod_plata";
 			this.Column_ModPlata.HeaderText = "Mod plata";
 			this.Column_ModPlata.Name = "Column_ModPlata";
@@ -501,6 +502,7 @@ namespace MarketLine.Forms
 			this.richTextBox_CautaClient.Leave += new EventHandler(this.richTextBox_CautaClient_Leave);
 			this.richTextBox_CautaClient.MouseClick += new MouseEventHandler(this.richTextBox_CautaClient_MouseClick);
 			this.extendedDataGridView_Clienti.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.extendedDataGridView_Clienti.AutoGenerateColumns = false;
 			this.extendedDataGridView_Clienti.Columns.AddRange(new DataGridViewColumn[] { this.dENUMIREDataGridViewTextBoxColumn4, this.cODDataGridViewTextBoxColumn5, this.aNALITICDataGridViewTextBoxColumn, this.cODFISCALDataGridViewTextBoxColumn, this.TELEFON, this.DISCOUNT, this.dataGridViewScrollBarHelperColumn3 });
 			this.extendedDataGridView_Clienti.DataSource = this.bs_Clienti;
 			this.extendedDataGridView_Clienti.Location = new Point(0, 34);
@@ -609,6 +611,7 @@ namespace MarketLine.Forms
 			this.panel_IstoricVanzari.Name = "panel_IstoricVanzari";
 			this.panel_IstoricVanzari.Size = new Size(1001, 762);
 			this.panel_IstoricVanzari.Visible = false;
+			this.extendedDataGridView_Istoric.AutoGenerateColumns = false;
 			this.extendedDataGridView_Istoric.Columns.AddRange(new DataGridViewColumn[] { this.nRCOMANDADataGridViewTextBoxColumn, this.TIP_DOC, this.nRFACTURADataGridViewTextBoxColumn, this.dATACOMANDADataGridViewTextBoxColumn, this.vALOAREDataGridViewTextBoxColumn1, this.vALOARETVADataGridViewTextBoxColumn, this.tOTALDataGridViewTextBoxColumn1, this.sTARECOMANDADataGridViewTextBoxColumn, this.cODCLIENTDataGridViewTextBoxColumn, this.dENUMIRECLIENTDataGridViewTextBoxColumn, this.B_TIPARIT, this.dataGridViewScrollBarHelperColumn2 });
 			this.extendedDataGridView_Istoric.DataSource = this.bs_Comenzi;
 			this.extendedDataGridView_Istoric.Dock = DockStyle.Fill;
