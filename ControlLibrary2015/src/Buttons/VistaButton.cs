@@ -1,0 +1,73 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using ControlLibrary2015.Buttons.Classes;
+using ControlLibrary2015.SVG;
+
+namespace ControlLibrary2015.Buttons
+{
+	/// <summary>
+	/// A button drawn in the Vista look: rounded, coloured, with hover effect, an SVG or plain image, an outlined
+	/// text and a second small text (<see cref="TextCustom"/>).
+	/// </summary>
+	public class VistaButtonBase : Button
+	{
+		private bool _hover, _pressed;
+		private Size _imageSize = Size.Empty;
+
+		public VistaButtonBase()
+		{
+			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
+			LookAndFeel = new LookAndFeel();
+			LookAndFeel.Changed += (s, e) => { SetStyle(ControlStyles.Selectable, !LookAndFeel.PreventFocus); Invalidate(); };
+			SVGImage = new SVGImage();
+			SVGImage.Changed += (s, e) => Invalidate();
+			TextCustom = new TextCustom();
+			TextCustom.Changed += (s, e) => Invalidate();
+			TextGlow = new TextGlow();
+			TextGlow.Changed += (s, e) => Invalidate();
+		}
+
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public LookAndFeel LookAndFeel { get; }
+
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public SVGImage SVGImage { get; }
+
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public TextCustom TextCustom { get; }
+
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public TextGlow TextGlow { get; }
+
+		/// <summary>The size the image is drawn at; empty means its own size.</summary>
+		public Size ImageSize
+		{
+			get { return _imageSize; }
+			set { _imageSize = value; Invalidate(); }
+		}
+
+		protected override void OnMouseEnter(EventArgs e) { _hover = true; Invalidate(); base.OnMouseEnter(e); }
+		protected override void OnMouseLeave(EventArgs e) { _hover = false; _pressed = false; Invalidate(); base.OnMouseLeave(e); }
+		protected override void OnMouseDown(MouseEventArgs e) { _pressed = e.Button == MouseButtons.Left; Invalidate(); base.OnMouseDown(e); }
+		protected override void OnMouseUp(MouseEventArgs e) { _pressed = false; Invalidate(); base.OnMouseUp(e); }
+
+		protected virtual bool IsChecked => false;
+
+		protected override void OnPaint(PaintEventArgs pevent)
+		{
+			var image = SVGImage.IsEmpty ? Image : SVGImage.Image ?? Image;
+			VistaRenderer.Paint(pevent.Graphics, this, LookAndFeel, _hover, _pressed, IsChecked, image,
+				SVGImage.IsEmpty ? _imageSize : SVGImage.ImageSize, TextCustom, TextGlow);
+		}
+	}
+
+	public class VistaButton : VistaButtonBase
+	{
+		public VistaButton()
+		{
+			Size = new Size(100, 40);
+		}
+	}
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using ControlLibrary2015.Buttons;
+
+namespace ControlLibrary2015.Forms
+{
+	/// <summary>
+	/// An on-screen keyboard for touch screens: it stays on top without taking the focus and types into the
+	/// control it was shown for, as real key presses (so the control's key events run).
+	/// </summary>
+	public class Form_VirtualKeyboard : Form
+	{
+		public enum KeyboardFormat
+		{
+			AlphaNumericalCentered,
+			Numeric,
+			Cantitate,
+		}
+
+		public enum KeyboardPreferredPosition
+		{
+			centered,
+			Corner,
+		}
+
+		private static Form_VirtualKeyboard _shown;
+		private readonly Control _target;
+
+		private Form_VirtualKeyboard(Control target, KeyboardFormat format)
+		{
+			_target = target;
+			Text = "Tastatura";
+			FormBorderStyle = FormBorderStyle.FixedToolWindow;
+			StartPosition = FormStartPosition.Manual;
+			TopMost = true;
+			ShowInTaskbar = false;
+			AutoSize = true;
+			AutoSizeMode = AutoSizeMode.GrowAndShrink;
+			Font = new Font("Arial", 14F, FontStyle.Bold);
+
+			var separator = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+			var rows = format == KeyboardFormat.AlphaNumericalCentered
+				? new[] { "1234567890", "QWERTYUIOP", "ASDFGHJKL-", "ZXCVBNM.,@" }
+				: new[] { "789", "456", "123", "0" + separator + (format == KeyboardFormat.Cantitate ? "*" : "-") };
+			var panel = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown, Padding = new Padding(4) };
+			foreach (var row in rows)
+				panel.Controls.Add(Row(row.Select(c => c.ToString()).ToArray()));
+			panel.Controls.Add(Row(format == KeyboardFormat.AlphaNumericalCentered ? new[] { " ", "\b", "\r" } : new[] { "\b", "\r" }));
+			Controls.Add(panel);
+		}
+
+		protected override bool ShowWithoutActivation => true;
+
+		private FlowLayoutPanel Row(string[] keys)
+		{
+			var row = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = new Padding(0) };
+			foreach (var key in keys)
+			{
+				var button = new VistaButton
+				{
+					Text = key == " " ? "Spatiu" : key == "\b" ? "\u2190" : key == "\r" ? "Enter" : key,
+					Size = new Size(key.Length == 1 && char.IsLetterOrDigit(key[0]) || key.Length == 1 && ".,@-*".Contains(key) ? 56 : 120, 56),
+					Margin = new Padding(2),
+				};
+				button.LookAndFeel.PreventFocus = true;
+				button.Click += (s, e) => Press(key);
+				row.Controls.Add(button);
+			}
+			return row;
+		}
+
+		private void Press(string key)
+		{
+			if (_target == null || _target.IsDisposed)
+			{
+				Close();
+				return;
+			}
+			_target.FindForm()?.Activate();
+			_target.Focus();
+			var keys = key == "\b" ? "{BACKSPACE}" : key == "\r" ? "{ENTER}" : "+^%~(){}[]".Contains(key) ? "{" + key + "}" : key;
+			SendKeys.SendWait(keys);
+			if (key == "\r")
+				Close();
+		}
+
+		public static void ShowKeyboard(Control target, KeyboardFormat format, KeyboardPreferredPosition position = KeyboardPreferredPosition.centered)
+		{
+			if (_shown != null && !_shown.IsDisposed)
+				_shown.Close();
+			var keyboard = new Form_VirtualKeyboard(target, format);
+			keyboard.FormClosed += (s, e) => { if (_shown == keyboard) _shown = null; keyboard.Dispose(); };
+			target.Disposed += (s, e) => keyboard.Close();
+			var screen = Screen.FromControl(target).WorkingArea;
+			keyboard.CreateControl();
+			var size = keyboard.PreferredSize;
+			keyboard.Location = position == KeyboardPreferredPosition.Corner
+				? new Point(screen.Right - size.Width, screen.Bottom - size.Height)
+				: new Point(screen.X + (screen.Width - size.Width) / 2, screen.Bottom - size.Height);
+			_shown = keyboard;
+			keyboard.Show(target.FindForm());
+		}
+	}
+}
