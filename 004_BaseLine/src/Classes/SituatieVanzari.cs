@@ -2,7 +2,6 @@ using BaseLine.Classes.SAGA;
 using BaseLine.Datasets;
 using ControlLibrary2015;
 using ControlLibrary2015.Collections;
-using ControlLibrary2015.Extensions.Database;
 using ControlLibrary2015.Forms;
 using FirebirdSql.Data.FirebirdClient;
 using Newtonsoft.Json;

@@ -1,0 +1,129 @@
+using BaseLine.Classes;
+using FirebirdSql.Data.FirebirdClient;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MarketLine.Tests.BaseLine
+{
+    /// <summary>A database of its own on the Firebird server, created as the program's start creates it.</summary>
+    public class BaseLineDatabase : IDisposable
+    {
+        public readonly string Path = "/tmp/marketline_test_" + Guid.NewGuid().ToString("N") + ".fdb";
+
+        public BaseLineDatabase()
+        {
+            global::BaseLine.Properties.Settings.Default.DatabasePath = Path;
+            globalShare.FbServer = null;
+            globalShare.UpdateDatabaseIfNeeded().Wait();
+        }
+
+        public void Execute(string sql, params object[] values)
+        {
+            using (var connection = globalShare.GetDataConnectionServer())
+            {
+                var cmd = new FbCommand(sql, connection);
+                for (int i = 0; i < values.Length; i++)
+                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        public void Dispose()
+        {
+            FbConnection.ClearAllPools();
+            FbConnection.DropDatabase(globalShare.FbServer.GetConnectionString(true));
+        }
+    }
+
+    public class BaseLineTests : IClassFixture<BaseLineDatabase>
+    {
+        private readonly BaseLineDatabase _db;
+        private static readonly global::BaseLine.Properties.Settings Setari = global::BaseLine.Properties.Settings.Default;
+
+        public BaseLineTests(BaseLineDatabase db)
+        {
+            _db = db;
+            Setari.DatabasePath = db.Path;
+            globalShare.FbServer = null;
+        }
+
+        [Fact]
+        public void CreatesTheDatabaseOnAnEmptyServerOnce()
+        {
+            _db.Execute("INSERT INTO comenzi (id, nr_comanda, data_comanda, total, stare_comanda, cod_ospatar) VALUES (@p0, 1, @p1, 12.5, 'D', 1)", 7, DateTime.Now);
+            globalShare.UpdateDatabaseIfNeeded().Wait();
+
+            Assert.Equal(12.5m, globalShare.CitesteTotalBonuriDeschise(DateTime.Today, DateTime.Today.AddDays(1)));
+            using (var connection = globalShare.GetDataConnectionServer())
+                Assert.Equal(8, globalShare.GetNextValue("id", "comenzi", connection.BeginTransaction()));
+            globalShare.ChangeTriggerState("comenzi_updated", false);
+            using (var connection = globalShare.GetDataConnectionServer())
+                Assert.Equal(1, Convert.ToInt32(new FbCommand("SELECT rdb$trigger_inactive FROM rdb$triggers WHERE rdb$trigger_name='COMENZI_UPDATED'", connection).ExecuteScalar()));
+            globalShare.ChangeTriggerState("comenzi_updated", true);
+        }
+
+        [Fact]
+        public void LogsInTheSeededAdministratorAndRefusesOthers()
+        {
+            var admin = User.LogIn("Admin", "admin", out string mesaj);
+            Assert.Equal(TipUser.Administrator, admin.Tip);
+            Assert.Equal("1", admin.Cod);
+
+            Assert.Null(User.LogIn("admin", "gresita", out mesaj));
+            Assert.Equal("Parola este gresita.", mesaj);
+            Assert.Null(User.LogIn("necunoscut", "admin", out mesaj));
+            Assert.Contains("nu exista", mesaj);
+        }
+
+        [Fact]
+        public void AnOperatorWithoutTheSalesRightGetsTheAdminScreen()
+        {
+            _db.Execute("INSERT INTO ospatari (cod, nume, username, parola) VALUES (2, 'Casier', 'casier', '1')");
+            _db.Execute("INSERT INTO ospatari (cod, nume, username, parola) VALUES (3, 'Vanzator', 'vanzator', '1')");
+            _db.Execute("INSERT INTO ospatari_drepturi (cod_ospatar, drept) VALUES (3, 'Acces_ecran_vanzare')");
+
+            Assert.False(User.LogIn("casier", "1", out _).ActionRights[EActionRights.Acces_ecran_vanzare]);
+            Assert.True(User.LogIn("vanzator", "1", out _).ActionRights[EActionRights.Acces_ecran_vanzare]);
+
+            using (var main = new Form { IsMdiContainer = true, MainMenuStrip = new MenuStrip { Visible = false } })
+            {
+                globalShare.MainForm = main;
+                globalShare.StartAdmin();
+                Assert.True(main.MainMenuStrip.Visible);
+            }
+        }
+
+        [Fact]
+        public void LoadsTheConfigurationOnceTheCompanyIsChosen()
+        {
+            var firma = "/tmp/marketline_saga_" + Guid.NewGuid().ToString("N");
+            Process.Start("bash", AppDomain.CurrentDomain.BaseDirectory + "/../../../../stubs/SAGA/create_firma.sh " + firma).WaitForExit();
+            try
+            {
+                Setari.CaleFirmaSaga = "";
+                Assert.False(ConfigGlobal.Load());
+
+                Setari.CaleFirmaSaga = firma;
+                Setari.ClientImplicit = "00001";
+                Setari.SerieFacturi = "ML";
+                Assert.True(ConfigGlobal.Load());
+                Assert.Equal("Magazinul Exemplu SRL", globalShare.firmaSaga.Denumire);
+                Assert.True(globalShare.firmaSaga.IsPlatitorTVA);
+                Assert.Equal("4111.00001", ConfigGlobal.clientiModalitatiPlata["implicit"].Analitic);
+                Assert.Equal("ML", ConfigGlobal.serieFacturi);
+            }
+            finally
+            {
+                Setari.CaleFirmaSaga = "";
+                FbConnection.ClearAllPools();
+                FbConnection.DropDatabase(globalShare.FbServer.GetConnectionString(true, firma + "/firma.fdb"));
+                Directory.Delete(firma, true);
+            }
+        }
+
+    }
+}
