@@ -1,0 +1,84 @@
+using BaseLine.Classes;
+using BaseLine.Classes.Rapoarte;
+using BaseLine.CommonReports;
+using CrystalDecisions.CrystalReports.Engine;
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace MarketLine.Tests.Reports
+{
+    public class ReportsTests
+    {
+        private static DataTable DouaLinii()
+        {
+            var detalii = new DataTable("facturi_detalii");
+            detalii.Columns.Add("denumire_articol");
+            detalii.Columns.Add("cantitate", typeof(decimal));
+            detalii.Columns.Add("pret_tva", typeof(decimal));
+            detalii.Columns.Add("total", typeof(decimal));
+            detalii.Rows.Add("Paine alba", 2m, 3.5m, 7m);
+            detalii.Rows.Add("Lapte 1L", 1m, 6m, 6m);
+            return detalii;
+        }
+
+        [Fact]
+        public void InvoiceWithTwoLinesIsPrintedAsText()
+        {
+            var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Printed");
+            var before = Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
+            var detalii = DouaLinii();
+            ReportClass report = new Raport_Factura();
+            report.Database.Tables["facturi_detalii"].SetDataSource(detalii);
+            report.SetParameterValue("nume_factura", "FACTURA");
+            report.PrintOptions.PrinterName = "Imprimanta facturi";
+            detalii.Clear();
+
+            report.PrintToPrinter(1, false, 0, 0);
+
+            var text = File.ReadAllText(Directory.GetFiles(folder).Except(before).Single());
+            Assert.Contains("Printer: Imprimanta facturi", text);
+            Assert.Contains("nume_factura: FACTURA", text);
+            Assert.Contains("Paine alba | 2 | 3.5 | 7", text);
+            Assert.Contains("Lapte 1L | 1 | 6 | 6", text);
+        }
+
+        [Fact]
+        public void OrderTicketListsItsLinesAndLeavesOutHiddenFields()
+        {
+            var nota = new SetariRapoarte()[ReportType.NotaComanda];
+            nota.Details = DouaLinii().Select().ToList();
+            nota.Parameters["ospatar"] = "Ion";
+            nota.Parameters["camera"] = "-1";
+            nota.FieldSettings["camera_text"].Supress = true;
+
+            var text = nota.GetText();
+
+            Assert.Contains("ospatar: Ion", text);
+            Assert.Contains("Paine alba  2  x 3.5 = 7", text);
+            Assert.Contains("Total: 13", text);
+            Assert.DoesNotContain("camera", text);
+        }
+
+        [Fact]
+        public void SavedReportSettingsAreReadBackByTheScreens()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "rapoarte-" + Guid.NewGuid());
+            var configurare = new SetariRapoarte();
+            configurare[ReportType.NotaPlata].FieldSettings["ospatar"].Supress = true;
+            ((CustomReportFactura)configurare[ReportType.FacturaCustom]).Sigla = new byte[] { 1, 2, 3 };
+            foreach (var raport in configurare.Values)
+                raport.SaveSettings(folder);
+
+            var ecran = new SetariRapoarte();
+            ecran[ReportType.BonComanda].LoadSettings(folder);
+            ecran[ReportType.FacturaPersonalizata].LoadSettings(folder);
+            ecran[ReportType.NotaPlata].Parameters["ospatar"] = "Ion";
+
+            Assert.DoesNotContain("Ion", ecran[ReportType.NotaPlata].GetText());
+            Assert.Equal(new byte[] { 1, 2, 3 }, ((CustomReportFactura)ecran[ReportType.FacturaCustom]).Sigla);
+        }
+    }
+}
