@@ -7,7 +7,7 @@ namespace BaseLine.Properties
     /// BaseLine's settings: the database server, the accounting company, the cash register and the window.
     /// The defaults point at the Firebird server on this machine.
     /// </summary>
-    public sealed class Settings : ApplicationSettingsBase
+    public sealed partial class Settings : ApplicationSettingsBase
     {
         public static Settings Default { get; } = (Settings)Synchronized(new Settings());
 
