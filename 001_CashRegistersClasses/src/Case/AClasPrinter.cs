@@ -8,7 +8,6 @@ using static ControlLibrary2015.VFP;
 using System.Windows.Forms;
 using System.Net.Sockets;
 using System.IO;
-using CashRegistersNetFramework;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using System.Diagnostics;

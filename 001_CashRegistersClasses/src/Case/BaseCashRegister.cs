@@ -11,11 +11,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using CashRegisters.Classes.Drivere;
-using CashRegisters.Classes.Util;
-using CashRegisters.Classes.Util.CashRegister;
 using ControlLibrary2015;
 using ControlLibrary2015.Forms;
-using DS_Data;
 
 namespace CashRegisters.Classes.Case
 {
@@ -513,6 +510,28 @@ namespace CashRegisters.Classes.Case
 		public ClientCasaMarcat Client { get; set; }
 
 		public List<Articol> Articole { get; set; }
+
+		/// <summary>
+		/// Fills Articole from the sold lines (cod_articol, denumire_articol, um, tva, cantitate, pret,
+		/// pret_tva, total, anulat, specificatii); cancelled lines are left out.
+		/// </summary>
+		public void LoadArticole(DataTable articole)
+		{
+			Articole = articole.AsEnumerable()
+				.Where(row => row["anulat"] == DBNull.Value || Convert.ToInt32(row["anulat"]) == 0)
+				.Select(row => new Articol
+				{
+					Cod = row["cod_articol"].ToString(),
+					Denumire = row["denumire_articol"].ToString(),
+					UnitateMasura = row["um"].ToString(),
+					TVA = Convert.ToInt32(row["tva"]),
+					Cantitate = Convert.ToDecimal(row["cantitate"]),
+					PretUnitar = Convert.ToDecimal(row["pret"]),
+					PretTVA = Convert.ToDecimal(row["pret_tva"]),
+					Total = Convert.ToDecimal(row["total"]),
+					InformatiiSuplimentare = row["specificatii"].ToString()
+				}).ToList();
+		}
 
 		public List<IncasareCasaMarcat> Incasari { get; set; }
 

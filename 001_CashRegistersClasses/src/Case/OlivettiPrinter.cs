@@ -2,7 +2,6 @@
 #pragma warning disable IDE0017 // Simplifică inițializarea obiectului
 #pragma warning disable IDE0161 // Conversie în spațiu de nume cu sfera fișier
 
-using CashRegisters.Classes.Case.Interfaces;
 
 namespace CashRegisters.Classes.Case
 {

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using ControlLibrary2015;
 
 namespace CashRegisters.Classes.Case {
     public class Sam4sPrinter : BaseCashRegister {

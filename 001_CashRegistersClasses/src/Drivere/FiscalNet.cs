@@ -8,8 +8,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using CashRegisters.Forms;
 using CashRegisters.Classes.Case;
-using CashRegisters.Communication.Responses;
-using CashRegisters.Communication.Requests;
 
 namespace CashRegisters.Classes.Drivere
 {

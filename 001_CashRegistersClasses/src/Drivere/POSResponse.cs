@@ -1,7 +1,6 @@
 using System.Timers;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using static ControlLibrary2015.GeneralModule;
 
 namespace CashRegisters.Classes.Drivere
 {
@@ -9,6 +8,8 @@ namespace CashRegisters.Classes.Drivere
     {
         Undefined = 0,
         Failure = 1,
-        Success = 2
+        Success = 2,
+        // The card amount was not paid: refused, no answer or given up (TrimiteSumaCardLaPos).
+        Nok = 3
     }
 }

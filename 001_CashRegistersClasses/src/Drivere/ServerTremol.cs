@@ -7,12 +7,9 @@ using static ControlLibrary2015.VFP;
 using System.Windows.Forms;
 using System.Net.Sockets;
 using System.Xml.Linq;
-using CashRegistersNetFramework;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using CashRegisters.Classes.Case;
-using CashRegisters.UI.Modaliatati;
-using CashRegisters.UI.Articole;
 
 namespace CashRegisters.Classes.Drivere
 {
