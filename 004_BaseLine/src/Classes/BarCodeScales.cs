@@ -1,6 +1,6 @@
-using ControlLibrary2005.Barcodes;
+using ControlLibrary2015.Barcodes;
 
-namespace MarketLine.Classes
+namespace BaseLine.Classes
 {
     public class BarCodeScales
     {
