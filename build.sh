@@ -13,6 +13,8 @@ fi
 /etc/init.d/firebird3.0 stop >/dev/null 2>&1 || true
 echo "alter user SYSDBA password 'masterkey';" | isql-fb -q -user SYSDBA /var/lib/firebird/3.0/system/security3.fdb >/dev/null
 /etc/init.d/firebird3.0 start >/dev/null
+# The printer stand-in: a CUPS queue whose jobs land as files (stubs/Printer).
+sh stubs/Printer/setup.sh
 export MONO_IOMAP=all
 dotnet build MarketLine.sln -nologo -v q
 if [ "$1" = "test" ]; then
