@@ -110,10 +110,13 @@ namespace MarketLine.Tests.BaseLine
                 Setari.CaleFirmaSaga = firma;
                 Setari.ClientImplicit = "00001";
                 Setari.SerieFacturi = "ML";
+                globalShare.CasaMarcat.BindingListModalitatiPlata.First(plata => plata.Denumire == "CARD").ClientImplicit = "00002";
                 Assert.True(ConfigGlobal.Load());
                 Assert.Equal("Magazinul Exemplu SRL", globalShare.firmaSaga.Denumire);
                 Assert.True(globalShare.firmaSaga.IsPlatitorTVA);
                 Assert.Equal("4111.00001", ConfigGlobal.clientiModalitatiPlata["implicit"].Analitic);
+                Assert.Equal("Client Card", ConfigGlobal.clientiModalitatiPlata["CARD"].Denumire);
+                Assert.False(ConfigGlobal.clientiModalitatiPlata.ContainsKey("NUMERAR"));
                 Assert.Equal("ML", ConfigGlobal.serieFacturi);
             }
             finally
@@ -125,5 +128,16 @@ namespace MarketLine.Tests.BaseLine
             }
         }
 
+        [Fact]
+        public void TheCashRegisterIsTheOneSavedInTheSettings()
+        {
+            Setari.CasaMarcat = "DATECS";
+            globalShare.ResetSetari();
+            Assert.Equal("DATECS", globalShare.CasaMarcat.Nume);
+
+            Setari.CasaMarcat = "";
+            globalShare.ResetSetari();
+            Assert.False(globalShare.CasaMarcat.PoateIntroduceSume || globalShare.CasaMarcat.PoateTipariRaportZ);
+        }
     }
 }

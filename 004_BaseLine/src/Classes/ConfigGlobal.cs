@@ -41,6 +41,12 @@ namespace BaseLine.Classes
             ConfigCazare.SerieFacturi = setari.SerieFacturiCazare;
 
             clientiModalitatiPlata = new Dictionary<string, ClientTransfer> { ["implicit"] = firma.GetClient(setari.ClientImplicit) ?? new ClientTransfer() };
+            foreach (var modalitatePlata in globalShare.CasaMarcat.BindingListModalitatiPlata)
+            {
+                ClientTransfer client = modalitatePlata.ClientImplicit.IsNullOrEmpty() ? null : firma.GetClient(modalitatePlata.ClientImplicit);
+                if (client != null)
+                    clientiModalitatiPlata[modalitatePlata.Denumire] = client;
+            }
             return true;
         }
     }

@@ -36,6 +36,7 @@ namespace BaseLine.Classes
         public static void ResetSetari()
         {
             FbServer = null;
+            ResetCasaMarcat();
             ConfigGlobal.Load();
         }
 
