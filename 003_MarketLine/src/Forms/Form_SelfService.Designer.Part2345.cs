@@ -44,7 +44,9 @@ namespace MarketLine.Forms
 			this.panel_MAIN.Controls.Add(this.panel_Clienti);
 			this.panel_MAIN.Controls.Add(this.panel_IstoricVanzari);
 			this.panel_MAIN.Dock = DockStyle.Fill;
+			this.panel_MAIN.Location = new Point(2, 64);
 			this.panel_MAIN.Name = "panel_MAIN";
+			this.panel_MAIN.Size = new Size(1001, 762);
 			this.panel_MainArticole.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			this.panel_MainArticole.Controls.Add(this.panel_ArticoleVandute);
 			this.panel_MainArticole.Controls.Add(this.panel_ArticoleDeVanzare);
