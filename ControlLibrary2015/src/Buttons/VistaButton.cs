@@ -8,10 +8,10 @@ using ControlLibrary2015.SVG;
 namespace ControlLibrary2015.Buttons
 {
 	/// <summary>
-	/// A button drawn in the Vista look: rounded, coloured, with hover effect, an SVG or plain image, an outlined
-	/// text and a second small text (<see cref="TextCustom"/>).
+	/// The Vista look shared by buttons and radio buttons: rounded, coloured, with hover effect, an SVG or plain
+	/// image, an outlined text and a second small text (<see cref="TextCustom"/>).
 	/// </summary>
-	public class VistaButtonBase : Button
+	public class VistaButtonBase : ButtonBase
 	{
 		private bool _hover, _pressed;
 		private Size _imageSize = Size.Empty;
@@ -19,9 +19,10 @@ namespace ControlLibrary2015.Buttons
 		public VistaButtonBase()
 		{
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
-			LookAndFeel = new LookAndFeel();
+			var look = DESIGN.DEFAULT_VALUES.DefaultButtonLook;
+			LookAndFeel = new LookAndFeel { ButtonColor = look.LookAndFeel.ButtonColor, HoverColor = look.LookAndFeel.HoverColor, BorderColor = look.LookAndFeel.BorderColor };
 			LookAndFeel.Changed += (s, e) => { SetStyle(ControlStyles.Selectable, !LookAndFeel.PreventFocus); Invalidate(); };
-			SVGImage = new SVGImage();
+			SVGImage = new SVGImage { FillColor = look.SVGImage.FillColor };
 			SVGImage.Changed += (s, e) => Invalidate();
 			TextCustom = new TextCustom();
 			TextCustom.Changed += (s, e) => Invalidate();
@@ -41,7 +42,7 @@ namespace ControlLibrary2015.Buttons
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public TextGlow TextGlow { get; }
 
-		/// <summary>The size the image is drawn at; empty means its own size.</summary>
+		/// <summary>The size the plain image is drawn at; empty means its own size.</summary>
 		public Size ImageSize
 		{
 			get { return _imageSize; }
@@ -53,6 +54,7 @@ namespace ControlLibrary2015.Buttons
 		protected override void OnMouseDown(MouseEventArgs e) { _pressed = e.Button == MouseButtons.Left; Invalidate(); base.OnMouseDown(e); }
 		protected override void OnMouseUp(MouseEventArgs e) { _pressed = false; Invalidate(); base.OnMouseUp(e); }
 
+		/// <summary>Drawn in the check colour (a checked radio button).</summary>
 		protected virtual bool IsChecked => false;
 
 		protected override void OnPaint(PaintEventArgs pevent)
@@ -63,11 +65,33 @@ namespace ControlLibrary2015.Buttons
 		}
 	}
 
-	public class VistaButton : VistaButtonBase
+	/// <summary>A push button in the Vista look; like Button it can close its dialog with its DialogResult.</summary>
+	public class VistaButton : VistaButtonBase, IButtonControl
 	{
 		public VistaButton()
 		{
 			Size = new Size(100, 40);
+		}
+
+		public DialogResult DialogResult { get; set; }
+
+		public void NotifyDefault(bool value)
+		{
+			IsDefault = value;
+		}
+
+		public void PerformClick()
+		{
+			if (CanSelect || Enabled && Visible)
+				OnClick(EventArgs.Empty);
+		}
+
+		protected override void OnClick(EventArgs e)
+		{
+			var form = FindForm();
+			if (form != null && DialogResult != DialogResult.None)
+				form.DialogResult = DialogResult;
+			base.OnClick(e);
 		}
 	}
 }

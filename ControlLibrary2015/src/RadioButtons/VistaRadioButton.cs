@@ -1,54 +1,61 @@
 using System;
-using System.ComponentModel;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
-using ControlLibrary2015.Buttons.Classes;
-using ControlLibrary2015.SVG;
+using ControlLibrary2015.Buttons;
 
 namespace ControlLibrary2015.RadioButtons
 {
-	/// <summary>A radio button drawn as a Vista button; checked, it takes <see cref="LookAndFeel.CheckColor"/>.</summary>
-	public class VistaRadioButton : RadioButton
+	/// <summary>
+	/// A radio button in the Vista look: clicked, it becomes the checked one among the radio buttons of its parent
+	/// and takes the check colour.
+	/// </summary>
+	public class VistaRadioButton : VistaButtonBase
 	{
-		private bool _hover, _pressed;
+		private bool _checked;
 
 		public VistaRadioButton()
 		{
-			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
-			Appearance = Appearance.Button;
 			TextAlign = ContentAlignment.MiddleCenter;
-			LookAndFeel = new LookAndFeel();
-			LookAndFeel.Changed += (s, e) => { SetStyle(ControlStyles.Selectable, !LookAndFeel.PreventFocus); Invalidate(); };
-			SVGImage = new SVGImage();
-			SVGImage.Changed += (s, e) => Invalidate();
-			TextCustom = new TextCustom();
-			TextCustom.Changed += (s, e) => Invalidate();
-			TextGlow = new TextGlow();
-			TextGlow.Changed += (s, e) => Invalidate();
 		}
 
-		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		public LookAndFeel LookAndFeel { get; }
+		public event EventHandler CheckedChanged;
 
-		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		public SVGImage SVGImage { get; }
+		/// <summary>Checked by a click (else only by code).</summary>
+		public bool AutoCheck { get; set; } = true;
 
-		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		public TextCustom TextCustom { get; }
+		/// <summary>Kept for the designer: the radio button is always drawn as a button.</summary>
+		public Appearance Appearance { get; set; } = Appearance.Button;
 
-		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		public TextGlow TextGlow { get; }
-
-		protected override void OnMouseEnter(EventArgs e) { _hover = true; Invalidate(); base.OnMouseEnter(e); }
-		protected override void OnMouseLeave(EventArgs e) { _hover = false; _pressed = false; Invalidate(); base.OnMouseLeave(e); }
-		protected override void OnMouseDown(MouseEventArgs e) { _pressed = e.Button == MouseButtons.Left; Invalidate(); base.OnMouseDown(e); }
-		protected override void OnMouseUp(MouseEventArgs e) { _pressed = false; Invalidate(); base.OnMouseUp(e); }
-		protected override void OnCheckedChanged(EventArgs e) { Invalidate(); base.OnCheckedChanged(e); }
-
-		protected override void OnPaint(PaintEventArgs pevent)
+		public bool Checked
 		{
-			VistaRenderer.Paint(pevent.Graphics, this, LookAndFeel, _hover, _pressed, Checked, SVGImage.IsEmpty ? Image : SVGImage.Image,
-				SVGImage.IsEmpty ? Size.Empty : SVGImage.ImageSize, TextCustom, TextGlow);
+			get { return _checked; }
+			set
+			{
+				if (value == _checked)
+					return;
+				_checked = value;
+				if (value && Parent != null)
+					foreach (var other in Parent.Controls.OfType<VistaRadioButton>().Where(r => r != this && r.AutoCheck))
+						other.Checked = false;
+				Invalidate();
+				CheckedChanged?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		protected override bool IsChecked => _checked;
+
+		public void PerformClick()
+		{
+			if (Enabled && Visible)
+				OnClick(EventArgs.Empty);
+		}
+
+		protected override void OnClick(EventArgs e)
+		{
+			if (AutoCheck)
+				Checked = true;
+			base.OnClick(e);
 		}
 	}
 }
