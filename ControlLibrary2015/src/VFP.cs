@@ -13,6 +13,14 @@ namespace ControlLibrary2015
             return s.Length > n ? s.Substring(0, n) : s;
         }
 
+        public static string RIGHT(string s, int n)
+        {
+            s = s ?? "";
+            if (n <= 0)
+                return "";
+            return s.Length > n ? s.Substring(s.Length - n) : s;
+        }
+
         public static string PADR(string s, int n, char c)
         {
             s = s ?? "";

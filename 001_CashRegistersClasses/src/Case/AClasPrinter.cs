@@ -195,8 +195,8 @@ namespace CashRegisters.Classes.Case
 
                 if (RezidentMode == false)
                 {
-                    var startInfo = new ProcessStartInfo(Path.GetFullPath(Cale), CashFeedfile);
-                    startInfo.WorkingDirectory = CashFileDir;
+                    var startInfo = new ProcessStartInfo(Path.GetFullPath(Cale), Path.GetFullPath(CashFeedfile));
+                    startInfo.WorkingDirectory = Path.GetFullPath(CashFileDir);
                     Process.Start(startInfo);
                 }
             }

@@ -148,6 +148,10 @@ namespace CashRegisters.Classes.Case
 
 		public virtual TaskResult ExportToXml(string cale, DateTime deLa, DateTime panaLa)
 		{
+			if (InternalDriver != null)
+			{
+				return InternalDriver.ExportToXml(cale, deLa, panaLa);
+			}
 			return new TaskResult("Functia de export in xml nu a fost implementata.");
 		}
 

@@ -227,7 +227,7 @@ namespace CashRegisters.Classes.Case
 
                     Process pr = new Process();
                     pr.StartInfo = new ProcessStartInfo(Path.GetFullPath(Cale), "Send 9 discount.txt");
-                    pr.StartInfo.WorkingDirectory = path;
+                    pr.StartInfo.WorkingDirectory = Path.GetFullPath(path);
                     // Not waited on. The receipt process below starts right after.
                     pr.Start();
                 }
@@ -238,7 +238,7 @@ namespace CashRegisters.Classes.Case
 
                 Process p = new Process();
                 p.StartInfo = new ProcessStartInfo(Path.GetFullPath(Cale), "ExecuteFiscal data_in.txt");
-                p.StartInfo.WorkingDirectory = path;
+                p.StartInfo.WorkingDirectory = Path.GetFullPath(path);
                 // Success means the driver process started. Its exit code and output are not read.
                 p.Start();
             }
@@ -353,7 +353,7 @@ namespace CashRegisters.Classes.Case
                 // The bundled driver gets only the file name. The working directory supplies the
                 // folder.
                 p.StartInfo = new ProcessStartInfo(Path.GetFullPath(Cale), "data_in.txt");
-                p.StartInfo.WorkingDirectory = path;
+                p.StartInfo.WorkingDirectory = Path.GetFullPath(path);
                 p.Start();
             }
             catch (Exception ex)

@@ -302,7 +302,7 @@ namespace CashRegisters.Classes.Case
 
                 ProcessStartInfo info = new ProcessStartInfo(Path.GetFullPath(Cale), "REC bon.txt plata.txt");
                 info.UseShellExecute = false;
-                info.WorkingDirectory = newCale;
+                info.WorkingDirectory = Path.GetFullPath(newCale);
                 Process.Start(info);
             }
             catch (Exception ex)
@@ -405,7 +405,7 @@ namespace CashRegisters.Classes.Case
                 string newCale = Path.GetDirectoryName(Path.GetFullPath(Cale)) + "\\";
                 ProcessStartInfo info = new ProcessStartInfo(Path.GetFullPath(Cale), comenzi);
                 info.UseShellExecute = false;
-                info.WorkingDirectory = newCale;
+                info.WorkingDirectory = Path.GetFullPath(newCale);
                 Process.Start(info);
             }
             catch (Exception ex)
@@ -650,7 +650,7 @@ namespace CashRegisters.Classes.Case
                 {
                     ProcessStartInfo info = new ProcessStartInfo(Path.GetFullPath(Cale), txFile);
                     info.UseShellExecute = false;
-                    info.WorkingDirectory = newCale;
+                    info.WorkingDirectory = Path.GetFullPath(newCale);
                     Process.Start(info);
                 }
             }

@@ -253,9 +253,9 @@ namespace CashRegisters.Classes.Case
 
                 if (!RezidentMode)
                 {
-                    ProcessStartInfo psi = new ProcessStartInfo(Path.GetFullPath(Cale), @"elka_bon.inp");
+                    ProcessStartInfo psi = new ProcessStartInfo(Path.GetFullPath(Cale), @"elka_bon.txt");
                     psi.UseShellExecute = false;
-                    psi.WorkingDirectory = cale;
+                    psi.WorkingDirectory = Path.GetFullPath(cale);
                     Process.Start(psi);
                 }
             }

@@ -253,7 +253,7 @@ namespace CashRegisters.Classes.Case
                 if (File.Exists(a)) File.Delete(a);
                 File.WriteAllText(a, "");
                 string arg = "/t /RO /com:" + PortName + " /speed:" + PortSpeed + " /ecr:" + CodModel + " /num:" + NumarCasa + " /o:13 /data_file:\"raportZ.txt\"";
-                Process.Start(new ProcessStartInfo(Cale, arg) { WorkingDirectory = dir });
+                Process.Start(new ProcessStartInfo(Cale, arg) { WorkingDirectory = Path.GetFullPath(dir) });
             }
             catch (Exception er)
             {
@@ -277,7 +277,7 @@ namespace CashRegisters.Classes.Case
                 File.WriteAllText(dataFile, comenzi);
                 string arg = "/t /ro /com:" + PortName + " /speed:" + PortSpeed + " /ecr:" + CodModel + " /num:" + NumarCasa + " /o:" + op
                     + " /data_file:\"euro.txt\"";
-                Process.Start(new ProcessStartInfo(Cale, arg) { WorkingDirectory = dir });
+                Process.Start(new ProcessStartInfo(Cale, arg) { WorkingDirectory = Path.GetFullPath(dir) });
             }
             catch (Exception er)
             {
@@ -304,7 +304,7 @@ namespace CashRegisters.Classes.Case
                 if (File.Exists(dataFile)) File.Delete(dataFile);
                 File.WriteAllText(dataFile, comenzi);
                 string arg = "/receipt:registration:sale /file:euro50.txt";
-                Process.Start(new ProcessStartInfo(Cale, arg) { WorkingDirectory = dir });
+                Process.Start(new ProcessStartInfo(Cale, arg) { WorkingDirectory = Path.GetFullPath(dir) });
             }
             catch (Exception er)
             {

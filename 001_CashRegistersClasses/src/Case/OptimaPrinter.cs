@@ -423,7 +423,7 @@ namespace CashRegisters.Classes.Case
                 {
                     ProcessStartInfo proc = new ProcessStartInfo(Path.GetFullPath(Cale), "");
                     proc.UseShellExecute = false;
-                    proc.WorkingDirectory = data_out_folder;
+                    proc.WorkingDirectory = Path.GetFullPath(data_out_folder);
 
                     Process.Start(proc);
                 }

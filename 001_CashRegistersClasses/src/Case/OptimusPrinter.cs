@@ -147,10 +147,10 @@ namespace CashRegisters.Classes.Case
                 string tempFilePath = Application.StartupPath + "\\optimus.txt";
                 File.WriteAllText(tempFilePath, stringOperatiuni.ToString());
                 string folder = Path.GetDirectoryName(Path.GetFullPath(Cale)) + "\\";
-                string arguments = "CP=1 RT=0" + tempFilePath;
+                string arguments = "CP=1 RT=0 " + Path.GetFullPath(folder + "data_in.txt");
                 File.Copy(tempFilePath, folder + "data_in.txt", true);
                 ProcessStartInfo proc = new ProcessStartInfo(Path.GetFullPath(Cale), arguments);
-                proc.WorkingDirectory = folder;
+                proc.WorkingDirectory = Path.GetFullPath(folder);
                 Process.Start(proc);
             }
             catch (Exception ex)

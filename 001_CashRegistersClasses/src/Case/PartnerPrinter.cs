@@ -286,7 +286,7 @@ namespace CashRegisters.Classes.Case {
                 File.Copy(fileLocal, calePrinter + "" + numeFisier, true);
 
                 if(this.RezidentMode == false) { //se deschide direct tiparirea
-                    Process.Start(new ProcessStartInfo(calePrinter, numeFisier) { UseShellExecute = false, WorkingDirectory = calePrinter });
+                    Process.Start(new ProcessStartInfo(Path.GetFullPath(this.Cale), numeFisier) { UseShellExecute = false, WorkingDirectory = Path.GetFullPath(calePrinter) });
                 }
             } catch(Exception ex) {
                 return new TaskResult(Functions.GetFullErrorMessage(ex, true));

@@ -24,6 +24,8 @@ namespace CashRegisters.Classes.Case
             _useText = true;
             _useModel = false;
 
+            SupportsFileMode = false;
+            SupportsRezidentMode = true;
             RezidentMode = true;
 
             PoateTipariRaportZ = true;

@@ -129,7 +129,7 @@ namespace CashRegisters.Classes.Drivere
         }
         public override TaskResult ScoateSuma(decimal suma, string explicatie)
         {
-            return SendToPrinter("-|" + suma.ToString("N2", nfi) + "|" + LEFT(explicatie, 30), "cashin", "txt");
+            return SendToPrinter("-|" + suma.ToString("N2", nfi) + "|" + LEFT(explicatie, 30), "cashout", "txt");
         }
     }
 
