@@ -6,12 +6,12 @@
 #  - Incotex SuccesM7 online_<time>.txt: writes ERROR_<time>.txt, "ERROR linia <n>" for the first sale line
 #    (1;name;um;vat;price;qty;...) whose price or quantity is not positive, else "OK".
 dir="$1"
-mkdir -p "$dir/../Raspuns"
 while true; do
   for f in "$dir"/pos_*.txt; do
     [ -f "$f" ] || continue
     r="$dir/../Raspuns/$(basename "$f")"
     [ -f "$r" ] && continue
+    mkdir -p "$dir/../Raspuns"
     if grep -qE '^POS\^[0-9]*[1-9][0-9]*$' "$f"; then echo "BONOK=1" > "$r"; else echo "BONOK=0" > "$r"; fi
   done
   for f in "$dir"/online_*.txt; do

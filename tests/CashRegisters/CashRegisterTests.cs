@@ -32,7 +32,11 @@ namespace MarketLine.Tests.CashRegisters
         public void Dispose()
         {
             if (_watcher != null && !_watcher.HasExited)
+            {
                 _watcher.Kill();
+                _watcher.WaitForExit();
+            }
+            Directory.Delete(_folder, true);
         }
 
         /// <summary>A register of the named class with a receipt: 2 x PAINE 3.50 (VAT 9), LAPTE 6.00 (VAT 19), DISCOUNT -1.30; paid CARD 5.00 and NUMERAR 6.70.</summary>
