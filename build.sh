@@ -15,6 +15,8 @@ echo "alter user SYSDBA password 'masterkey';" | isql-fb -q -user SYSDBA /var/li
 /etc/init.d/firebird3.0 start >/dev/null
 # The printer stand-in: a CUPS queue whose jobs land as files (stubs/Printer).
 sh stubs/Printer/setup.sh
+# NeiPrinter's Online.dll stand-in (a small C library, stubs/CashRegisters).
+sh stubs/CashRegisters/build-online.sh
 export MONO_IOMAP=all
 dotnet build MarketLine.sln -nologo -v q
 if [ "$1" = "test" ]; then
