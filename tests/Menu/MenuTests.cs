@@ -1,5 +1,6 @@
 using BaseLine.Classes;
 using BaseLine.Forms;
+using CashRegisters.Classes.Case;
 using FirebirdSql.Data.FirebirdClient;
 using MarketLine.Tests.BaseLine;
 using System;
@@ -139,6 +140,75 @@ namespace MarketLine.Tests.Menu
 			Assert.Equal("Ion Popescu", user.Denumire);
 			Assert.Equal(TipUser.User, user.Tip);
 			Assert.True(user.ActionRights[EActionRights.Acces_ecran_vanzare]);
+		}
+
+		[Fact]
+		public void OperatiiCasaMarcatSendsTheReportsAndSumsToTheRegisterInUse()
+		{
+			string cale = "/tmp/marketline_casa_" + Guid.NewGuid().ToString("N");
+			BaseCashRegister casa = globalShare.CasaMarcat;
+			Directory.CreateDirectory(cale);
+			try
+			{
+				globalShare.CasaMarcat = BaseCashRegister.CashRegisters.First(c => c.ClassName == "Sam4sPrinter");
+				globalShare.CasaMarcat.Cale = cale;
+				using (var form = new Form_OperatiiCasaMarcat())
+				{
+					form.Show();
+					Assert.Equal(new[] { "Operatia a fost trimisa la casa de marcat." }, Raspunde(form.button_RaportX.PerformClick));
+					Assert.Contains("X^", File.ReadAllText(Path.Combine(cale, "X.txt")));
+
+					form.txt_Suma.Text = "0";
+					Assert.Equal(new[] { "Introduceti o suma mai mare decat zero." }, Raspunde(form.button_IntroduSuma.PerformClick));
+					form.txt_Suma.Text = "12.50";
+					form.txt_Explicatie.Text = "Fond";
+					Raspunde(form.button_IntroduSuma.PerformClick);
+					Assert.Contains("I^1250", File.ReadAllText(Path.Combine(cale, "cashin.txt")));
+				}
+			}
+			finally
+			{
+				globalShare.CasaMarcat = casa;
+				Directory.Delete(cale, true);
+			}
+		}
+
+		[Fact]
+		public void ConfigurareSavesTheCashRegisterThatTheNextStartReadsBack()
+		{
+			var setari = global::BaseLine.Properties.Settings.Default;
+			string casaAnterioara = setari.CasaMarcat, cale = "/tmp/marketline_casa_" + Guid.NewGuid().ToString("N");
+			BaseCashRegister casa = BaseCashRegister.CashRegisters.First(c => c.UseModel && c.ModeleCasa.Count > 1);
+			try
+			{
+				using (var form = new Form_Configurare())
+				{
+					form.Show();
+					form.cbo_CasaMarcat.SelectedItem = casa.Nume;
+					form.cbo_Model.SelectedIndex = 1;
+					form.txt_Cale.Text = cale;
+					var plati = form.dataGridView_ModalitatiPlata;
+					plati.CurrentCell = plati.Rows[0].Cells["Indice"];
+					plati.BeginEdit(true);
+					plati.EditingControl.Text = "7";
+					plati.EndEdit();
+					form.button_Salveaza.PerformClick();
+				}
+				Assert.Same(casa, globalShare.CasaMarcat);
+
+				BaseCashRegister.LoadSettings();
+				globalShare.ResetSetari();
+				Assert.Equal(casa.Nume, globalShare.CasaMarcat.Nume);
+				Assert.Equal(cale, globalShare.CasaMarcat.Cale);
+				Assert.Equal(casa.ModeleCasa[1].CodModel, globalShare.CasaMarcat.CodModel);
+				Assert.Equal("7", globalShare.CasaMarcat.BindingListModalitatiPlata[0].Indice);
+			}
+			finally
+			{
+				setari.CasaMarcat = casaAnterioara;
+				setari.Save();
+				globalShare.ResetSetari();
+			}
 		}
 
 		[Fact]
