@@ -10,9 +10,12 @@ if [ -n "$need" ]; then
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
 fi
 # The server account gets the password the product's settings hold (set locally while the server is stopped).
-/etc/init.d/firebird3.0 stop >/dev/null 2>&1 || true
-echo "alter user SYSDBA password 'masterkey';" | isql-fb -q -user SYSDBA /var/lib/firebird/3.0/system/security3.fdb >/dev/null
-/etc/init.d/firebird3.0 start >/dev/null
+/etc/init.d/firebird3.0 start >/dev/null 2>&1 || true
+if echo "quit;" | isql-fb -q -user SYSDBA -password masterkey 127.0.0.1:/probe.fdb 2>&1 | grep -q 28000; then
+  /etc/init.d/firebird3.0 stop >/dev/null 2>&1 || true
+  echo "alter user SYSDBA password 'masterkey';" | isql-fb -q -user SYSDBA /var/lib/firebird/3.0/system/security3.fdb >/dev/null
+  /etc/init.d/firebird3.0 start >/dev/null
+fi
 # The printer stand-in: a CUPS queue whose jobs land as files (stubs/Printer).
 sh stubs/Printer/setup.sh
 # NeiPrinter's Online.dll stand-in (a small C library, stubs/CashRegisters).
