@@ -151,7 +151,7 @@ namespace BaseLine.Forms
 		T Rand<T>(string eticheta, T control) where T : Control
 		{
 			control.Dock = DockStyle.Fill;
-			pagina.Controls.Add(new Label { Text = eticheta, AutoSize = true, Anchor = AnchorStyles.Left }, 0, pagina.RowCount);
+			pagina.Controls.Add(new Label { Text = eticheta, AutoSize = true, Margin = new Padding(3, 6, 3, 0) }, 0, pagina.RowCount);
 			pagina.Controls.Add(control, 1, pagina.RowCount++);
 			return control;
 		}
