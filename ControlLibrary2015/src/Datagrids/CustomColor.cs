@@ -21,7 +21,7 @@ namespace ControlLibrary2015.Datagrids
 
 	public delegate void CustomColorEventHandler(CustomColorEventArgs e);
 
-	/// <summary>Asks for the colours of one row before it is drawn; starts from the grid's own colours.</summary>
+	/// <summary>Asks for the colours of one row before it is drawn; a colour left empty keeps the grid's own.</summary>
 	public class CustomColorEventArgs
 	{
 		public CustomColorEventArgs(DataGridViewRow row, DataGridViewRowPrePaintEventArgs prePaint)

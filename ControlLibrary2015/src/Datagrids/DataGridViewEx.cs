@@ -19,6 +19,8 @@ namespace ControlLibrary2015.Datagrids
 	{
 		private readonly Dictionary<int, CustomColorEventArgs> _rowColors = new Dictionary<int, CustomColorEventArgs>();
 		private FooterPanel _footer;
+		private bool _dataChangedPending;
+		private CurrencyManager _manager;
 
 		public DataGridViewEx()
 		{
@@ -121,12 +123,51 @@ namespace ControlLibrary2015.Datagrids
 				Rows[0].Frozen = LookAndFeel.FreezeFirstRow;
 		}
 
+		/// <summary>Runs once after a batch of row changes (binding adds and removes rows one by one).</summary>
 		private void DataChanged()
 		{
+			if (_dataChangedPending)
+				return;
+			if (!IsHandleCreated)
+			{
+				AfterDataChanged();
+				return;
+			}
+			_dataChangedPending = true;
+			BeginInvoke(new Action(AfterDataChanged));
+		}
+
+		private void AfterDataChanged()
+		{
+			_dataChangedPending = false;
 			PositionOnLastRow();
 			FreezeFirstRow();
 			ShowHideScrollBarHelperColumn();
 			RefreshFooterRows();
+		}
+
+		/// <summary>Follows the bound list itself too: Mono's grid does not report every row it adds.</summary>
+		private void ListenToList()
+		{
+			if (_manager != null)
+				_manager.ListChanged -= List_Changed;
+			_manager = DataSource != null && BindingContext != null ? BindingContext[DataSource, DataMember] as CurrencyManager : null;
+			if (_manager != null)
+				_manager.ListChanged += List_Changed;
+		}
+
+		private void List_Changed(object sender, ListChangedEventArgs e) => DataChanged();
+
+		protected override void OnDataSourceChanged(EventArgs e)
+		{
+			base.OnDataSourceChanged(e);
+			ListenToList();
+		}
+
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			base.OnBindingContextChanged(e);
+			ListenToList();
 		}
 
 		protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
@@ -150,7 +191,7 @@ namespace ControlLibrary2015.Datagrids
 		protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
 		{
 			base.OnCellValueChanged(e);
-			RefreshFooterRows();
+			DataChanged();
 		}
 
 		protected override void OnSizeChanged(EventArgs e)
@@ -165,14 +206,10 @@ namespace ControlLibrary2015.Datagrids
 			_rowColors.Remove(e.RowIndex);
 			if (RequestCustomColor != null && e.RowIndex >= 0 && e.RowIndex < RowCount && !Rows[e.RowIndex].IsNewRow)
 			{
-				var style = Rows[e.RowIndex].InheritedStyle;
 				var args = new CustomColorEventArgs(Rows[e.RowIndex], e)
 				{
 					DrawColor = LookAndFeel.DrawColor,
-					SelectionColor = style.SelectionBackColor,
 					CurrentCellSelectionColor = LookAndFeel.CurrentCellColor,
-					ForeColor = style.ForeColor,
-					SelectionForeColor = style.SelectionForeColor,
 				};
 				RequestCustomColor(args);
 				if (args.DrawMode != DrawingMode.None)
@@ -191,14 +228,21 @@ namespace ControlLibrary2015.Datagrids
 				e.CellStyle.SelectionBackColor = isCurrentCell ? LookAndFeel.CurrentCellColor : LookAndFeel.CurrentRowColor;
 			if (!_rowColors.TryGetValue(e.RowIndex, out var c))
 				return;
-			e.CellStyle.ForeColor = c.ForeColor;
-			e.CellStyle.SelectionForeColor = c.SelectionForeColor;
+			Apply(c.ForeColor, v => e.CellStyle.ForeColor = v);
+			Apply(c.SelectionForeColor, v => e.CellStyle.SelectionForeColor = v);
 			if (c.DrawMode != DrawingMode.Color)
-				e.CellStyle.BackColor = c.DrawColor;
+				Apply(c.DrawColor, v => e.CellStyle.BackColor = v);
 			if (c.DrawMode == DrawingMode.DrawAll)
-				e.CellStyle.SelectionBackColor = c.SelectionColor;
+				Apply(c.SelectionColor, v => e.CellStyle.SelectionBackColor = v);
 			if ((c.DrawMode == DrawingMode.DrawAll || c.DrawMode == DrawingMode.CustomColor || c.DrawMode == DrawingMode.Color) && isCurrentCell)
-				e.CellStyle.SelectionBackColor = c.CurrentCellSelectionColor;
+				Apply(c.CurrentCellSelectionColor, v => e.CellStyle.SelectionBackColor = v);
+		}
+
+		/// <summary>A colour the handler left empty keeps the grid's own.</summary>
+		private static void Apply(Color color, Action<Color> set)
+		{
+			if (!color.IsEmpty)
+				set(color);
 		}
 
 		protected override void OnScroll(ScrollEventArgs e)
