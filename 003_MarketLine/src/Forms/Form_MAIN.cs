@@ -175,7 +175,7 @@ namespace MarketLine.Forms
 
 			if (BaseLine.Classes.ConfigGlobal.Load() == false)
 			{
-				ControlLibrary2015.Forms.Form_MessageBox.Show("Trebuie sa alegeti calea catre firma din SAGA inainte sa folositi acest modul.", ESVGImage.exclamation);
+				ControlLibrary2015.Forms.Form_MessageBox.Show("Trebuie sa alegeti calea catre firma din SAGA inainte sa folositi acest modul.", ESVGImage.Exclamation);
 				return;
 			}
 
@@ -261,7 +261,7 @@ namespace MarketLine.Forms
 		{
 			if (BaseLine.Classes.ConfigGlobal.Load() == false)
 			{
-				ControlLibrary2015.Forms.Form_MessageBox.Show("Trebuie sa alegeti calea catre firma din SAGA inainte sa folositi acest modul.", ESVGImage.exclamation);
+				ControlLibrary2015.Forms.Form_MessageBox.Show("Trebuie sa alegeti calea catre firma din SAGA inainte sa folositi acest modul.", ESVGImage.Exclamation);
 				return;
 			}
 			var F = new BaseLine.Forms.Form_Vanzari()
@@ -353,7 +353,7 @@ namespace MarketLine.Forms
 
 			if (BaseLine.Classes.ConfigGlobal.Load() == false)
 			{
-				ControlLibrary2015.Forms.Form_MessageBox.Show("Trebuie sa alegeti calea catre firma din SAGA inainte sa folositi acest modul.", ESVGImage.exclamation);
+				ControlLibrary2015.Forms.Form_MessageBox.Show("Trebuie sa alegeti calea catre firma din SAGA inainte sa folositi acest modul.", ESVGImage.Exclamation);
 				return;
 			}
 

@@ -5,7 +5,6 @@ using BaseLine.UserControls;
 using CashRegisters;
 using ControlLibrary2015;
 using ControlLibrary2015.Barcodes;
-using ControlLibrary2015.BaseComponents;
 using ControlLibrary2015.Datagrids;
 using ControlLibrary2015.Firebird;
 using ControlLibrary2015.Forms;
@@ -55,8 +54,8 @@ namespace MarketLine.Forms
         // Among lines that are not cancelled, only the "Ambalaje SGR" type gets custom colours.
         if (e.RowView["denumire_tip"].ToString() != "Ambalaje SGR")
           return;
-        e.ForeColor = DESIGN.DEFAULT_VALUES.DefaultDataGridViewLook.LookAndFeel.CurrentRowColor;
-        e.SelectionForeColor = ((SVGImage) DESIGN.DEFAULT_VALUES.DefaultButtonLook.SVGImage).FillColor;
+        e.ForeColor = ControlLibrary2015.DESIGN.DEFAULT_VALUES.DefaultDataGridViewLook.LookAndFeel.CurrentRowColor;
+        e.SelectionForeColor = ((SVGImage) ControlLibrary2015.DESIGN.DEFAULT_VALUES.DefaultButtonLook.SVGImage).FillColor;
       }
     }
 
@@ -148,7 +147,7 @@ namespace MarketLine.Forms
 
     private void vistaButton_AdaugaCantitate_Click(object sender, EventArgs e)
     {
-      if (this._bon.StareBon != StareComanda.In_Lucru || !(this.bs_ComenziDetalii.Current is DataRowView current))
+      if (this._bon.StareBon != StareComanda.D || !(this.bs_ComenziDetalii.Current is DataRowView current))
         return;
       // Adding to a cancelled line starts a new line with quantity 1. The cancelled line is left
       // as it is.
@@ -164,7 +163,7 @@ namespace MarketLine.Forms
 
     private void vistaButton_ScadeCantitate_Click(object sender, EventArgs e)
     {
-      if (this._bon.StareBon != StareComanda.In_Lucru || !(this.bs_ComenziDetalii.Current is DataRowView current))
+      if (this._bon.StareBon != StareComanda.D || !(this.bs_ComenziDetalii.Current is DataRowView current))
         return;
       // Passes the current quantity minus one, so 3 becomes 2. No lower bound is checked here.
       this.ActualizeazaCantitate(ArticolVandut.FromDataRow(current.Row, true), int.Parse(current["tva"].ToString()), decimal.Parse(current["pret"].ToString()), decimal.Parse(current["pret_tva"].ToString()), decimal.Parse(current["cantitate"].ToString()) - 1M, current["denumire_articol"].ToString(), current["um"].ToString(), current["cod_gestiune"].ToString(), current["denumire_gestiune"].ToString(), current["cont_ven"].ToString(), current["categorie"].ToString(), "-1");
@@ -172,7 +171,7 @@ namespace MarketLine.Forms
 
     private void vistaButton_StergeArticol_Click(object sender, EventArgs e)
     {
-      if (this.bs_ComenziDetalii.Count == 0 || this._bon.StareBon != StareComanda.In_Lucru)
+      if (this.bs_ComenziDetalii.Count == 0 || this._bon.StareBon != StareComanda.D)
         return;
       this.StergeArticol(true);
     }
@@ -185,7 +184,7 @@ namespace MarketLine.Forms
     /// </summary>
     private void StergeArticol(bool confirmMessage = true)
     {
-      if (this.bs_ComenziDetalii.Count == 0 || this._bon.StareBon != StareComanda.In_Lucru)
+      if (this.bs_ComenziDetalii.Count == 0 || this._bon.StareBon != StareComanda.D)
         return;
       DataRowView drvArticol = this.bs_ComenziDetalii.Current as DataRowView;
       string str = drvArticol["denumire_articol"].ToString().Trim();
@@ -437,11 +436,11 @@ namespace MarketLine.Forms
       // With no search text, the filter is rebuilt from the selected group and warehouse only.
       if (this.txt_CautaArticol.Text.Trim() == "")
         this.RemoveArticoleFilter();
-      this.panel_ControlsButtonViewArticole.Visible = this._currentArticoleViewMode == ArticoleViewMode.Button;
-      this.panel_ControlsListViewArticole.Visible = this._currentArticoleViewMode == ArticoleViewMode.List;
+      this.panel_ControlsButtonViewArticole.Visible = this._currentArticoleViewMode == ArticoleViewMode.ButtonView;
+      this.panel_ControlsListViewArticole.Visible = this._currentArticoleViewMode == ArticoleViewMode.ListView;
       switch (this._currentArticoleViewMode)
       {
-        case ArticoleViewMode.Button:
+        case ArticoleViewMode.ButtonView:
           this.ShowMainArticolePanel((Panel) this.panel_ArticoleButtonView);
           if (this.vistaRadioButton_ViewGrupa.Checked && this.vistaRadioButton_ViewGrupa.Visible)
             this.AfiseazaGrupe();
@@ -455,7 +454,7 @@ namespace MarketLine.Forms
             break;
           }
           break;
-        case ArticoleViewMode.List:
+        case ArticoleViewMode.ListView:
           this.ShowMainArticolePanel((Panel) this.panel_ArticoleListView);
           this.cbo_Grupe.SelectedValue = (object) this.codGrupa;
           this.cbo_Gestiuni.SelectedValue = (object) this.codGestiune;

@@ -4,8 +4,6 @@ using ControlLibrary2015.Barcodes;
 using ControlLibrary2015.Buttons;
 using ControlLibrary2015.Buttons.Classes;
 using ControlLibrary2015.Forms;
-using ControlLibrary2015.Laptop;
-using ControlLibrary2015.LineEntries;
 using ControlLibrary2015.RadioButtons;
 using ControlLibrary2015.TextBoxes;
 using BaseLine.Classes;
@@ -220,7 +218,7 @@ namespace MarketLine.Forms
 
         private void AfiseazaGrupe()
         {
-            _currentGrupeGestiuniViewMode = GrupeGestiuniViewMode.grupe;
+            _currentGrupeGestiuniViewMode = GrupeGestiuniViewMode.Grupe;
             CalculeazaDetaliiAfisare();
 
             string parent_grupa = string.Empty;
@@ -386,7 +384,7 @@ namespace MarketLine.Forms
 
         private void AfiseazaGestiuni()
         {
-            _currentGrupeGestiuniViewMode = GrupeGestiuniViewMode.gestiuni;
+            _currentGrupeGestiuniViewMode = GrupeGestiuniViewMode.Gestiuni;
             CalculeazaDetaliiAfisare();
             flowLayoutPanel_GrupeGestiuni.SuspendLayout();
             flowLayoutPanel_GrupeGestiuni.Controls.Clear();

@@ -142,10 +142,10 @@ namespace MarketLine.Forms
 
                 switch (_currentGrupeGestiuniViewMode)
                 {
-                    case GrupeGestiuniViewMode.ViewGroup_2x3:
+                    case GrupeGestiuniViewMode.Grupe:
                         AfiseazaGrupe();
                         break;
-                    case GrupeGestiuniViewMode.ViewGest_2x3:
+                    case GrupeGestiuniViewMode.Gestiuni:
                         AfiseazaGestiuni();
                         break;
                 }

@@ -4,22 +4,14 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using BaseLine.Calendar;
 using BaseLine.Classes;
-using BaseLine.Classes.FDODatasets;
 using BaseLine.Datasets;
-using BaseLine.Datasets.DS_DataTableAdapters;
-using BaseLine.Datasets.DS_TablesTableAdapters;
-using BaseLine.Dialogs;
-using BaseLine.EReport;
 using BaseLine.Forms;
 using BaseLine.UserControls;
 using ControlLibrary2015.Firebird;
 using ControlLibrary2015.Forms;
 using FirebirdSql.Data.FirebirdClient;
 using CashRegisters.Classes.Case;
-using CashRegisters.Classes.Configuration;
-using CashRegisters.Classes.Printer;
 using ControlLibrary2015;
 using ControlLibrary2015.Datagrids;
 using CrystalDecisions.CrystalReports.Engine;
@@ -185,7 +177,7 @@ namespace MarketLine.Forms
         private bool IncaseazaVanzareBon(ArticolVandut articolAvans = null)
         {
             //cred ca e mai sigur aici verificarea...nu in procedure.
-            if ((_bon.IdComanda == -1) || (_bon.StareBon != StareComanda.Deschisa))
+            if ((_bon.IdComanda == -1) || (_bon.StareBon != StareComanda.D))
             {
                 Form_MessageBox.Show("Bonul nu este deschis.",  ESVGImage.Warning);
                 return false;
@@ -538,10 +530,10 @@ namespace MarketLine.Forms
                     }
                     extendedDataGridView_ArticoleVandute.Invalidate();
 
-                    string stareBon = StareComanda.Incasata.ToString();
-                    if (incasarePartialaProtocol == true) stareBon = StareComanda.Protocol.ToString();
-                    else if (incasarePartialaAlteModalitati == true) stareBon = StareComanda.AlteModalitatiDePlata.ToString();
-                    else stareBon = StareComanda.Incasata.ToString();
+                    string stareBon = StareComanda.I.ToString();
+                    if (incasarePartialaProtocol == true) stareBon = StareComanda.P.ToString();
+                    else if (incasarePartialaAlteModalitati == true) stareBon = StareComanda.M.ToString();
+                    else stareBon = StareComanda.I.ToString();
                     
                     comandaCurenta["data_incasare"] = currentTimeStamp;
                     comandaCurenta["stare_comanda"] = stareBon;

@@ -3,24 +3,23 @@
 using BaseLine;
 using BaseLine.Classes;
 using BaseLine.Forms;
-using BaseLine.Interfaces;
 using BaseLine.UserControls;
 using ControlLibrary2015;
 using ControlLibrary2015.Buttons;
 using ControlLibrary2015.CrystalReports;
+using ControlLibrary2015.DateTimePickers;
 using ControlLibrary2015.Datagrids;
 using ControlLibrary2015.Forms;
 using ControlLibrary2015.Menus;
-using ControlLibrary2015.Tables;
 using ControlLibrary2015.UserControls;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using FirebirdSql.Data.FirebirdClient;
-using MarketLine.Components;
 using MarketLine.Properties;
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -556,7 +555,7 @@ namespace MarketLine.Forms
             if (HasFactura)
             {
                 globalShare.RapoarteSetari[ReportType.Factura].LoadSettings();
-                PrepareRaportFactura();
+                PrepareRaportFactura(false);
                 AfiseazaFacturaComanda(ReportType.Factura, false);
             }
         }

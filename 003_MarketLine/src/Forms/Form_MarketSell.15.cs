@@ -8,10 +8,7 @@ using BaseLine.Forms;
 using BaseLine.UserControls;
 using ControlLibrary2015;
 using ControlLibrary2015.Barcodes;
-using ControlLibrary2015.ControlExtensions;
 using ControlLibrary2015.Datagrids;
-using ControlLibrary2015.LinkedDataGridViews;
-using ControlLibrary2015.Printing.PaperRollMonitor;
 using FirebirdSql.Data.FirebirdClient;
 
 namespace MarketLine.Forms

@@ -2,13 +2,8 @@ using BaseLine;
 using BaseLine.Classes;
 using BaseLine.DATABASES;
 using BaseLine.Datasets;
-using CashRegisters.ClassesAndEnums;
 using CashRegisters.Classes;
-using CashRegisters.CashRegistersDriverWrapper;
-using CashRegisters.CashRegisterDriver;
 using ControlLibrary2015;
-using ControlLibrary2015.DataGridView;
-using ControlLibrary2015.DataGridView.Styles;
 using ControlLibrary2015.Firebird;
 using ControlLibrary2015.Forms;
 using ControlLibrary2015.Menus;
@@ -44,7 +39,7 @@ namespace MarketLine.Forms
             panel_ControlsButtonViewArticole.BringToFront();
             panel_ControlsListViewArticole.BringToFront();
 
-            vistaButton_Incasare.LookAndFeel.ButtonColor = DESIGN.DEFAULT_VALUES.DefaultDataGridViewLook.LookAndFeel.CurrentRowColor;
+            vistaButton_Incasare.LookAndFeel.ButtonColor = ControlLibrary2015.DESIGN.DEFAULT_VALUES.DefaultDataGridViewLook.LookAndFeel.CurrentRowColor;
 
             txt_CautaArticol.Focus();
             if (globalShare._customerDisplay.Use)
@@ -64,7 +59,7 @@ namespace MarketLine.Forms
             _bon.NumeOspatar = globalShare.currentUser.Denumire;
             _bon.CodOspatar = int.Parse(globalShare.currentUser.Cod);
             _currentArticoleViewMode = ConfigGlobal.sell_view_mode;
-            if (_currentArticoleViewMode == ArticoleViewMode.List)
+            if (_currentArticoleViewMode == ArticoleViewMode.ListView)
             {
                 vistaButton_ChangeViewArticole.SVGImage.SVGPath = "MarketLine.Resources.SVG.fa_grip_dots.svg";
             }
@@ -187,7 +182,7 @@ namespace MarketLine.Forms
                         e.SuppressKeyPress = true;
                         break;
                     case Keys.F11:
-                        if (_bon.StareBon != StareComanda.Finalizare_Normala)
+                        if (_bon.StareBon != StareComanda.D)
                         {
                             return;
                         }
@@ -200,7 +195,7 @@ namespace MarketLine.Forms
                         }
                         break;
                     case Keys.F12:
-                        if (_bon.StareBon != StareComanda.Finalizare_Normala)
+                        if (_bon.StareBon != StareComanda.D)
                         {
                             return;
                         }
@@ -369,15 +364,15 @@ namespace MarketLine.Forms
                     codGestiune = "";
                     CitesteArticoleFirebird();
 
-                    if (_currentArticoleViewMode == ArticoleViewMode.Grid)
+                    if (_currentArticoleViewMode == ArticoleViewMode.ButtonView)
                     {
                         arboreGrupe.Clear();
                         switch (_currentGrupeGestiuniViewMode)
                         {
-                            case GrupeGestiuniViewMode.Groupped:
+                            case GrupeGestiuniViewMode.Grupe:
                                 AfiseazaGrupe();
                                 break;
-                            case GrupeGestiuniViewMode.Stores:
+                            case GrupeGestiuniViewMode.Gestiuni:
                                 AfiseazaGestiuni();
                                 break;
                             case GrupeGestiuniViewMode.None:
@@ -409,7 +404,7 @@ namespace MarketLine.Forms
                     modificareLocala = false;
                     return;
                 }
-                DeschideBon(_bon.IdComanda, reload: true);
+                DeschideBon(_bon.IdComanda, true);
             }            
         }
 
@@ -495,7 +490,7 @@ namespace MarketLine.Forms
                 if (_currentGrupeGestiuniViewMode == GrupeGestiuniViewMode.None)
                 {
                     vistaRadioButton_ViewGrupa.Checked = true;
-                    _currentGrupeGestiuniViewMode = GrupeGestiuniViewMode.Groupped;
+                    _currentGrupeGestiuniViewMode = GrupeGestiuniViewMode.Grupe;
                 }
             }                
             if (ds_Data.GESTIUNI_SETARI.Rows.Count >= 2)
@@ -505,7 +500,7 @@ namespace MarketLine.Forms
                 if (_currentGrupeGestiuniViewMode == GrupeGestiuniViewMode.None)
                 {
                     vistaRadioButton_ViewGestiune.Checked = true;
-                    _currentGrupeGestiuniViewMode = GrupeGestiuniViewMode.Stores;
+                    _currentGrupeGestiuniViewMode = GrupeGestiuniViewMode.Gestiuni;
                 }
             }
 

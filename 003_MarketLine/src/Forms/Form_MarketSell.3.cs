@@ -7,13 +7,10 @@ using System.Linq;
 using System.Windows.Forms;
 using FirebirdSql.Data.FirebirdClient;
 using BaseLine.Classes;
-using ControlLibrary2015.Classes;
-using ControlLibrary2015.LongOperations.Classes;
 using ControlLibrary2015.Forms;
 using ControlLibrary2015.DESIGN;
 using CrystalDecisions.CrystalReports.Engine;
 using CashRegisters.Classes.Case;
-using CashRegisters.Classes.Global;
 using ControlLibrary2015.Buttons;
 using CrystalDecisions.Shared;
 using BaseLine.Datasets;
@@ -87,7 +84,7 @@ namespace MarketLine.Forms
                 bs_Clienti.RaiseListChangedEvents = true;
                 bs_Clienti.ResumeBinding();
             }
-            if (_bon != null && _bon.StareBon != StareComanda.NouaNesalvata)
+            if (_bon != null && _bon.StareBon != StareComanda.DeschisaOffLine)
             {
                 int idx = bs_Clienti.Find("cod", _bon.ClientBon.Cod);
                 if (idx > -1)
@@ -166,7 +163,7 @@ namespace MarketLine.Forms
 
             decimal totalPlata2 = TOTALPLATA();
 
-            if (_bon.StareBon == StareComanda.NouaSalvata)
+            if (_bon.StareBon == StareComanda.D)
             {
                 if (totalIncasat < totalPlata2 || totalPlata2 < 0)
                 {
@@ -292,7 +289,7 @@ namespace MarketLine.Forms
             vistaButtonBon.LookAndFeel.ButtonColor = DEFAULT_VALUES.DefaultButtonLook.LookAndFeel.ButtonColor;
             vistaButtonBon.LookAndFeel.CornerRadius = 0;
 
-            if (data_comanda.Date != System.DateTime.Now.Date && _bon.StareBon == StareComanda.NouaSalvata)
+            if (data_comanda.Date != System.DateTime.Now.Date && _bon.StareBon == StareComanda.D)
             {
                 vistaButtonBon.LookAndFeel.ButtonColor = Color.Orchid;
             }

@@ -7,7 +7,6 @@ using CashRegisters.Classes;
 using CrystalDecisions.Shared;
 using ControlLibrary2015;
 using ControlLibrary2015.Buttons;
-using ControlLibrary2015.Datasets;
 using ControlLibrary2015.DESIGN;
 using ControlLibrary2015.Firebird;
 using ControlLibrary2015.Forms;
@@ -32,7 +31,7 @@ namespace MarketLine.Forms
             _bon.IdComanda = int.Parse(globalShare.GetNextValue("id", "comenzi", fbTrans).ToString());
             _bon.NrComanda = int.Parse(globalShare.GetNextValue("nr_comanda", "comenzi", "cast(data_comanda as date)='" + DateTime.Now.ToString("dd.MM.yyyy") + "'", fbTrans).ToString());
             _bon.DataComanda = DateTime.Now;
-            _bon.StareBon = StareComanda.OPEN;
+            _bon.StareBon = StareComanda.D;
             _bon.CodOspatar = int.Parse(globalShare.currentUser.Cod);
             _bon.NumeOspatar = globalShare.currentUser.Denumire;
             _bon.NrFactura = "";
@@ -142,7 +141,7 @@ namespace MarketLine.Forms
                     }
                 }
             }
-            if (_bon.StareBon == StareComanda.INCASAT || _bon.StareBon == StareComanda.PROTOCOL)
+            if (_bon.StareBon == StareComanda.I || _bon.StareBon == StareComanda.P)
             {
                 if (globalShare.currentUser.ActionRights[EActionRights.AnularePrintmentIncompleta] == false)
                 {
@@ -152,7 +151,7 @@ namespace MarketLine.Forms
                 DialogResult drincasat = Form_MessageBox.Show("Bonul a fost incasat." + Environment.NewLine + "Sigur doriti sa continuati?",
                                                         globalShare.messageBoxTitle,
                                                         ControlLibrary2015.Forms.Form_MessageBox.MessageBoxButtons.YesNo,
-                                                        ESVGImage.question, Color.Crimson);
+                                                        ESVGImage.Question, Color.Crimson);
 
                 if (drincasat == DialogResult.No) { return; }
             }
@@ -161,7 +160,7 @@ namespace MarketLine.Forms
                 DialogResult dr = Form_MessageBox.Show("Operatia este ireversibila." + Environment.NewLine + "Sigur doriti sa anulati bonul?",
                                                          globalShare.messageBoxTitle,
                                                          ControlLibrary2015.Forms.Form_MessageBox.MessageBoxButtons.YesNo,
-                                                         ESVGImage.question, Color.Crimson);
+                                                         ESVGImage.Question, Color.Crimson);
                 if (dr == DialogResult.No)
                 {
                     return;
@@ -190,12 +189,12 @@ namespace MarketLine.Forms
                     modificareLocala = true;
                     fbCommLocal.ExecuteNonQuery();
                 }
-                _bon.StareBon = StareComanda.ANULAT;
+                _bon.StareBon = StareComanda.A;
                 DataRowView drvComanda = bs_Comenzi.Current as DataRowView;
                 drvComanda["valoare"] = VALOARE();
                 drvComanda["valoare_tva"] = TVA();
                 drvComanda["total"] = TOTALPLATA();
-                drvComanda["stare_comanda"] = StareComanda.ANULAT.ToString();
+                drvComanda["stare_comanda"] = StareComanda.A.ToString();
                 drvComanda.EndEdit();
                 fbCommLocal.CommandText = "UPDATE comenzi SET valoare=0,valoare_tva=0,total=0,stare_comanda='A' WHERE id=@id_comanda";
                 fbCommLocal.Parameters.Clear();
@@ -208,7 +207,7 @@ namespace MarketLine.Forms
                 ShowMainArticolePanel(panel_ArticoleVandute);
                 _bon.DataComanda = DateTime.Now;
                 _bon.NrComanda = -1;
-                _bon.StareBon = StareComanda.NONE;
+                _bon.StareBon = StareComanda.DeschisaOffLine;
                 ResetBon();
                 RefreshInformatiiComanda();
                 SetButtonStates();
@@ -252,7 +251,7 @@ namespace MarketLine.Forms
             _bon.IdComanda = 0;
             _bon.NrComanda = -1;
             _bon.DataComanda = DateTime.Now;
-            _bon.StareBon = StareComanda.NONE;
+            _bon.StareBon = StareComanda.DeschisaOffLine;
             _bon.CodOspatar = int.Parse(globalShare.currentUser.Cod);
             _bon.NumeOspatar = globalShare.currentUser.Denumire;
             _bon.ClientBon = new BaseLine.Classes.Client
@@ -294,14 +293,14 @@ namespace MarketLine.Forms
                 bonCurent.TextCustom.Text = TOTALPLATA().ToString("N2");
                 if (TOTALPLATA() < 0)
                 {
-                    vistaButton_Incasare.Text = _bon.StareBon != StareComanda.INCASAT ? "Stornare" : "Detalii" + Environment.NewLine + "stornare";
+                    vistaButton_Incasare.Text = _bon.StareBon != StareComanda.I ? "Stornare" : "Detalii" + Environment.NewLine + "stornare";
                     vistaButton_Incasare.LookAndFeel.ButtonColor = Color.Orchid;
                     bonCurent.LookAndFeel.ButtonColor = Color.Orchid;
                     btn_AnuleazaIncasare.Text = "Anuleaza" + Environment.NewLine + "stornare";
                 }
                 else
                 {
-                    if (_bon.StareBon == StareComanda.INCASAT || _bon.StareBon == StareComanda.INCASARE || _bon.StareBon == StareComanda.PROTOCOL)
+                    if (_bon.StareBon == StareComanda.I || _bon.StareBon == StareComanda.I || _bon.StareBon == StareComanda.P)
                     {
                         vistaButton_Incasare.Text = "Detalii" + Environment.NewLine + "incasare";
                         vistaButton_Incasare.TextCustom.Text = "";
@@ -325,25 +324,25 @@ namespace MarketLine.Forms
             }
             switch (_bon.StareBon) //STARE BON
             {
-                case StareComanda.NONE:
+                case StareComanda.DeschisaOffLine:
                     break;
-                case StareComanda.OPEN:
+                case StareComanda.D:
                     break;
-                case StareComanda.ANULAT:
+                case StareComanda.A:
                     bonCurent.Text += " (Anulat)";
                     break;
-                case StareComanda.PROTOCOL:
-                case StareComanda.INCASAT:
+                case StareComanda.P:
+                case StareComanda.I:
                 case StareComanda.STORNO:
                     switch (_bon.StareBon)
                     {
-                        case StareComanda.PROTOCOL:
+                        case StareComanda.P:
                             if (!bonCurent.Text.Contains("Protocol"))
                             {
                                 bonCurent.Text += " (Protocol)";
                             }
                             break;
-                        case StareComanda.INCASAT:
+                        case StareComanda.I:
                             if (!bonCurent.Text.Contains("Incasat"))
                             {
                                 bonCurent.Text += " (Incasat)";
@@ -391,7 +390,7 @@ namespace MarketLine.Forms
                     b_SgrArticol = ds_Data.COMENZI_DETALII.Any(x => x["id_sgr"].ToString() == drvArticol["id"].ToString());
                 }
             }
-            b_Incasare = _bon.StareBon == StareComanda.OPEN;
+            b_Incasare = _bon.StareBon == StareComanda.D;
             extendedDataGridView_Clienti.Enabled = !b_Factura;
             richTextBox_CautaClient.ReadOnly = b_Factura;
             vistaButton_AcceptClient.Enabled = !b_Factura;
@@ -401,15 +400,15 @@ namespace MarketLine.Forms
             vistaButton_StergeArticol.Enabled = (!b_Articol_Anulat) & b_Incasare & (!b_AvansIncasat) & (bs_ComenziDetalii.Count > 0);
             panel_ButoaneOperatiiArticol.Visible = (panel_ArticoleVandute.Visible && (vistaButton_ModificaArticol.Enabled || vistaButton_StergeArticol.Enabled || vistaButton_AdaugaCantitate.Enabled || vistaButton_ScadeCantitate.Enabled));
             btn_DetaliiAvans.Visible = b_Incasare && b_AvansIncasat;
-            flowLayoutPanel_FastCash.Enabled = _bon.StareBon == StareComanda.OPEN;
+            flowLayoutPanel_FastCash.Enabled = _bon.StareBon == StareComanda.D;
             flowLayoutPanel_FastCash.Visible = flowLayoutPanel_FastCash.Enabled;
             bool b_OperatieSpeciala = ds_Data.COMENZI_DETALII.Where(drArticolComanda => drArticolComanda.id_comanda_avans > 0 && drArticolComanda.ANULAT == 0).Any();
-            btn_AnuleazaIncasare.Visible = _bon.StareBon == StareComanda.INCASAT || _bon.StareBon == StareComanda.INCASARE;
-            vistaButton_Incasare.Enabled = _bon.StareBon != StareComanda.NONE;
+            btn_AnuleazaIncasare.Visible = _bon.StareBon == StareComanda.I || _bon.StareBon == StareComanda.I;
+            vistaButton_Incasare.Enabled = _bon.StareBon != StareComanda.DeschisaOffLine;
             vistaButton_Incasare.Visible = vistaButton_Incasare.Enabled;
-            vistaButton_AcceptIncasare.Visible = !ConfigGlobal.print_receipt_after_cashin && _bon.StareBon == StareComanda.OPEN && !b_OperatieSpeciala;
-            vistaButton_AcceptIncasareTiparireBon.Visible = _bon.StareBon == StareComanda.OPEN && !b_OperatieSpeciala;
-            vistaButton_Client.Enabled = _bon.StareBon != StareComanda.ANULAT;
+            vistaButton_AcceptIncasare.Visible = !ConfigGlobal.print_receipt_after_cashin && _bon.StareBon == StareComanda.D && !b_OperatieSpeciala;
+            vistaButton_AcceptIncasareTiparireBon.Visible = _bon.StareBon == StareComanda.D && !b_OperatieSpeciala;
+            vistaButton_Client.Enabled = _bon.StareBon != StareComanda.A;
             if (HasFactura)
             {
                 vistaButton_Client.Text = "Factura";
@@ -420,9 +419,9 @@ namespace MarketLine.Forms
                 vistaButton_Client.Text = "Client";
                 vistaButton_Client.TextCustom.Text = "(pentru factura) F7";
             }
-            vistaButton_TiparesteBon.Enabled = _bon.StareBon == StareComanda.INCASAT;
+            vistaButton_TiparesteBon.Enabled = _bon.StareBon == StareComanda.I;
             vistaButton_TiparesteBon.Visible = vistaButton_TiparesteBon.Enabled && !b_TipartitBon && TOTALPLATA() > 0;
-            toolStripMenuItemCustomText_RetiparesteBonFiscal.Visible = _bon.StareBon == StareComanda.INCASAT && b_TipartitBon;
+            toolStripMenuItemCustomText_RetiparesteBonFiscal.Visible = _bon.StareBon == StareComanda.I && b_TipartitBon;
             if (vistaButton_TiparesteBon.Enabled)
             {
                 if (b_TipartitBon)
@@ -436,7 +435,7 @@ namespace MarketLine.Forms
                     vistaButton_TiparesteBon.LookAndFeel.ButtonColor = Color.Orchid;
                 }
             }
-            vistaButton_Discount.Enabled = _bon.StareBon == StareComanda.OPEN && bs_ComenziDetalii.Count > 0 && panel_ArticoleVandute.Visible;
+            vistaButton_Discount.Enabled = _bon.StareBon == StareComanda.D && bs_ComenziDetalii.Count > 0 && panel_ArticoleVandute.Visible;
             vistaButton_Discount.Visible = vistaButton_Discount.Enabled;
         }
         private void ShowMainPanel(Panel panelToShow)

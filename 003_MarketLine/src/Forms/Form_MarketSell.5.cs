@@ -5,24 +5,14 @@ using System.Drawing;
 using System.Linq;
 using System.Media;
 using System.Windows.Forms;
-using BaseLine.APIClients;
-using BaseLine.APIHandlers;
 using BaseLine.Classes;
-using BaseLine.Datasets.DS_DataTableAdapters;
-using BaseLine.FileHandlers;
 using ControlLibrary2015;
 using ControlLibrary2015.Buttons;
 using ControlLibrary2015.Datagrids;
-using ControlLibrary2015.ExtensionMethods;
 using ControlLibrary2015.Firebird;
 using ControlLibrary2015.Forms;
 using FirebirdSql.Data.FirebirdClient;
-using ControlLibrary2015.PopUps;
-using BaseLine.Printing;
 using BaseLine.UserControls;
-using BaseLine.Classes.OptionFiscals;
-using MarketLine.Forms.SoftPOS;
-using SoftPOS.Maib.SDK;
 
 namespace MarketLine.Forms
 {

@@ -1,17 +1,13 @@
 using BaseLine.Classes;
 using BaseLine.Datasets;
-using BaseLine.Datasets.DS_DataTableAdapters;
 using BaseLine.Forms;
 using ControlLibrary2015;
 using ControlLibrary2015.Barcodes;
 using ControlLibrary2015.CheckBoxes;
 using ControlLibrary2015.ComboBoxes;
 using ControlLibrary2015.Datagrids;
-using ControlLibrary2015.Display;
 using ControlLibrary2015.Firebird;
 using ControlLibrary2015.Forms;
-using ControlLibrary2015.LabelControls;
-using ControlLibrary2015.Libraries;
 using ControlLibrary2015.TextBoxes;
 using FirebirdSql.Data.FirebirdClient;
 using System;
@@ -190,7 +186,7 @@ namespace MarketLine.Forms
       {
         Functions.OpenConnection(command.Connection);
         command.Transaction = command.Connection.BeginTransaction();
-        if (this._bon.IdComanda == 0 || this._bon.StareBon != StareComanda.IN_LUCRU)
+        if (this._bon.IdComanda == 0 || this._bon.StareBon != StareComanda.D)
         {
           this.DeschideBonNou(command.Transaction, false);
           flag2 = true;

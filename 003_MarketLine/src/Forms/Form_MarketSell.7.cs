@@ -3,24 +3,10 @@ using BaseLine.Classes;
 using BaseLine.Datasets;
 using ControlLibrary2015;
 using ControlLibrary2015.Buttons;
-using ControlLibrary2015.ModernGrid;
 using CashRegisters;
 using CrystalDecisions.Shared;
 using FirebirdSql.Data.FirebirdClient;
-using MarketLine.Commands;
-using MarketLine.Enums;
-using MarketLine.Forms.Rapoarte;
-using MarketLine.MarketLineOnline;
 using MarketLine.Properties;
-using MarketLine.ReceptionForm;
-using MarketLine.Reports;
-using MarketLine.Server.WebSale;
-using MarketLine.ViewModels;
-using Model;
-using Model.EmagModel;
-using Model.MarketModel;
-using Remoting;
-using Servicii_Comenzi_PF.Wcf_Comenzi_PF;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -127,7 +113,7 @@ namespace MarketLine.Forms
             bool articoleAvans = ds_Data.COMENZI_DETALII
                 .Where(drArticolComanda => drArticolComanda.id_comanda_avans > 0 && drArticolComanda.ANULAT == 0)
                 .Any();
-            vistaButton_IncaseazaAvans.Visible = showAvans && _bon.StareBon == StareComanda.ComandaNoua && (restDePlata < 0 || articoleAvans);
+            vistaButton_IncaseazaAvans.Visible = showAvans && _bon.StareBon == StareComanda.D && (restDePlata < 0 || articoleAvans);
         }
 
         private void CalculeazaSumePosibileIncasare()
@@ -286,7 +272,7 @@ namespace MarketLine.Forms
 
         private void vsButton_Click(object sender, EventArgs e)
         {
-            if (_bon.StareBon == StareComanda.ComandaNoua)
+            if (_bon.StareBon == StareComanda.D)
             {
                 foreach (DataRow drPayment in ds_Tables.incasari.Rows)
                 {

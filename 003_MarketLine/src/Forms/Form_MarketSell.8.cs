@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using ControlLibrary2015;
 using ControlLibrary2015.Forms;
-using ControlLibrary2015.DataGridViewDetailHelpers;
 using FirebirdSql.Data.FirebirdClient;
 using BaseLine.Classes;
 using BaseLine.Datasets;
@@ -18,7 +17,6 @@ using System.Drawing.Printing;
 using CashRegisters.Classes;
 using CashRegisters.Classes.Case;
 using System.Data.Common;
-using ControlLibrary2015.ExceptionHandlers;
 
 namespace MarketLine.Forms
 {
@@ -31,19 +29,19 @@ namespace MarketLine.Forms
                 return false;
             }
 
-            if (articolAvans == null && _bon.StareBon == StareComanda.NEINCASATABON)
+            if (articolAvans == null && _bon.StareBon == StareComanda.D)
             {
                 Form_MessageBox.Show("Bonul nu fost incasat." + Environment.NewLine + " Incasati bonul inainte de tiparirea bonului fiscal.");
                 return false;
             }
 
-            if (_bon.StareBon == StareComanda.INCASATA_PRIN_PROTOCOL)
+            if (_bon.StareBon == StareComanda.P)
             {
                 Form_MessageBox.Show("Vanzarea a fost incasata prin protocol." + Environment.NewLine + " Nu poate fi tiparit bonul fiscal.");
                 return false;
             }
 
-            if (_bon.StareBon == StareComanda.INCASATA_ALTE_MODALITATI_PLATA)
+            if (_bon.StareBon == StareComanda.M)
             {
                 Form_MessageBox.Show("Bonul a fost incasata prin alte modalitati de plata." + Environment.NewLine + " Nu poate fi tiparit bonul fiscal.");
                 return false;
@@ -301,7 +299,7 @@ namespace MarketLine.Forms
                 DeschideBon();
                 CitesteNomenclatoare();                
                 CitesteArticoleFirebird(true);
-                if (_currentArticoleViewMode == ArticoleViewMode.Grupe)
+                if (_currentArticoleViewMode == ArticoleViewMode.ButtonView)
                 {
                     arboreGrupe.Clear();
                     AfiseazaGrupe();
@@ -329,7 +327,7 @@ namespace MarketLine.Forms
         {
             ClearReportCache();
             globalShare.RapoarteSetari[ReportType.NotaComanda].LoadSettings();
-            CitesteClienti(maintainSelectedClient: false);
+            CitesteClienti(false);
             AfiseazaNotaPlata();
         }
 
@@ -363,7 +361,7 @@ namespace MarketLine.Forms
             }
 
             vistaButton_BonuriDeschise.Visible = flowLayoutPanel_BonuriDeschise.Controls.Count >= 8;
-            if (flowLayoutPanel_BonuriDeschise.Controls.Count == 1 && _bon.StareBon != StareComanda.NEINCASATABON)
+            if (flowLayoutPanel_BonuriDeschise.Controls.Count == 1 && _bon.StareBon != StareComanda.D)
             {
                 flowLayoutPanel_BonuriDeschise.Controls.Clear();
             }
@@ -394,7 +392,7 @@ namespace MarketLine.Forms
                 string denumire = selectedRow["denumire_articol"].ToString().Trim();
                 bool isAnulat = Functions.ParseBoolObject(selectedRow["anulat"]);
                 bool isDiscountAdaos = (denumire == "DISCOUNT" || denumire.StartsWith("DISCOUNT CLIENT") || denumire == "ADAOS");
-                bool isStareBonDiferitaDeNeincasatBon = (_bon.StareBon != StareComanda.NEINCASATABON);
+                bool isStareBonDiferitaDeNeincasatBon = (_bon.StareBon != StareComanda.D);
                 form_Discount.vistaRadioButton_Discount_Articol.Enabled = (!isAnulat && !isDiscountAdaos && !isStareBonDiferitaDeNeincasatBon);
                 if (!form_Discount.vistaRadioButton_Discount_Articol.Enabled)
                 {

@@ -8,28 +8,17 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ControlLibrary2015;
 using ControlLibrary2015.Buttons;
-using ControlLibrary2015.CompositeControls.ImageViewer;
-using ControlLibrary2015.DataGridViewComboBox;
-using ControlLibrary2015.DataGridViewColumns;
-using ControlLibrary2015.DataSource;
-using ControlLibrary2015.Events;
 using ControlLibrary2015.Forms;
 using ControlLibrary2015.Menus;
-using ControlLibrary2015.Rendering;
 using ControlLibrary2015.UserControls;
 using BaseLine.Classes;
-using BaseLine.Classes.AutomataEvents;
 using BaseLine.Classes.Rapoarte;
 using BaseLine.Datasets;
-using BaseLine.Classes.Permission;
 using BaseLine.Forms;
-using BaseLine.Functions_and_Structures;
 using BaseLine.UserControls;
 using Application = System.Windows.Forms.Application;
 using CashRegisters;
 using static ControlLibrary2015.Forms.Form_MessageBox;
-using static ControlLibrary2015.TabControls.CustomUserControl.TabPage;
-using BaseLine.Functions_and_Structures.SQL;
 using static BaseLine.Datasets.DS_Tables;
 using FirebirdSql.Data.FirebirdClient;
 
@@ -47,9 +36,9 @@ namespace MarketLine.Forms
                 CitesteClienti(false);
                 return;
             }
-            if (this._bon.StareBon == StareComanda.Servita ||
-                this._bon.StareBon == StareComanda.Prepata ||
-                this._bon.StareBon == StareComanda.Comandat)
+            if (this._bon.StareBon == StareComanda.I ||
+                this._bon.StareBon == StareComanda.I ||
+                this._bon.StareBon == StareComanda.I)
             {
                 Form_AfiseazaIncasare form_AfiseazaIncasare = new Form_AfiseazaIncasare(this._bon.IdComanda, this._bon.NrComanda, this._bon.DataComanda, false);
                 form_AfiseazaIncasare.ShowDialog(this);
@@ -63,19 +52,19 @@ namespace MarketLine.Forms
                 }
                 return;
             }
-            if (this._bon.StareBon == StareComanda.Cant &&
+            if (this._bon.StareBon == StareComanda.D &&
                 !globalShare.currentUser.RequestRight(EActionRights.Accesare_Plata, "Incasare bon " + this._bon.NrComanda.ToString()))
             {
                 return;
             }
-            if (this._bon.StareBon == StareComanda.Cant)
+            if (this._bon.StareBon == StareComanda.D)
             {
                 globalShare._customerDisplay.ShowText("TOTAL", "", "", TOTALPLATA().ToString("N2"));
             }
             bool avans = ds_Data.COMENZI_DETALII.Where(drArticolComanda => drArticolComanda.id_comanda_avans > 0 && drArticolComanda.ANULAT == 0).Any();
             if (avans && TOTALPLATA() == 0)
             {
-                if (Form_MessageBox.Show("Comanda a fost incasata integral. Aceasta operatie va inchide comanda.\r\nDoriti sa continuati?", "Confirmare inchidere vanzare", Form_MessageBox.MessageBoxButtons.OkCancel, Form_MessageBox.MessageBoxDefaultButton.Button2, ESVGImage.Question) == DialogResult.No)
+                if (Form_MessageBox.Show("Comanda a fost incasata integral. Aceasta operatie va inchide comanda.\r\nDoriti sa continuati?", "Confirmare inchidere vanzare", Form_MessageBox.MessageBoxButtons.OKCancel, Form_MessageBox.MessageBoxDefaultButton.Button2, ESVGImage.Question) == DialogResult.No)
                 {
                     return;
                 }
@@ -105,7 +94,7 @@ namespace MarketLine.Forms
                     Form_MessageBox.Show("Comanda nu a putut fi inchisa.\r\nLipsesc incasarile avansurilor.", ESVGImage.Warning_Yellow);
                     return;
                 }
-                drCurent["stare_comanda"] = StareComanda.Servita;
+                drCurent["stare_comanda"] = StareComanda.I;
                 drCurent.EndEdit();
                 dataCommand.Parameters.Clear();
                 this.modificareLocala = true;
@@ -122,7 +111,7 @@ namespace MarketLine.Forms
                 SetButtonStates();
                 return;
             }
-            if (this._bon.StareBon == StareComanda.Cant && (rapid && !forceFullOptions) && !avans)
+            if (this._bon.StareBon == StareComanda.D && (rapid && !forceFullOptions) && !avans)
             {
                 DialogResult result;
                 string modalitateaPlataSelectata;
@@ -181,7 +170,7 @@ namespace MarketLine.Forms
         }
         private void IncasareRapidaComanda(string modalitatePlata, decimal suma, bool confirmaTiparireBon = true)
         {
-            if (this._bon.StareBon == StareComanda.Cant)
+            if (this._bon.StareBon == StareComanda.D)
             {
                 this.ds_Tables.incasari.Clear();
                 this.ds_Tables.incasari.AddincasariRow(-1, this._bon.IdComanda, DateTime.Now, int.Parse(globalShare.currentUser.Cod), -1, modalitatePlata, suma, "", suma, modalitatePlata == "NUMERAR");
@@ -196,7 +185,7 @@ namespace MarketLine.Forms
             {
                 flag = this.TiparesteBonFiscal(confirmaTiparireBon);
             }
-            else if (modalitatePlata.ToUpper() == "NUMERAR" && Form_MessageBox.Show(this, "Doriti scoaterea sumei din sertarul casei de marcat?", "Stornare", Form_MessageBox.MessageBoxButtons.OkCancel, Form_MessageBox.MessageBoxDefaultButton.Button2, ESVGImage.Question, Color.Red) == DialogResult.Yes)
+            else if (modalitatePlata.ToUpper() == "NUMERAR" && Form_MessageBox.Show(this, "Doriti scoaterea sumei din sertarul casei de marcat?", "Stornare", Form_MessageBox.MessageBoxButtons.OKCancel, Form_MessageBox.MessageBoxDefaultButton.Button2, ESVGImage.Question, Color.Red) == DialogResult.Yes)
             {
                 TaskResult taskRez = this.casaMarcat.ScoateSuma(Math.Abs(this.TOTALPLATA()), "storno bon " + this._bon.NrComanda + "/" + this._bon.DataComanda.ToString("dd.MM.yyyy"));
                 flag = taskRez.Success;
@@ -230,7 +219,7 @@ namespace MarketLine.Forms
             {
                 globalShare.RapoarteSetari[ReportType.Factura].LoadSettings();
                 this.PrepareRaportFactura(false);
-                this.AfiseazaFacturaComanda(ReportType.Factura);
+                this.AfiseazaFacturaComanda(ReportType.Factura, false);
             }
             else
             {

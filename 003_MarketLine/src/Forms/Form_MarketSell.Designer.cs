@@ -1,6 +1,5 @@
 namespace MarketLine.Forms
 {
-    using Data.TableAdapters;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

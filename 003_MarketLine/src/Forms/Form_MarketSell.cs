@@ -18,7 +18,6 @@ using ControlLibrary2015.TextBoxes;
 using System.Linq.Expressions;
 using ControlLibrary2015.ComboBoxes;
 using ControlLibrary2015;
-using BaseLine.Reports;
 using CrystalDecisions.Shared;
 
 namespace MarketLine.Forms

@@ -1,28 +1,17 @@
 using BaseLine;
 using BaseLine.Classes;
-using BaseLine.Classes.AMEF;
-using BaseLine.Classes.DownloadFile;
-using BaseLine.Classes.JSon;
-using BaseLine.Classes.LocalStorage.Classes;
 using BaseLine.Classes.Rapoarte;
 using BaseLine.Classes.SAGA;
-using BaseLine.Classes.StatementPool;
 using BaseLine.CommonReports;
 using BaseLine.Datasets;
-using BaseLine.ObiecteCashRegisters.Printer;
 using BaseLine.DATABASES;
-using BaseLine.Datasets.DS_ReportsTableAdapters;
-using BaseLine.DATABASES.Classes;
-using BaseLine.DATABASES.Helpers;
 using ControlLibrary2015;
 using ControlLibrary2015.CrystalReports;
 using ControlLibrary2015.Datagrids;
 using ControlLibrary2015.Forms;
 using ControlLibrary2015.TabControls;
-using ExportToExcel;
 using FirebirdSql.Data.FirebirdClient;
 using Newtonsoft.Json;
-using OfflineApp;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -31,23 +20,13 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using SQLite.Helpers;
-using BaseLine.Classes.SAGA.BD_LIVE;
-using ControlLibrary2015.Classes;
 using CrystalDecisions.CrystalReports.Engine;
 using BaseLine.UserControls;
 using static System.Double;
-using ControlLibrary2015.Forms.CustomWinForms;
-using BaseLine.Classes.SAGA.IN;
-using BaseLine.Classes.SAGA.BF;
 using Newtonsoft.Json.Serialization;
-using BaseLine.Classes.SAGA.H;
 using CrystalDecisions.Shared;
-using ControlLibrary2015.Tabs;
 using ControlLibrary2015.TabControls.CustomUserControl;
 using BaseLine.Forms;
-using BaseLine.Classes.SAGA.BD_LIVE.IN;
-using BaseLine.Classes.SAHandler;
 
 namespace MarketLine.Forms
 {
@@ -135,7 +114,7 @@ namespace MarketLine.Forms
 
         private void GenereazaFactura()
         {
-            if (_bon.StareBon == StareComanda.Deschis)
+            if (_bon.StareBon == StareComanda.D)
             {
                 Form_MessageBox.Show("Pentru a genera factura trebuie sa inchideti bonul.", ESVGImage.status_warning);
                 return;
@@ -185,7 +164,7 @@ namespace MarketLine.Forms
                 .GroupBy(incasare => new { ModalitatePlata = incasare.mod_plata, Data = incasare.data.Date })
                 .Select(g => new Incasare() { Incasari = g.Select(a => (DataRow)a).ToList(), ModalitatePlata = g.Key.ModalitatePlata, Valoare = g.Sum(x => x.valoare), Data = g.Key.Data }).ToList();
 
-            if (factura.GenereazaFactura(globalShare.firmaSaga))
+            if (factura.GenereazaFactura(globalShare.firmaSaga).Success)
             {
                 ds_Data.COMENZI.AcceptChanges();
                 bs_Comenzi.ResetCurrentItem();

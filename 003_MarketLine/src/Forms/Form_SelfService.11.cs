@@ -12,11 +12,7 @@ using BaseLine.UserControls;
 using ControlLibrary2015;
 using ControlLibrary2015.Buttons;
 using ControlLibrary2015.Buttons.Classes;
-using ControlLibrary2015.Scrolls;
 using ControlLibrary2015.RadioButtons;
-using ControlLibrary2015.Panels;
-using ControlLibrary2015.DataGrids;
-using MarketLine.Rapoarte;
 using MarketLine.Classes;
 
 
@@ -288,7 +284,7 @@ namespace MarketLine.Forms
             {
                 if (rdb == vistaButton_ButtonView)
                 {
-                    _viewMode = ArticoleViewMode.AsButtons;
+                    _viewMode = ArticoleViewMode.ButtonView;
                     ShowMainArticolePanel(panel_ArticoleButtonView);
 
                     CalculeazaDetaliiAfisare();
@@ -316,7 +312,7 @@ namespace MarketLine.Forms
                 }
                 else
                 {
-                    _viewMode = ArticoleViewMode.AsList;
+                    _viewMode = ArticoleViewMode.ListView;
                     ShowMainArticolePanel(panel_ArticoleListView);
 
                     if (ds_Data.ARTICOLE.Count == 0)
@@ -338,7 +334,7 @@ namespace MarketLine.Forms
 
         private void vistaButton_Vinde_Click(object sender, EventArgs e)
         {
-            if (_viewMode == ArticoleViewMode.AsButtons)
+            if (_viewMode == ArticoleViewMode.ButtonView)
             {
                 if (SelectedArticol == null)
                 {

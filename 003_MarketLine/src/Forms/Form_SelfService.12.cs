@@ -103,7 +103,7 @@ namespace MarketLine.Forms
         {
             if (_bon.IdComanda == 0) { return; }
 
-            if (_bon.StareBon != StareComanda.DESCHISA)
+            if (_bon.StareBon != StareComanda.D)
             {
                 Form_MessageBox.Show("Bonul nu este deschis.", ESVGImage.attention_sign_svgrepo_com);
                 return;
@@ -168,7 +168,7 @@ namespace MarketLine.Forms
         {
             if (int.Parse(e.RowView["id"].ToString()) > 0)
             {
-                e.DrawMode = ControlLibrary2015.Datagrids.DrawingMode.Custom;
+                e.DrawMode = ControlLibrary2015.Datagrids.DrawingMode.CustomColor;
                 e.DrawColor = Color.Gainsboro;
             }
         }
@@ -426,19 +426,19 @@ namespace MarketLine.Forms
                     }
                 }
 
-                string stareComanda = StareComanda.INCASATA.ToString();
+                string stareComanda = StareComanda.I.ToString();
 
                 if (isProtocol == true)
                 {
-                    stareComanda = StareComanda.PROTOCOL.ToString();
+                    stareComanda = StareComanda.P.ToString();
                 }
                 else if (isAlteModalitatiPlata == true)
                 {
-                    stareComanda = StareComanda.ALTE_MODALITATI.ToString();
+                    stareComanda = StareComanda.M.ToString();
                 }
                 else
                 {
-                    stareComanda = StareComanda.INCASATA.ToString();
+                    stareComanda = StareComanda.I.ToString();
                 }
                 drView["data_incasare"] = DB_NOW_TRANSACTION;
                 drView["stare_comanda"] = stareComanda;
@@ -496,7 +496,7 @@ namespace MarketLine.Forms
                 return success;
             }
 
-            if (_bon.StareBon == StareComanda.DESCHISA)
+            if (_bon.StareBon == StareComanda.D)
             {
                 articoleComanda = (ds_Data.COMENZI_DETALII.Where(articol => articol.COMANDAT == 0 && articol.ANULAT == 0 && (articol.DENUMIRE_ARTICOL != "DISCOUNT" && !articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT CLIENT"))
                                                                 && articol.DENUMIRE_ARTICOL != "ADAOS").ToList());
@@ -508,7 +508,7 @@ namespace MarketLine.Forms
                 Incaseaza();
             }
 
-            if (_bon.StareBon == StareComanda.INCASATA)
+            if (_bon.StareBon == StareComanda.I)
             {
                 success = TiparesteBonFiscal(false);
             }

@@ -9,17 +9,11 @@ using System.IO.Ports;
 using System.Linq;
 using System.Windows.Forms;
 using BaseLine.Classes;
-using BaseLine.Classes.Anaf;
-using BaseLine.Classes.Helpers;
 using BaseLine.Classes.Rapoarte;
 using BaseLine.Classes.SAGA;
 using BaseLine.CommonReports;
 using BaseLine.DATABASES;
 using BaseLine.Datasets;
-using BaseLine.Datasets.DS_DataTableAdapters;
-using BaseLine.Datasets.DS_Reports;
-using BaseLine.Datasets.DS_Saga;
-using BaseLine.Datasets.DS_Saga.SAGA001TableAdapters;
 using BaseLine.Forms;
 using BaseLine.UserControls;
 using CashRegisters;
@@ -78,7 +72,7 @@ namespace MarketLine.Forms
 		{
 			#region Verific datele
 
-			if (_bon.StareBon == StareComanda.Deschisa)
+			if (_bon.StareBon == StareComanda.D)
 			{
 				Form_MessageBox.Show(
 					"Pentru a genera factura trebuie sa inchideti bonul.",
@@ -139,7 +133,7 @@ namespace MarketLine.Forms
 								select new Incasare { Incasari = (from a in g select (DataRow)a).ToList(), ModalitatePlata = g.Key.ModalitatePlata, Valoare = (from x in g select x.valoare).Sum(), Data = g.Key.Data }).ToList();
 
 			// generez factura fizica
-			if (factura.GenereazaFactura(globalShare.firmaSaga))
+			if (factura.GenereazaFactura(globalShare.firmaSaga).Success)
 			{
 				// accept modificarile pe date
 				ds_Data.COMENZI.AcceptChanges();
@@ -423,7 +417,7 @@ namespace MarketLine.Forms
 		{
 			if (!Functions.ParseBoolObject(e.RowView["b_tiparit"]) && e.RowView["stare_comanda"].ToString() != "A")
 			{
-				e.DrawMode = DrawingMode.ThreeColors;
+				e.DrawMode = DrawingMode.DrawAll;
 				e.SelectionColor = Color.Pink;
 				e.CurrentCellSelectionColor = e.SelectionColor;
 				e.DrawColor = Color.MistyRose;
@@ -438,7 +432,7 @@ namespace MarketLine.Forms
 			}
 
 			vistaButton_Bonuri.Visible = true;
-			vistaButton_OperatiiSpeciale.LookAndFeel.BorderStyle = BorderStyles.BROrder;
+			vistaButton_OperatiiSpeciale.LookAndFeel.BorderStyle = BorderStyles.Window;
 			DataRowView row = extendedDataGridView_Istoric.SelectedRows[0].DataBoundItem as DataRowView;
 			ShowMainArticolePanel(panel_ArticoleVandute);
 

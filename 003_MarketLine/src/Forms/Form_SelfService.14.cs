@@ -4,6 +4,7 @@ using System.Data;
 using FirebirdSql.Data.FirebirdClient;
 using System.Drawing;
 
+using CashRegisters.Classes.Case;
 using ControlLibrary2015;
 
 using ControlLibrary2015.Menus;
@@ -11,7 +12,7 @@ using ControlLibrary2015.Buttons;
 using ControlLibrary2015.Datagrids;
 using ControlLibrary2015.UserControls;
 using ControlLibrary2015.CrystalReports;
-using ControlLibrary2015.Charts;
+using ControlLibrary2015.DateTimePickers;
 using ControlLibrary2015.TabControls;
 using ControlLibrary2015.Forms;
 using ControlLibrary2015.TextBoxes;

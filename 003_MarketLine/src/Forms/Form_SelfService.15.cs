@@ -7,7 +7,6 @@ using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using FirebirdSql.Data.FirebirdClient;
 using ControlLibrary2015.Datagrids;
-using ControlLibrary2015.Datasets;
 
 namespace MarketLine.Forms
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using AdvancedDataGridView;
-using ControlLibrary;
 using MarketLine.Classes;
 
 namespace MarketLine.Forms

@@ -1,8 +1,5 @@
 using BaseLine.Classes;
-using BaseLine.Database;
-using BaseLine.WorkingwithVat2014;
 using ControlLibrary2015;
-using ControlLibrary2015.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -12,20 +9,13 @@ using System.Linq;
 using System.Windows.Forms;
 using BaseLine.Datasets;
 using ControlLibrary2015.Firebird;
-using ControlLibrary2015.Printing.Labels;
 using FirebirdSql.Data.FirebirdClient;
-using ControlLibrary2015.Controls;
 using ControlLibrary2015.UserControls;
-using ControlLibrary2015.FiscalPrinters;
 using System.Net.Sockets;
 using System.Media;
 using CashRegisters.Classes.Case;
 using CashRegisters.Classes;
-using CashRegisters.Documents;
 using System.Drawing.Printing;
-using BaseLine.Datasets.DS_DataTableAdapters;
-using CashRegisters.Printing;
-using CashRegisters.Messages;
 using CashRegisters.Forms;
 
 namespace MarketLine.Forms
@@ -177,7 +167,7 @@ namespace MarketLine.Forms
                     // adaug cant
                     case Keys.F11:
                         {
-                            if (_bon.StareBon != StareComanda.Deschisa)
+                            if (_bon.StareBon != StareComanda.D)
                             {
                                 return;
                             }
@@ -190,7 +180,7 @@ namespace MarketLine.Forms
                     // scad cant
                     case Keys.F12:
                         {
-                            if (_bon.StareBon != StareComanda.Deschisa)
+                            if (_bon.StareBon != StareComanda.D)
                             {
                                 return;
                             }
@@ -548,7 +538,7 @@ namespace MarketLine.Forms
             }
 
 
-            if (_bon != null && _bon.StareBon != StareComanda.NuExistaInBD)
+            if (_bon != null && _bon.StareBon != StareComanda.DeschisaOffLine)
             {
                 int index = bs_Clienti.Find("cod", _bon.ClientBon.Cod);
                 if (index > -1)
@@ -606,7 +596,7 @@ namespace MarketLine.Forms
             decimal totalIncasat = ds_Tables.incasari.Select(incasare => incasare.valoare).DefaultIfEmpty(0).Sum();
             decimal totalPlata = TOTALPLATA();
 
-            if (_bon.StareBon == StareComanda.Deschisa && totalIncasat < totalPlata)
+            if (_bon.StareBon == StareComanda.D && totalIncasat < totalPlata)
             {
                 foreach (ModalitatePlata MP in globalShare.CasaMarcat.BindingListModalitatiPlata)
                 {

@@ -11,9 +11,7 @@ using ControlLibrary2015.Datagrids;
 using MarketLine.Properties;
 using MarketLine.Classes;
 using BaseLine.Classes;
-using BaseLine.Functions;
 using BaseLine.Forms;
-using ControlLibrary2015.Collision;
 using BaseLine.Datasets;
 using System.Drawing.Printing;
 using ControlLibrary2015.SVG;
@@ -53,7 +51,7 @@ namespace MarketLine.Forms
             {
                 this.vistaButton_Bonuri.Visible = true;
                 // imi trebuie patratul de foaie pe buton
-                this.vistaButton_OperatiiSpeciale.LookAndFeel.BorderStyle = ControlLibrary2015.Buttons.BorderStyles.bsUL;
+                this.vistaButton_OperatiiSpeciale.LookAndFeel.BorderStyle = ControlLibrary2015.Buttons.BorderStyles.TopLeft;
                 bonCurent = this.contextMenuStrip_Bonuri.Items[this.contextMenuStrip_Bonuri.Items.Count - 1] as ControlLibrary2015.Menus.ToolStripMenuItemCustomText;
             }
             else
@@ -290,7 +288,7 @@ namespace MarketLine.Forms
             _bon.IdComanda = int.Parse(globalShare.GetNextValue("id", "comenzi", fbTrans).ToString());
             _bon.NrComanda = int.Parse(globalShare.GetNextValue("nr_comanda", "comenzi", "cast(data_comanda as date)='" + DateTime.Now.ToString("dd.MM.yyyy") + "'", fbTrans).ToString());
             _bon.DataComanda = DateTime.Now;
-            _bon.StareBon = StareComanda.Deschisa;
+            _bon.StareBon = StareComanda.D;
             _bon.CodOspatar = int.Parse(globalShare.currentUser.Cod);
             _bon.NumeOspatar = globalShare.currentUser.Denumire;
             _bon.NrFactura = "";
@@ -394,7 +392,7 @@ namespace MarketLine.Forms
                 }
             }
             
-            if (_bon.StareBon == StareComanda.SimpleIncasare || _bon.StareBon == StareComanda.Completare)
+            if (_bon.StareBon == StareComanda.I || _bon.StareBon == StareComanda.I)
             {
                 if (!globalShare.currentUser.ActionRights[EActionRights.Anulare_Incasare])
                 {
@@ -438,12 +436,12 @@ namespace MarketLine.Forms
                     modificareLocala = true;
                     mycmd.ExecuteNonQuery();
                 }
-                this._bon.StareBon = StareComanda.Anulata;
+                this._bon.StareBon = StareComanda.A;
                 DataRowView drvcom = bs_Comenzi.Current as DataRowView;
                 drvcom["valoare"] = VALOARE();
                 drvcom["valoare_tva"] = TVA();
                 drvcom["total"] = TOTALPLATA();
-                drvcom["stare_comanda"] = StareComanda.Anulata.ToString();
+                drvcom["stare_comanda"] = StareComanda.A.ToString();
                 drvcom.EndEdit();
                 mycmd.CommandText = "UPDATE comenzi SET valoare=0,valoare_tva=0,total=0,stare_comanda='A' WHERE id=@id_comanda";
                 mycmd.Parameters.Clear();
@@ -458,7 +456,7 @@ namespace MarketLine.Forms
 
                 _bon.DataComanda = DateTime.Now;
                 _bon.NrComanda = -1;
-                _bon.StareBon = StareComanda.Necunoscuta;
+                _bon.StareBon = StareComanda.DeschisaOffLine;
 
                 ResetBon();
                 RefreshInformatiiComanda();
@@ -499,7 +497,7 @@ namespace MarketLine.Forms
             _bon.IdComanda = 0;
             _bon.NrComanda = -1;
             _bon.DataComanda = DateTime.Now;
-            _bon.StareBon = StareComanda.Necunoscuta;
+            _bon.StareBon = StareComanda.DeschisaOffLine;
             _bon.CodOspatar = int.Parse(globalShare.currentUser.Cod);
             _bon.NumeOspatar = globalShare.currentUser.Denumire;
             _bon.ClientBon = new Client();

@@ -9,7 +9,6 @@ using ControlLibrary2015.Forms;
 using FirebirdSql.Data.FirebirdClient;
 using MarketLine.Classes;
 using MarketLine.Forms;
-using MarketLine.Reports;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -35,33 +34,33 @@ namespace MarketLine.Forms
                 this.Text = this._bon.NumeOspatar;
             }
             Label lb_Bon = this.lbl_Bon;
-            string str = (this._bon.StareBon != StareComanda.None ? string.Concat(string.Concat("Bon nr. ", this._bon.NrComanda.ToString().Trim()), Environment.NewLine, this._bon.DataComanda.ToString("dd.MM.yyyy")) : "");
+            string str = (this._bon.StareBon != StareComanda.DeschisaOffLine ? string.Concat(string.Concat("Bon nr. ", this._bon.NrComanda.ToString().Trim()), Environment.NewLine, this._bon.DataComanda.ToString("dd.MM.yyyy")) : "");
             lb_Bon.Text = str;
             this.lbl_Client.Text = this._bon.ClientBon.Denumire;
             switch (this._bon.StareBon)
             {
-                case StareComanda.None:
+                case StareComanda.DeschisaOffLine:
                     {
                         this.lbl_TotalPlata.Text = "";
                         break;
                     }
-                case StareComanda.Comanda:
+                case StareComanda.D:
                     {
                         this.lbl_TotalPlata.Text = string.Concat(this.TOTALPLATA().ToString("N2"), " RON");
                         bonCurent.TextCustom.Text = string.Concat(this.TOTALPLATA().ToString("N2").Trim(), " RON");
                         break;
                     }
-                case StareComanda.Anulata:
+                case StareComanda.A:
                     {
                         this.lbl_TotalPlata.Text = string.Concat(this.TOTALPLATA().ToString("N2"), " RON (Anulat)");
                         break;
                     }
-                case StareComanda.IncasatAvize:
+                case StareComanda.P:
                     {
                         this.lbl_TotalPlata.Text = string.Concat(this.TOTALPLATA().ToString("N2"), " RON (Incasat prin protocol)");
                         break;
                     }
-                case StareComanda.Incasata:
+                case StareComanda.I:
                     {
                         this.lbl_TotalPlata.Text = string.Concat(this.TOTALPLATA().ToString("N2"), " RON (Incasat)");
                         break;
@@ -93,7 +92,7 @@ namespace MarketLine.Forms
                 db_nrfactura = (drvComanda["nr_factura"].ToString() != string.Empty);
                 tiparit = Functions.ParseBoolObject(drvComanda["b_tiparit"]);
             }
-            db_DISABLE = this._bon.StareBon != StareComanda.Comanda;
+            db_DISABLE = this._bon.StareBon != StareComanda.D;
             this.extendedDataGridView_Clienti.Enabled = !db_nrfactura;
             this.richTextBox_CautaClient.ReadOnly = db_nrfactura;
             this.vistaButton_AcceptClient.Enabled = !db_nrfactura;
@@ -102,17 +101,17 @@ namespace MarketLine.Forms
             this.vistaButton_ScadeCantitate.Enabled = (anulat || db_DISCOUNT || db_DISABLE ? false : this.bs_ComenziDetalii.Count > 0);
             this.vistaButton_StergeArticol.Enabled = (anulat || db_DISABLE ? false : this.bs_ComenziDetalii.Count > 0);
             this.panel_ButoaneOperatiiArticol.Visible = (!this.panel_ArticoleVandute.Visible || !this.vistaButton_ModificaArticol.Enabled && !this.vistaButton_StergeArticol.Enabled && !this.vistaButton_AdaugaCantitate.Enabled && !this.vistaButton_ScadeCantitate.Enabled ? false : true);
-            this.flowLayoutPanel_FastCash.Enabled = this._bon.StareBon == StareComanda.Comanda;
+            this.flowLayoutPanel_FastCash.Enabled = this._bon.StareBon == StareComanda.D;
             this.flowLayoutPanel_FastCash.Visible = this.flowLayoutPanel_FastCash.Enabled;
-            this.btn_AnuleazaIncasare.Visible = (this._bon.StareBon == StareComanda.Incasata || this._bon.StareBon == StareComanda.IncasataFactura);
-            this.vistaButton_Incasare.Enabled = (this._bon.StareBon == StareComanda.None || this.TOTALPLATA() == decimal.Zero ? false : true);
+            this.btn_AnuleazaIncasare.Visible = (this._bon.StareBon == StareComanda.I || this._bon.StareBon == StareComanda.I);
+            this.vistaButton_Incasare.Enabled = (this._bon.StareBon == StareComanda.DeschisaOffLine || this.TOTALPLATA() == decimal.Zero ? false : true);
             this.vistaButton_Incasare.Visible = this.vistaButton_Incasare.Enabled;
-            this.vistaButton_AcceptIncasare.Enabled = this._bon.StareBon == StareComanda.Comanda;
+            this.vistaButton_AcceptIncasare.Enabled = this._bon.StareBon == StareComanda.D;
             this.vistaButton_AcceptIncasareTiparireBon.Enabled = this._bon.NrFactura == string.Empty;
-            this.vistaButton_Client.Enabled = this._bon.StareBon != StareComanda.Anulata;
-            this.vistaButton_TiparesteBon.Enabled = this._bon.StareBon == StareComanda.Incasata;
+            this.vistaButton_Client.Enabled = this._bon.StareBon != StareComanda.A;
+            this.vistaButton_TiparesteBon.Enabled = this._bon.StareBon == StareComanda.I;
             this.vistaButton_TiparesteBon.Visible = (!this.vistaButton_TiparesteBon.Enabled || tiparit ? false : true);
-            this.toolStripMenuItemCustomText_RetiparesteBonFiscal.Visible = (this._bon.StareBon != StareComanda.Incasata ? false : tiparit);
+            this.toolStripMenuItemCustomText_RetiparesteBonFiscal.Visible = (this._bon.StareBon != StareComanda.I ? false : tiparit);
             if (this.vistaButton_TiparesteBon.Enabled)
             {
                 if (tiparit)

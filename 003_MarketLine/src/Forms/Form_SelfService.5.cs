@@ -4,14 +4,12 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using BaseLine.Classes;
-using BaseLine.Classes.AlcoolBauturi;
 using BaseLine.Datasets;
 using BaseLine.Forms;
 using BaseLine.UserControls;
 using CashRegisters;
 using ControlLibrary2015;
 using ControlLibrary2015.Barcodes;
-using ControlLibrary2015.Classes;
 using ControlLibrary2015.Forms;
 using FirebirdSql.Data.FirebirdClient;
 
@@ -48,7 +46,7 @@ namespace MarketLine.Forms
           
         if (articol.Cantitate > 100)
         {
-          if (Form_MessageBox.Show("Atentie. Cantitatea introdusa este foarte mare." + Environment.NewLine + "Sunteti sigur ca doriti sa continuati?", globalShare.messageBoxTitle, Form_MessageBox.MessageBoxButtons.YesNo, ESVGImage.question) == DialogResult.No)
+          if (Form_MessageBox.Show("Atentie. Cantitatea introdusa este foarte mare." + Environment.NewLine + "Sunteti sigur ca doriti sa continuati?", globalShare.messageBoxTitle, Form_MessageBox.MessageBoxButtons.YesNo, ESVGImage.Question) == DialogResult.No)
           {
             return;
           }
@@ -224,7 +222,7 @@ namespace MarketLine.Forms
         {
           Functions.OpenConnection(command.Connection);
           command.Transaction = command.Connection.BeginTransaction();
-          if (_bon.IdComanda == 0 || _bon.StareBon != StareComanda.nepreparat)
+          if (_bon.IdComanda == 0 || _bon.StareBon != StareComanda.D)
           {
             DeschideBonNou(command.Transaction);
             isNewBon = true;
@@ -276,7 +274,7 @@ namespace MarketLine.Forms
           }
           catch (Exception ex1)
           {
-            Form_MessageBox.Show(ex1.Message, globalShare.messageBoxTitle, Form_MessageBox.MessageBoxButtons.OK, ESVGImage.error);
+            Form_MessageBox.Show(ex1.Message, globalShare.messageBoxTitle, Form_MessageBox.MessageBoxButtons.OK, ESVGImage.Error);
             return;
           }
           decimal valoare = Math.Round(articol.Pret_TVA * articol.Cantitate, 2, MidpointRounding.AwayFromZero);

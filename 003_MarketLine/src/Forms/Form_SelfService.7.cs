@@ -1,7 +1,6 @@
 using BaseLine;
 using BaseLine.Classes;
 using BaseLine.Datasets;
-using BaseLine.Datasets.DS_DataTableAdapters;
 using BaseLine.UserControls;
 using CashRegisters;
 using ControlLibrary2015;
@@ -32,28 +31,28 @@ namespace MarketLine.Forms
         private decimal VALOARE()
         {
             return (from articol in ds_Data.COMENZI_DETALII
-                    where articol.ANULAT == (int)StareComanda.Inregistrata
+                    where articol.ANULAT == 0
                     select articol.VALOARE).DefaultIfEmpty(decimal.Zero).Sum();
         }
 
         private decimal TVA()
         {
             return (from articol in ds_Data.COMENZI_DETALII
-                    where articol.ANULAT == (int)StareComanda.Inregistrata
+                    where articol.ANULAT == 0
                     select articol.VALOARE_TVA).DefaultIfEmpty(decimal.Zero).Sum();
         }
 
         private decimal TOTALPLATA()
         {
             return (from articol in ds_Data.COMENZI_DETALII
-                    where articol.ANULAT == (int)StareComanda.Inregistrata
+                    where articol.ANULAT == 0
                     select articol.TOTAL).DefaultIfEmpty(decimal.Zero).Sum();
         }
 
         private decimal TOTALPLATA_FARA_DISCOUNT_CLIENT()
         {
             return (from articol in ds_Data.COMENZI_DETALII
-                    where (articol.ANULAT == (int)StareComanda.Inregistrata) && (articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT CLIENT") == false)
+                    where (articol.ANULAT == 0) && (articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT CLIENT") == false)
                     select articol.TOTAL).DefaultIfEmpty(decimal.Zero).Sum();
         }
 
@@ -147,7 +146,7 @@ namespace MarketLine.Forms
 
             if (contextMenuStrip_Bonuri.Items.Count == 2)
             {
-                if (_bon.StareBon != StareComanda.Inregistrata)
+                if (_bon.StareBon != StareComanda.D)
                 {
                     contextMenuStrip_Bonuri.Items.Clear();
                 }

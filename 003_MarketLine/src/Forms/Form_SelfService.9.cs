@@ -11,7 +11,6 @@ using ControlLibrary2015.Forms;
 using ControlLibrary2015.TextBoxes;
 using BaseLine.UserControls;
 using BaseLine.Classes;
-using BaseLine.DataTables;
 using BaseLine.Datasets;
 namespace MarketLine.Forms
 {
