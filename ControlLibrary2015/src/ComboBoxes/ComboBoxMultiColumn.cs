@@ -84,9 +84,18 @@ namespace ControlLibrary2015.ComboBoxes
 				BeginInvoke(new Action(() => { DroppedDown = false; ShowPopup(); }));
 		}
 
+		/// <summary>The grid lives in a drop-down outside the form: it binds through the combo box's binding context.</summary>
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			base.OnBindingContextChanged(e);
+			DataGridViewComboBox.BindingContext = BindingContext;
+		}
+
 		private void ShowPopup()
 		{
 			var grid = DataGridViewComboBox;
+			if (grid.BindingContext != BindingContext)
+				grid.BindingContext = BindingContext;
 			var width = AutoSizePopupWidth ? grid.Columns.GetColumnsWidth(DataGridViewElementStates.Visible) + SystemInformation.VerticalScrollBarWidth + 2 : Math.Max(DropDownWidth, Width);
 			var size = new Size(Math.Max(width, Width), Math.Max(DropDownHeight, 60));
 			_popup.Items[0].Size = size;
@@ -107,6 +116,13 @@ namespace ControlLibrary2015.ComboBoxes
 		public void ClosePopup()
 		{
 			_popup.Close();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				_popup.Dispose();
+			base.Dispose(disposing);
 		}
 
 		private void Pick(int rowIndex)

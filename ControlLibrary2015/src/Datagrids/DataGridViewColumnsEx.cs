@@ -29,6 +29,13 @@ namespace ControlLibrary2015.Datagrids
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public DataGridViewEx DataGridViewComboBox { get; } = new DataGridViewEx();
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				DataGridViewComboBox.Dispose();
+			base.Dispose(disposing);
+		}
+
 		private void Fill()
 		{
 			var grid = DataGridViewComboBox;

@@ -126,7 +126,7 @@ namespace ControlLibrary2015.Datagrids
 		/// <summary>Runs once after a batch of row changes (binding adds and removes rows one by one).</summary>
 		private void DataChanged()
 		{
-			if (_dataChangedPending)
+			if (_dataChangedPending || Disposing || IsDisposed)
 				return;
 			if (!IsHandleCreated)
 			{
@@ -140,6 +140,8 @@ namespace ControlLibrary2015.Datagrids
 		private void AfterDataChanged()
 		{
 			_dataChangedPending = false;
+			if (IsDisposed)
+				return;
 			PositionOnLastRow();
 			FreezeFirstRow();
 			ShowHideScrollBarHelperColumn();
@@ -273,6 +275,18 @@ namespace ControlLibrary2015.Datagrids
 		{
 			base.OnVisibleChanged(e);
 			UpdateFooter();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				if (_manager != null)
+					_manager.ListChanged -= List_Changed;
+				_manager = null;
+				_footer?.Dispose();
+			}
+			base.Dispose(disposing);
 		}
 
 		/// <summary>The footer rows are drawn by a strip placed right under the grid, in the grid's parent.</summary>
