@@ -22,6 +22,18 @@ namespace ControlLibrary2015
             return o == null || o is DBNull || o.ToString().Length == 0;
         }
 
+        public static bool IsNullOrDBNull(this object o)
+        {
+            return o == null || o is DBNull;
+        }
+
+        /// <summary>The fiscal code without its "RO" (VAT payer) prefix.</summary>
+        public static string GetCFWithoutRO(this string cf)
+        {
+            var cod = (cf ?? "").Trim();
+            return cod.StartsWith("RO", StringComparison.OrdinalIgnoreCase) ? cod.Substring(2).Trim() : cod;
+        }
+
         public static bool IsCFValid(this string cf)
         {
             return Functions.IsCFValid(cf);

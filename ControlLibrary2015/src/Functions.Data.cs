@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 
@@ -8,7 +9,7 @@ namespace ControlLibrary2015
         /// <summary>
         /// Fills the table with the rows the command selects, through its provider's data adapter.
         /// </summary>
-        public static void LoadUsingDataAdapter(DataTable table, DbCommand command, LoadOption loadOption)
+        public static void LoadUsingDataAdapter(this DataTable table, DbCommand command, LoadOption loadOption = LoadOption.OverwriteChanges)
         {
             using (var adapter = DbProviderFactories.GetFactory(command.Connection).CreateDataAdapter())
             {
@@ -16,6 +17,18 @@ namespace ControlLibrary2015
                 adapter.FillLoadOption = loadOption;
                 adapter.Fill(table);
             }
+        }
+
+        /// <summary>A table with the rows' columns and a copy of each row; an empty table when there are none.</summary>
+        public static DataTable CopyToDataTable<T>(IEnumerable<T> rows) where T : DataRow
+        {
+            DataTable table = null;
+            foreach (T row in rows)
+            {
+                table = table ?? row.Table.Clone();
+                table.ImportRow(row);
+            }
+            return table ?? new DataTable();
         }
 
         /// <summary>Opens the connection unless it is open.</summary>

@@ -32,7 +32,7 @@ namespace ControlLibrary2015
         /// <summary>
         /// The message of the exception and, when asked, of every inner exception.
         /// </summary>
-        public static string GetFullErrorMessage(Exception ex, bool includeInner)
+        public static string GetFullErrorMessage(Exception ex, bool includeInner = true)
         {
             if (ex == null)
                 return "";
@@ -45,6 +45,12 @@ namespace ControlLibrary2015
         public static bool IsNullOrEmpty(string s)
         {
             return string.IsNullOrEmpty(s);
+        }
+
+        /// <summary>A stored value that is null, DBNull or empty text.</summary>
+        public static bool IsNullOrEmpty(object o)
+        {
+            return o.IsNullOrEmpty();
         }
 
         /// <summary>

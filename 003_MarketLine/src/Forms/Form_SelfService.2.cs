@@ -409,12 +409,12 @@ namespace MarketLine.Forms
             }
 
             FbCommand comanda = BaseLine.Classes.globalShare.GetDataConnectionServer().CreateCommand();
-            comanda.CommandText = @"SELECT a.cod,TRIM(a.denumire) as denumire,a.um,a.tva,a.pret,a.pret_tva,a.tip,a.den_tip,a.cont_ven,a.cont_che, a.cod_gestiune, a.denumire_gestiune, (a.stoc-a.stoc_tmp) as stoc, 0000000001.000 as cantitate,a.cod_grupa as cod_grupa,a.cod_bare as cod_bare,a.aprovizionabil as aprovizionabil,a.produs as produs,a.nestocat as nestocat,a.brut as brut,a.cod_plu,a.categorie,coalesce(ag.buttoncolor,'') as buttoncolor,coalesce(ag.bordercolor,'') as bordercolor,coalesce(ag.forecolor,'') as forecolor,a.stoc_tmp,art_set.imagine" + (ConfigGlobal.mod_sortare_articole == ModSortareArticole.Alfabetic ? "" + ",0 as prioritate" : ",(select count(*) from comenzi_detalii cd where cd.ANULAT = 0 and cd.COD_ARTICOL = a.COD and cd.DATA_ADAUGARE >= current_date - 30) as prioritate") + @" FROM articole a LEFT JOIN ospatari_gestiuni og on a.cod_gestiune = og.cod_gestiune AND og.cod_ospatar=@cod_ospatar" +
+            comanda.CommandText = @"SELECT a.cod,TRIM(a.denumire) as denumire,a.um,a.tva,a.pret,a.pret_tva,a.tip,a.den_tip,a.cont_ven,a.cont_che, a.cod_gestiune, a.denumire_gestiune, (a.stoc-a.stoc_tmp) as stoc, 0000000001.000 as cantitate,a.cod_grupa as cod_grupa,a.cod_bare as cod_bare,a.aprovizionabil as aprovizionabil,a.produs as produs,a.nestocat as nestocat,a.brut as brut,a.cod_plu,a.categorie,coalesce(ag.buttoncolor,'') as buttoncolor,coalesce(ag.bordercolor,'') as bordercolor,coalesce(ag.forecolor,'') as forecolor,a.stoc_tmp,art_set.imagine" + (ConfigGlobal.mod_sortare_articole == ModSortareArticole.AlfabeticDupaDenumire ? "" + ",0 as prioritate" : ",(select count(*) from comenzi_detalii cd where cd.ANULAT = 0 and cd.COD_ARTICOL = a.COD and cd.DATA_ADAUGARE >= current_date - 30) as prioritate") + @" FROM articole a LEFT JOIN ospatari_gestiuni og on a.cod_gestiune = og.cod_gestiune AND og.cod_ospatar=@cod_ospatar" +
                                                                                                 @" LEFT JOIN ospatari_grupe ogr on a.cod_grupa = ogr.cod_grupa AND ogr.cod_ospatar=@cod_ospatar" +
                                                                                                 " LEFT JOIN articole_grupe ag on ag.cod=a.cod_grupa " +
                                                                                                 " LEFT JOIN articole_setari art_set on art_set.cod_articol=a.cod" +
                                                                                                 (ConfigGlobal.afiseaza_doar_ultima_gestiune ? " join (select max(data_last) as data_last,cod from articole a group by cod) a1 on a.cod=a1.cod and (a.DATA_LAST=a1.data_last or a.DATA_LAST is null)" : "") +
-                                                                                                extralocatie + (ConfigGlobal.mod_sortare_articole == ModSortareArticole.Alfabetic ? " ORDER BY a.denumire" : " ORDER BY prioritate desc, a.denumire");
+                                                                                                extralocatie + (ConfigGlobal.mod_sortare_articole == ModSortareArticole.AlfabeticDupaDenumire ? " ORDER BY a.denumire" : " ORDER BY prioritate desc, a.denumire");
             if (codGrupa != String.Empty)
             {
                 comanda.Parameters.AddWithValue("@cod_grupa", codGrupa);
@@ -518,7 +518,7 @@ namespace MarketLine.Forms
             {
                 bs_Clienti.SuspendBinding();
                 bs_Clienti.RaiseListChangedEvents = false;
-                ds_Data.CLIENTI.AddCLIENTIRow("", "", "", "", "", 0, 0, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", 0, 0, DateTime.MinValue, 0, "", false, "", "");
+                ds_Data.CLIENTI.AddCLIENTIRow("", "", "", "", "", 0, 0, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", 0, 0, DateTime.MinValue, 0, "");
                 FbCommand comandaClient = BaseLine.Classes.globalShare.GetDataConnectionServer().CreateCommand();
                 comandaClient.CommandText = @"select clienti.cod,denumire,cod_fiscal,reg_com,analitic,zs,discount,adresa,judet,banca,cont_banca,filiala,delegat,bi_serie,bi_numar,bi_pol,masina,clienti.inf_supl,cod_agent,denumire_agent,tip_tert,tara,telefon,email,is_tva,blocat,data_v_tva,coalesce(cb_card,0) as cb_card,grupa FROM clienti";
                 if (onlyCurrentClient)

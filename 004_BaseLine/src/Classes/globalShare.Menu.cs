@@ -31,7 +31,7 @@ namespace BaseLine.Classes
         {
             try
             {
-                System.Reflection.Assembly.Load("CrystalDecisions.CrystalReports.Engine");
+                System.Reflection.Assembly.Load("CrystalDecisions");
             }
             catch (Exception)
             {

@@ -64,5 +64,19 @@ namespace BaseLine.Properties
 
         [UserScopedSetting, DefaultSettingValue("1024, 768")]
         public Size LastSize { get => (Size)this[nameof(LastSize)]; set => this[nameof(LastSize)] = value; }
+
+        /// <summary>The sales screens' second window for the customer (Form_DisplayClient), where it was last put.</summary>
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool ShowDisplayClient { get => (bool)this[nameof(ShowDisplayClient)]; set => this[nameof(ShowDisplayClient)] = value; }
+
+        [UserScopedSetting, DefaultSettingValue("0, 0")]
+        public Point DisplayClientLocation { get => (Point)this[nameof(DisplayClientLocation)]; set => this[nameof(DisplayClientLocation)] = value; }
+
+        [UserScopedSetting, DefaultSettingValue("400, 500")]
+        public Size DisplayClientSize { get => (Size)this[nameof(DisplayClientSize)]; set => this[nameof(DisplayClientSize)] = value; }
+
+        /// <summary>The height of the sales screens' group and store buttons panel.</summary>
+        [UserScopedSetting, DefaultSettingValue("130")]
+        public int PanelGrupe_Height { get => (int)this[nameof(PanelGrupe_Height)]; set => this[nameof(PanelGrupe_Height)] = value; }
     }
 }
