@@ -19,7 +19,7 @@ namespace ControlLibrary2015.Datagrids
 	{
 		private readonly Dictionary<int, CustomColorEventArgs> _rowColors = new Dictionary<int, CustomColorEventArgs>();
 		private FooterPanel _footer;
-		private bool _dataChangedPending;
+		private bool _dataChangedPending, _allowAddWhenEditable;
 		private CurrencyManager _manager;
 
 		public DataGridViewEx()
@@ -164,6 +164,7 @@ namespace ControlLibrary2015.Datagrids
 		{
 			base.OnDataSourceChanged(e);
 			ListenToList();
+			DataChanged();
 		}
 
 		protected override void OnBindingContextChanged(EventArgs e)
@@ -194,6 +195,19 @@ namespace ControlLibrary2015.Datagrids
 		{
 			base.OnCellValueChanged(e);
 			DataChanged();
+		}
+
+		/// <summary>A read-only grid offers no row for adding (as on Windows; Mono's grid would still show one).</summary>
+		protected override void OnReadOnlyChanged(EventArgs e)
+		{
+			base.OnReadOnlyChanged(e);
+			if (ReadOnly)
+			{
+				_allowAddWhenEditable = AllowUserToAddRows;
+				AllowUserToAddRows = false;
+			}
+			else if (_allowAddWhenEditable)
+				AllowUserToAddRows = true;
 		}
 
 		protected override void OnSizeChanged(EventArgs e)
