@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using ControlLibrary2015.Buttons;
 
@@ -8,7 +9,7 @@ namespace ControlLibrary2015.Forms
 {
 	/// <summary>
 	/// An on-screen keyboard for touch screens: it stays on top without taking the focus and types into the
-	/// control it was shown for, as real key presses (so the control's key events run).
+	/// control it was shown for: each key raises the control's KeyDown, KeyPress and KeyUp, as a real key would.
 	/// </summary>
 	public class Form_VirtualKeyboard : Form
 	{
@@ -78,12 +79,35 @@ namespace ControlLibrary2015.Forms
 				Close();
 				return;
 			}
-			_target.FindForm()?.Activate();
 			_target.Focus();
-			var keys = key == "\b" ? "{BACKSPACE}" : key == "\r" ? "{ENTER}" : "+^%~(){}[]".Contains(key) ? "{" + key + "}" : key;
-			SendKeys.SendWait(keys);
+			var keyChar = key[0];
+			var keyCode = key == "\b" ? Keys.Back : key == "\r" ? Keys.Enter : key == " " ? Keys.Space
+				: char.IsLetterOrDigit(keyChar) ? (Keys)char.ToUpperInvariant(keyChar) : Keys.None;
+			var down = new KeyEventArgs(keyCode);
+			Raise("OnKeyDown", down);
+			var press = new KeyPressEventArgs(keyChar);
+			if (!down.SuppressKeyPress)
+				Raise("OnKeyPress", press);
+			if (!down.Handled && !press.Handled && _target is TextBoxBase box && !box.ReadOnly)
+			{
+				if (keyChar == '\b')
+				{
+					if (box.SelectionLength == 0 && box.SelectionStart > 0)
+						box.Select(box.SelectionStart - 1, 1);
+					box.SelectedText = "";
+				}
+				else if (keyChar != '\r')
+					box.SelectedText = key;
+			}
+			Raise("OnKeyUp", new KeyEventArgs(keyCode));
 			if (key == "\r")
 				Close();
+		}
+
+		/// <summary>Raises a key event of the target as a real key press would.</summary>
+		private void Raise(string method, EventArgs e)
+		{
+			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_target, new object[] { e });
 		}
 
 		public static void ShowKeyboard(Control target, KeyboardFormat format, KeyboardPreferredPosition position = KeyboardPreferredPosition.centered)
