@@ -90,6 +90,8 @@ namespace BaseLine.Classes
             _cmd.OpenConnection();
             dsData.COMENZI_INCASARI.Load(_cmd.ExecuteReader());
             _cmd.CloseConnection();
+            dsData.CLIENTI.Clear();
+            dsData.CLIENTI.Load(new FbCommand("SELECT cod, denumire, cod_fiscal, analitic FROM clienti", globalShare.GetDataConnectionServer()).ExecuteReader(CommandBehavior.CloseConnection));
             return dsData;
         }
 

@@ -1,8 +1,12 @@
+using BaseLine.Classes.SAGA;
+using ControlLibrary2015;
 using ControlLibrary2015.Firebird;
 using ControlLibrary2015.Forms;
 using FirebirdSql.Data.FirebirdClient;
 using FirebirdSql.Data.Isql;
 using System;
+using System.Data;
+using System.Linq;
 using System.Drawing;
 using System.IO;
 using System.Threading.Tasks;
@@ -151,6 +155,58 @@ namespace BaseLine.Classes
             {
                 new FbCommand("UPDATE articole a SET stoc_tmp=COALESCE((SELECT SUM(cd.cantitate) FROM comenzi_detalii cd JOIN comenzi c ON c.id=cd.id_comanda WHERE cd.anulat=0 AND c.nr_factura='' AND c.stare_comanda<>'A' AND cd.cod_articol=a.cod AND cd.cod_gestiune=a.cod_gestiune),0)", connection).ExecuteNonQuery();
                 new FbCommand("INSERT INTO gestiuni_setari (cod_gestiune, denumire_gestiune) SELECT a.cod_gestiune, MIN(a.denumire_gestiune) FROM articole a WHERE a.cod_gestiune<>'' AND NOT EXISTS (SELECT 1 FROM gestiuni_setari gs WHERE gs.cod_gestiune=a.cod_gestiune) GROUP BY a.cod_gestiune", connection).ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// Reads the warehouses, the articles with their stock and, unless told otherwise, the clients of the company in
+        /// SAGA into the product's tables, then the stock not yet invoiced.
+        /// </summary>
+        public static TaskResult SincronizeazaDateSaga(bool afiseazaMesaj, bool sincronizeazaClienti = true)
+        {
+            var result = new TaskResult("Trebuie sa alegeti calea catre firma din SAGA inainte sa folositi acest modul.");
+            try
+            {
+                if (firmaSaga != null || ConfigGlobal.Load())
+                    result = firmaSaga.GetConnection();
+                if (result.Success)
+                {
+                    using (var saga = (FbConnection)((TaskResultDbConnection)result).DbConnection)
+                    using (var connection = GetDataConnectionServer())
+                    using (var tranzactie = connection.BeginTransaction())
+                    {
+                        CopiazaDinSaga(saga, tranzactie, "SELECT cod AS cod_gestiune, denumire AS denumire_gestiune FROM gestiuni", "gestiuni_setari", "cod_gestiune");
+                        CopiazaDinSaga(saga, tranzactie, "SELECT a.cod, a.gestiune AS cod_gestiune, g.denumire AS denumire_gestiune, a.denumire, a.um, a.tva, a.pret_vanz AS pret, a.pret_v_tva AS pret_tva, a.tip, a.den_tip, a.cont AS cont_ven, a.cod_bare, a.stoc FROM articole a JOIN gestiuni g ON g.cod=a.gestiune", "articole", "cod, cod_gestiune");
+                        if (sincronizeazaClienti)
+                            CopiazaDinSaga(saga, tranzactie, "SELECT cod, denumire, cod_fiscal, analitic FROM clienti", "clienti", "cod");
+                        tranzactie.Commit();
+                    }
+                    ActualizareStocTemporarArticoleSiGestiuniLipsa();
+                    result = new TaskResult(true) { Message = "Datele au fost sincronizate cu firma din SAGA." };
+                }
+            }
+            catch (Exception ex)
+            {
+                result = new TaskResult("Eroare la sincronizarea datelor cu SAGA: " + ex.Message);
+            }
+            if (afiseazaMesaj)
+                Form_MessageBox.Show(result.Message, "Sincronizare SAGA", result.Success ? ESVGImage.Information : ESVGImage.Warning);
+            return result;
+        }
+
+        /// <summary>Writes the rows a query reads from SAGA into a table of the product, over the rows with the same key.</summary>
+        static void CopiazaDinSaga(FbConnection saga, FbTransaction tranzactie, string select, string tabel, string chei)
+        {
+            var date = new DataTable();
+            date.Load(new FbCommand(select, saga).ExecuteReader());
+            var coloane = date.Columns.Cast<DataColumn>().Select(coloana => coloana.ColumnName.ToLower()).ToList();
+            var cmd = new FbCommand("UPDATE OR INSERT INTO " + tabel + " (" + string.Join(", ", coloane) + ") VALUES (" + string.Join(", ", coloane.Select(coloana => "@" + coloana)) + ") MATCHING (" + chei + ")", tranzactie.Connection, tranzactie);
+            foreach (DataRow rand in date.Rows)
+            {
+                cmd.Parameters.Clear();
+                foreach (var coloana in coloane)
+                    cmd.Parameters.AddWithValue("@" + coloana, rand[coloana]);
+                cmd.ExecuteNonQuery();
             }
         }
     }

@@ -1,5 +1,6 @@
 using BaseLine.Classes.SAGA;
 using BaseLine.Classes.User_Autentication;
+using FirebirdSql.Data.FirebirdClient;
 using System;
 using System.Data;
 using System.IO;
@@ -64,9 +65,20 @@ namespace BaseLine.Classes
             MainForm.MainMenuStrip.Visible = true;
         }
 
+        /// <summary>
+        /// The lines to invoice of a reservation, together with those of the rooms of its group: its details except the
+        /// P and S rows, which the sales situation leaves out too.
+        /// </summary>
         public static DataTable GetArticoleRezervareFactura(int idRezervare, int idGrup)
         {
-            throw new NotSupportedException("Facturarea rezervarilor nu este inca disponibila.");
+            using (var connection = GetDataConnectionServer())
+            {
+                var cmd = new FbCommand("SELECT crd.* FROM camere_rezervari_detalii crd JOIN camere_rezervari cr ON cr.id=crd.id_rezervare WHERE (cr.id=@id OR cr.id_grup=@id) AND crd.tip NOT IN ('P','S') ORDER BY crd.id", connection);
+                cmd.Parameters.AddWithValue("@id", idGrup == 0 ? idRezervare : idGrup);
+                var articole = new DataTable();
+                articole.Load(cmd.ExecuteReader());
+                return articole;
+            }
         }
     }
 }

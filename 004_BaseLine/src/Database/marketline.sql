@@ -193,7 +193,25 @@ CREATE TABLE camere_rezervari (
   b_tiparit SMALLINT DEFAULT 0 NOT NULL,
   nr_factura VARCHAR(20) DEFAULT '' NOT NULL
 );
-CREATE TABLE camere_rezervari_detalii (id INTEGER NOT NULL PRIMARY KEY, id_rezervare INTEGER NOT NULL, tip VARCHAR(1) DEFAULT '' NOT NULL);
+CREATE TABLE camere_rezervari_detalii (
+  id INTEGER NOT NULL PRIMARY KEY,
+  id_rezervare INTEGER NOT NULL,
+  tip VARCHAR(1) DEFAULT '' NOT NULL,
+  cod_gestiune VARCHAR(20) DEFAULT '' NOT NULL,
+  denumire_gestiune VARCHAR(50) DEFAULT '' NOT NULL,
+  cod_articol VARCHAR(20) DEFAULT '' NOT NULL,
+  denumire_articol VARCHAR(100) DEFAULT '' NOT NULL,
+  denumire_tip VARCHAR(50) DEFAULT '' NOT NULL,
+  um VARCHAR(10) DEFAULT '' NOT NULL,
+  tva INTEGER DEFAULT 0 NOT NULL,
+  cantitate NUMERIC(15,3) DEFAULT 0 NOT NULL,
+  pret_unitar NUMERIC(15,4) DEFAULT 0 NOT NULL,
+  valoare NUMERIC(15,2) DEFAULT 0 NOT NULL,
+  valoare_tva NUMERIC(15,2) DEFAULT 0 NOT NULL,
+  total NUMERIC(15,2) DEFAULT 0 NOT NULL,
+  cont_ven VARCHAR(20) DEFAULT '' NOT NULL,
+  text_supl VARCHAR(200) DEFAULT '' NOT NULL
+);
 CREATE TABLE rezervari_incasari (
   id INTEGER NOT NULL PRIMARY KEY,
   id_rezervare INTEGER NOT NULL,

@@ -62,7 +62,7 @@ namespace BaseLine.Forms
 
 			progressBar_Facturi.Value = 0;
 			progressBar_Facturi.Maximum = Math.Max(_facturi.Where(f => f.Use && f.IsValidForTransfer && f.NrIesire.Trim() == string.Empty).Count() - 1, 0);
-			datagridViewEx_Transfer.DataSource = new BindingSource(_facturi.OrderBy(f => f.Data), "");
+			datagridViewEx_Transfer.DataSource = new BindingSource(_facturi.OrderBy(f => f.Data).ToList(), "");
 			datagridViewEx_Transfer.ShowHideScrollBarHelperColumn();
 
 			task = Task.Run(() => TransferaFacturi());
