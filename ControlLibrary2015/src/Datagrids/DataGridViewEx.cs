@@ -26,6 +26,9 @@ namespace ControlLibrary2015.Datagrids
 		{
 			DoubleBuffered = true;
 			EnableHeadersVisualStyles = false;
+			var look = DESIGN.DEFAULT_VALUES.DefaultDataGridViewLook.LookAndFeel;
+			LookAndFeel.CurrentRowColor = look.CurrentRowColor;
+			LookAndFeel.CurrentCellColor = look.CurrentCellColor;
 			LookAndFeel.Changed += (s, e) => { FreezeFirstRow(); Invalidate(); };
 			FooterRows.CollectionChanged += (s, e) => UpdateFooter();
 		}
