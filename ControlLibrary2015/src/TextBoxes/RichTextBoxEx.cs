@@ -7,7 +7,7 @@ using ControlLibrary2015.Forms;
 namespace ControlLibrary2015.TextBoxes
 {
 	/// <summary>
-	/// A text box that shows a grey hint (<see cref="PlaceHolder"/>) while it is empty, and can open the on-screen
+	/// A one-line text box that shows a grey hint (<see cref="PlaceHolder"/>) while it is empty, and can open the on-screen
 	/// keyboard when it gets the focus (<see cref="KeyboardSettings"/>).
 	/// </summary>
 	public class RichTextBoxEx : RichTextBox, ISupportInitialize
@@ -16,6 +16,7 @@ namespace ControlLibrary2015.TextBoxes
 
 		public RichTextBoxEx()
 		{
+			Multiline = false;
 			_hint.Click += (s, e) => Focus();
 			Controls.Add(_hint);
 		}
