@@ -167,9 +167,12 @@ namespace MarketLine.Tests.BaseLine
         {
             var zi = new DateTime(2024, 3, 3);
             VanzariZi(zi);
-            var rezultat = CuInchide(() => SituatieVanzari.TransferaVanzari(Facturi(zi, out _)));
+            var facturi = Facturi(zi, out _);
+            var rezultat = CuInchide(() => SituatieVanzari.TransferaVanzari(facturi));
 
             Assert.True(rezultat.Success, rezultat.Message);
+            Assert.All(facturi, f => Assert.Equal("Succes.", f.Status));
+            Assert.Equal(4, facturi.Select(f => f.NrIesire).Where(nr => nr != "").Distinct().Count());
             Assert.Equal(4, Convert.ToInt32(Saga("SELECT COUNT(*) FROM iesiri WHERE data=@p0", zi)));
             Assert.Equal(20m, Saga("SELECT total FROM iesiri WHERE data=@p0 AND cod_client='00001'", zi));
             Assert.Equal(4m, Saga("SELECT SUM(d.cantitate) FROM iesiri_detalii d JOIN iesiri i ON i.id=d.id_iesire WHERE i.data=@p0 AND i.cod_client='00001'", zi));
