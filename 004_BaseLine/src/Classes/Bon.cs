@@ -1,7 +1,7 @@
 using System;
-using BaseLine.Classes;
+using FirebirdSql.Data.FirebirdClient;
 
-namespace MarketLine.Classes
+namespace BaseLine.Classes
 {
     public class Bon
     {
@@ -62,5 +62,22 @@ namespace MarketLine.Classes
         }
 
         public string NrFactura { get; set; }
+
+        public Client ClientBon { get; set; } = new Client();
+
+        /// <summary>The document the sale is transferred as (comenzi.tip_doc, globalShare.dtTipDocumente).</summary>
+        public string TipDocumentTransfer { get; set; } = "NA";
+
+        /// <summary>The receipt's total as the database holds it.</summary>
+        public decimal CitesteTotal()
+        {
+            using (FbConnection connection = globalShare.GetDataConnectionServer())
+            using (FbCommand cmd = new FbCommand("SELECT total FROM comenzi WHERE id=@id", connection))
+            {
+                cmd.Parameters.AddWithValue("@id", IdComanda);
+                object total = cmd.ExecuteScalar();
+                return total == null || total == DBNull.Value ? 0 : Convert.ToDecimal(total);
+            }
+        }
     }
 }
