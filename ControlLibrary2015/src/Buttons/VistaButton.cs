@@ -82,7 +82,7 @@ namespace ControlLibrary2015.Buttons
 
 		public void PerformClick()
 		{
-			if (CanSelect || Enabled && Visible)
+			if (Enabled && Visible)
 				OnClick(EventArgs.Empty);
 		}
 
