@@ -95,8 +95,11 @@ namespace MarketLine.Tests.BaseLine
         [Fact]
         public void OperatorSeesOnlyTheGroupsAndWarehousesNotExcluded()
         {
-            Assert.Equal(new[] { "01" }, DATA.GetGrupeUserCurent().AsEnumerable().Select(r => r["cod"].ToString().Trim()));
-            Assert.Equal(new[] { "G1" }, DATA.GetGestiuniUserCurent().AsEnumerable().Select(r => r["cod_gestiune"].ToString().Trim()));
+            var ds = new DS_Data();
+            ds.ARTICOLE_GRUPE.Merge(DATA.GetGrupeUserCurent());
+            ds.GESTIUNI_SETARI.Merge(DATA.GetGestiuniUserCurent());
+            Assert.Equal(new[] { "01" }, ds.ARTICOLE_GRUPE.Select(r => r.COD.Trim()));
+            Assert.Equal(new[] { "G1" }, ds.GESTIUNI_SETARI.Select(r => r.COD_GESTIUNE.Trim()));
         }
     }
 }

@@ -9,7 +9,7 @@ namespace BaseLine.DATABASES
     {
         public static DataTable GetGrupeUserCurent()
         {
-            return Citeste("ARTICOLE_GRUPE", "SELECT g.cod,g.denumire,(SELECT COUNT(*) FROM articole a WHERE a.cod_grupa=g.cod) AS nr_articole,g.imagine,g.buttoncolor,g.bordercolor,g.forecolor,g.prioritate,g.cod_gestiune,g.denumire_gestiune FROM articole_grupe g LEFT JOIN ospatari_grupe og ON og.cod_grupa=g.cod AND og.cod_ospatar=@cod_ospatar WHERE og.cod_grupa IS NULL ORDER BY g.prioritate DESC,g.denumire");
+            return Citeste("ARTICOLE_GRUPE", "SELECT g.cod,g.denumire,CAST((SELECT COUNT(*) FROM articole a WHERE a.cod_grupa=g.cod) AS INTEGER) AS nr_articole,g.imagine,g.buttoncolor,g.bordercolor,g.forecolor,g.prioritate,g.cod_gestiune,g.denumire_gestiune FROM articole_grupe g LEFT JOIN ospatari_grupe og ON og.cod_grupa=g.cod AND og.cod_ospatar=@cod_ospatar WHERE og.cod_grupa IS NULL ORDER BY g.prioritate DESC,g.denumire");
         }
 
         public static DataTable GetGestiuniUserCurent()
