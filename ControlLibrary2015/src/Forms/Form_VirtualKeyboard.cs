@@ -72,6 +72,15 @@ namespace ControlLibrary2015.Forms
 			return row;
 		}
 
+		/// <summary>The control typed into: the target, or, for a window, the control that has the focus in it now.</summary>
+		private Control Target()
+		{
+			var target = _target;
+			while (target is ContainerControl container && (target is Form form && form.ActiveMdiChild != null ? form.ActiveMdiChild : container.ActiveControl) is Control active)
+				target = active;
+			return target;
+		}
+
 		private void Press(string key)
 		{
 			if (_target == null || _target.IsDisposed)
@@ -79,16 +88,17 @@ namespace ControlLibrary2015.Forms
 				Close();
 				return;
 			}
-			_target.Focus();
+			var target = Target();
+			target.Focus();
 			var keyChar = key[0];
 			var keyCode = key == "\b" ? Keys.Back : key == "\r" ? Keys.Enter : key == " " ? Keys.Space
 				: char.IsLetterOrDigit(keyChar) ? (Keys)char.ToUpperInvariant(keyChar) : Keys.None;
 			var down = new KeyEventArgs(keyCode);
-			Raise("OnKeyDown", down);
+			Raise(target, "OnKeyDown", down);
 			var press = new KeyPressEventArgs(keyChar);
 			if (!down.SuppressKeyPress)
-				Raise("OnKeyPress", press);
-			if (!down.Handled && !press.Handled && _target is TextBoxBase box && !box.ReadOnly)
+				Raise(target, "OnKeyPress", press);
+			if (!down.Handled && !press.Handled && target is TextBoxBase box && !box.ReadOnly)
 			{
 				if (keyChar == '\b')
 				{
@@ -99,15 +109,15 @@ namespace ControlLibrary2015.Forms
 				else if (keyChar != '\r')
 					box.SelectedText = key;
 			}
-			Raise("OnKeyUp", new KeyEventArgs(keyCode));
+			Raise(target, "OnKeyUp", new KeyEventArgs(keyCode));
 			if (key == "\r")
 				Close();
 		}
 
 		/// <summary>Raises a key event of the target as a real key press would.</summary>
-		private void Raise(string method, EventArgs e)
+		private static void Raise(Control target, string method, EventArgs e)
 		{
-			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_target, new object[] { e });
+			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { e });
 		}
 
 		public static void ShowKeyboard(Control target, KeyboardFormat format, KeyboardPreferredPosition position = KeyboardPreferredPosition.centered)
