@@ -210,10 +210,22 @@ namespace ControlLibrary2015.DateTimePickers
 			set { DateTimePicker_DataSfarsit.SelectedDate = value; }
 		}
 
+		/// <summary>Days chosen one by one no longer make a whole month or year: the two lists are emptied.</summary>
 		private void DaysChanged()
 		{
 			if (_updating)
 				return;
+			_updating = true;
+			if (Combobox_Luna.AllowNULL)
+				Combobox_Luna.SelectedDate = null;
+			if (Combobox_An.AllowNULL)
+				Combobox_An.SelectedDate = null;
+			_updating = false;
+			RaiseValueChanged();
+		}
+
+		private void RaiseValueChanged()
+		{
 			ValueChanged?.Invoke(new ValueChangedEventArgs(DataInceput, DataSfarsit));
 		}
 
@@ -235,7 +247,7 @@ namespace ControlLibrary2015.DateTimePickers
 				DataSfarsit = DataInceput.Value.AddMonths(1).AddDays(-1);
 			}
 			_updating = false;
-			DaysChanged();
+			RaiseValueChanged();
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
