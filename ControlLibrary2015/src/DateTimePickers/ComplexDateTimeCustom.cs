@@ -48,6 +48,7 @@ namespace ControlLibrary2015.DateTimePickers
 			Fill();
 		}
 
+		/// <summary>Raised when the user changes the date.</summary>
 		public event EventHandler SelectedDateChanged;
 
 		public bool AllowNULL { get; set; }
@@ -60,19 +61,22 @@ namespace ControlLibrary2015.DateTimePickers
 			set { _calendarStyle = value; Fill(); }
 		}
 
+		/// <summary>The date held; set by code it raises no <see cref="SelectedDateChanged"/>.</summary>
 		public DateTime? SelectedDate
 		{
 			get { return _selectedDate; }
-			set
-			{
-				if (value == null && !AllowNULL)
-					value = DateTime.Today;
-				var changed = value != _selectedDate;
-				_selectedDate = value;
-				Show(value);
-				if (changed)
-					SelectedDateChanged?.Invoke(this, EventArgs.Empty);
-			}
+			set { SetDate(value, false); }
+		}
+
+		private void SetDate(DateTime? value, bool byUser)
+		{
+			if (value == null && !AllowNULL)
+				value = DateTime.Today;
+			var changed = value != _selectedDate;
+			_selectedDate = value;
+			Show(value);
+			if (changed && byUser)
+				SelectedDateChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		void ISupportInitialize.BeginInit() => _updating = true;
@@ -118,11 +122,11 @@ namespace ControlLibrary2015.DateTimePickers
 			var text = SelectedItem?.ToString() ?? "";
 			var current = _selectedDate ?? DateTime.Today;
 			if (text.Length == 0)
-				SelectedDate = null;
+				SetDate(null, true);
 			else if (_calendarStyle == CalendarViewMode.YEAR)
-				SelectedDate = new DateTime(int.Parse(text), current.Month, 1);
+				SetDate(new DateTime(int.Parse(text), current.Month, 1), true);
 			else
-				SelectedDate = new DateTime(current.Year, Array.IndexOf(CultureInfo.CurrentCulture.DateTimeFormat.MonthNames, text) + 1, 1);
+				SetDate(new DateTime(current.Year, Array.IndexOf(CultureInfo.CurrentCulture.DateTimeFormat.MonthNames, text) + 1, 1), true);
 		}
 
 		protected override void OnDropDown(EventArgs e)
@@ -138,7 +142,7 @@ namespace ControlLibrary2015.DateTimePickers
 					calendar.SetDate(_selectedDate.Value);
 				var popup = new ToolStripDropDown { Padding = Padding.Empty };
 				popup.Items.Add(new ToolStripControlHost(calendar) { Padding = Padding.Empty });
-				calendar.DateSelected += (s, a) => { SelectedDate = a.Start.Date; popup.Close(); };
+				calendar.DateSelected += (s, a) => { SetDate(a.Start.Date, true); popup.Close(); };
 				popup.Closed += (s, a) => popup.Dispose();
 				popup.Show(this, 0, Height);
 			}));
@@ -150,10 +154,10 @@ namespace ControlLibrary2015.DateTimePickers
 			if (_calendarStyle != CalendarViewMode.DAY)
 				return;
 			if (Text.Trim().Length == 0 && AllowNULL)
-				SelectedDate = null;
+				SetDate(null, true);
 			else if (DateTime.TryParseExact(Text.Trim(), DayFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)
 				|| DateTime.TryParse(Text.Trim(), CultureInfo.CurrentCulture, DateTimeStyles.None, out date))
-				SelectedDate = date.Date;
+				SetDate(date.Date, true);
 			else
 				Show(_selectedDate);
 		}
@@ -168,7 +172,7 @@ namespace ControlLibrary2015.DateTimePickers
 
 	/// <summary>
 	/// Chooses a period: a start and an end day, or a whole month (year and month) or year. Raises
-	/// <see cref="ValueChanged"/> when the period changes.
+	/// <see cref="ValueChanged"/> when the user changes the period (not when code sets it).
 	/// </summary>
 	public class ComplexDateTimeCustom : UserControl
 	{

@@ -11,7 +11,7 @@ namespace ControlLibrary2015.UserControls
 {
 	/// <summary>
 	/// Chooses a period: a start and an end day, or a month of a year from the two lists (<see cref="Combobox_Luna"/>,
-	/// <see cref="Combobox_An"/>). Raises <see cref="ValueChanged"/> when the period changes.
+	/// <see cref="Combobox_An"/>). Raises <see cref="ValueChanged"/> when the user changes the period.
 	/// </summary>
 	public class ComplexDateTime : UserControl
 	{
@@ -60,16 +60,26 @@ namespace ControlLibrary2015.UserControls
 
 		public event ValueChangedEventHandler ValueChanged;
 
+		/// <summary>The start day; set by code it raises no <see cref="ValueChanged"/>.</summary>
 		public DateTime DataInceput
 		{
 			get { return _start.Value.Date; }
-			set { _start.Value = value; }
+			set { Set(_start, value); }
 		}
 
+		/// <summary>The end day; set by code it raises no <see cref="ValueChanged"/>.</summary>
 		public DateTime DataSfarsit
 		{
 			get { return _end.Value.Date; }
-			set { _end.Value = value; }
+			set { Set(_end, value); }
+		}
+
+		private void Set(DateTimePicker picker, DateTime value)
+		{
+			var updating = _updating;
+			_updating = true;
+			picker.Value = value;
+			_updating = updating;
 		}
 
 		private void Changed()
