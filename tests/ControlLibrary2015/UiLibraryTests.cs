@@ -9,7 +9,7 @@ using ControlLibrary2015.Datagrids.Classes;
 using ControlLibrary2015.Forms;
 using Xunit;
 
-namespace MarketLine.Tests.ControlLibrary2015
+namespace MarketLine.Tests.UiLibrary
 {
 	public class UiLibraryTests
 	{

@@ -43,8 +43,7 @@ namespace ControlLibrary2015.Menus
 			base.OnPaint(e);
 			if (string.IsNullOrEmpty(TextCustom.Text))
 				return;
-			var box = ContentRectangle;
-			box.Inflate(-4, 0);
+			var box = new Rectangle(Padding.Left + 4, 1, Width - Padding.Horizontal - 16, Height - 2);
 			using (var format = VistaRenderer.Format(TextCustom.TextAlign))
 			using (var brush = new SolidBrush(TextCustom.ForeColor.IsEmpty ? ForeColor : TextCustom.ForeColor))
 				e.Graphics.DrawString(TextCustom.Text, TextCustom.Font ?? Font, brush, box, format);
