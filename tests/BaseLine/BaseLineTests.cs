@@ -95,6 +95,7 @@ namespace MarketLine.Tests.BaseLine
                 globalShare.StartAdmin();
                 Assert.True(main.MainMenuStrip.Visible);
             }
+            globalShare.MainForm = null;
         }
 
         [Fact]
