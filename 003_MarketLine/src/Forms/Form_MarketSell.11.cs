@@ -49,7 +49,7 @@ namespace MarketLine.Forms
             }
 
             // The search field also becomes the sort order of the item buttons.
-            bs_Articole.Sort = BaseLine.Classes.ConfigGlobal.default_search_field;
+            bs_Articole.Sort = BaseLine.Classes.ConfigGlobal.default_search_field.ToUpper(); // Mono matches the sort column by its case (DS_Data: upper)
             string textCautat = txt_CautaArticol.Text.ToLower().Trim();
             if (BaseLine.Classes.ConfigGlobal.default_search_field == "cod_bare")
             {

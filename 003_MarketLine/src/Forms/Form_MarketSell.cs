@@ -78,6 +78,8 @@ namespace MarketLine.Forms
 
         private int WM_SYSCOMMAND = 274;
 
+        private const int SC_MAXIMIZE = 0xF030;
+
         private bool modificareLocala = true;
 
         private VistaButtonBon bonCurent = null;

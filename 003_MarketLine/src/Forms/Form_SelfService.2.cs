@@ -318,7 +318,8 @@ namespace MarketLine.Forms
 
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == WM_SYSCOMMAND)
+            // the maximizing that opens the screen is no key of its own
+            if (m.Msg == WM_SYSCOMMAND && (m.WParam.ToInt32() & 0xFFF0) != SC_MAXIMIZE)
             {
                 OnKeyDown(new KeyEventArgs(Keys.F6 | Keys.Control));
             }

@@ -100,6 +100,8 @@ namespace MarketLine.Forms
 
 		private int WM_SYSCOMMAND = 274;
 
+		private const int SC_MAXIMIZE = 0xF030;
+
 		private bool modificareLocala = true;
 
 		private bool dontSetTipDoc;
