@@ -46,7 +46,11 @@ namespace ControlLibrary2015.Menus
 			var box = new Rectangle(Padding.Left + 4, 1, Width - Padding.Horizontal - 16, Height - 2);
 			using (var format = VistaRenderer.Format(TextCustom.TextAlign))
 			using (var brush = new SolidBrush(TextCustom.ForeColor.IsEmpty ? ForeColor : TextCustom.ForeColor))
+			{
+				format.FormatFlags |= StringFormatFlags.NoClip | StringFormatFlags.NoWrap;
+				format.Trimming = StringTrimming.None;
 				e.Graphics.DrawString(TextCustom.Text, TextCustom.Font ?? Font, brush, box, format);
+			}
 		}
 	}
 }
