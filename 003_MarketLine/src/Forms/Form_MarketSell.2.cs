@@ -345,6 +345,7 @@ namespace MarketLine.Forms
             cs.Pooling = false;
             fbEvent = new FbRemoteEvent(cs.ConnectionString);
             fbEvent.RemoteEventCounts += new EventHandler<FbRemoteEventCountsEventArgs>(FbEvent_RemoteEventCounts);
+            fbEvent.Open();
             fbEvent.QueueEvents(new string[] { "refresh_bon_" + _bon.IdComanda.ToString() });
         }
 

@@ -67,7 +67,7 @@ namespace MarketLine.Forms
             };
             fbEvent = new FbRemoteEvent(fbCsb.ConnectionString);
             fbEvent.RemoteEventCounts += FbEvent_RemoteEventCounts;
-
+            fbEvent.Open();
             fbEvent.QueueEvents(new string[] { "refresh_bon_" + _bon.IdComanda });
         }
 
