@@ -205,27 +205,32 @@ namespace ControlLibrary2015.DateTimePickers
 		public DateTime? DataInceput
 		{
 			get { return DateTimePicker_DataInceput.SelectedDate; }
-			set { DateTimePicker_DataInceput.SelectedDate = value; }
+			set { DateTimePicker_DataInceput.SelectedDate = value; ClearLists(); }
 		}
 
 		public DateTime? DataSfarsit
 		{
 			get { return DateTimePicker_DataSfarsit.SelectedDate; }
-			set { DateTimePicker_DataSfarsit.SelectedDate = value; }
+			set { DateTimePicker_DataSfarsit.SelectedDate = value; ClearLists(); }
 		}
 
-		/// <summary>Days chosen one by one no longer make a whole month or year: the two lists are emptied.</summary>
 		private void DaysChanged()
 		{
 			if (_updating)
 				return;
-			_updating = true;
+			ClearLists();
+			RaiseValueChanged();
+		}
+
+		/// <summary>Days chosen one by one no longer make a whole month or year: the two lists are emptied.</summary>
+		private void ClearLists()
+		{
+			if (_updating)
+				return;
 			if (Combobox_Luna.AllowNULL)
 				Combobox_Luna.SelectedDate = null;
 			if (Combobox_An.AllowNULL)
 				Combobox_An.SelectedDate = null;
-			_updating = false;
-			RaiseValueChanged();
 		}
 
 		private void RaiseValueChanged()
