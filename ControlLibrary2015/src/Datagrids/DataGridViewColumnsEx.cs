@@ -69,6 +69,13 @@ namespace ControlLibrary2015.Datagrids
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public CheckBox CheckBox { get; } = new CheckBox();
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				CheckBox.Dispose();
+			base.Dispose(disposing);
+		}
 	}
 
 	/// <summary>The header of a <see cref="DataGridViewCheckBoxColumnEx"/>: a check box before the header text.</summary>
