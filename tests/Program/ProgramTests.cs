@@ -84,13 +84,8 @@ namespace MarketLine.Tests.Program
             Assert.Equal(globalShare.ProductName + " " + globalShare.VersiuneProgram, _main.Text);
             Assert.Equal(TipUser.Administrator, globalShare.currentUser.Tip);
 
-            // the articles come from the company in SAGA, as the sales screen's synchronisation brings them
+            // the articles come from the company in SAGA, as the sales screen's synchronisation brings them (no groups yet)
             Assert.True(globalShare.SincronizeazaDateSaga(false).Success);
-            using (var conexiune = globalShare.GetDataConnectionServer())
-            {
-                new FbCommand("INSERT INTO articole_grupe (cod, denumire) VALUES ('01', 'Alimente')", conexiune).ExecuteNonQuery();
-                new FbCommand("UPDATE articole SET cod_grupa='01'", conexiune).ExecuteNonQuery();
-            }
             Asteapta(_main.toolStripMenuItem_ModMagazin.PerformClick, () => _main.MdiChildren.Length == 1 && _main.MdiChildren[0].Visible);
             var ecran = Assert.IsType<Form_MarketSell>(_main.MdiChildren[0]);
             Assert.Same(_main, ecran.MdiParent);

@@ -355,13 +355,14 @@ namespace MarketLine.Forms
             // Group codes form a tree with '.' as separator. This keeps the direct children of
             // codGrupa plus the parent row itself. For "01", the code "01.02" is kept and
             // "01.02.03" is not. At top level, codes with no '.' after their first character are
-            // kept, so "01" stays and "01.02" goes. CopyToDataTable throws when no row matches,
-            // and the rows come out ordered by prioritate.
-            DataTable rslt = ds_Data.Tables["ARTICOLE_GRUPE"].AsEnumerable()
+            // kept, so "01" stays and "01.02" goes. The rows come out ordered by prioritate; with
+            // no group the table is empty.
+            DataTable rslt = ds_Data.Tables["ARTICOLE_GRUPE"].Clone();
+            ds_Data.Tables["ARTICOLE_GRUPE"].AsEnumerable()
                 .Where(grupa => (codGrupa == string.Empty ? true : grupa["COD"].ToString().StartsWith(codGrupa))
                     && (codGrupa == string.Empty ? true : grupa["COD"].ToString().Contains(".") || grupa["COD"].ToString().Trim() == codGrupa)
                     && (!grupa["COD"].ToString().Remove(0, Math.Min(codGrupa.Length + 1, grupa["COD"].ToString().Length)).Contains(".")))
-                .OrderBy(p => p["prioritate"]).CopyToDataTable();
+                .OrderBy(p => p["prioritate"]).CopyToDataTable(rslt, LoadOption.OverwriteChanges);
 
             if (codGrupa != string.Empty)
             {

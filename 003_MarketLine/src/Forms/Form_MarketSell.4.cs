@@ -373,7 +373,8 @@ namespace MarketLine.Forms
             bool b_TipartitBon = false;
             bool b_AvansIncasat = false;
             bool b_SgrArticol = false;
-            DataRowView drvArticol = bs_ComenziDetalii.Current as DataRowView;
+            // Mono's Current throws while a reloaded list still holds the old position
+            DataRowView drvArticol = bs_ComenziDetalii.Position >= 0 && bs_ComenziDetalii.Position < bs_ComenziDetalii.Count ? bs_ComenziDetalii.Current as DataRowView : null;
             string s;
             if (drvArticol != null)
             {
