@@ -22,7 +22,7 @@ namespace BaseLine.Forms
             Buton("Renunt", DialogResult.Cancel);
             AcceptButton = Buton("OK", DialogResult.OK, (sender, e) =>
             {
-                if (!CitesteSuma(txt_Valoare, out decimal valoare) || valoare <= 0)
+                if (!CitesteSuma(txt_Valoare, out decimal valoare)) // a negative value is a markup, 0 the caller refuses
                 {
                     MessageBoxEx.Show("Introduceti valoarea discount-ului.", SystemIcons.Warning);
                     return;
