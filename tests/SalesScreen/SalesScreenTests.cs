@@ -35,8 +35,8 @@ namespace MarketLine.Tests.SalesScreen
             setari.CantarFisier = Casa + "/cantar.txt"; setari.AfisajClientFisier = Casa + "/afisaj.txt";
             globalShare.FbServer = null;
             globalShare.ResetSetari();
-            globalShare.CasaMarcat.Cale = Casa; globalShare.CasaMarcat.RezidentMode = true; globalShare.CasaMarcat.TrimiteSumaCardLaPOS = true;
-            Driver = Process.Start(new ProcessStartInfo("bash", AppDomain.CurrentDomain.BaseDirectory + "/../../../../stubs/CashRegisters/driver-folder.sh " + Casa) { UseShellExecute = false });
+            globalShare.CasaMarcat.Cale = Directory.CreateDirectory(Casa + "/casa").FullName; globalShare.CasaMarcat.RezidentMode = true; globalShare.CasaMarcat.TrimiteSumaCardLaPOS = true;
+            Driver = Process.Start(new ProcessStartInfo("bash", AppDomain.CurrentDomain.BaseDirectory + "/../../../../stubs/CashRegisters/driver-folder.sh " + Casa + "/casa") { UseShellExecute = false });
             Assert.True(ConfigGlobal.Load());
             Assert.True(globalShare.SincronizeazaDateSaga(false).Success);
             Execute("INSERT INTO articole_grupe (cod, denumire) VALUES ('01', 'Panificatie')");
@@ -128,6 +128,7 @@ namespace MarketLine.Tests.SalesScreen
                         // answered after this tick returns: a dialog the answer opens gets the next ticks
                         f.BeginInvoke((Action)(() =>
                         {
+                            if (f.GetType().Name == "Form_TrimiteSumaLaCard") return; // waits for the terminal's answer
                             try { if (raspuns != null && raspuns(f)) return; }
                             catch (Exception ex) { texte.Add(ex.Message); f.Close(); return; }
                             if (f.AcceptButton != null) f.AcceptButton.PerformClick(); else f.Close();
@@ -304,6 +305,39 @@ namespace MarketLine.Tests.SalesScreen
                 return false;
             });
             Assert.Equal("5 C", Valoare("SELECT TRIM(cod_client) || ' ' || tip_doc FROM comenzi WHERE id=@p0", Bon.IdComanda));
+        }
+
+        private DataRow Plata(string mod) => Camp<global::BaseLine.Datasets.DS_Tables>("ds_Tables").incasari.Cast<DataRow>().Single(r => r["mod_plata"].ToString().Trim() == mod);
+
+        private string[] Fisiere(string masca) => Directory.GetFiles(_f.Casa + "/casa", masca).Select(File.ReadAllText).ToArray();
+
+        [Fact]
+        public void S7_S8_PaidInCashAndByCardThroughTheTerminalThenTheFiscalReceipt()
+        {
+            BonNou();
+            Cauta("5940000000011", cantitate: "2");
+            Cauta("5940000000028");
+            Click("vistaButton_Incasare_Click");
+            Plata("NUMERAR")["valoare"] = 5m;
+            Assert.Equal(new[] { "Bonul nu poate fi inchis." + Environment.NewLine + "Mai aveti de incasat 11.00 lei." }, Dialog(() => Apel("vistaButton_AcceptIncasareTiparireBon_Click", null, EventArgs.Empty)));
+            Plata("CARD")["valoare"] = 6m;
+            var butoane = ((Control)Control("flowLayoutPanel_FastCash")).Controls.Cast<Control>();
+            var cash = butoane.FirstOrDefault(b => b.Text == "20.00");
+            Assert.True(cash != null, string.Join(",", butoane.Select(b => b.Text)));
+            Apel("vsButton_Click", cash, EventArgs.Empty);
+            Plata("CARD")["valoare"] = 6m;
+            Apel("CalculeazaSumeIncasate");
+            Assert.Equal("10.00", ((Control)Control("label_RestClient")).Text);
+            int id = Bon.IdComanda;
+            var dialoguri = Dialog(() => Apel("vistaButton_AcceptIncasareTiparireBon_Click", null, EventArgs.Empty));
+            Assert.Equal(new[] { "Form_TrimiteSumaLaCard" }, dialoguri);
+            Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", id));
+            Assert.Equal("POS^600", Fisiere("pos_*").Single().Trim());
+            Assert.Equal("CARD 6.00 NUMERAR 10.00", Valoare("SELECT LIST(TRIM(mod_plata) || ' ' || valoare, ' ') FROM comenzi_incasari WHERE id_comanda=@p0", id));
+            var bon = Fisiere("bon*").Single();
+            Assert.Contains("S^Paine alba^500^2000", bon);
+            Assert.Contains("P^", bon);
+            Assert.Equal(1, (int)(short)Valoare("SELECT b_tiparit FROM comenzi WHERE id=@p0", id));
         }
     }
 }

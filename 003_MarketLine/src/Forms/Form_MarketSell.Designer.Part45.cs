@@ -187,6 +187,7 @@ namespace MarketLine.Forms
 			this.extendedDataGridView_Incasari.Dock = DockStyle.Fill;
 			this.extendedDataGridView_Incasari.Name = "extendedDataGridView_Incasari";
 			this.extendedDataGridView_Incasari.RowHeadersVisible = false;
+			this.extendedDataGridView_Incasari.AllowUserToAddRows = false;
 			this.extendedDataGridView_Incasari.RequestCustomColor += new CustomColorEventHandler(this.extendedDataGridView_Incasari_RequestCustomColor);
 			this.extendedDataGridView_Incasari.CellClick += new DataGridViewCellEventHandler(this.extendedDataGridView_Incasari_CellClick);
 			this.extendedDataGridView_Incasari.CellValueChanged += new DataGridViewCellEventHandler(this.extendedDataGridView_Incasari_CellValueChanged);
