@@ -26,6 +26,7 @@ namespace MarketLine.Tests.SalesScreen
         public Form_MAIN Main;
         public Process Driver;
         public List<string> Mesaje;
+        public int Tests;
 
         public SalesScreenFixture()
         {
@@ -38,6 +39,7 @@ namespace MarketLine.Tests.SalesScreen
             globalShare.CasaMarcat.Cale = Directory.CreateDirectory(Casa + "/casa").FullName; globalShare.CasaMarcat.RezidentMode = true; globalShare.CasaMarcat.TrimiteSumaCardLaPOS = true;
             Driver = Process.Start(new ProcessStartInfo("bash", AppDomain.CurrentDomain.BaseDirectory + "/../../../../stubs/CashRegisters/driver-folder.sh " + Casa + "/casa") { UseShellExecute = false });
             Assert.True(ConfigGlobal.Load());
+            ConfigGlobal.BonuriNelimitate = true; // the tests leave more than 8 receipts open
             Assert.True(globalShare.SincronizeazaDateSaga(false).Success);
             Execute("INSERT INTO articole_grupe (cod, denumire) VALUES ('01', 'Panificatie')");
             Execute("INSERT INTO articole_grupe (cod, denumire) VALUES ('02', 'Bauturi')");
@@ -91,7 +93,15 @@ namespace MarketLine.Tests.SalesScreen
         private readonly SalesScreenFixture _f;
         private Form_MarketSell Ecran => _f.Ecran;
 
-        public SalesScreenTests(SalesScreenFixture f) { _f = f; }
+        /// <summary>Each job on a sales screen of its own: the previous one closed, the cashier logged in again.</summary>
+        public SalesScreenTests(SalesScreenFixture f)
+        {
+            _f = f;
+            if (_f.Tests++ == 0) return;
+            Dialog(() => { var e = _f.Ecran; e.Close(); e.Dispose(); });
+            Assert.False((bool)typeof(global).GetField("_ecranVanzareVisible", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+            Assert.Empty(Dialog(() => globalShare.UserAuthentication.LogIn(User.LogIn("ana", "ana", out _))));
+        }
 
         private object Camp(string nume) => typeof(Form_MarketSell).GetField(nume, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(Ecran);
         private T Camp<T>(string nume) => (T)Camp(nume);
@@ -168,7 +178,7 @@ namespace MarketLine.Tests.SalesScreen
 
         private IEnumerable<string> Linii() => Date.COMENZI_DETALII.Where(r => r.RowState != DataRowState.Deleted).Select(r => r.DENUMIRE_ARTICOL.Trim() + " " + r.CANTITATE.ToString("0.###") + " " + r.TOTAL.ToString("0.00"));
 
-        private void BonNou() => Dialog(() => Apel("vistaButton_BonNou_Click", null, EventArgs.Empty));
+        private void BonNou() => Assert.Empty(Dialog(() => Apel("vistaButton_BonNou_Click", null, EventArgs.Empty)));
 
         [Fact]
         public void S1_OpensWithPaymentMethodsReceiptsGroupsWarehousesAndArticles()
@@ -338,6 +348,83 @@ namespace MarketLine.Tests.SalesScreen
             Assert.Contains("S^Paine alba^500^2000", bon);
             Assert.Contains("P^", bon);
             Assert.Equal(1, (int)(short)Valoare("SELECT b_tiparit FROM comenzi WHERE id=@p0", id));
+        }
+
+        /// <summary>Chooses the client with the document type on the current receipt, as the client panel does.</summary>
+        private void Client(string cod, string tipDoc)
+        {
+            Click("vistaButton_Factura_Click");
+            var clienti = Camp<BindingSource>("bs_Clienti");
+            clienti.Position = clienti.Find("cod", cod);
+            ((ComboBox)Control("cbo_TipDocumentTransfer")).SelectedValue = tipDoc;
+            Click("vistaButton_AcceptClient_Click");
+        }
+
+        /// <summary>Takes the whole total in cash without printing; gives the receipt's id.</summary>
+        private int IncaseazaNumerar()
+        {
+            int id = Bon.IdComanda;
+            Click("vistaButton_Incasare_Click");
+            Apel("vsButton_Click", ((Control)Control("flowLayoutPanel_FastCash")).Controls[0], EventArgs.Empty);
+            Click("vistaButton_AcceptIncasare_Click");
+            Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", id));
+            return id;
+        }
+
+        private object Saga(string sql, params object[] values)
+        {
+            using (var connection = new FbConnection(globalShare.FbServer.GetConnectionString(true, _f.Firma + "/firma.fdb")))
+            {
+                connection.Open();
+                var cmd = new FbCommand(sql, connection);
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        [Fact]
+        public void S10_InvoiceGeneratedIntoSagaThenShownAndPrinted()
+        {
+            BonNou();
+            Cauta("5940000000011", cantitate: "3");
+            int id0 = Bon.IdComanda;
+            Client("00003", "NA");
+            Assert.Equal("00003 NA " + id0, Valoare("SELECT TRIM(cod_client) || ' ' || tip_doc FROM comenzi WHERE id=@p0", id0) + " " + Bon.IdComanda);
+            int id = IncaseazaNumerar();
+            var dialoguri = Dialog(() => Apel("vistaButton_GenereazaFactura_Click", null, EventArgs.Empty));
+            Assert.Empty(dialoguri);
+            Assert.Equal(15m, Saga("SELECT total FROM iesiri WHERE serie='ML' AND nr=@p0 AND cod_client='00003'", Bon.NrFactura));
+            Assert.Equal(Bon.NrFactura, Valoare("SELECT TRIM(nr_factura) FROM comenzi WHERE id=@p0", id));
+            Assert.True(((Control)Control("panel_Rapoarte")).Visible);
+            var tiparite = Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "/Printed");
+            int inainte = tiparite.GetFiles().Length;
+            Click("vistaButton_TiparesteFactura_Click");
+            Assert.Contains("Paine alba", File.ReadAllText(tiparite.GetFiles().OrderBy(f => f.LastWriteTime).Last().FullName));
+            Assert.True(tiparite.GetFiles().Length > inainte);
+        }
+
+        [Fact]
+        public void S12_HistoryReopensAReceiptCancelsASaleAndAPayment()
+        {
+            BonNou();
+            Cauta("5940000000028");
+            int id = IncaseazaNumerar();
+            BonNou();
+            Cauta("5940000000011");
+            int anulat = Bon.IdComanda;
+            Assert.Contains("Form_Autentificare", Dialog(() => Apel("vistaButton_AnuleazaVanzare_Click", null, EventArgs.Empty), SalesScreenFixture.LogIn("admin", "admin")));
+            Assert.Equal("A", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", anulat));
+            Click("vistaButton_IstoricVanzari_Click");
+            var istoric = (DataGridView)Control("extendedDataGridView_Istoric");
+            var rand = istoric.Rows.Cast<DataGridViewRow>().Single(r => ((DataRowView)r.DataBoundItem)["id"].Equals(id));
+            istoric.ClearSelection(); rand.Selected = true;
+            Click("vistaButton_DeschideBon_Click");
+            Assert.Equal(id, Bon.IdComanda);
+            Assert.Equal(new[] { "Apa minerala 2L 1 6.00" }, Linii());
+            // the payment cancelled by the administrator: the receipt is open again
+            Dialog(() => Apel("btn_AnuleazaIncasare_Click", null, EventArgs.Empty), SalesScreenFixture.LogIn("admin", "admin"));
+            Assert.Equal("D", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", id));
+            Assert.Equal(0, Convert.ToInt32(Valoare("SELECT count(*) FROM comenzi_incasari WHERE id_comanda=@p0", id)));
         }
     }
 }
