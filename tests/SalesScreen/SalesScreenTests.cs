@@ -80,7 +80,7 @@ namespace MarketLine.Tests.SalesScreen
 
         public new void Dispose()
         {
-            foreach (Form f in Main.MdiChildren) f.Dispose();
+            SalesScreenTests.Dialog(() => { foreach (Form f in Main.MdiChildren) { f.Close(); f.Dispose(); } });
             Main.Dispose();
             if (!Driver.HasExited) Driver.Kill();
             base.Dispose();
