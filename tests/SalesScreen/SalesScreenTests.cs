@@ -98,7 +98,7 @@ namespace MarketLine.Tests.SalesScreen
         {
             _f = f;
             if (_f.Tests++ == 0) return;
-            Dialog(() => { var e = _f.Ecran; e.Close(); e.Dispose(); });
+            Dialog(() => { foreach (Form e in _f.Main.MdiChildren) { e.Close(); e.Dispose(); } });
             Assert.False((bool)typeof(global).GetField("_ecranVanzareVisible", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
             Assert.Empty(Dialog(() => globalShare.UserAuthentication.LogIn(User.LogIn("ana", "ana", out _))));
         }
@@ -425,6 +425,50 @@ namespace MarketLine.Tests.SalesScreen
             Dialog(() => Apel("btn_AnuleazaIncasare_Click", null, EventArgs.Empty), SalesScreenFixture.LogIn("admin", "admin"));
             Assert.Equal("D", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", id));
             Assert.Equal(0, Convert.ToInt32(Valoare("SELECT count(*) FROM comenzi_incasari WHERE id_comanda=@p0", id)));
+        }
+
+        [Fact]
+        public void S13_S14_SynchronisesArticlesFromSagaAndCountsTheDrawer()
+        {
+            Saga("UPDATE articole SET pret_v_tva=7 WHERE cod='00002'");
+            Click("vistaButton_SincronizeazaArticole_Click");
+            Assert.Equal(7m, Date.ARTICOLE.Single(a => a.COD.Trim() == "00002").PRET_TVA);
+            Assert.Equal(new[] { "Form_Monetar" }, Dialog(() => Apel("toolStripMenuItemCustomText_Monetar_Click", null, EventArgs.Empty)));
+        }
+
+        [Fact]
+        public void S15_S17_ScaleReadOnceAndContinuouslyShownOnThePoleDisplay()
+        {
+            BonNou();
+            File.WriteAllText(_f.Casa + "/cantar.txt", "1.250");
+            Click("vistaButton_CitesteGreutateCantar_Click");
+            Assert.Equal(1.25m, decimal.Parse(((Control)Control("txt_Cantitate")).Text));
+            var continuu = (CheckBox)Control("vistaCheckBox_CitireContinuaCantar");
+            continuu.Checked = true;
+            Apel("vistaCheckBox_CitireContinua_CheckedChanged", continuu, EventArgs.Empty);
+            File.WriteAllText(_f.Casa + "/cantar.txt", "0.500");
+            for (int i = 0; i < 50 && ((Control)Control("lbl_CantitateCantar")).Text != "0.500 KG"; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+            Assert.Equal("0.500 KG", ((Control)Control("lbl_CantitateCantar")).Text);
+            continuu.Checked = false;
+            Apel("vistaCheckBox_CitireContinua_CheckedChanged", continuu, EventArgs.Empty);
+            Cauta("123", "cod_plu", "0.500");
+            Assert.Equal(new[] { "Branza la kg 0.5 15.00" }, Linii());
+            Assert.Contains("Branza la kg", File.ReadAllText(_f.Casa + "/afisaj.txt"));
+            Assert.Equal(new[] { "Nu puteti vinde 0.000 KG din produsul Branza la kg." }, Cauta("123", "cod_plu", "0"));
+        }
+
+        [Fact]
+        public void S19_ShortcutsLogOffAndExit()
+        {
+            BonNou();
+            Cauta("5940000000011");
+            Dialog(() => Apel("Form_MarketSell_KeyDown", Ecran, new KeyEventArgs(Keys.F5)));
+            Assert.True(((Control)Control("panel_Incasare")).Visible);
+            Dialog(() => Apel("vistaButton_LogOff_Click", null, EventArgs.Empty), SalesScreenFixture.LogIn("admin", "admin"));
+            Assert.Equal("1", globalShare.currentUser.Cod);
+            Dialog(() => Apel("vistaButton_Iesire_Click", null, EventArgs.Empty));
+            Assert.Empty(_f.Main.MdiChildren);
+            Assert.True(_f.Main.MainMenuStrip.Visible);
         }
     }
 }
