@@ -407,7 +407,7 @@ namespace MarketLine.Forms
 
                     if (!isProtocol)
                     {
-                        if (isAlteModalitatiPlata || ConfigGlobal.clientiModalitatiPlata[defaultKey].Cod == string.Empty)
+                        if (isAlteModalitatiPlata || !ConfigGlobal.clientiModalitatiPlata.ContainsKey(defaultKey) || ConfigGlobal.clientiModalitatiPlata[defaultKey].Cod == string.Empty)
                         {
                             defaultKey = "implicit";
                         }

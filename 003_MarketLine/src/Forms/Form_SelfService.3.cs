@@ -265,7 +265,6 @@ namespace MarketLine.Forms
                 Functions.CloseConnection(myCmd.Connection);
             }
 
-            _loading = false;
             this.bs_Comenzi.RaiseListChangedEvents = true;
             this.bs_ComenziDetalii.RaiseListChangedEvents = true;
             this.bs_Comenzi.ResumeBinding();
@@ -273,6 +272,7 @@ namespace MarketLine.Forms
 
             this.bs_Comenzi.ResetBindings(true);
             this.bs_ComenziDetalii.ResetBindings(true);
+            _loading = false; // after the lists are bound again: their position events come before the current row is valid
 
             this.extendedDataGridView_ArticoleVandute.ShowHideScrollBarHelperColumn();
             CitesteIncasare();
@@ -318,7 +318,7 @@ namespace MarketLine.Forms
             dr["tvai"] = 0;
             ds_Data.COMENZI.Rows.Add(dr);
 
-            FbConnection myconn = globalShare.GetDataConnectionServer(true);
+            FbConnection myconn = fbTrans?.Connection ?? globalShare.GetDataConnectionServer(true);
             FbCommand mycmd = new FbCommand("", myconn, fbTrans);
             mycmd.CommandText = "INSERT INTO comenzi(id,nr_comanda,nr_factura,data_comanda,valoare,valoare_tva,total,cod_ospatar,cod_masa,b_tiparit,stare_comanda,cod_client,denumire_client,cont_client,cod_locatie,denumire_locatie,tvai) " +
                                                   "VALUES(@id,@nr_comanda,@nr_factura,current_timestamp,@valoare,@valoare_tva,@total,@cod_ospatar,@cod_masa,@b_tiparit,@stare_comanda,@cod_client,@denumire_client,@cont_client,@cod_locatie," +

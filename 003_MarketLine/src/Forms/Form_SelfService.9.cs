@@ -237,7 +237,7 @@ namespace MarketLine.Forms
             }
             if (panel_ArticoleVandute.Visible)
             {
-                bs_Articole.Sort = ConfigGlobal.default_search_field;
+                bs_Articole.Sort = ConfigGlobal.default_search_field.ToUpper(); // Mono matches the sort column by its case (DS_Data: upper)
                 var searchText = txt_CautaArticol.Text.ToLower().Trim();
                 if (ConfigGlobal.default_search_field == "cod_bare")
                     searchText = searchText.Trim().TrimStart('0');

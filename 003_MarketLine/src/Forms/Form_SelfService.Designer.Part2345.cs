@@ -93,6 +93,7 @@ namespace MarketLine.Forms
 			this.extendedDataGridView_ArticoleVandute.DataSource = this.bs_ComenziDetalii;
 			this.extendedDataGridView_ArticoleVandute.Dock = DockStyle.Fill;
 			this.extendedDataGridView_ArticoleVandute.Name = "extendedDataGridView_ArticoleVandute";
+			this.extendedDataGridView_ArticoleVandute.ReadOnly = true;
 			this.extendedDataGridView_ArticoleVandute.RequestCustomColor += new CustomColorEventHandler(this.extendedDataGridView_ArticoleVandute_RequestCustomColor);
 			this.extendedDataGridView_ArticoleVandute.RowPostPaint += new DataGridViewRowPostPaintEventHandler(this.extendedDataGridView_ArticoleVandute_RowPostPaint);
 			this.extendedDataGridView_ArticoleVandute.Scroll += new ScrollEventHandler(this.extendedDataGridView_ArticoleVandute_Scroll);
@@ -417,6 +418,7 @@ namespace MarketLine.Forms
 			this.extendedDataGridView_Incasari.DataSource = this.bs_Incasari;
 			this.extendedDataGridView_Incasari.Location = new Point(0, 44);
 			this.extendedDataGridView_Incasari.Name = "extendedDataGridView_Incasari";
+			this.extendedDataGridView_Incasari.AllowUserToAddRows = false;
 			this.extendedDataGridView_Incasari.Size = new Size(791, 650);
 			this.extendedDataGridView_Incasari.RequestCustomColor += new CustomColorEventHandler(this.extendedDataGridView_Incasari_RequestCustomColor);
 			this.extendedDataGridView_Incasari.CellClick += new DataGridViewCellEventHandler(this.extendedDataGridView_Incasari_CellClick);
@@ -509,6 +511,7 @@ namespace MarketLine.Forms
 			this.extendedDataGridView_Clienti.DataSource = this.bs_Clienti;
 			this.extendedDataGridView_Clienti.Location = new Point(0, 34);
 			this.extendedDataGridView_Clienti.Name = "extendedDataGridView_Clienti";
+			this.extendedDataGridView_Clienti.ReadOnly = true;
 			this.extendedDataGridView_Clienti.Size = new Size(1001, 662);
 			this.extendedDataGridView_Clienti.KeyDown += new KeyEventHandler(this.extendedDataGridView_Clienti_KeyDown);
 			this.dENUMIREDataGridViewTextBoxColumn4.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
@@ -618,6 +621,7 @@ namespace MarketLine.Forms
 			this.extendedDataGridView_Istoric.DataSource = this.bs_Comenzi;
 			this.extendedDataGridView_Istoric.Dock = DockStyle.Fill;
 			this.extendedDataGridView_Istoric.Name = "extendedDataGridView_Istoric";
+			this.extendedDataGridView_Istoric.ReadOnly = true;
 			this.extendedDataGridView_Istoric.RequestCustomColor += new CustomColorEventHandler(this.extendedDataGridView_IstoricMasa_RequestCustomColor);
 			this.nRCOMANDADataGridViewTextBoxColumn.DataPropertyName = "NR_COMANDA";
 			this.nRCOMANDADataGridViewTextBoxColumn.HeaderText = "Nr. bon";

@@ -1,0 +1,156 @@
+using BaseLine.Classes;
+using CashRegisters.Classes.Case;
+using FirebirdSql.Data.FirebirdClient;
+using MarketLine.Classes;
+using MarketLine.Forms;
+using MarketLine.Tests.BaseLine;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MarketLine.Tests.SelfService
+{
+    /// <summary>The self-service screen's jobs, each from the program's start (log-in, then global.StartSelfService) through the form's own handlers.</summary>
+    public class SelfServiceTests : IClassFixture<BaseLineDatabase>
+    {
+        private const BindingFlags Toate = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
+        private static readonly global::BaseLine.Properties.Settings Setari = global::BaseLine.Properties.Settings.Default;
+        private readonly BaseLineDatabase _db;
+        private Form_MAIN _main;
+
+        public SelfServiceTests(BaseLineDatabase db)
+        {
+            _db = db;
+            Setari.DatabasePath = db.Path;
+            globalShare.FbServer = null;
+            foreach (var drept in new[] { "AnuleazaArticol", "BonQueue_PrintFisaLegitimatie", "BonQueue_RePrintFisaLegitimatie" })
+                db.Execute("UPDATE OR INSERT INTO ospatari_drepturi (cod_ospatar, drept) VALUES (1, @p0) MATCHING (cod_ospatar, drept)", drept);
+            db.Execute("UPDATE OR INSERT INTO articole_grupe (cod, denumire) VALUES ('01', 'Bauturi') MATCHING (cod)");
+            db.Execute("UPDATE OR INSERT INTO gestiuni_setari (cod_gestiune, denumire_gestiune) VALUES ('G1', 'Magazin') MATCHING (cod_gestiune)");
+            db.Execute("UPDATE OR INSERT INTO clienti (cod, denumire, cod_fiscal) VALUES ('C1', 'Client SRL', 'RO123') MATCHING (cod)");
+            foreach (var a in new[] { "'A1', 'Apa plata', 'buc', 19, 4.2, 5, 5941234567890, 0", "'A2', 'Branza', 'kg', 9, 18.35, 20, 0, 123" })
+                db.Execute("UPDATE OR INSERT INTO articole (cod, denumire, um, tva, pret, pret_tva, cod_bare, cod_plu, cod_gestiune, denumire_gestiune, cod_grupa, stoc, den_tip) VALUES (" + a + ", 'G1', 'Magazin', '01', 100, 'Marfuri') MATCHING (cod, cod_gestiune)");
+        }
+
+        /// <summary>Runs the action, answering each message box with its first button and each log-in with admin; gives the messages.</summary>
+        private static List<string> Raspunde(Action actiune)
+        {
+            var mesaje = new List<string>();
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var f in Application.OpenForms.OfType<ControlLibrary2015.Forms.Form_MessageBox>().Where(f => f.Visible).ToList())
+                    {
+                        mesaje.Add(string.Concat(Toti(f).OfType<Label>().Select(l => l.Text)));
+                        f.AcceptButton.PerformClick();
+                    }
+                    foreach (var f in Application.OpenForms.OfType<global::BaseLine.Forms.Form_Autentificare>().Where(f => f.Visible).ToList())
+                    {
+                        Camp<TextBox>(f, "txt_Utilizator").Text = "admin";
+                        Camp<TextBox>(f, "txt_Parola").Text = "admin";
+                        f.AcceptButton.PerformClick();
+                    }
+                };
+                timer.Start();
+                actiune();
+            }
+            return mesaje;
+        }
+
+        private static IEnumerable<Control> Toti(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Toti(x)));
+        private static T Camp<T>(object o, string nume) => (T)o.GetType().GetField(nume, Toate).GetValue(o);
+        private static List<string> Apasa(object o, string handler) => Raspunde(() => o.GetType().GetMethod(handler, Toate).Invoke(o, new object[] { null, EventArgs.Empty }));
+
+        private object Valoare(string sql)
+        {
+            using (var c = globalShare.GetDataConnectionServer()) return new FbCommand(sql, c).ExecuteScalar();
+        }
+
+        /// <summary>The program's start: the main window logs the operator in; then the screen opens as the code opens it.</summary>
+        private Form_SelfService Deschide()
+        {
+            _main = new Form_MAIN(new string[0]);
+            global.frmMain = _main; globalShare.MainForm = _main;
+            globalShare.UserAuthentication = new UserAutentication_MarketLine();
+            Raspunde(() => { _main.Show(); for (int i = 0; i < 50 && globalShare.currentUser?.Tip != TipUser.Administrator; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); } });
+            Raspunde(() => typeof(global).GetMethod("StartSelfService", Toate).Invoke(null, null));
+            return _main.MdiChildren.OfType<Form_SelfService>().Single();
+        }
+
+        /// <summary>Runs a job on a freshly opened screen and closes it, as the operator leaves it, whatever the job did.</summary>
+        private void PeEcran(Action<Form_SelfService> job)
+        {
+            var f = Deschide();
+            try { job(f); }
+            finally { f.Close(); _main.Dispose(); }
+        }
+
+        private static void Scaneaza(Form_SelfService f, string cod)
+        {
+            Camp<Control>(f, "txt_CautaArticol").Text = cod;
+            Assert.Empty(Apasa(f, "vistaButton_Cauta_Click"));
+        }
+
+        [Fact]
+        public void OpensWithArticlesAndGroupsAndSellsByBarcodeAndScaleLabel()
+        {
+            PeEcran(f =>
+            {
+            var ds = Camp<global::BaseLine.Datasets.DS_Data>(f, "ds_Data");
+            Assert.Equal(2, ds.ARTICOLE.Count);
+            Assert.Contains(ds.ARTICOLE_GRUPE, g => g.DENUMIRE == "Bauturi");
+
+            Scaneaza(f, "5941234567890");
+            int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
+            decimal total = (decimal)Valoare("SELECT total FROM comenzi WHERE id=" + id);
+            Scaneaza(f, "2100123012503"); // scale label: PLU 123, 1.250 kg
+            Assert.Equal(total + 25m, Valoare("SELECT total FROM comenzi WHERE id=" + id));
+            Assert.Equal(1.25m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE cod_articol='A2' AND id_comanda=" + id));
+            });
+        }
+
+        [Fact]
+        public void AddsOneToTheQuantityOfALine()
+        {
+            PeEcran(f =>
+            {
+            Scaneaza(f, "5941234567890");
+            Apasa(f, "vistaButton_AdaugaCantitate_Click");
+            int id = Convert.ToInt32(Valoare("SELECT max(id) FROM comenzi_detalii"));
+            Assert.Equal(2m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE id=" + id));
+            });
+        }
+
+        [Fact]
+        public void TakesCashPaymentAndPrintsTheFiscalReceipt()
+        {
+            string cale = "/tmp/marketline_ss_" + Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(cale);
+            string casa = Setari.CasaMarcat; // the log-in reads the register named by the settings
+            var sam4s = BaseCashRegister.CashRegisters.First(c => c.ClassName == "Sam4sPrinter");
+            sam4s.Cale = cale;
+            Setari.CasaMarcat = sam4s.Nume;
+            try
+            {
+                PeEcran(f =>
+            {
+                Scaneaza(f, "5941234567890");
+                int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
+                decimal total = (decimal)Valoare("SELECT total FROM comenzi WHERE id=" + id);
+                Apasa(f, "vistaButton_Incasare_Click");
+                Assert.Equal(new string[0], Apasa(f, "vistaButton_AcceptIncasare_Click"));
+                Assert.Equal(total, Valoare("SELECT sum(valoare) FROM comenzi_incasari WHERE id_comanda=" + id));
+                Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=" + id).ToString().Trim());
+                Assert.Equal(new[] { "Sunteti sigur ca doriti sa tipariti bonul?" }, Apasa(f, "vistaButton_TiparesteBon_Click"));
+                Assert.Contains("Apa plata", string.Concat(Directory.GetFiles(cale, "*", SearchOption.AllDirectories).Select(File.ReadAllText)));
+                });
+            }
+            finally { Setari.CasaMarcat = casa; }
+        }
+    }
+}
