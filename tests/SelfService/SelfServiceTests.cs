@@ -147,6 +147,7 @@ namespace MarketLine.Tests.SelfService
                 Assert.Equal(total, Valoare("SELECT sum(valoare) FROM comenzi_incasari WHERE id_comanda=" + id));
                 Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=" + id).ToString().Trim());
                 Assert.Equal(new[] { "Sunteti sigur ca doriti sa tipariti bonul?" }, Apasa(f, "vistaButton_TiparesteBon_Click"));
+                Assert.Equal(1, Convert.ToInt32(Valoare("SELECT b_tiparit FROM comenzi WHERE id=" + id)));
                 Assert.Contains("Apa plata", string.Concat(Directory.GetFiles(cale, "*", SearchOption.AllDirectories).Select(File.ReadAllText)));
                 });
             }

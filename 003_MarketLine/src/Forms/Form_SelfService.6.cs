@@ -449,7 +449,7 @@ namespace MarketLine.Forms
                 FbCommand SQLupd = new FbCommand("", globalShare.GetDataConnectionServer());
                 modificareLocala = true;
                 SQLupd.CommandText = "UPDATE comenzi SET b_tiparit=1 WHERE id=@id";
-                SQLupd.Parameters.Add("@id", FbDbType.Integer).Value = comandaSelectata["id"];
+                SQLupd.Parameters.Add("@id", FbDbType.Integer).Value = _bon.IdComanda; // the receipt printed: its row may be reloaded by EndEdit's list events
                 Functions.OpenConnection(SQLupd.Connection);
                 SQLupd.ExecuteNonQuery();
                 Functions.CloseConnection(SQLupd.Connection);
