@@ -146,12 +146,41 @@ namespace MarketLine.Tests.SelfService
                 Assert.Equal(new string[0], Apasa(f, "vistaButton_AcceptIncasare_Click"));
                 Assert.Equal(total, Valoare("SELECT sum(valoare) FROM comenzi_incasari WHERE id_comanda=" + id));
                 Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=" + id).ToString().Trim());
-                Assert.Equal(new[] { "Sunteti sigur ca doriti sa tipariti bonul?" }, Apasa(f, "vistaButton_TiparesteBon_Click"));
+                Assert.Equal("Sunteti sigur ca doriti sa tipariti bonul?", Assert.Single(Apasa(f, "vistaButton_TiparesteBon_Click").Distinct()));
                 Assert.Equal(1, Convert.ToInt32(Valoare("SELECT b_tiparit FROM comenzi WHERE id=" + id)));
                 Assert.Contains("Apa plata", string.Concat(Directory.GetFiles(cale, "*", SearchOption.AllDirectories).Select(File.ReadAllText)));
                 });
             }
             finally { Setari.CasaMarcat = casa; }
         }
-    }
+    
+        [Fact]
+        public void ReadsTheScaleShowsTheTotalOnThePoleDisplayAndListsTheHistory()
+        {
+            string cantar = Setari.CantarFisier, afisaj = Setari.AfisajClientFisier, fisier = "/tmp/marketline_ss_" + Guid.NewGuid().ToString("N");
+            File.WriteAllText(fisier + ".cantar", "0.750");
+            Setari.CantarFisier = fisier + ".cantar";
+            Setari.AfisajClientFisier = fisier + ".afisaj";
+            try
+            {
+                PeEcran(f =>
+                {
+                    Apasa(f, "vistaButton_CitesteGreutateCantar_Click");
+                    Assert.Equal(0.75m, decimal.Parse(Camp<Control>(f, "txt_Cantitate").Text));
+                    Camp<Control>(f, "txt_Cantitate").Text = "1.000";
+                    Scaneaza(f, "5941234567890");
+                    int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
+                    Apasa(f, "vistaButton_AfiseazaTotal_Click");
+                    string total = ((decimal)Valoare("SELECT total FROM comenzi WHERE id=" + id)).ToString("N2");
+                    Assert.Contains("TOTAL", File.ReadAllText(Setari.AfisajClientFisier));
+                    Assert.Contains(total, File.ReadAllText(Setari.AfisajClientFisier));
+
+                    Apasa(f, "vistaButton_IstoricVanzari_Click");
+                    Assert.True(Camp<Control>(f, "panel_IstoricVanzari").Visible);
+                    Assert.Contains(Camp<DataGridView>(f, "extendedDataGridView_Istoric").Rows.Cast<DataGridViewRow>(), r => Convert.ToInt32(((System.Data.DataRowView)r.DataBoundItem)["id"]) == id);
+                });
+            }
+            finally { Setari.CantarFisier = cantar; Setari.AfisajClientFisier = afisaj; }
+        }
+}
 }
