@@ -318,10 +318,9 @@ namespace MarketLine.Forms
 
         protected override void WndProc(ref Message m)
         {
-            // the maximizing that opens the screen is no key of its own
+            // a system command (close, minimise, menu) is swallowed: it cashes in no receipt; the maximizing that opens the screen passes
             if (m.Msg == WM_SYSCOMMAND && (m.WParam.ToInt32() & 0xFFF0) != SC_MAXIMIZE)
             {
-                OnKeyDown(new KeyEventArgs(Keys.F6 | Keys.Control));
             }
             else
             {
