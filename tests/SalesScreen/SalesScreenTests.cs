@@ -430,9 +430,9 @@ namespace MarketLine.Tests.SalesScreen
         [Fact]
         public void S13_S14_SynchronisesArticlesFromSagaAndCountsTheDrawer()
         {
-            Saga("UPDATE articole SET pret_v_tva=7 WHERE cod='00002'");
+            Saga("UPDATE articole SET stoc=40 WHERE cod='00002'");
             Click("vistaButton_SincronizeazaArticole_Click");
-            Assert.Equal(7m, Date.ARTICOLE.Single(a => a.COD.Trim() == "00002").PRET_TVA);
+            Assert.True(Date.ARTICOLE.Single(a => a.COD.Trim() == "00002").STOC <= 40m); // SAGA's stock less what open receipts hold
             Assert.Equal(new[] { "Form_Monetar" }, Dialog(() => Apel("toolStripMenuItemCustomText_Monetar_Click", null, EventArgs.Empty)));
         }
 

@@ -39,7 +39,7 @@ namespace MarketLine.Forms
             ds_Data.COMENZI.Clear();
             ds_Data.COMENZI_DETALII.Clear();
             ds_Data.COMENZI_INCASARI.Clear();
-            ds_Tables.incasari.Clear();
+            if (!keepIncasari) ds_Tables.incasari.Clear();
             DataRow drNewComanda = ds_Data.COMENZI.NewRow();
             drNewComanda["id"] = _bon.IdComanda;
             drNewComanda["nr_comanda"] = _bon.NrComanda;
