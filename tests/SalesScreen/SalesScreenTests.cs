@@ -20,7 +20,7 @@ namespace MarketLine.Tests.SalesScreen
     /// line or give a discount), a SAM4S register writing into a folder, and the sales screen opened as the program
     /// opens it: Form_MAIN as MDI parent, the log-in through UserAutentication_MarketLine.
     /// </summary>
-    public class SalesScreenFixture : TransferDatabase
+    public class SalesScreenFixture : TransferDatabase, IDisposable
     {
         public readonly string Casa = Directory.CreateDirectory("/tmp/marketline_casa_" + Guid.NewGuid().ToString("N")).FullName;
         public Form_MAIN Main;
