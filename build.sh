@@ -23,5 +23,7 @@ sh stubs/CashRegisters/build-online.sh
 export MONO_IOMAP=all
 dotnet build MarketLine.sln -nologo -v q
 if [ "$1" = "test" ]; then
-  xvfb-run -a dotnet test tests/Tests.csproj --no-build -nologo
+  # The self-service screen's tests run in a process of their own: both sales screens keep static state.
+  xvfb-run -a dotnet test tests/Tests.csproj --no-build -nologo --filter "FullyQualifiedName!~SelfService"
+  xvfb-run -a dotnet test tests/Tests.csproj --no-build -nologo --filter "FullyQualifiedName~SelfService"
 fi

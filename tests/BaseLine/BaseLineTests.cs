@@ -35,7 +35,8 @@ namespace MarketLine.Tests.BaseLine
         public void Dispose()
         {
             FbConnection.ClearAllPools();
-            FbConnection.DropDatabase(globalShare.FbServer.GetConnectionString(true));
+            try { FbConnection.DropDatabase(globalShare.FbServer.GetConnectionString(true)); }
+            catch (FbException) { } // still open by a screen's event listener: the file stays in /tmp
         }
     }
 

@@ -43,6 +43,7 @@ namespace MarketLine.Tests.BaseLine
         public TransferTests(TransferDatabase db)
         {
             _db = db;
+            globalShare.MainForm = null; // a main window an earlier test closed
             var setari = global::BaseLine.Properties.Settings.Default;
             setari.DatabasePath = db.Path;
             setari.CaleFirmaSaga = db.Firma;
