@@ -88,7 +88,7 @@ namespace MarketLine.Tests.SalesScreen
         }
     }
 
-    public class SalesScreenTests : IClassFixture<SalesScreenFixture>
+    public partial class SalesScreenTests : IClassFixture<SalesScreenFixture>
     {
         private readonly SalesScreenFixture _f;
         private Form_MarketSell Ecran => _f.Ecran;

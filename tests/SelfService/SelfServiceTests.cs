@@ -15,7 +15,7 @@ using Xunit;
 namespace MarketLine.Tests.SelfService
 {
     /// <summary>The self-service screen's jobs, each from the program's start (log-in, then global.StartSelfService) through the form's own handlers.</summary>
-    public class SelfServiceTests : IClassFixture<BaseLineDatabase>
+    public partial class SelfServiceTests : IClassFixture<BaseLineDatabase>
     {
         private const BindingFlags Toate = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
         private static readonly global::BaseLine.Properties.Settings Setari = global::BaseLine.Properties.Settings.Default;
