@@ -255,6 +255,7 @@ namespace MarketLine.Forms
                 RefreshInformatiiComanda();
                 globalShare._customerDisplay.ClearScreen();
             }
+            else return false;
             return true;
         }
 

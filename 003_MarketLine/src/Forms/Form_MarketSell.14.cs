@@ -655,7 +655,8 @@ namespace MarketLine.Forms
                 Nestocat = true,
                 Tva = globalShare.firmaSaga.IsPlatitorTVA ? globalShare.tvaMare : 0,
                 Pret_TVA = sumaAvansInregistrata,
-                Cantitate = -1
+                Cantitate = -1,
+                IDComandaAvans = _bon.IdComanda
             };
 
             if (Functions.IsNullOrEmpty(_bon.ClientBon.Cod))

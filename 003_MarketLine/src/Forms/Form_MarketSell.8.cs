@@ -206,6 +206,7 @@ namespace MarketLine.Forms
                 {
                     modificareLocala = true;
                     localEvents++;
+                    articolAvans.Row = ds_Data.COMENZI_DETALII.FindByID(articolAvans.ID);
                     articolAvans.Row["b_tiparit"] = 1;
                     articolAvans.Row.EndEdit();
                     cmdUpdateIstoricBon.CommandText = "UPDATE comenzi_detalii SET b_tiparit=1 WHERE id=@id";

@@ -106,7 +106,8 @@ namespace BaseLine.Classes
         }
 
         /// <summary>
-        /// The next value of an integer column: one more than the largest, among the rows the filter keeps.
+        /// The next value of an integer column: one more than the largest, among the rows the filter keeps; read in the
+        /// transaction, or without one on a connection of its own.
         /// </summary>
         public static int GetNextValue(string field, string table, FbTransaction transaction)
         {
@@ -115,7 +116,8 @@ namespace BaseLine.Classes
 
         public static int GetNextValue(string field, string table, string filter, FbTransaction transaction)
         {
-            using (var cmd = new FbCommand("SELECT COALESCE(MAX(" + field + "),0)+1 FROM " + table + (filter == "" ? "" : " WHERE " + filter), transaction.Connection, transaction))
+            using (var connection = transaction == null ? GetDataConnectionServer() : null)
+            using (var cmd = new FbCommand("SELECT COALESCE(MAX(" + field + "),0)+1 FROM " + table + (filter == "" ? "" : " WHERE " + filter), connection ?? transaction.Connection, transaction))
                 return Convert.ToInt32(cmd.ExecuteScalar());
         }
 
