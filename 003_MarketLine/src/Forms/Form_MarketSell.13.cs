@@ -526,7 +526,6 @@ namespace MarketLine.Forms
                         updateCommand.Parameters["@id"].Value = articoleComanda[iart]["id"];
 
                         modificareLocala = true;
-                        localEvents++;
                         updateCommand.ExecuteNonQuery();
                     }
                     extendedDataGridView_ArticoleVandute.Invalidate();

@@ -397,7 +397,9 @@ namespace MarketLine.Forms
 
                 if (localEvents > 0)
                 {
+                    // the receipt's trigger posts once for each committed transaction: one own write less to skip
                     localEvents--;
+                    modificareLocala = localEvents > 0;
                     return;
                 }
                 if (modificareLocala)

@@ -301,7 +301,6 @@ namespace MarketLine.Forms
         command.Parameters.Add("@categorie", FbDbType.VarChar).Value = drComandaDetalii["categorie"];
         command.Parameters.Add("@id_leg", FbDbType.Integer).Value = drComandaDetalii["id_leg"];
         this.modificareLocala = true;
-        ++this.localEvents;
         command.ExecuteNonQuery();
         DataRowView current = (DataRowView) this.bs_Comenzi.Current;
         current["valoare"] = this.VALOARE();
