@@ -77,6 +77,7 @@ namespace MarketLine.Tests.SelfService
             _main = new Form_MAIN(new string[0]);
             global.frmMain = _main; globalShare.MainForm = _main;
             globalShare.UserAuthentication = new UserAutentication_MarketLine();
+            globalShare.currentUser = null; // waits for this window's own log-in, not an earlier test's
             Raspunde(() => { _main.Show(); for (int i = 0; i < 50 && globalShare.currentUser?.Tip != TipUser.Administrator; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); } });
             typeof(global).GetField("_ecranVanzareVisible", Toate).SetValue(null, false); // a screen another test closed unseen
             Raspunde(() => typeof(global).GetMethod("StartSelfService", Toate).Invoke(null, null));
@@ -91,10 +92,17 @@ namespace MarketLine.Tests.SelfService
             finally { f.Close(); _main.Dispose(); }
         }
 
+        /// <summary>The operator's pause: the events of the receipt's own changes come in (two unread ones would reload it).</summary>
+        private static void Asteapta()
+        {
+            for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+        }
+
         private static void Scaneaza(Form_SelfService f, string cod)
         {
             Camp<Control>(f, "txt_CautaArticol").Text = cod;
             Assert.Empty(Apasa(f, "vistaButton_Cauta_Click"));
+            Asteapta();
         }
 
         [Fact]
