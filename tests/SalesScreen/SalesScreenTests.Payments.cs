@@ -1,4 +1,6 @@
+using BaseLine.Classes;
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -8,15 +10,101 @@ namespace MarketLine.Tests.SalesScreen
 {
     public partial class SalesScreenTests
     {
-        /// <summary>Runs the action; gives the receipt files it leaves with the register, removed once read (S7_S8 counts its own).</summary>
+        /// <summary>Runs the action; gives the receipt files it leaves with the register (one name each), removed once read (S7_S8 counts its own).</summary>
         private string[] BonuriTiparite(Action actiune)
         {
-            var inainte = Directory.GetFiles(_f.Casa + "/casa", "bon*");
+            Func<string[]> bonuri = () => Directory.GetFiles(_f.Casa + "/casa", "bon*");
+            foreach (var f in bonuri()) File.Delete(f);
             actiune();
-            var noi = Directory.GetFiles(_f.Casa + "/casa", "bon*").Except(inainte).ToArray();
-            var texte = noi.Select(File.ReadAllText).ToArray();
-            foreach (var f in noi) File.Delete(f);
+            var texte = bonuri().Select(File.ReadAllText).ToArray();
+            foreach (var f in bonuri()) File.Delete(f);
             return texte;
+        }
+
+        /// <summary>Answers a question box with its first button (Da / OK).</summary>
+        private static bool Da(Form f)
+        {
+            if (!(f is ControlLibrary2015.Forms.Form_MessageBox)) return false;
+            f.DialogResult = DialogResult.Yes;
+            return true;
+        }
+
+        [Fact]
+        public void S7_MealVouchersWithTheRestInCash()
+        {
+            global::BaseLine.Properties.Settings.Default.BonuriValorice = "7.5;10"; // Administrare / Tichete
+            BonNou();
+            Cauta("5940000000011", cantitate: "2");
+            Cauta("5940000000028");
+            int id = Bon.IdComanda;
+            Click("vistaButton_Incasare_Click");
+            var plati = (DataGridView)Control("extendedDataGridView_Incasari");
+            int coloana = ((DataGridViewColumn)Control("Column_ModPlata")).Index;
+            var tichete = new DataGridViewCellEventArgs(coloana, plati.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[coloana].Value.ToString() == "BONURI").Index);
+            Func<decimal, Func<Form, bool>> numar = n => f =>
+            {
+                if (!(f is global::BaseLine.Forms.Form_AlegeTichete)) return false;
+                f.Controls[0].Controls[0].Controls.OfType<NumericUpDown>().Single().Value = n;
+                f.AcceptButton.PerformClick();
+                if (n == 0) f.CancelButton.PerformClick();
+                return true;
+            };
+            var gresit = Dialog(() => Apel("extendedDataGridView_Incasari_CellClick", plati, tichete), numar(0));
+            decimal nimic = (decimal)Plata("BONURI")["valoare"];
+            Dialog(() => Apel("extendedDataGridView_Incasari_CellClick", plati, tichete), numar(1));
+            global::BaseLine.Properties.Settings.Default.BonuriValorice = ""; // as the menu tests find it
+            Assert.Equal(new[] { "Form_AlegeTichete", "Introduceti numarul si valoarea tichetelor." }, gresit);
+            Assert.Equal(0m, nimic);
+            Assert.Equal(8.5m, Plata("NUMERAR")["valoare"]);
+            var bon = BonuriTiparite(() => Dialog(() => Apel("vistaButton_AcceptIncasareTiparireBon_Click", null, EventArgs.Empty))).Single();
+            Assert.Contains("P^1^750", bon);
+            Assert.Contains("P^0^850", bon);
+            Assert.Equal("BONURI 7.50 1 tichete x 7.50 | NUMERAR 8.50 ", Valoare("SELECT LIST(TRIM(mod_plata) || ' ' || valoare || ' ' || explicatie, ' | ') FROM comenzi_incasari WHERE id_comanda=@p0", id));
+        }
+
+        [Fact]
+        public void S8_ReprintFromTheHistoryAndStornoCashOutInQuickPayment()
+        {
+            BonNou();
+            Assert.Empty(Cauta("5940000000011"));
+            Assert.Equal(new[] { "Paine alba 1 5.00" }, Linii());
+            int id = IncaseazaNumerar();
+            var bon = BonuriTiparite(() => Assert.Equal(new[] { "Sunteti sigur ca doriti sa tipariti bonul?" }, Dialog(() => Apel("vistaButton_TiparesteBon_Click", null, EventArgs.Empty)))).Single();
+            Click("vistaButton_IstoricVanzari_Click");
+            var istoric = (DataGridView)Control("extendedDataGridView_Istoric");
+            istoric.ClearSelection();
+            istoric.Rows.Cast<DataGridViewRow>().Single(r => ((DataRowView)r.DataBoundItem)["id"].Equals(id)).Selected = true;
+            Click("vistaButton_DeschideBon_Click");
+            // the reprint refused, then asked for
+            Assert.Empty(BonuriTiparite(() => Dialog(() => Apel("vistaButton_TiparesteBon_Click", null, EventArgs.Empty), f => { f.CancelButton.PerformClick(); return true; })));
+            Assert.Equal(new[] { bon }, BonuriTiparite(() => Dialog(() => Apel("vistaButton_TiparesteBon_Click", null, EventArgs.Empty), Da)));
+            // quick payment (rapid.txt beside the program): a storno receipt paid in cash takes the sum out of the drawer
+            var rapid = Path.Combine(Application.StartupPath, "rapid.txt");
+            File.WriteAllText(rapid, "");
+            try
+            {
+                Dialog(() => { foreach (Form e in _f.Main.MdiChildren) { e.Close(); e.Dispose(); } });
+                Assert.Empty(Dialog(() => globalShare.UserAuthentication.LogIn(User.LogIn("ana", "ana", out _))));
+            }
+            finally { File.Delete(rapid); }
+            BonNou();
+            ((Control)Control("txt_Cantitate")).Text = "-1";
+            ((Control)Control("txt_CautaArticol")).Text = "5940000000011";
+            Dialog(() => Apel("txt_CautaArticol_KeyPress", Control("txt_CautaArticol"), new KeyPressEventArgs('\r')), SalesScreenFixture.LogIn("admin", "admin"));
+            int storno = Bon.IdComanda;
+            Assert.Equal(new[] { "In cazul operatiei de stornare trebuie sa alegeti clientul." }, Dialog(() => Apel("vistaButton_Incasare_Click", null, EventArgs.Empty)));
+            Client("00003", "C");
+            var dialoguri = Dialog(() => Apel("vistaButton_Incasare_Click", null, EventArgs.Empty), f =>
+            {
+                if (!(f is global::BaseLine.Forms.Form_IncasareRapida)) return Da(f);
+                f.Controls[0].Controls[0].Controls.OfType<FlowLayoutPanel>().Single().Controls.Cast<Control>().Single(b => b.Text == "NUMERAR").Select();
+                ((Button)f.ActiveControl).PerformClick();
+                return true;
+            });
+            Assert.Equal(new[] { "Form_IncasareRapida", "Doriti scoaterea sumei din sertarul casei de marcat?" }, dialoguri);
+            Assert.Equal("I NUMERAR -5.00", Valoare("SELECT c.stare_comanda || ' ' || TRIM(i.mod_plata) || ' ' || i.valoare FROM comenzi c JOIN comenzi_incasari i ON i.id_comanda=c.id WHERE c.id=@p0", storno));
+            Assert.Equal("O^500", File.ReadAllText(_f.Casa + "/casa/cashout.txt").Trim());
+            File.Delete(_f.Casa + "/casa/cashout.txt");
         }
 
         [Fact]
