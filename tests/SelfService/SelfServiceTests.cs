@@ -78,7 +78,7 @@ namespace MarketLine.Tests.SelfService
             global.frmMain = _main; globalShare.MainForm = _main;
             globalShare.UserAuthentication = new UserAutentication_MarketLine();
             globalShare.currentUser = null; // waits for this window's own log-in, not an earlier test's
-            Raspunde(() => { _main.Show(); for (int i = 0; i < 50 && globalShare.currentUser?.Tip != TipUser.Administrator; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); } });
+            Raspunde(() => { _main.Show(); for (int i = 0; i < 500 && globalShare.currentUser?.Tip != TipUser.Administrator; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); } });
             typeof(global).GetField("_ecranVanzareVisible", Toate).SetValue(null, false); // a screen another test closed unseen
             Raspunde(() => typeof(global).GetMethod("StartSelfService", Toate).Invoke(null, null));
             return _main.MdiChildren.OfType<Form_SelfService>().Single();

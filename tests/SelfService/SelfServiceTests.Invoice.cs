@@ -1,0 +1,60 @@
+using BaseLine.Classes;
+using FirebirdSql.Data.FirebirdClient;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MarketLine.Tests.SelfService
+{
+    public partial class SelfServiceTests
+    {
+        [Fact]
+        public void ChoosesTheClientAndGeneratesTheInvoiceIntoSaga()
+        {
+            string firma = "/tmp/marketline_saga_" + Guid.NewGuid().ToString("N"), cale = Setari.CaleFirmaSaga, serie = Setari.SerieFacturi;
+            Process.Start("bash", AppDomain.CurrentDomain.BaseDirectory + "/../../../../stubs/SAGA/create_firma.sh " + firma).WaitForExit();
+            Setari.CaleFirmaSaga = firma; Setari.SerieFacturi = "SS";
+            _db.Execute("UPDATE OR INSERT INTO clienti (cod, denumire, cod_fiscal, analitic) VALUES ('00003', 'Firma Client SRL', 'RO18547290', '4111.00003') MATCHING (cod)");
+            try
+            {
+                Assert.True(ConfigGlobal.Load());
+                PeEcran(f =>
+                {
+                    Scaneaza(f, "5941234567890");
+                    int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
+                    Apasa(f, "vistaButton_Factura_Click");
+                    var clienti = Camp<BindingSource>(f, "bs_Clienti");
+                    clienti.Position = clienti.Find("cod", "00003");
+                    Camp<ComboBox>(f, "cbo_TipDocumentTransfer").SelectedValue = "C";
+                    Apasa(f, "vistaButton_AcceptClient_Click");
+                    Assert.Equal("00003 C", Valoare("SELECT cod_client||' '||tip_doc FROM comenzi WHERE id=" + id));
+                    Assert.Equal(new[] { "Pentru a genera factura trebuie sa inchideti bonul." }, Apasa(f, "vistaButton_GenereazaFactura_Click"));
+                    Apasa(f, "vistaButton_Incasare_Click");
+                    Apasa(f, "vistaButton_AcceptIncasare_Click");
+                    Assert.Empty(Apasa(f, "vistaButton_GenereazaFactura_Click"));
+                    string nr = Valoare("SELECT nr_factura FROM comenzi WHERE id=" + id).ToString().Trim();
+                    using (var c = new FbConnection(globalShare.FbServer.GetConnectionString(true, firma + "/firma.fdb")))
+                    {
+                        c.Open();
+                        Assert.Equal(Valoare("SELECT total FROM comenzi WHERE id=" + id), new FbCommand("SELECT total FROM iesiri WHERE serie='SS' AND tip='C' AND cod_client='00003' AND nr=" + nr, c).ExecuteScalar());
+                    }
+                    Apasa(f, "vistaButton_GenereazaFactura_Click"); // now it shows the invoice, then prints it
+                    Assert.True(Camp<Control>(f, "panel_Rapoarte").Visible);
+                    var tiparite = Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "/Printed");
+                    Apasa(f, "vistaButton_TiparesteFactura_Click");
+                    Assert.Contains("| Firma Client SRL |", File.ReadAllText(tiparite.GetFiles().OrderBy(x => x.LastWriteTime).Last().FullName));
+                });
+            }
+            finally
+            {
+                Setari.CaleFirmaSaga = cale; Setari.SerieFacturi = serie; globalShare.firmaSaga = null;
+                FbConnection.ClearAllPools();
+                FbConnection.DropDatabase(globalShare.FbServer.GetConnectionString(true, firma + "/firma.fdb"));
+                Directory.Delete(firma, true);
+            }
+        }
+    }
+}
