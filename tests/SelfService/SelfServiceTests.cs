@@ -84,11 +84,11 @@ namespace MarketLine.Tests.SelfService
             return _main.MdiChildren.OfType<Form_SelfService>().Single();
         }
 
-        /// <summary>Runs a job on a freshly opened screen and closes it, as the operator leaves it, whatever the job did.</summary>
+        /// <summary>Runs a job on a freshly opened screen, on a new receipt, and closes it, as the operator leaves it, whatever the job did.</summary>
         private void PeEcran(Action<Form_SelfService> job)
         {
             var f = Deschide();
-            try { job(f); }
+            try { Assert.Empty(Apasa(f, "vistaButton_BonNou_Click")); job(f); } // a receipt of its own, whatever an earlier job left open
             finally { f.Close(); _main.Dispose(); }
         }
 

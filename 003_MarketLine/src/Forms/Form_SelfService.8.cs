@@ -160,9 +160,8 @@ namespace MarketLine.Forms
 
 		private void vistaRadioButtonBon_Click(object sender, EventArgs e)
 		{
-			bonCurent = sender as ControlLibrary2015.Menus.ToolStripMenuItemCustomText;
-
-			DeschideBon(int.Parse(bonCurent.Tag.ToString()));
+			DeschideBon(int.Parse(((ToolStripItem)sender).Tag.ToString()));
+			bonCurent = sender as ControlLibrary2015.Menus.ToolStripMenuItemCustomText; // after: a new receipt's item (tag 0) opens through ResetBon, which forgets the current item
 			vistaButton_Bonuri.Text = bonCurent.Text;
 			if (_bon.DataComanda.Date== DateTime.Now.Date)
 			{
