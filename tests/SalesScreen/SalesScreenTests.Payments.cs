@@ -1,8 +1,11 @@
 using BaseLine.Classes;
+using MarketLine.Forms;
 using System;
 using System.Data;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -19,6 +22,13 @@ namespace MarketLine.Tests.SalesScreen
             var texte = bonuri().Select(File.ReadAllText).ToArray();
             foreach (var f in bonuri()) File.Delete(f);
             return texte;
+        }
+
+        /// <summary>Opens the sales screen again as the log-in does, so that it reads what its Load reads.</summary>
+        private void EcranNou()
+        {
+            Dialog(() => { foreach (Form e in _f.Main.MdiChildren) { e.Close(); e.Dispose(); } });
+            Assert.Empty(Dialog(() => globalShare.UserAuthentication.LogIn(User.LogIn("ana", "ana", out _))));
         }
 
         /// <summary>Answers a question box with its first button (Da / OK).</summary>
@@ -78,15 +88,9 @@ namespace MarketLine.Tests.SalesScreen
             // the reprint refused, then asked for
             Assert.Empty(BonuriTiparite(() => Dialog(() => Apel("vistaButton_TiparesteBon_Click", null, EventArgs.Empty), f => { f.CancelButton.PerformClick(); return true; })));
             Assert.Equal(new[] { bon }, BonuriTiparite(() => Dialog(() => Apel("vistaButton_TiparesteBon_Click", null, EventArgs.Empty), Da)));
-            // quick payment (rapid.txt beside the program): a storno receipt paid in cash takes the sum out of the drawer
-            var rapid = Path.Combine(Application.StartupPath, "rapid.txt");
-            File.WriteAllText(rapid, "");
-            try
-            {
-                Dialog(() => { foreach (Form e in _f.Main.MdiChildren) { e.Close(); e.Dispose(); } });
-                Assert.Empty(Dialog(() => globalShare.UserAuthentication.LogIn(User.LogIn("ana", "ana", out _))));
-            }
-            finally { File.Delete(rapid); }
+            // quick payment, as Load sets it when rapid.txt lies beside the program (a file there would reach every test
+            // process on the machine): a storno receipt paid in cash takes the sum out of the drawer
+            typeof(Form_MarketSell).GetField("rapid", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Ecran, true);
             BonNou();
             ((Control)Control("txt_Cantitate")).Text = "-1";
             ((Control)Control("txt_CautaArticol")).Text = "5940000000011";
@@ -128,6 +132,40 @@ namespace MarketLine.Tests.SalesScreen
             Assert.Equal(new[] { "AVANS 1 4.00" }, Linii());
             Assert.Equal("AVANS -1.000 6.00 NUMERAR 4.00", Valoare("SELECT TRIM(d.denumire_articol) || ' ' || d.cantitate || ' ' || c.total || ' ' || TRIM(i.mod_plata) || ' ' || i.valoare FROM comenzi c JOIN comenzi_detalii d ON d.id_comanda=c.id AND d.cantitate<0 JOIN comenzi_incasari i ON i.id_comanda=c.id WHERE c.id=@p0", comanda));
             Assert.Equal("4.00 1", Valoare("SELECT c.total || ' ' || d.b_tiparit FROM comenzi c JOIN comenzi_detalii d ON d.id_comanda=c.id WHERE c.id=@p0", Bon.IdComanda));
+        }
+
+        [Fact]
+        public void S16_FreeArticlesSoldWhenAValueOnlyWarehouseExists()
+        {
+            _f.Execute("INSERT INTO gestiuni_gv (cod_gestiune, denumire_gestiune) VALUES ('0009', 'Magazin valoric')");
+            try { EcranNou(); }
+            finally { _f.Execute("DELETE FROM gestiuni_gv"); }
+            var valoric = (CheckBox)Control("vistaCheckBox_GlobalValoric");
+            Assert.True(valoric.Visible);
+            BonNou();
+            valoric.Checked = true;
+            var articole = (Control)Control("multiColumnComboboxEx_ArticoleGlobalValoric");
+            Func<string, Func<Form, bool>> pret = text => f =>
+            {
+                if (!(f is global::BaseLine.Forms.Form_ModificaArticol m)) return false;
+                if (text == null) { m.CancelButton.PerformClick(); return true; }
+                m.txt_PretTva.Text = text;
+                m.AcceptButton.PerformClick();
+                return true;
+            };
+            Func<string, string, List<string>> scrie = (denumire, text) =>
+            {
+                articole.Text = denumire;
+                return Dialog(() => Apel("multiColumnComboboxEx_ArticoleGlobalValoric_KeyDown", articole, new KeyEventArgs(Keys.Enter)), pret(text));
+            };
+            Assert.Equal(new[] { "Form_ModificaArticol" }, scrie("Flori", "12"));
+            Assert.Equal(new[] { "Form_ModificaArticol" }, scrie("Gresit", null));
+            Assert.Equal(new[] { "Flori 1 12.00" }, Linii());
+            var lista = Camp<BindingSource>("bs_ArticoleGlobalValoric");
+            lista.Position = lista.Find("denumire_articol", "Flori");
+            Apel("extendedDataGridView5_CellContentClick", null, new DataGridViewCellEventArgs(((DataGridViewColumn)Control("Column_Vinde")).Index, lista.Position));
+            Assert.Equal(new[] { "Flori 1 12.00", "Flori 1 12.00" }, Linii());
+            Assert.Equal("2 24.00", Valoare("SELECT count(*) || ' ' || sum(total) FROM comenzi_detalii WHERE id_comanda=@p0 AND cod_articol='' AND denumire_articol='Flori'", Bon.IdComanda));
         }
     }
 }

@@ -21,7 +21,6 @@ namespace ControlLibrary2015.ComboBoxes
 
 		public ComboBoxMultiColumn()
 		{
-			DropDownStyle = ComboBoxStyle.DropDownList;
 			DataGridViewComboBox.ReadOnly = true;
 			DataGridViewComboBox.MultiSelect = false;
 			DataGridViewComboBox.SelectionMode = DataGridViewSelectionMode.FullRowSelect;

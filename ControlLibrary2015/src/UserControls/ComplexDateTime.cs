@@ -44,7 +44,7 @@ namespace ControlLibrary2015.UserControls
 
 		private static ComboBoxMultiColumn List(DataTable table, string display, string value, int width)
 		{
-			var combo = new ComboBoxMultiColumn { Width = width, SelectItemOnMouseClick = true, AutoSizePopupWidth = false, DropDownWidth = width, DropDownHeight = 250 };
+			var combo = new ComboBoxMultiColumn { DropDownStyle = ComboBoxStyle.DropDownList, Width = width, SelectItemOnMouseClick = true, AutoSizePopupWidth = false, DropDownWidth = width, DropDownHeight = 250 };
 			combo.DataGridViewComboBox.AutoGenerateColumns = false;
 			combo.DataGridViewComboBox.ColumnHeadersVisible = false;
 			combo.DataGridViewComboBox.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = display, AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill });
