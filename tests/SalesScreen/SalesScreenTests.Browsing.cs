@@ -1,8 +1,12 @@
 using BaseLine.Classes;
+using ControlLibrary2015.Buttons;
+using ControlLibrary2015.RadioButtons;
 using FirebirdSql.Data.FirebirdClient;
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -52,10 +56,10 @@ namespace MarketLine.Tests.SalesScreen
             Assert.Equal(new[] { "Paine alba 1 5.00" }, Linii());
             // the list of all open receipts, in a popup: a click on a row opens that receipt and closes the list
             Click("vistaButton_BonuriDeschise_Click");
-            var popup = ((System.Collections.Generic.List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))
+            var popup = ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
                 .Select(w => w.Target as ToolStripDropDown).Single(d => d != null && d.GetType().Name == "Popup" && d.Visible);
             var lista = ((ToolStripControlHost)popup.Items[0]).Control.Controls.OfType<DataGridView>().Single();
-            var clic = typeof(DataGridView).GetMethod("OnCellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var clic = typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance);
             int rand = lista.Rows.Cast<DataGridViewRow>().Single(r => ((DataRowView)r.DataBoundItem)["id"].Equals(alDoilea)).Index;
             Assert.Empty(Dialog(() => clic.Invoke(lista, new object[] { new DataGridViewCellEventArgs(0, rand) })));
             Assert.False(popup.Visible);
@@ -78,6 +82,94 @@ namespace MarketLine.Tests.SalesScreen
             int inainte = tiparite.Exists ? tiparite.GetFiles().Length : 0;
             Assert.Empty(Dialog(() => Apel("vistaButton_TiparesteDocument_Click", null, EventArgs.Empty)));
             Assert.True(Asteapta(() => tiparite.Exists && tiparite.GetFiles().Length > inainte));
+        }
+
+        /// <summary>Clicks as the mouse does: the click carries the button pressed.</summary>
+        private static void Clic(Control control) => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+
+        private List<Control> Butoane(string panou) => ((Control)Control(panou)).Controls.Cast<Control>().ToList();
+
+        private string[] Texte(string panou) => Butoane(panou).Select(b => b.Text.Split('\n')[0].Trim()).ToArray();
+
+        [Fact]
+        public void S3_BrowsesGroupsWarehousesPagesListAndTilesThenSellsFromATile()
+        {
+            var marime = ConfigGlobal.SetariGeneraleArticol.Size;
+            try
+            {
+                _f.Execute("INSERT INTO gestiuni_setari (cod_gestiune, denumire_gestiune) VALUES ('0002', 'Depozit')");
+                _f.Execute("INSERT INTO articole (cod, cod_gestiune, denumire_gestiune, denumire, um, tva, pret, pret_tva, cont_ven, stoc, cod_grupa) VALUES ('00013', '0002', 'Depozit', 'Faina', 'KG', 9, 3.6697, 4, '707', 10, '01')");
+                ConfigGlobal.SetariGeneraleArticol.Size = new System.Drawing.Size(400, 200); // big tiles: a few on a page
+                Apel("CitesteNomenclatoare"); // the screen reads the new warehouse and article
+                Apel("CitesteArticoleFirebird", true);
+                BonNou();
+                Click("vistaButton_Cauta_Click"); // the empty search shows the tiles of every group and article
+                Assert.Equal(new[] { "Bauturi", "Panificatie" }, Texte("flowLayoutPanel_GrupeGestiuni"));
+                var pagini = Butoane("flowLayoutPanel_Pagini").OfType<VistaRadioButton>().ToList();
+                Assert.True(pagini.Count > 1, string.Join(",", Texte("flowLayoutPanel_Articole")));
+                var prima = Texte("flowLayoutPanel_Articole");
+                pagini[1].PerformClick();
+                Assert.Empty(prima.Intersect(Texte("flowLayoutPanel_Articole")));
+                Action inainte = () => Butoane("flowLayoutPanel_Pagini").OfType<VistaButton>().Last().PerformClick(); // the chevron to the next page
+                inainte();
+                var ultima = Texte("flowLayoutPanel_Articole");
+                inainte(); // past the last page it stays there
+                Assert.Equal(ultima, Texte("flowLayoutPanel_Articole"));
+                ((VistaRadioButton)Butoane("flowLayoutPanel_GrupeGestiuni").Single(b => b.Text == "Panificatie")).PerformClick();
+                Assert.Equal(new[] { "Branza la kg", "Faina" }, Texte("flowLayoutPanel_Articole"));
+                // the warehouses: the one chosen keeps its articles of the group
+                ((VistaRadioButton)Control("vistaRadioButton_ViewGestiune")).PerformClick();
+                Assert.Equal(new[] { "Depozit", "Magazin" }, Texte("flowLayoutPanel_GrupeGestiuni"));
+                ((VistaRadioButton)Butoane("flowLayoutPanel_GrupeGestiuni").Single(b => b.Text == "Depozit")).PerformClick();
+                Assert.Equal(new[] { "Faina" }, Texte("flowLayoutPanel_Articole"));
+                Clic(Butoane("flowLayoutPanel_Articole").Single());
+                Assert.Equal(new[] { "Faina 1 4.00" }, Linii());
+                // the list: another group chosen in its combo, the article sold from the list
+                Click("vistaButton_Cauta_Click");
+                ((VistaButton)Control("vistaButton_ChangeViewArticole")).PerformClick();
+                Assert.True(((Control)Control("panel_ArticoleListView")).Visible);
+                var grupe = (ComboBox)Control("cbo_Grupe");
+                grupe.SelectedValue = "02";
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grupe, new object[] { EventArgs.Empty });
+                var lista = Camp<BindingSource>("bs_Articole");
+                Assert.Equal(new[] { "Apa minerala 2L", "Punga", "Suc epuizat" }, lista.Cast<DataRowView>().Select(r => r["denumire"].ToString()).OrderBy(d => d));
+                lista.Position = lista.Find("denumire", "Apa minerala 2L");
+                Assert.Empty(Dialog(() => Apel("vistaButton_Vinde_Click", null, EventArgs.Empty)));
+                Assert.Equal(new[] { "Faina 1 4.00", "Apa minerala 2L 1 6.00" }, Linii());
+            }
+            finally
+            {
+                ConfigGlobal.SetariGeneraleArticol.Size = marime;
+                _f.Execute("DELETE FROM articole WHERE cod='00013'");
+                _f.Execute("DELETE FROM gestiuni_setari WHERE cod_gestiune='0002'");
+            }
+        }
+
+        [Fact]
+        public void S17_TheCustomerDisplayWindowShowsTheReceipt()
+        {
+            var setari = global::BaseLine.Properties.Settings.Default;
+            try
+            {
+                setari.ShowDisplayClient = true;
+                BonNou();
+                Cauta("5940000000011", cantitate: "2");
+                var afisaj = global::MarketLine.Classes.global.frmDisplayClient;
+                Assert.True(afisaj.Visible);
+                Assert.Equal(new[] { "Paine alba" }, afisaj.extendedDataGridView_ArticoleVandute.Rows.Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem)["denumire_articol"].ToString()));
+                Assert.Contains("10.00", afisaj.label_TotalPlata.Text);
+                Click("vistaButton_Incasare_Click"); // the payment: the client sees what is paid and the change
+                Plata("NUMERAR")["valoare"] = 20m;
+                Apel("CalculeazaSumeIncasate");
+                Assert.True(afisaj.panel_Incasat.Visible);
+                Assert.Equal("10.00", afisaj.lbl_Rest.Text);
+            }
+            finally
+            {
+                setari.ShowDisplayClient = false;
+                global::MarketLine.Classes.global.frmDisplayClient?.Close();
+                global::MarketLine.Classes.global.frmDisplayClient = null;
+            }
         }
     }
 }

@@ -90,6 +90,14 @@ namespace ControlLibrary2015.ComboBoxes
 			DataGridViewComboBox.BindingContext = BindingContext;
 		}
 
+		/// <summary>A data source set before the box stood on a form binds once its window exists (Mono may raise no binding-context change for it).</summary>
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			if (DataManager == null && DataSource != null)
+				OnBindingContextChanged(EventArgs.Empty);
+		}
+
 		private void ShowPopup()
 		{
 			var grid = DataGridViewComboBox;
