@@ -36,8 +36,8 @@ namespace MarketLine.Tests.SelfService
                 db.Execute("UPDATE OR INSERT INTO articole (cod, denumire, um, tva, pret, pret_tva, cod_bare, cod_plu, cod_gestiune, denumire_gestiune, cod_grupa, stoc, den_tip) VALUES (" + a + ", 'G1', 'Magazin', '01', 100, 'Marfuri') MATCHING (cod, cod_gestiune)");
         }
 
-        /// <summary>Runs the action, answering each message box with its first button and each log-in with admin; gives the messages.</summary>
-        private static List<string> Raspunde(Action actiune)
+        /// <summary>Runs the action, answering each message box with its first button and each log-in with admin (or this operator); gives the messages.</summary>
+        private static List<string> Raspunde(Action actiune, string utilizator = "admin")
         {
             var mesaje = new List<string>();
             using (var timer = new Timer { Interval = 100 })
@@ -51,8 +51,8 @@ namespace MarketLine.Tests.SelfService
                     }
                     foreach (var f in Application.OpenForms.OfType<global::BaseLine.Forms.Form_Autentificare>().Where(f => f.Visible).ToList())
                     {
-                        Camp<TextBox>(f, "txt_Utilizator").Text = "admin";
-                        Camp<TextBox>(f, "txt_Parola").Text = "admin";
+                        Camp<TextBox>(f, "txt_Utilizator").Text = utilizator;
+                        Camp<TextBox>(f, "txt_Parola").Text = utilizator;
                         f.AcceptButton.PerformClick();
                     }
                 };

@@ -305,6 +305,7 @@ namespace MarketLine.Forms
         private void Form_MarketSell_FormClosed(object sender, FormClosedEventArgs e)
         {
             MarketLine.Classes.@global._ecranVanzareVisible = false;
+            fbEvent?.Dispose(); // the receipt's listener ends with the screen: one left open could hang the next screen's
             if (_timer != null)
             {
                 _timer.Stop();
@@ -431,6 +432,7 @@ namespace MarketLine.Forms
                 Functions.OpenConnection(comanda.Connection);
 
                 bs_Articole.SuspendBinding();
+                ds_Data.ARTICOLE.Clear(); // read again (log-off, group or stock change): the table has no key to merge on
                 ds_Data.ARTICOLE.Load(comanda.ExecuteReader());
                 bs_Articole.ResumeBinding();
                 if (codGrupa == string.Empty && codGestiune == string.Empty)

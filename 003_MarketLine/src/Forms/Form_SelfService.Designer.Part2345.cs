@@ -247,6 +247,7 @@ namespace MarketLine.Forms
 			this.extendedDataGridView_Articole.DataSource = this.bs_Articole;
 			this.extendedDataGridView_Articole.Dock = DockStyle.Fill;
 			this.extendedDataGridView_Articole.Name = "extendedDataGridView_Articole";
+			this.extendedDataGridView_Articole.ReadOnly = true;
 			this.cODDataGridViewTextBoxColumn.DataPropertyName = "COD";
 			this.cODDataGridViewTextBoxColumn.HeaderText = "Cod";
 			this.cODDataGridViewTextBoxColumn.Name = "cODDataGridViewTextBoxColumn";
