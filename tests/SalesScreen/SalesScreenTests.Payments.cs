@@ -46,6 +46,7 @@ namespace MarketLine.Tests.SalesScreen
             BonNou();
             Cauta("5940000000011", cantitate: "2");
             Cauta("5940000000028");
+            Client("00003", ""); // an invoice, made once the sale is paid
             int id = Bon.IdComanda;
             Click("vistaButton_Incasare_Click");
             var plati = (DataGridView)Control("extendedDataGridView_Incasari");
@@ -69,6 +70,7 @@ namespace MarketLine.Tests.SalesScreen
             var bon = BonuriTiparite(() => Dialog(() => Apel("vistaButton_AcceptIncasareTiparireBon_Click", null, EventArgs.Empty))).Single();
             Assert.Contains("P^1^750", bon);
             Assert.Contains("P^0^850", bon);
+            Assert.NotEqual("", Bon.NrFactura);
             Assert.Equal("BONURI 7.50 1 tichete x 7.50 | NUMERAR 8.50 ", Valoare("SELECT LIST(TRIM(mod_plata) || ' ' || valoare || ' ' || explicatie, ' | ') FROM comenzi_incasari WHERE id_comanda=@p0", id));
         }
 
