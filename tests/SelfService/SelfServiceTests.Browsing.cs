@@ -1,0 +1,40 @@
+using BaseLine.Classes;
+using ControlLibrary2015.RadioButtons;
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MarketLine.Tests.SelfService
+{
+    public partial class SelfServiceTests
+    {
+        [Fact]
+        public void BrowsesPagesAndGroupsOfTilesAndSellsATile()
+        {
+            _db.Execute("UPDATE OR INSERT INTO articole_grupe (cod, denumire) VALUES ('02', 'Lactate') MATCHING (cod)");
+            _db.Execute("UPDATE articole SET cod_grupa='02' WHERE cod='A2'");
+            var marime = ConfigGlobal.SetariGeneraleArticol.Size;
+            ConfigGlobal.SetariGeneraleArticol.Size = new Size(700, 400); // one tile a page
+            try
+            {
+                PeEcran(f =>
+                {
+                    Apasa(f, "vistaButton_Articole_Click");
+                    Control grupe = Camp<Control>(f, "flowLayoutPanel_Grupe"), articole = Camp<Control>(f, "flowLayoutPanel_Articole"), pagini = Camp<Control>(f, "flowLayoutPanel_Pagini");
+                    Func<string> tile = () => string.Join("|", articole.Controls.Cast<Control>().Where(c => c.Visible).Select(c => c.Text.Split('\n')[0]));
+                    Assert.Equal("Apa plata", tile());
+                    Raspunde(() => pagini.Controls.OfType<VistaRadioButton>().Single(p => p.Text == "2").PerformClick());
+                    Assert.Equal("Branza", tile());
+                    Raspunde(() => grupe.Controls.OfType<VistaRadioButton>().Single(c => c.Tag.ToString().Trim() == "02").PerformClick());
+                    Assert.Equal("Branza", tile());
+                    Assert.DoesNotContain(pagini.Controls.Cast<Control>(), p => p.Text == "2"); // the group's one page
+                    Raspunde(() => f.GetType().GetMethod("radioBtnArticol_Click", Toate).Invoke(f, new object[] { articole.Controls.Cast<Control>().First(c => c.Visible), new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }));
+                    Assert.Equal("A2 1.000", Valoare("SELECT list(cod_articol||' '||cantitate) FROM comenzi_detalii WHERE id_comanda=(SELECT max(id_comanda) FROM comenzi_detalii)"));
+                });
+            }
+            finally { ConfigGlobal.SetariGeneraleArticol.Size = marime; }
+        }
+    }
+}
