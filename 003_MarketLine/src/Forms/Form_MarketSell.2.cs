@@ -314,7 +314,7 @@ namespace MarketLine.Forms
         private void Form_MarketSell_FormClosed(object sender, FormClosedEventArgs e)
         {
             MarketLine.Classes.global._ecranVanzareVisible = false;
-
+            fbEvent?.Dispose(); // the receipt's listener ends with the screen: one left open could hang the next screen's
             if (_timer != null)
             {
                 _timer.Stop();

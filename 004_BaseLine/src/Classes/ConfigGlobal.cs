@@ -83,6 +83,7 @@ namespace BaseLine.Classes
             serieFacturi = setari.SerieFacturi;
             serieBonuri = setari.SerieBonuri;
             cont_protocol = setari.ContProtocol;
+            plafon_bf = setari.PlafonBF;
             ConfigCazare.SerieFacturi = setari.SerieFacturiCazare;
 
             clientiModalitatiPlata = new Dictionary<string, ClientTransfer> { ["implicit"] = firma.GetClient(setari.ClientImplicit) ?? new ClientTransfer() };

@@ -45,6 +45,7 @@ namespace BaseLine.Forms
 			Camp("Cod gestiune implicita", nameof(setari.CodGestiuneImplicita));
 			Camp("Denumire gestiune implicita", nameof(setari.DenumireGestiuneImplicita));
 			Camp("Cont protocol", nameof(setari.ContProtocol));
+			Camp("Plafon vanzare", nameof(setari.PlafonBF));
 
 			tabControl.TabPages.Add(Pagina("Casa de marcat"));
 			cbo_CasaMarcat = Lista("Casa de marcat");

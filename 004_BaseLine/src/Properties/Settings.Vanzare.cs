@@ -15,5 +15,9 @@ namespace BaseLine.Properties
         /// <summary>The file the pole display's lines are written to; empty: no pole display.</summary>
         [UserScopedSetting, DefaultSettingValue("/tmp/marketline-afisaj.txt")]
         public string AfisajClientFisier { get => (string)this[nameof(AfisajClientFisier)]; set => this[nameof(AfisajClientFisier)] = value; }
+
+        /// <summary>The receipt's amount above which a sale needs the right to exceed it (ConfigGlobal.plafon_bf); 0: no ceiling.</summary>
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public decimal PlafonBF { get => (decimal)this[nameof(PlafonBF)]; set => this[nameof(PlafonBF)] = value; }
     }
 }
