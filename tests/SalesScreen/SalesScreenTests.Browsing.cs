@@ -21,25 +21,38 @@ namespace MarketLine.Tests.SalesScreen
             return conditie();
         }
 
+        /// <summary>Another terminal changes the quantity of the receipt's line as its sales screen does: the line, then the receipt's total.</summary>
+        private static void AltTerminal(int idBon, int cantitate)
+        {
+            using (var conexiune = globalShare.GetDataConnectionServer())
+            using (var tranzactie = conexiune.BeginTransaction())
+            {
+                foreach (var sql in new[] { "UPDATE comenzi_detalii SET cantitate=@c, total=5*@c WHERE id_comanda=@id", "UPDATE comenzi SET total=5*@c WHERE id=@id" })
+                {
+                    var comanda = new FbCommand(sql, conexiune, tranzactie);
+                    comanda.Parameters.AddWithValue("@c", cantitate);
+                    comanda.Parameters.AddWithValue("@id", idBon);
+                    comanda.ExecuteNonQuery();
+                }
+                tranzactie.Commit();
+            }
+        }
+
         [Fact]
         public void S18_AReceiptChangedByAnotherTerminalIsReread()
         {
             BonNou();
             Cauta("5940000000011");
+            int id = Bon.IdComanda;
             Assert.True(Asteapta(() => (int)Camp("localEvents") == 0)); // the screen's own sale came back as an event and is skipped
-            // another terminal changes the quantity of the line, as its sales screen does: the line, then the receipt's total
-            using (var conexiune = globalShare.GetDataConnectionServer())
-            using (var tranzactie = conexiune.BeginTransaction())
-            {
-                foreach (var sql in new[] { "UPDATE comenzi_detalii SET cantitate=3, valoare=12.61, valoare_tva=2.39, total=15 WHERE id_comanda=@id", "UPDATE comenzi SET valoare=12.61, valoare_tva=2.39, total=15 WHERE id=@id" })
-                {
-                    var comanda = new FbCommand(sql, conexiune, tranzactie);
-                    comanda.Parameters.AddWithValue("@id", Bon.IdComanda);
-                    comanda.ExecuteNonQuery();
-                }
-                tranzactie.Commit();
-            }
+            AltTerminal(id, 3);
             Assert.True(Asteapta(() => Linii().SequenceEqual(new[] { "Paine alba 3 15.00" })), string.Join(",", Linii()));
+            // a screen opened anew (a new log-in) on that receipt: the first change from elsewhere shows too
+            Dialog(() => { foreach (Form e in _f.Main.MdiChildren) { e.Close(); e.Dispose(); } });
+            Assert.Empty(Dialog(() => globalShare.UserAuthentication.LogIn(User.LogIn("ana", "ana", out _))));
+            Dialog(((Control)Control("flowLayoutPanel_BonuriDeschise")).Controls.OfType<global::BaseLine.UserControls.VistaButtonBon>().Single(b => b.IDComanda == id).PerformClick);
+            AltTerminal(id, 4);
+            Assert.True(Asteapta(() => Linii().SequenceEqual(new[] { "Paine alba 4 20.00" })), string.Join(",", Linii()));
         }
 
         [Fact]

@@ -341,6 +341,9 @@ namespace MarketLine.Forms
                 fbEvent.Dispose();
             }
 
+            // no own write is still to be notified on a new subscription (nor a first notification on queueing)
+            localEvents = 0;
+            modificareLocala = false;
             FbConnectionStringBuilder cs = new FbConnectionStringBuilder(globalShare.GetDataConnectionServer(noPooling: true).ConnectionString);
             cs.Pooling = false;
             fbEvent = new FbRemoteEvent(cs.ConnectionString);
