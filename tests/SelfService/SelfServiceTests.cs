@@ -74,14 +74,20 @@ namespace MarketLine.Tests.SelfService
         /// <summary>The program's start: the main window logs the operator in; then the screen opens as the code opens it.</summary>
         private Form_SelfService Deschide()
         {
+            Porneste();
+            Raspunde(() => typeof(global).GetMethod("StartSelfService", Toate).Invoke(null, null));
+            return _main.MdiChildren.OfType<Form_SelfService>().Single();
+        }
+
+        /// <summary>The main window, its operator logged in.</summary>
+        private void Porneste()
+        {
             _main = new Form_MAIN(new string[0]);
             global.frmMain = _main; globalShare.MainForm = _main;
             globalShare.UserAuthentication = new UserAutentication_MarketLine();
             globalShare.currentUser = null; // waits for this window's own log-in, not an earlier test's
             Raspunde(() => { _main.Show(); for (int i = 0; i < 500 && globalShare.currentUser?.Tip != TipUser.Administrator; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); } });
             typeof(global).GetField("_ecranVanzareVisible", Toate).SetValue(null, false); // a screen another test closed unseen
-            Raspunde(() => typeof(global).GetMethod("StartSelfService", Toate).Invoke(null, null));
-            return _main.MdiChildren.OfType<Form_SelfService>().Single();
         }
 
         /// <summary>Runs a job on a freshly opened screen, on a new receipt, and closes it, as the operator leaves it, whatever the job did.</summary>
