@@ -48,8 +48,7 @@ namespace MarketLine.Tests.SalesScreen
             AltTerminal(id, 3);
             Assert.True(Asteapta(() => Linii().SequenceEqual(new[] { "Paine alba 3 15.00" })), string.Join(",", Linii()));
             // a screen opened anew (a new log-in) on that receipt: the first change from elsewhere shows too
-            Dialog(() => { foreach (Form e in _f.Main.MdiChildren) { e.Close(); e.Dispose(); } });
-            Assert.Empty(Dialog(() => globalShare.UserAuthentication.LogIn(User.LogIn("ana", "ana", out _))));
+            EcranNou();
             Dialog(((Control)Control("flowLayoutPanel_BonuriDeschise")).Controls.OfType<global::BaseLine.UserControls.VistaButtonBon>().Single(b => b.IDComanda == id).PerformClick);
             AltTerminal(id, 4);
             Assert.True(Asteapta(() => Linii().SequenceEqual(new[] { "Paine alba 4 20.00" })), string.Join(",", Linii()));

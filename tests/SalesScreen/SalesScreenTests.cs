@@ -447,8 +447,7 @@ namespace MarketLine.Tests.SalesScreen
             continuu.Checked = true;
             Apel("vistaCheckBox_CitireContinua_CheckedChanged", continuu, EventArgs.Empty);
             File.WriteAllText(_f.Casa + "/cantar.txt", "0.500");
-            for (int i = 0; i < 50 && ((Control)Control("lbl_CantitateCantar")).Text != "0.500 KG"; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
-            Assert.Equal("0.500 KG", ((Control)Control("lbl_CantitateCantar")).Text);
+            Assert.True(Asteapta(() => ((Control)Control("lbl_CantitateCantar")).Text == "0.500 KG"));
             continuu.Checked = false;
             Apel("vistaCheckBox_CitireContinua_CheckedChanged", continuu, EventArgs.Empty);
             Cauta("123", "cod_plu", "0.500");

@@ -11,15 +11,29 @@ namespace MarketLine.Tests.SelfService
 {
     public partial class SelfServiceTests
     {
+        /// <summary>Runs the job with a company of the SAGA stand-in, made for it and dropped after it; gives its folder.</summary>
+        private static void PeFirmaSaga(Action<string> job)
+        {
+            string firma = "/tmp/marketline_saga_" + Guid.NewGuid().ToString("N"), cale = Setari.CaleFirmaSaga;
+            Process.Start("bash", AppDomain.CurrentDomain.BaseDirectory + "/../../../../stubs/SAGA/create_firma.sh " + firma).WaitForExit();
+            try { job(firma); }
+            finally
+            {
+                Setari.CaleFirmaSaga = cale; globalShare.firmaSaga = null;
+                FbConnection.ClearAllPools();
+                FbConnection.DropDatabase(globalShare.FbServer.GetConnectionString(true, firma + "/firma.fdb"));
+                Directory.Delete(firma, true);
+            }
+        }
+
         [Fact]
         public void ChoosesTheClientAndGeneratesTheInvoiceIntoSaga()
         {
-            string firma = "/tmp/marketline_saga_" + Guid.NewGuid().ToString("N"), cale = Setari.CaleFirmaSaga, serie = Setari.SerieFacturi;
-            Process.Start("bash", AppDomain.CurrentDomain.BaseDirectory + "/../../../../stubs/SAGA/create_firma.sh " + firma).WaitForExit();
-            Setari.CaleFirmaSaga = firma; Setari.SerieFacturi = "SS";
+            string serie = Setari.SerieFacturi;
             _db.Execute("UPDATE OR INSERT INTO clienti (cod, denumire, cod_fiscal, analitic) VALUES ('00003', 'Firma Client SRL', 'RO18547290', '4111.00003') MATCHING (cod)");
-            try
+            PeFirmaSaga(firma =>
             {
+                Setari.CaleFirmaSaga = firma; Setari.SerieFacturi = "SS";
                 Assert.True(ConfigGlobal.Load());
                 PeEcran(f =>
                 {
@@ -47,14 +61,8 @@ namespace MarketLine.Tests.SelfService
                     Apasa(f, "vistaButton_TiparesteFactura_Click");
                     Assert.Contains("| Firma Client SRL |", File.ReadAllText(tiparite.GetFiles().OrderBy(x => x.LastWriteTime).Last().FullName));
                 });
-            }
-            finally
-            {
-                Setari.CaleFirmaSaga = cale; Setari.SerieFacturi = serie; globalShare.firmaSaga = null;
-                FbConnection.ClearAllPools();
-                FbConnection.DropDatabase(globalShare.FbServer.GetConnectionString(true, firma + "/firma.fdb"));
-                Directory.Delete(firma, true);
-            }
+                Setari.SerieFacturi = serie;
+            });
         }
     }
 }

@@ -1,5 +1,4 @@
 using BaseLine.Classes;
-using CashRegisters.Classes.Case;
 using FirebirdSql.Data.FirebirdClient;
 using MarketLine.Classes;
 using MarketLine.Forms;
@@ -116,16 +115,16 @@ namespace MarketLine.Tests.SelfService
         {
             PeEcran(f =>
             {
-            var ds = Camp<global::BaseLine.Datasets.DS_Data>(f, "ds_Data");
-            Assert.Equal(2, ds.ARTICOLE.Count);
-            Assert.Contains(ds.ARTICOLE_GRUPE, g => g.DENUMIRE == "Bauturi");
+                var ds = Camp<global::BaseLine.Datasets.DS_Data>(f, "ds_Data");
+                Assert.Equal(2, ds.ARTICOLE.Count);
+                Assert.Contains(ds.ARTICOLE_GRUPE, g => g.DENUMIRE == "Bauturi");
 
-            Scaneaza(f, "5941234567890");
-            int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
-            decimal total = (decimal)Valoare("SELECT total FROM comenzi WHERE id=" + id);
-            Scaneaza(f, "2100123012503"); // scale label: PLU 123, 1.250 kg
-            Assert.Equal(total + 25m, Valoare("SELECT total FROM comenzi WHERE id=" + id));
-            Assert.Equal(1.25m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE cod_articol='A2' AND id_comanda=" + id));
+                Scaneaza(f, "5941234567890");
+                int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
+                decimal total = (decimal)Valoare("SELECT total FROM comenzi WHERE id=" + id);
+                Scaneaza(f, "2100123012503"); // scale label: PLU 123, 1.250 kg
+                Assert.Equal(total + 25m, Valoare("SELECT total FROM comenzi WHERE id=" + id));
+                Assert.Equal(1.25m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE cod_articol='A2' AND id_comanda=" + id));
             });
         }
 
@@ -134,25 +133,17 @@ namespace MarketLine.Tests.SelfService
         {
             PeEcran(f =>
             {
-            Scaneaza(f, "5941234567890");
-            Apasa(f, "vistaButton_AdaugaCantitate_Click");
-            int id = Convert.ToInt32(Valoare("SELECT max(id) FROM comenzi_detalii"));
-            Assert.Equal(2m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE id=" + id));
+                Scaneaza(f, "5941234567890");
+                Apasa(f, "vistaButton_AdaugaCantitate_Click");
+                int id = Convert.ToInt32(Valoare("SELECT max(id) FROM comenzi_detalii"));
+                Assert.Equal(2m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE id=" + id));
             });
         }
 
         [Fact]
         public void TakesCashPaymentAndPrintsTheFiscalReceipt()
         {
-            string cale = "/tmp/marketline_ss_" + Guid.NewGuid().ToString("N");
-            Directory.CreateDirectory(cale);
-            string casa = Setari.CasaMarcat; // the log-in reads the register named by the settings
-            var sam4s = BaseCashRegister.CashRegisters.First(c => c.ClassName == "Sam4sPrinter");
-            sam4s.Cale = cale;
-            Setari.CasaMarcat = sam4s.Nume;
-            try
-            {
-                PeEcran(f =>
+            PeCasa(cale => PeEcran(f =>
             {
                 Scaneaza(f, "5941234567890");
                 int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
@@ -166,11 +157,9 @@ namespace MarketLine.Tests.SelfService
                 Assert.Equal("Sunteti sigur ca doriti sa tipariti bonul?", Assert.Single(Apasa(f, "vistaButton_TiparesteBon_Click").Distinct()));
                 Assert.Equal(1, Convert.ToInt32(Valoare("SELECT b_tiparit FROM comenzi WHERE id=" + id)));
                 Assert.Contains("Apa plata", string.Concat(Directory.GetFiles(cale, "*", SearchOption.AllDirectories).Select(File.ReadAllText)));
-                });
-            }
-            finally { Setari.CasaMarcat = casa; }
+            }));
         }
-    
+
         [Fact]
         public void ReadsTheScaleShowsTheTotalOnThePoleDisplayAndListsTheHistory()
         {
@@ -199,5 +188,5 @@ namespace MarketLine.Tests.SelfService
             }
             finally { Setari.CantarFisier = cantar; Setari.AfisajClientFisier = afisaj; }
         }
-}
+    }
 }
