@@ -94,7 +94,13 @@ namespace MarketLine.Tests.Menu
 				DataRow articol = RandNou(form);
 				articol["COD"] = "A1";
 				articol["DENUMIRE"] = "Apa plata";
-				articol["COD_GRUPA"] = "G2";
+				// the group is chosen by its name in the grid's list, as a user does
+				var grila = form.dataGridView_Date;
+				grila.CurrentCell = grila.CurrentRow.Cells["COD_GRUPA"];
+				grila.BeginEdit(true);
+				((ComboBox)grila.EditingControl).SelectedIndex = 1;
+				grila.EndEdit();
+				Assert.Equal("Apa", grila.CurrentCell.FormattedValue);
 				articol["TVA"] = 19;
 				articol["PRET_TVA"] = 11.9m;
 				Assert.Empty(Raspunde(form.button_Salveaza.PerformClick));

@@ -2,6 +2,7 @@ using BaseLine.Classes;
 using FirebirdSql.Data.FirebirdClient;
 using System;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace BaseLine.Forms
@@ -11,6 +12,16 @@ namespace BaseLine.Forms
 	{
 		public Form_Articole() : base("Articole", "SELECT cod, cod_gestiune, denumire_gestiune, denumire, um, tva, pret_tva, pret, cod_grupa, cod_bare, cod_plu, stoc FROM articole ORDER BY denumire", false)
 		{
+			// Mono's combo cell shows and keeps the text it lists, not its ValueMember: the group's code is shown by its name.
+			dataGridView_Date.CellFormatting += (s, e) =>
+			{
+				if (e.ColumnIndex >= 0 && dataGridView_Date.Columns[e.ColumnIndex] is DataGridViewComboBoxColumn coloana && coloana.DataSource is DataTable grupe
+					&& grupe.Rows.Cast<DataRow>().FirstOrDefault(grupa => grupa["COD"].Equals(e.Value)) is DataRow rand)
+				{
+					e.Value = rand["DENUMIRE"];
+					e.FormattingApplied = true;
+				}
+			};
 		}
 
 		public override void Citeste()
@@ -33,6 +44,12 @@ namespace BaseLine.Forms
 			DataRow faraGrupa = grupe.NewRow();
 			faraGrupa["COD"] = faraGrupa["DENUMIRE"] = "";
 			grupe.Rows.InsertAt(faraGrupa, 0);
+			// ... and a group's name chosen in it is kept as the group's code.
+			dtDate.ColumnChanging += (s, e) =>
+			{
+				if (e.Column.ColumnName == "COD_GRUPA" && grupe.Rows.Cast<DataRow>().FirstOrDefault(grupa => grupa["DENUMIRE"].Equals(e.ProposedValue)) is DataRow rand)
+					e.ProposedValue = rand["COD"];
+			};
 			int index = dataGridView_Date.Columns["COD_GRUPA"].Index;
 			dataGridView_Date.Columns.RemoveAt(index);
 			dataGridView_Date.Columns.Insert(index, new DataGridViewComboBoxColumn { Name = "COD_GRUPA", HeaderText = "GRUPA", DataPropertyName = "COD_GRUPA", DataSource = grupe, ValueMember = "COD", DisplayMember = "DENUMIRE", Width = 150 });
