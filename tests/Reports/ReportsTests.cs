@@ -1,11 +1,14 @@
 using BaseLine.Classes;
 using BaseLine.Classes.Rapoarte;
 using BaseLine.CommonReports;
+using BaseLine.Forms;
 using CrystalDecisions.CrystalReports.Engine;
 using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 namespace MarketLine.Tests.Reports
@@ -79,6 +82,37 @@ namespace MarketLine.Tests.Reports
 
             Assert.DoesNotContain("Ion", ecran[ReportType.NotaPlata].GetText());
             Assert.Equal(new byte[] { 1, 2, 3 }, ((CustomReportFactura)ecran[ReportType.FacturaCustom]).Sigla);
+        }
+
+        [Fact]
+        public void ConfigurareRapoarteHidesAFieldAddedAndTickedWithTheMouse()
+        {
+            string folder = CustomReport.FolderSetari;
+            CustomReport.FolderSetari = Path.Combine(Path.GetTempPath(), "rapoarte_" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                using (var form = new Form_ConfigurareRapoarte())
+                {
+                    form.Show();
+                    var grila = form.Controls.OfType<DataGridView>().Single();
+                    form.Controls.OfType<FlowLayoutPanel>().Single().Controls.Cast<Button>().Single(b => b.Text == "Adauga").PerformClick();
+                    grila.BeginEdit(true);
+                    grila.EditingControl.Text = "client";
+                    var bifa = grila.GetCellDisplayRectangle(1, 0, false);
+                    // the tick is the mouse's press and release on the cell, as the window gets them
+                    foreach (int mesaj in new[] { 0x201, 0x202 })
+                        typeof(DataGridView).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grila, new object[] {
+                            Message.Create(grila.Handle, mesaj, (IntPtr)(mesaj == 0x201 ? 1 : 0), (IntPtr)((bifa.Y + bifa.Height / 2) << 16 | (bifa.X + bifa.Width / 2))) });
+                    form.Controls.OfType<FlowLayoutPanel>().Single().Controls.Cast<Button>().Single(b => b.Text == "Salveaza").PerformClick();
+                }
+                var raport = new SetariRapoarte()[ReportType.Factura];
+                raport.LoadSettings();
+                Assert.True(raport.FieldSettings["client"].Supress);
+            }
+            finally
+            {
+                CustomReport.FolderSetari = folder;
+            }
         }
     }
 }

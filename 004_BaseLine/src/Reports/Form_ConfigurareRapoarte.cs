@@ -14,7 +14,7 @@ namespace BaseLine.Forms
     {
         private readonly SetariRapoarte rapoarte = new SetariRapoarte();
         private readonly ComboBox cbo_Raport = new ComboBox { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = "Titlu" };
-        private readonly DataGridView dataGridView_Setari = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = false };
+        private readonly DataGridView dataGridView_Setari = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = false, AllowUserToAddRows = false };
         private readonly FlowLayoutPanel panel_Butoane = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft };
         private readonly Button button_Sigla = new Button { Text = "Sigla...", AutoSize = true };
 
@@ -26,7 +26,10 @@ namespace BaseLine.Forms
             StartPosition = FormStartPosition.CenterParent;
             var button_Salveaza = new Button { Text = "Salveaza", AutoSize = true };
             var button_Renunta = new Button { Text = "Renunta", AutoSize = true, DialogResult = DialogResult.Cancel };
-            panel_Butoane.Controls.AddRange(new Control[] { button_Renunta, button_Salveaza, button_Sigla });
+            // A field is added by Adauga, as in the other lists (Mono's grid ends its own new row empty before the name is typed).
+            var button_Adauga = new Button { Text = "Adauga", AutoSize = true };
+            button_Adauga.Click += (s, e) => dataGridView_Setari.CurrentCell = dataGridView_Setari.Rows[RaportCurent.DtSetari.Rows.IndexOf(RaportCurent.GetSetare(""))].Cells[0];
+            panel_Butoane.Controls.AddRange(new Control[] { button_Renunta, button_Salveaza, button_Adauga, button_Sigla });
             Controls.Add(dataGridView_Setari);
             Controls.Add(cbo_Raport);
             Controls.Add(panel_Butoane);
