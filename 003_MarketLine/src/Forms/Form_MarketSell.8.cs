@@ -292,6 +292,8 @@ namespace MarketLine.Forms
         {
             User user = globalShare.currentUser;
             globalShare.LogOff(false);
+            if (IsDisposed) // the operator who logged in got the administration screen, which closed this one
+                return;
             modificareLocala = true;
             localEvents++;
 
