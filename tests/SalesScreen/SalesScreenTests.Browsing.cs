@@ -96,8 +96,13 @@ namespace MarketLine.Tests.SalesScreen
             Assert.True(Asteapta(() => tiparite.Exists && tiparite.GetFiles().Length > inainte));
         }
 
-        /// <summary>Clicks as the mouse does: the click carries the button pressed.</summary>
-        private static void Clic(Control control) => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+        /// <summary>Clicks as the mouse does: the left button pressed on the control (which takes the capture, as a press does), then released there.</summary>
+        internal static void Clic(Control control)
+        {
+            control.Capture = true;
+            foreach (var pas in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(pas, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+        }
 
         private List<Control> Butoane(string panou) => ((Control)Control(panou)).Controls.Cast<Control>().ToList();
 

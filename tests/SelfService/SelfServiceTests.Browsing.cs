@@ -30,7 +30,7 @@ namespace MarketLine.Tests.SelfService
                     Raspunde(() => grupe.Controls.OfType<VistaRadioButton>().Single(c => c.Tag.ToString().Trim() == "02").PerformClick());
                     Assert.Equal("Branza", tile());
                     Assert.DoesNotContain(pagini.Controls.Cast<Control>(), p => p.Text == "2"); // the group's one page
-                    Raspunde(() => f.GetType().GetMethod("radioBtnArticol_Click", Toate).Invoke(f, new object[] { articole.Controls.Cast<Control>().First(c => c.Visible), new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }));
+                    Raspunde(() => SalesScreen.SalesScreenTests.Clic(articole.Controls.Cast<Control>().First(c => c.Visible)));
                     Assert.Equal("A2 1.000", Valoare("SELECT list(cod_articol||' '||cantitate) FROM comenzi_detalii WHERE id_comanda=(SELECT max(id_comanda) FROM comenzi_detalii)"));
                 });
             }

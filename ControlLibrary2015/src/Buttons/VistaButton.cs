@@ -14,6 +14,7 @@ namespace ControlLibrary2015.Buttons
 	public class VistaButtonBase : ButtonBase
 	{
 		private bool _hover, _pressed;
+		private MouseEventArgs _release;
 		private Size _imageSize = Size.Empty;
 
 		public VistaButtonBase()
@@ -52,7 +53,10 @@ namespace ControlLibrary2015.Buttons
 		protected override void OnMouseEnter(EventArgs e) { _hover = true; Invalidate(); base.OnMouseEnter(e); }
 		protected override void OnMouseLeave(EventArgs e) { _hover = false; _pressed = false; Invalidate(); base.OnMouseLeave(e); }
 		protected override void OnMouseDown(MouseEventArgs e) { _pressed = e.Button == MouseButtons.Left; Invalidate(); base.OnMouseDown(e); }
-		protected override void OnMouseUp(MouseEventArgs e) { _pressed = false; Invalidate(); base.OnMouseUp(e); }
+		protected override void OnMouseUp(MouseEventArgs e) { _pressed = false; Invalidate(); _release = e; try { base.OnMouseUp(e); } finally { _release = null; } }
+
+		/// <summary>As a WinForms Button, a click of the mouse carries the release's MouseEventArgs (Mono's ButtonBase raises it with EventArgs.Empty).</summary>
+		protected override void OnClick(EventArgs e) => base.OnClick(_release ?? e);
 
 		/// <summary>Drawn in the check colour (a checked radio button).</summary>
 		protected virtual bool IsChecked => false;
