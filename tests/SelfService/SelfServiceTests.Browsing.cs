@@ -36,5 +36,16 @@ namespace MarketLine.Tests.SelfService
             }
             finally { ConfigGlobal.SetariGeneraleArticol.Size = marime; }
         }
+
+        [Fact]
+        public void AnUnknownBarcodeShowsTheTilesWhileTheDatabaseHasNoGroups()
+        {
+            _db.Execute("DELETE FROM articole_grupe"); // a new installation: the articles synchronised from SAGA, no group
+            PeEcran(f =>
+            {
+                Scaneaza(f, "5940000000007");
+                Assert.True(Camp<Control>(f, "panel_ArticoleButtonView").Visible);
+            });
+        }
     }
 }

@@ -169,7 +169,8 @@ namespace MarketLine.Forms
 
         private DataTable GetSubGrupe(string codGrupa)
         {
-            var dtGroups = ds_Data.Tables["ARTICOLE_GRUPE"].AsEnumerable()
+            var dtGroups = ds_Data.Tables["ARTICOLE_GRUPE"].Clone(); // with no group it stays empty
+            ds_Data.Tables["ARTICOLE_GRUPE"].AsEnumerable()
                     .Where(grupa =>
                         (codGrupa != string.Empty
                             ? grupa["COD"].ToString().StartsWith(codGrupa)
@@ -185,7 +186,7 @@ namespace MarketLine.Forms
                             .Contains("."))
                     )
                     .OrderBy(p => p["prioritate"])
-                    .CopyToDataTable();
+                    .CopyToDataTable(dtGroups, LoadOption.OverwriteChanges);
 
             if (codGrupa != string.Empty)
             {
