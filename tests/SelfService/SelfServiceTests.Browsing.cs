@@ -40,7 +40,8 @@ namespace MarketLine.Tests.SelfService
         [Fact]
         public void AnUnknownBarcodeShowsTheTilesWhileTheDatabaseHasNoGroups()
         {
-            _db.Execute("DELETE FROM articole_grupe"); // a new installation: the articles synchronised from SAGA, no group
+            _db.Execute("DELETE FROM articole_grupe"); // a new installation: the articles synchronised from SAGA, no group, no receipt open
+            _db.Execute("UPDATE comenzi SET stare_comanda='A' WHERE stare_comanda='D'");
             PeEcran(f =>
             {
                 Scaneaza(f, "5940000000007");

@@ -47,13 +47,13 @@ namespace MarketLine.Forms
 			this.panel_MAIN.Location = new Point(2, 64);
 			this.panel_MAIN.Name = "panel_MAIN";
 			this.panel_MAIN.Size = new Size(1001, 762);
-			this.panel_MainArticole.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.panel_MainArticole.Dock = DockStyle.Fill;
 			this.panel_MainArticole.Controls.Add(this.panel_ArticoleVandute);
 			this.panel_MainArticole.Controls.Add(this.panel_ArticoleDeVanzare);
 			this.panel_MainArticole.Location = new Point(0, 0);
 			this.panel_MainArticole.Name = "panel_MainArticole";
 			this.panel_MainArticole.Size = new Size(1001, 762);
-			this.panel_ArticoleVandute.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.panel_ArticoleVandute.Dock = DockStyle.Fill;
 			this.panel_ArticoleVandute.Controls.Add(this.extendedDataGridView_ArticoleVandute);
 			this.panel_ArticoleVandute.Controls.Add(this.panel_InformatiiComanda);
 			this.panel_ArticoleVandute.Controls.Add(this.vScrollBar1);
@@ -128,7 +128,7 @@ namespace MarketLine.Forms
 		/// </summary>
 		private void InitializeComponentPart3()
 		{
-			this.panel_ArticoleDeVanzare.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.panel_ArticoleDeVanzare.Dock = DockStyle.Fill;
 			this.panel_ArticoleDeVanzare.Controls.Add(this.panel_ModVizualizareArticole);
 			this.panel_ArticoleDeVanzare.Controls.Add(this.panel_ArticoleButtonView);
 			this.panel_ArticoleDeVanzare.Controls.Add(this.panel_ArticoleListView);
@@ -298,7 +298,7 @@ namespace MarketLine.Forms
 		/// </summary>
 		private void InitializeComponentPart4()
 		{
-			this.panel_Rapoarte.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.panel_Rapoarte.Dock = DockStyle.Fill;
 			this.panel_Rapoarte.Controls.Add(this.customTabControl_Rapoarte);
 			this.panel_Rapoarte.Controls.Add(this.panel_RaportGeneric);
 			this.panel_Rapoarte.Controls.Add(this.panel_RaportFactura);
@@ -373,7 +373,7 @@ namespace MarketLine.Forms
 			this.vistaButton_ReturnRaportGeneric.Size = new Size(120, 60);
 			this.vistaButton_ReturnRaportGeneric.Text = "Inapoi";
 			this.vistaButton_ReturnRaportGeneric.Click += new EventHandler(this.vistaButton_Return_Click);
-			this.panel_Incasare.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.panel_Incasare.Dock = DockStyle.Fill;
 			this.panel_Incasare.Controls.Add(this.label31);
 			this.panel_Incasare.Controls.Add(this.label_TotalComanda);
 			this.panel_Incasare.Controls.Add(this.label21);
@@ -482,7 +482,7 @@ namespace MarketLine.Forms
 			this.vistaButton_AcceptIncasare.Size = new Size(120, 62);
 			this.vistaButton_AcceptIncasare.Text = "Incaseaza";
 			this.vistaButton_AcceptIncasare.Click += new EventHandler(this.vistaButton_AcceptIncasare_Click);
-			this.panel_Clienti.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.panel_Clienti.Dock = DockStyle.Fill;
 			this.panel_Clienti.Controls.Add(this.richTextBox_CautaClient);
 			this.panel_Clienti.Controls.Add(this.extendedDataGridView_Clienti);
 			this.panel_Clienti.Controls.Add(this.vistaButton_AdaugaClient);
@@ -610,7 +610,7 @@ namespace MarketLine.Forms
 		/// </summary>
 		private void InitializeComponentPart5()
 		{
-			this.panel_IstoricVanzari.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.panel_IstoricVanzari.Dock = DockStyle.Fill;
 			this.panel_IstoricVanzari.Controls.Add(this.extendedDataGridView_Istoric);
 			this.panel_IstoricVanzari.Controls.Add(this.complexDateTime_Istoric);
 			this.panel_IstoricVanzari.Location = new Point(0, 0);
@@ -623,6 +623,7 @@ namespace MarketLine.Forms
 			this.extendedDataGridView_Istoric.Dock = DockStyle.Fill;
 			this.extendedDataGridView_Istoric.Name = "extendedDataGridView_Istoric";
 			this.extendedDataGridView_Istoric.ReadOnly = true;
+			this.extendedDataGridView_Istoric.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 			this.extendedDataGridView_Istoric.RequestCustomColor += new CustomColorEventHandler(this.extendedDataGridView_IstoricMasa_RequestCustomColor);
 			this.nRCOMANDADataGridViewTextBoxColumn.DataPropertyName = "NR_COMANDA";
 			this.nRCOMANDADataGridViewTextBoxColumn.HeaderText = "Nr. bon";

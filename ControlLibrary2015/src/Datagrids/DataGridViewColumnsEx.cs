@@ -51,10 +51,21 @@ namespace ControlLibrary2015.Datagrids
 	/// A check box column whose header (<see cref="DataGridViewCheckBoxColumnHeaderCell"/>) shows and sets all its
 	/// cells at once through <see cref="CheckBox"/>.
 	/// </summary>
+	/// <summary>Ticked for a number flag of 1 too (the database's SMALLINT flags): Mono ticks a check box cell only for a bool value.</summary>
+	public class DataGridViewCheckBoxCellEx : DataGridViewCheckBoxCell
+	{
+		protected override object GetValue(int rowIndex)
+		{
+			var value = base.GetValue(rowIndex);
+			return value is IConvertible && !(value is bool) && !(value is string) ? (object)Functions.ParseBoolObject(value) : value;
+		}
+	}
+
 	public class DataGridViewCheckBoxColumnEx : DataGridViewCheckBoxColumn
 	{
 		public DataGridViewCheckBoxColumnEx()
 		{
+			CellTemplate = new DataGridViewCheckBoxCellEx();
 			CheckBox.CheckedChanged += (s, e) =>
 			{
 				DataGridView?.InvalidateColumn(Index);

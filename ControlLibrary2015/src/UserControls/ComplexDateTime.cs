@@ -32,7 +32,7 @@ namespace ControlLibrary2015.UserControls
 				years.Rows.Add(y);
 			Combobox_Luna = List(months, "denumire", "luna", 110);
 			Combobox_An = List(years, "an", "an", 80);
-			var row = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
+			var row = new FlowLayoutPanel { Dock = DockStyle.Left, AutoSize = true, WrapContents = false }; // the form's own buttons stay uncovered on the right
 			row.Controls.AddRange(new Control[] { _start, _end, Combobox_Luna, Combobox_An });
 			Controls.Add(row);
 			Size = new Size(480, 40);
