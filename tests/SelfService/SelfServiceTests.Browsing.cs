@@ -30,11 +30,23 @@ namespace MarketLine.Tests.SelfService
                     Raspunde(() => grupe.Controls.OfType<VistaRadioButton>().Single(c => c.Tag.ToString().Trim() == "02").PerformClick());
                     Assert.Equal("Branza", tile());
                     Assert.DoesNotContain(pagini.Controls.Cast<Control>(), p => p.Text == "2"); // the group's one page
-                    Raspunde(() => f.GetType().GetMethod("radioBtnArticol_Click", Toate).Invoke(f, new object[] { articole.Controls.Cast<Control>().First(c => c.Visible), new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }));
+                    Raspunde(() => SalesScreen.SalesScreenTests.Clic(articole.Controls.Cast<Control>().First(c => c.Visible)));
                     Assert.Equal("A2 1.000", Valoare("SELECT list(cod_articol||' '||cantitate) FROM comenzi_detalii WHERE id_comanda=(SELECT max(id_comanda) FROM comenzi_detalii)"));
                 });
             }
             finally { ConfigGlobal.SetariGeneraleArticol.Size = marime; }
+        }
+
+        [Fact]
+        public void AnUnknownBarcodeShowsTheTilesWhileTheDatabaseHasNoGroups()
+        {
+            _db.Execute("DELETE FROM articole_grupe"); // a new installation: the articles synchronised from SAGA, no group, no receipt open
+            _db.Execute("UPDATE comenzi SET stare_comanda='A' WHERE stare_comanda='D'");
+            PeEcran(f =>
+            {
+                Scaneaza(f, "5940000000007");
+                Assert.True(Camp<Control>(f, "panel_ArticoleButtonView").Visible);
+            });
         }
     }
 }
