@@ -184,6 +184,7 @@ namespace MarketLine.Forms
         private void vistaButton_SincronizeazaArticole_Click(object sender, EventArgs e)
         {
             globalShare.SincronizeazaDateSaga(true);
+            CitesteNomenclatoare(); // the warehouses read at the screen's opening were those before the synchronisation
             CitesteArticoleFirebird(true);
         }
 

@@ -516,6 +516,7 @@ namespace MarketLine.Forms
                 flowLayoutPanel_GrupeGestiuni.Hide();
                 return;
             }
+            flowLayoutPanel_GrupeGestiuni.Show(); // hidden while there were none
 
             vistaRadioButton_ViewArticole.Visible = false;
             int groupGrestiuniMinHeight = (BaseLine.Properties.Settings.Default.PanelGrupe_Height / ConfigGlobal.SetariGeneraleGrupa.Size.Height) * ConfigGlobal.SetariGeneraleGrupa.Size.Height;
