@@ -60,7 +60,7 @@ namespace MarketLine.Forms
                 bs_Clienti.SuspendBinding();
                 bs_Clienti.RaiseListChangedEvents = false;
                 ds_Data.CLIENTI.AddCLIENTIRow("", "", "", "", "", 0, 0, "", "", "", "", "", "", "", "", "", "", "", "", "",
-                    "", "", "", "", 0, 0, DateTime.MinValue, 0, "");
+                    "", "", "", "", 0, 0, DateTime.MinValue, 0, "", false, "", "");
 
                 {
                     FbCommand cmd = globalShare.GetDataConnectionServer(true).CreateCommand();

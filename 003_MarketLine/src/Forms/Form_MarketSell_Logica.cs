@@ -164,7 +164,7 @@ namespace MarketLine.Forms
                 .GroupBy(incasare => new { ModalitatePlata = incasare.mod_plata, Data = incasare.data.Date })
                 .Select(g => new Incasare() { Incasari = g.Select(a => (DataRow)a).ToList(), ModalitatePlata = g.Key.ModalitatePlata, Valoare = g.Sum(x => x.valoare), Data = g.Key.Data }).ToList();
 
-            if (factura.GenereazaFactura(globalShare.firmaSaga).Success)
+            if (factura.GenereazaFactura(globalShare.firmaSaga))
             {
                 ds_Data.COMENZI.AcceptChanges();
                 bs_Comenzi.ResetCurrentItem();

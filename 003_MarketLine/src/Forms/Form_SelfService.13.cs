@@ -133,7 +133,7 @@ namespace MarketLine.Forms
 								select new Incasare { Incasari = (from a in g select (DataRow)a).ToList(), ModalitatePlata = g.Key.ModalitatePlata, Valoare = (from x in g select x.valoare).Sum(), Data = g.Key.Data }).ToList();
 
 			// generez factura fizica
-			if (factura.GenereazaFactura(globalShare.firmaSaga).Success)
+			if (factura.GenereazaFactura(globalShare.firmaSaga))
 			{
 				// accept modificarile pe date
 				ds_Data.COMENZI.AcceptChanges();

@@ -319,11 +319,13 @@ namespace MarketLine.Forms
 
         protected override void WndProc(ref Message m)
         {
-            // a system command (close, minimise, menu) is swallowed: it cashes in no receipt; the maximizing that opens the screen passes
-            if (m.Msg == WM_SYSCOMMAND && (m.WParam.ToInt32() & 0xFFF0) != SC_MAXIMIZE)
+            // Ctrl+F6 reaches this MDI child as the system command "next window": it cashes in the receipt; other system
+            // commands (close, minimise, menu) are swallowed, the maximizing that opens the screen passes
+            if (m.Msg == WM_SYSCOMMAND && (m.WParam.ToInt32() & 0xFFF0) == SC_NEXTWINDOW)
             {
+                OnKeyDown(new KeyEventArgs(Keys.F6 | Keys.Control));
             }
-            else
+            else if (m.Msg != WM_SYSCOMMAND || (m.WParam.ToInt32() & 0xFFF0) == SC_MAXIMIZE)
             {
                 base.WndProc(ref m);
             }
@@ -520,7 +522,7 @@ namespace MarketLine.Forms
             {
                 bs_Clienti.SuspendBinding();
                 bs_Clienti.RaiseListChangedEvents = false;
-                ds_Data.CLIENTI.AddCLIENTIRow("", "", "", "", "", 0, 0, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", 0, 0, DateTime.MinValue, 0, "");
+                ds_Data.CLIENTI.AddCLIENTIRow("", "", "", "", "", 0, 0, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", 0, 0, DateTime.MinValue, 0, "", false, "", "");
                 FbCommand comandaClient = BaseLine.Classes.globalShare.GetDataConnectionServer().CreateCommand();
                 comandaClient.CommandText = @"select clienti.cod,denumire,cod_fiscal,reg_com,analitic,zs,discount,adresa,judet,banca,cont_banca,filiala,delegat,bi_serie,bi_numar,bi_pol,masina,clienti.inf_supl,cod_agent,denumire_agent,tip_tert,tara,telefon,email,is_tva,blocat,data_v_tva,coalesce(cb_card,0) as cb_card,grupa FROM clienti";
                 if (onlyCurrentClient)
