@@ -147,7 +147,7 @@ namespace MarketLine.Forms
 
     private void vistaButton_AdaugaCantitate_Click(object sender, EventArgs e)
     {
-      if (this._bon.StareBon != StareComanda.D || !(this.bs_ComenziDetalii.Current is DataRowView current))
+      if (this._bon.StareBon != StareComanda.Deschisa || !(this.bs_ComenziDetalii.Current is DataRowView current))
         return;
       // Adding to a cancelled line starts a new line with quantity 1. The cancelled line is left
       // as it is.
@@ -163,7 +163,7 @@ namespace MarketLine.Forms
 
     private void vistaButton_ScadeCantitate_Click(object sender, EventArgs e)
     {
-      if (this._bon.StareBon != StareComanda.D || !(this.bs_ComenziDetalii.Current is DataRowView current))
+      if (this._bon.StareBon != StareComanda.Deschisa || !(this.bs_ComenziDetalii.Current is DataRowView current))
         return;
       // Passes the current quantity minus one, so 3 becomes 2. No lower bound is checked here.
       this.ActualizeazaCantitate(ArticolVandut.FromDataRow(current.Row, true), int.Parse(current["tva"].ToString()), decimal.Parse(current["pret"].ToString()), decimal.Parse(current["pret_tva"].ToString()), decimal.Parse(current["cantitate"].ToString()) - 1M, current["denumire_articol"].ToString(), current["um"].ToString(), current["cod_gestiune"].ToString(), current["denumire_gestiune"].ToString(), current["cont_ven"].ToString(), current["categorie"].ToString(), "-1");
@@ -171,7 +171,7 @@ namespace MarketLine.Forms
 
     private void vistaButton_StergeArticol_Click(object sender, EventArgs e)
     {
-      if (this.bs_ComenziDetalii.Count == 0 || this._bon.StareBon != StareComanda.D)
+      if (this.bs_ComenziDetalii.Count == 0 || this._bon.StareBon != StareComanda.Deschisa)
         return;
       this.StergeArticol(true);
     }
@@ -184,7 +184,7 @@ namespace MarketLine.Forms
     /// </summary>
     private void StergeArticol(bool confirmMessage = true)
     {
-      if (this.bs_ComenziDetalii.Count == 0 || this._bon.StareBon != StareComanda.D)
+      if (this.bs_ComenziDetalii.Count == 0 || this._bon.StareBon != StareComanda.Deschisa)
         return;
       DataRowView drvArticol = this.bs_ComenziDetalii.Current as DataRowView;
       string str = drvArticol["denumire_articol"].ToString().Trim();

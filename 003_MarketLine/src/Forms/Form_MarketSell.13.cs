@@ -177,7 +177,7 @@ namespace MarketLine.Forms
         private bool IncaseazaVanzareBon(ArticolVandut articolAvans = null)
         {
             //cred ca e mai sigur aici verificarea...nu in procedure.
-            if ((_bon.IdComanda == -1) || (_bon.StareBon != StareComanda.D))
+            if ((_bon.IdComanda == -1) || (_bon.StareBon != StareComanda.Deschisa))
             {
                 Form_MessageBox.Show("Bonul nu este deschis.",  ESVGImage.Warning);
                 return false;
@@ -530,10 +530,10 @@ namespace MarketLine.Forms
                     }
                     extendedDataGridView_ArticoleVandute.Invalidate();
 
-                    string stareBon = StareComanda.I.ToString();
-                    if (incasarePartialaProtocol == true) stareBon = StareComanda.P.ToString();
-                    else if (incasarePartialaAlteModalitati == true) stareBon = StareComanda.M.ToString();
-                    else stareBon = StareComanda.I.ToString();
+                    string stareBon = StareComanda.Incasata.Litera();
+                    if (incasarePartialaProtocol == true) stareBon = StareComanda.IncasataProtocol.Litera();
+                    else if (incasarePartialaAlteModalitati == true) stareBon = StareComanda.IncasataAltaModalitate.Litera();
+                    else stareBon = StareComanda.Incasata.Litera();
                     
                     comandaCurenta["data_incasare"] = currentTimeStamp;
                     comandaCurenta["stare_comanda"] = stareBon;
@@ -555,7 +555,7 @@ namespace MarketLine.Forms
 
                 updateCommand.Transaction.Commit();
 
-                _bon.StareBon = (StareComanda)Enum.Parse(typeof(StareComanda), comandaCurenta["stare_comanda"].ToString());
+                _bon.StareBon = comandaCurenta["stare_comanda"].ParseStareComanda();
                 bonCurent.StareComanda = _bon.StareBon;
 
                 _bonuriIncasate.Add(_bon.IdComanda);

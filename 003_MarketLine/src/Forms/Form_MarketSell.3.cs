@@ -163,7 +163,7 @@ namespace MarketLine.Forms
 
             decimal totalPlata2 = TOTALPLATA();
 
-            if (_bon.StareBon == StareComanda.D)
+            if (_bon.StareBon == StareComanda.Deschisa)
             {
                 if (totalIncasat < totalPlata2 || totalPlata2 < 0)
                 {
@@ -289,7 +289,7 @@ namespace MarketLine.Forms
             vistaButtonBon.LookAndFeel.ButtonColor = DEFAULT_VALUES.DefaultButtonLook.LookAndFeel.ButtonColor;
             vistaButtonBon.LookAndFeel.CornerRadius = 0;
 
-            if (data_comanda.Date != System.DateTime.Now.Date && _bon.StareBon == StareComanda.D)
+            if (data_comanda.Date != System.DateTime.Now.Date && _bon.StareBon == StareComanda.Deschisa)
             {
                 vistaButtonBon.LookAndFeel.ButtonColor = Color.Orchid;
             }
@@ -476,8 +476,7 @@ namespace MarketLine.Forms
                         _bon.NrComanda = int.Parse(dr["nr_comanda"].ToString());
                         _bon.DataComanda = DateTime.Parse(dr["data_comanda"].ToString());
                         _bon.StareBon =
-                            (StareComanda)
-                                Enum.Parse(typeof(StareComanda), dr["stare_comanda"].ToString().Trim());
+                            dr["stare_comanda"].ParseStareComanda();
                         _bon.CodOspatar = int.Parse(dr["cod_ospatar"].ToString());
                         _bon.NumeOspatar = dr["denumire_ospatar"].ToString().Trim();
                         _bon.ClientBon = new Client() { Cod = dr["cod_client"].ToString() };

@@ -31,7 +31,7 @@ namespace MarketLine.Forms
             _bon.IdComanda = int.Parse(globalShare.GetNextValue("id", "comenzi", fbTrans).ToString());
             _bon.NrComanda = int.Parse(globalShare.GetNextValue("nr_comanda", "comenzi", "cast(data_comanda as date)='" + DateTime.Now.ToString("dd.MM.yyyy") + "'", fbTrans).ToString());
             _bon.DataComanda = DateTime.Now;
-            _bon.StareBon = StareComanda.D;
+            _bon.StareBon = StareComanda.Deschisa;
             _bon.CodOspatar = int.Parse(globalShare.currentUser.Cod);
             _bon.NumeOspatar = globalShare.currentUser.Denumire;
             _bon.NrFactura = "";
@@ -52,7 +52,7 @@ namespace MarketLine.Forms
             drNewComanda["cod_ospatar"] = globalShare.currentUser.Cod;
             drNewComanda["cod_masa"] = _bon.CodMasa;
             drNewComanda["b_tiparit"] = false;
-            drNewComanda["stare_comanda"] = _bon.StareBon.ToString();
+            drNewComanda["stare_comanda"] = _bon.StareBon.Litera();
             drNewComanda["cod_client"] = "";
             drNewComanda["denumire_client"] = "";
             drNewComanda["cont_client"] = "";
@@ -141,7 +141,7 @@ namespace MarketLine.Forms
                     }
                 }
             }
-            if (_bon.StareBon == StareComanda.I || _bon.StareBon == StareComanda.P)
+            if (_bon.StareBon == StareComanda.Incasata || _bon.StareBon == StareComanda.IncasataProtocol)
             {
                 if (globalShare.currentUser.ActionRights[EActionRights.AnularePrintmentIncompleta] == false)
                 {
@@ -189,12 +189,12 @@ namespace MarketLine.Forms
                     modificareLocala = true;
                     fbCommLocal.ExecuteNonQuery();
                 }
-                _bon.StareBon = StareComanda.A;
+                _bon.StareBon = StareComanda.Anulata;
                 DataRowView drvComanda = bs_Comenzi.Current as DataRowView;
                 drvComanda["valoare"] = VALOARE();
                 drvComanda["valoare_tva"] = TVA();
                 drvComanda["total"] = TOTALPLATA();
-                drvComanda["stare_comanda"] = StareComanda.A.ToString();
+                drvComanda["stare_comanda"] = StareComanda.Anulata.Litera();
                 drvComanda.EndEdit();
                 fbCommLocal.CommandText = "UPDATE comenzi SET valoare=0,valoare_tva=0,total=0,stare_comanda='A' WHERE id=@id_comanda";
                 fbCommLocal.Parameters.Clear();
@@ -293,14 +293,14 @@ namespace MarketLine.Forms
                 bonCurent.TextCustom.Text = TOTALPLATA().ToString("N2");
                 if (TOTALPLATA() < 0)
                 {
-                    vistaButton_Incasare.Text = _bon.StareBon != StareComanda.I ? "Stornare" : "Detalii" + Environment.NewLine + "stornare";
+                    vistaButton_Incasare.Text = _bon.StareBon != StareComanda.Incasata ? "Stornare" : "Detalii" + Environment.NewLine + "stornare";
                     vistaButton_Incasare.LookAndFeel.ButtonColor = Color.Orchid;
                     bonCurent.LookAndFeel.ButtonColor = Color.Orchid;
                     btn_AnuleazaIncasare.Text = "Anuleaza" + Environment.NewLine + "stornare";
                 }
                 else
                 {
-                    if (_bon.StareBon == StareComanda.I || _bon.StareBon == StareComanda.I || _bon.StareBon == StareComanda.P)
+                    if (_bon.StareBon == StareComanda.Incasata || _bon.StareBon == StareComanda.IncasataProtocol)
                     {
                         vistaButton_Incasare.Text = "Detalii" + Environment.NewLine + "incasare";
                         vistaButton_Incasare.TextCustom.Text = "";
@@ -326,23 +326,23 @@ namespace MarketLine.Forms
             {
                 case StareComanda.DeschisaOffLine:
                     break;
-                case StareComanda.D:
+                case StareComanda.Deschisa:
                     break;
-                case StareComanda.A:
+                case StareComanda.Anulata:
                     bonCurent.Text += " (Anulat)";
                     break;
-                case StareComanda.P:
-                case StareComanda.I:
+                case StareComanda.IncasataProtocol:
+                case StareComanda.Incasata:
                 case StareComanda.STORNO:
                     switch (_bon.StareBon)
                     {
-                        case StareComanda.P:
+                        case StareComanda.IncasataProtocol:
                             if (!bonCurent.Text.Contains("Protocol"))
                             {
                                 bonCurent.Text += " (Protocol)";
                             }
                             break;
-                        case StareComanda.I:
+                        case StareComanda.Incasata:
                             if (!bonCurent.Text.Contains("Incasat"))
                             {
                                 bonCurent.Text += " (Incasat)";
@@ -391,7 +391,7 @@ namespace MarketLine.Forms
                     b_SgrArticol = ds_Data.COMENZI_DETALII.Any(x => x["id_sgr"].ToString() == drvArticol["id"].ToString());
                 }
             }
-            b_Incasare = _bon.StareBon == StareComanda.D;
+            b_Incasare = _bon.StareBon == StareComanda.Deschisa;
             extendedDataGridView_Clienti.Enabled = !b_Factura;
             richTextBox_CautaClient.ReadOnly = b_Factura;
             vistaButton_AcceptClient.Enabled = !b_Factura;
@@ -401,15 +401,15 @@ namespace MarketLine.Forms
             vistaButton_StergeArticol.Enabled = (!b_Articol_Anulat) & b_Incasare & (!b_AvansIncasat) & (bs_ComenziDetalii.Count > 0);
             panel_ButoaneOperatiiArticol.Visible = (panel_ArticoleVandute.Visible && (vistaButton_ModificaArticol.Enabled || vistaButton_StergeArticol.Enabled || vistaButton_AdaugaCantitate.Enabled || vistaButton_ScadeCantitate.Enabled));
             btn_DetaliiAvans.Visible = b_Incasare && b_AvansIncasat;
-            flowLayoutPanel_FastCash.Enabled = _bon.StareBon == StareComanda.D;
+            flowLayoutPanel_FastCash.Enabled = _bon.StareBon == StareComanda.Deschisa;
             flowLayoutPanel_FastCash.Visible = flowLayoutPanel_FastCash.Enabled;
             bool b_OperatieSpeciala = ds_Data.COMENZI_DETALII.Where(drArticolComanda => drArticolComanda.id_comanda_avans > 0 && drArticolComanda.ANULAT == 0).Any();
-            btn_AnuleazaIncasare.Visible = _bon.StareBon == StareComanda.I || _bon.StareBon == StareComanda.I;
+            btn_AnuleazaIncasare.Visible = _bon.StareBon == StareComanda.Incasata;
             vistaButton_Incasare.Enabled = _bon.StareBon != StareComanda.DeschisaOffLine;
             vistaButton_Incasare.Visible = vistaButton_Incasare.Enabled;
-            vistaButton_AcceptIncasare.Visible = !ConfigGlobal.print_receipt_after_cashin && _bon.StareBon == StareComanda.D && !b_OperatieSpeciala;
-            vistaButton_AcceptIncasareTiparireBon.Visible = _bon.StareBon == StareComanda.D && !b_OperatieSpeciala;
-            vistaButton_Client.Enabled = _bon.StareBon != StareComanda.A;
+            vistaButton_AcceptIncasare.Visible = !ConfigGlobal.print_receipt_after_cashin && _bon.StareBon == StareComanda.Deschisa && !b_OperatieSpeciala;
+            vistaButton_AcceptIncasareTiparireBon.Visible = _bon.StareBon == StareComanda.Deschisa && !b_OperatieSpeciala;
+            vistaButton_Client.Enabled = _bon.StareBon != StareComanda.Anulata;
             if (HasFactura)
             {
                 vistaButton_Client.Text = "Factura";
@@ -420,9 +420,9 @@ namespace MarketLine.Forms
                 vistaButton_Client.Text = "Client";
                 vistaButton_Client.TextCustom.Text = "(pentru factura) F7";
             }
-            vistaButton_TiparesteBon.Enabled = _bon.StareBon == StareComanda.I;
+            vistaButton_TiparesteBon.Enabled = _bon.StareBon == StareComanda.Incasata;
             vistaButton_TiparesteBon.Visible = vistaButton_TiparesteBon.Enabled && !b_TipartitBon && TOTALPLATA() > 0;
-            toolStripMenuItemCustomText_RetiparesteBonFiscal.Visible = _bon.StareBon == StareComanda.I && b_TipartitBon;
+            toolStripMenuItemCustomText_RetiparesteBonFiscal.Visible = _bon.StareBon == StareComanda.Incasata && b_TipartitBon;
             if (vistaButton_TiparesteBon.Enabled)
             {
                 if (b_TipartitBon)
@@ -436,7 +436,7 @@ namespace MarketLine.Forms
                     vistaButton_TiparesteBon.LookAndFeel.ButtonColor = Color.Orchid;
                 }
             }
-            vistaButton_Discount.Enabled = _bon.StareBon == StareComanda.D && bs_ComenziDetalii.Count > 0 && panel_ArticoleVandute.Visible;
+            vistaButton_Discount.Enabled = _bon.StareBon == StareComanda.Deschisa && bs_ComenziDetalii.Count > 0 && panel_ArticoleVandute.Visible;
             vistaButton_Discount.Visible = vistaButton_Discount.Enabled;
         }
         private void ShowMainPanel(Panel panelToShow)

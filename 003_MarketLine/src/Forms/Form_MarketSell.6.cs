@@ -186,7 +186,7 @@ namespace MarketLine.Forms
       {
         Functions.OpenConnection(command.Connection);
         command.Transaction = command.Connection.BeginTransaction();
-        if (this._bon.IdComanda == 0 || this._bon.StareBon != StareComanda.D)
+        if (this._bon.IdComanda == 0 || this._bon.StareBon != StareComanda.Deschisa)
         {
           this.DeschideBonNou(command.Transaction, false);
           flag2 = true;

@@ -113,7 +113,7 @@ namespace MarketLine.Forms
             bool articoleAvans = ds_Data.COMENZI_DETALII
                 .Where(drArticolComanda => drArticolComanda.id_comanda_avans > 0 && drArticolComanda.ANULAT == 0)
                 .Any();
-            vistaButton_IncaseazaAvans.Visible = showAvans && _bon.StareBon == StareComanda.D && (restDePlata < 0 || articoleAvans);
+            vistaButton_IncaseazaAvans.Visible = showAvans && _bon.StareBon == StareComanda.Deschisa && (restDePlata < 0 || articoleAvans);
         }
 
         private void CalculeazaSumePosibileIncasare()
@@ -272,7 +272,7 @@ namespace MarketLine.Forms
 
         private void vsButton_Click(object sender, EventArgs e)
         {
-            if (_bon.StareBon == StareComanda.D)
+            if (_bon.StareBon == StareComanda.Deschisa)
             {
                 foreach (DataRow drPayment in ds_Tables.incasari.Rows)
                 {

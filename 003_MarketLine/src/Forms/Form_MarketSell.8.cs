@@ -29,19 +29,19 @@ namespace MarketLine.Forms
                 return false;
             }
 
-            if (articolAvans == null && _bon.StareBon == StareComanda.D)
+            if (articolAvans == null && _bon.StareBon == StareComanda.Deschisa)
             {
                 Form_MessageBox.Show("Bonul nu fost incasat." + Environment.NewLine + " Incasati bonul inainte de tiparirea bonului fiscal.");
                 return false;
             }
 
-            if (_bon.StareBon == StareComanda.P)
+            if (_bon.StareBon == StareComanda.IncasataProtocol)
             {
                 Form_MessageBox.Show("Vanzarea a fost incasata prin protocol." + Environment.NewLine + " Nu poate fi tiparit bonul fiscal.");
                 return false;
             }
 
-            if (_bon.StareBon == StareComanda.M)
+            if (_bon.StareBon == StareComanda.IncasataAltaModalitate)
             {
                 Form_MessageBox.Show("Bonul a fost incasata prin alte modalitati de plata." + Environment.NewLine + " Nu poate fi tiparit bonul fiscal.");
                 return false;
@@ -362,7 +362,7 @@ namespace MarketLine.Forms
             }
 
             vistaButton_BonuriDeschise.Visible = flowLayoutPanel_BonuriDeschise.Controls.Count >= 8;
-            if (flowLayoutPanel_BonuriDeschise.Controls.Count == 1 && _bon.StareBon != StareComanda.D)
+            if (flowLayoutPanel_BonuriDeschise.Controls.Count == 1 && _bon.StareBon != StareComanda.Deschisa)
             {
                 flowLayoutPanel_BonuriDeschise.Controls.Clear();
             }
@@ -393,7 +393,7 @@ namespace MarketLine.Forms
                 string denumire = selectedRow["denumire_articol"].ToString().Trim();
                 bool isAnulat = Functions.ParseBoolObject(selectedRow["anulat"]);
                 bool isDiscountAdaos = (denumire == "DISCOUNT" || denumire.StartsWith("DISCOUNT CLIENT") || denumire == "ADAOS");
-                bool isStareBonDiferitaDeNeincasatBon = (_bon.StareBon != StareComanda.D);
+                bool isStareBonDiferitaDeNeincasatBon = (_bon.StareBon != StareComanda.Deschisa);
                 form_Discount.vistaRadioButton_Discount_Articol.Enabled = (!isAnulat && !isDiscountAdaos && !isStareBonDiferitaDeNeincasatBon);
                 if (!form_Discount.vistaRadioButton_Discount_Articol.Enabled)
                 {

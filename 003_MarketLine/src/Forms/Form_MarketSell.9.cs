@@ -36,9 +36,7 @@ namespace MarketLine.Forms
                 CitesteClienti(false);
                 return;
             }
-            if (this._bon.StareBon == StareComanda.I ||
-                this._bon.StareBon == StareComanda.I ||
-                this._bon.StareBon == StareComanda.I)
+            if (this._bon.StareBon == StareComanda.Incasata)
             {
                 Form_AfiseazaIncasare form_AfiseazaIncasare = new Form_AfiseazaIncasare(this._bon.IdComanda, this._bon.NrComanda, this._bon.DataComanda, false);
                 form_AfiseazaIncasare.ShowDialog(this);
@@ -52,12 +50,12 @@ namespace MarketLine.Forms
                 }
                 return;
             }
-            if (this._bon.StareBon == StareComanda.D &&
+            if (this._bon.StareBon == StareComanda.Deschisa &&
                 !globalShare.currentUser.RequestRight(EActionRights.Accesare_Plata, "Incasare bon " + this._bon.NrComanda.ToString()))
             {
                 return;
             }
-            if (this._bon.StareBon == StareComanda.D)
+            if (this._bon.StareBon == StareComanda.Deschisa)
             {
                 globalShare._customerDisplay.ShowText("TOTAL", "", "", TOTALPLATA().ToString("N2"));
             }
@@ -94,7 +92,7 @@ namespace MarketLine.Forms
                     Form_MessageBox.Show("Comanda nu a putut fi inchisa.\r\nLipsesc incasarile avansurilor.", ESVGImage.Warning_Yellow);
                     return;
                 }
-                drCurent["stare_comanda"] = StareComanda.I;
+                drCurent["stare_comanda"] = StareComanda.Incasata.Litera();
                 drCurent.EndEdit();
                 dataCommand.Parameters.Clear();
                 this.modificareLocala = true;
@@ -105,13 +103,13 @@ namespace MarketLine.Forms
                 Functions.OpenConnection(dataCommand);
                 dataCommand.ExecuteNonQuery();
                 Functions.CloseConnection(dataCommand);
-                this._bon.StareBon = (StareComanda)Enum.Parse(typeof(StareComanda), drCurent["stare_comanda"].ToString());
+                this._bon.StareBon = drCurent["stare_comanda"].ParseStareComanda();
                 bonCurent.StareComanda = _bon.StareBon;
                 RefreshInformatiiComanda();
                 SetButtonStates();
                 return;
             }
-            if (this._bon.StareBon == StareComanda.D && (rapid && !forceFullOptions) && !avans)
+            if (this._bon.StareBon == StareComanda.Deschisa && (rapid && !forceFullOptions) && !avans)
             {
                 DialogResult result;
                 string modalitateaPlataSelectata;
@@ -170,7 +168,7 @@ namespace MarketLine.Forms
         }
         private void IncasareRapidaComanda(string modalitatePlata, decimal suma, bool confirmaTiparireBon = true)
         {
-            if (this._bon.StareBon == StareComanda.D)
+            if (this._bon.StareBon == StareComanda.Deschisa)
             {
                 this.ds_Tables.incasari.Clear();
                 this.ds_Tables.incasari.AddincasariRow(-1, this._bon.IdComanda, DateTime.Now, int.Parse(globalShare.currentUser.Cod), -1, modalitatePlata, suma, "", suma, modalitatePlata == "NUMERAR");

@@ -114,7 +114,7 @@ namespace MarketLine.Forms
 
         private void GenereazaFactura()
         {
-            if (_bon.StareBon == StareComanda.D)
+            if (_bon.StareBon == StareComanda.Deschisa)
             {
                 Form_MessageBox.Show("Pentru a genera factura trebuie sa inchideti bonul.", ESVGImage.status_warning);
                 return;

@@ -103,7 +103,7 @@ namespace MarketLine.Forms
         {
             if (_bon.IdComanda == 0) { return; }
 
-            if (_bon.StareBon != StareComanda.D)
+            if (_bon.StareBon != StareComanda.Deschisa)
             {
                 Form_MessageBox.Show("Bonul nu este deschis.", ESVGImage.attention_sign_svgrepo_com);
                 return;
@@ -426,19 +426,19 @@ namespace MarketLine.Forms
                     }
                 }
 
-                string stareComanda = StareComanda.I.ToString();
+                string stareComanda = StareComanda.Incasata.Litera();
 
                 if (isProtocol == true)
                 {
-                    stareComanda = StareComanda.P.ToString();
+                    stareComanda = StareComanda.IncasataProtocol.Litera();
                 }
                 else if (isAlteModalitatiPlata == true)
                 {
-                    stareComanda = StareComanda.M.ToString();
+                    stareComanda = StareComanda.IncasataAltaModalitate.Litera();
                 }
                 else
                 {
-                    stareComanda = StareComanda.I.ToString();
+                    stareComanda = StareComanda.Incasata.Litera();
                 }
                 drView["data_incasare"] = DB_NOW_TRANSACTION;
                 drView["stare_comanda"] = stareComanda;
@@ -462,7 +462,7 @@ namespace MarketLine.Forms
 
                 myInsertCommand.Transaction.Commit();
 
-                _bon.StareBon = (StareComanda)Enum.Parse(typeof(StareComanda), drView["stare_comanda"].ToString());
+                _bon.StareBon = drView["stare_comanda"].ParseStareComanda();
                 _bon.ClientBon = new Client { Cod = drView["cod_client"].ToString() };
                 _bon.ClientBon.GetData();
                 _bonuriIncasate.Add(_bon.IdComanda.ToString());
@@ -496,7 +496,7 @@ namespace MarketLine.Forms
                 return success;
             }
 
-            if (_bon.StareBon == StareComanda.D)
+            if (_bon.StareBon == StareComanda.Deschisa)
             {
                 articoleComanda = (ds_Data.COMENZI_DETALII.Where(articol => articol.COMANDAT == 0 && articol.ANULAT == 0 && (articol.DENUMIRE_ARTICOL != "DISCOUNT" && !articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT CLIENT"))
                                                                 && articol.DENUMIRE_ARTICOL != "ADAOS").ToList());
@@ -508,7 +508,7 @@ namespace MarketLine.Forms
                 Incaseaza();
             }
 
-            if (_bon.StareBon == StareComanda.I)
+            if (_bon.StareBon == StareComanda.Incasata)
             {
                 success = TiparesteBonFiscal(false);
             }

@@ -72,7 +72,7 @@ namespace MarketLine.Forms
 		{
 			#region Verific datele
 
-			if (_bon.StareBon == StareComanda.D)
+			if (_bon.StareBon == StareComanda.Deschisa)
 			{
 				Form_MessageBox.Show(
 					"Pentru a genera factura trebuie sa inchideti bonul.",

@@ -167,7 +167,7 @@ namespace MarketLine.Forms
                     // adaug cant
                     case Keys.F11:
                         {
-                            if (_bon.StareBon != StareComanda.D)
+                            if (_bon.StareBon != StareComanda.Deschisa)
                             {
                                 return;
                             }
@@ -180,7 +180,7 @@ namespace MarketLine.Forms
                     // scad cant
                     case Keys.F12:
                         {
-                            if (_bon.StareBon != StareComanda.D)
+                            if (_bon.StareBon != StareComanda.Deschisa)
                             {
                                 return;
                             }
@@ -600,7 +600,7 @@ namespace MarketLine.Forms
             decimal totalIncasat = ds_Tables.incasari.Select(incasare => incasare.valoare).DefaultIfEmpty(0).Sum();
             decimal totalPlata = TOTALPLATA();
 
-            if (_bon.StareBon == StareComanda.D && totalIncasat < totalPlata)
+            if (_bon.StareBon == StareComanda.Deschisa && totalIncasat < totalPlata)
             {
                 foreach (ModalitatePlata MP in globalShare.CasaMarcat.BindingListModalitatiPlata)
                 {

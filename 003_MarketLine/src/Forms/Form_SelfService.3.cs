@@ -199,7 +199,7 @@ namespace MarketLine.Forms
                     _bon.IdComanda = int.Parse(dr["id"].ToString());
                     _bon.NrComanda = int.Parse(dr["nr_comanda"].ToString());
                     _bon.DataComanda = DateTime.Parse(dr["data_comanda"].ToString());
-                    _bon.StareBon = (StareComanda)Enum.Parse(typeof(StareComanda), dr["stare_comanda"].ToString().Trim());
+                    _bon.StareBon = dr["stare_comanda"].ParseStareComanda();
                     _bon.CodOspatar = int.Parse(dr["cod_ospatar"].ToString());
                     _bon.NumeOspatar = dr["denumire_ospatar"].ToString().Trim();
                     _bon.ClientBon = new Client() { Cod = dr["cod_client"].ToString() };
@@ -288,7 +288,7 @@ namespace MarketLine.Forms
             _bon.IdComanda = int.Parse(globalShare.GetNextValue("id", "comenzi", fbTrans).ToString());
             _bon.NrComanda = int.Parse(globalShare.GetNextValue("nr_comanda", "comenzi", "cast(data_comanda as date)='" + DateTime.Now.ToString("dd.MM.yyyy") + "'", fbTrans).ToString());
             _bon.DataComanda = DateTime.Now;
-            _bon.StareBon = StareComanda.D;
+            _bon.StareBon = StareComanda.Deschisa;
             _bon.CodOspatar = int.Parse(globalShare.currentUser.Cod);
             _bon.NumeOspatar = globalShare.currentUser.Denumire;
             _bon.NrFactura = "";
@@ -309,7 +309,7 @@ namespace MarketLine.Forms
             dr["cod_ospatar"] = globalShare.currentUser.Cod;
             dr["cod_masa"] = _bon.CodMasa;
             dr["b_tiparit"] = false;
-            dr["stare_comanda"] = _bon.StareBon.ToString();
+            dr["stare_comanda"] = _bon.StareBon.Litera();
             dr["cod_client"] = string.Empty;
             dr["denumire_client"] = string.Empty;
             dr["cont_client"] = string.Empty;
@@ -392,7 +392,7 @@ namespace MarketLine.Forms
                 }
             }
             
-            if (_bon.StareBon == StareComanda.I || _bon.StareBon == StareComanda.I)
+            if (_bon.StareBon == StareComanda.Incasata)
             {
                 if (!globalShare.currentUser.ActionRights[EActionRights.Anulare_Incasare])
                 {
@@ -436,12 +436,12 @@ namespace MarketLine.Forms
                     modificareLocala = true;
                     mycmd.ExecuteNonQuery();
                 }
-                this._bon.StareBon = StareComanda.A;
+                this._bon.StareBon = StareComanda.Anulata;
                 DataRowView drvcom = bs_Comenzi.Current as DataRowView;
                 drvcom["valoare"] = VALOARE();
                 drvcom["valoare_tva"] = TVA();
                 drvcom["total"] = TOTALPLATA();
-                drvcom["stare_comanda"] = StareComanda.A.ToString();
+                drvcom["stare_comanda"] = StareComanda.Anulata.Litera();
                 drvcom.EndEdit();
                 mycmd.CommandText = "UPDATE comenzi SET valoare=0,valoare_tva=0,total=0,stare_comanda='A' WHERE id=@id_comanda";
                 mycmd.Parameters.Clear();

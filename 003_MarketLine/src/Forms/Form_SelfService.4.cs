@@ -44,23 +44,23 @@ namespace MarketLine.Forms
                         this.lbl_TotalPlata.Text = "";
                         break;
                     }
-                case StareComanda.D:
+                case StareComanda.Deschisa:
                     {
                         this.lbl_TotalPlata.Text = string.Concat(this.TOTALPLATA().ToString("N2"), " RON");
                         bonCurent.TextCustom.Text = string.Concat(this.TOTALPLATA().ToString("N2").Trim(), " RON");
                         break;
                     }
-                case StareComanda.A:
+                case StareComanda.Anulata:
                     {
                         this.lbl_TotalPlata.Text = string.Concat(this.TOTALPLATA().ToString("N2"), " RON (Anulat)");
                         break;
                     }
-                case StareComanda.P:
+                case StareComanda.IncasataProtocol:
                     {
                         this.lbl_TotalPlata.Text = string.Concat(this.TOTALPLATA().ToString("N2"), " RON (Incasat prin protocol)");
                         break;
                     }
-                case StareComanda.I:
+                case StareComanda.Incasata:
                     {
                         this.lbl_TotalPlata.Text = string.Concat(this.TOTALPLATA().ToString("N2"), " RON (Incasat)");
                         break;
@@ -92,7 +92,7 @@ namespace MarketLine.Forms
                 db_nrfactura = (drvComanda["nr_factura"].ToString() != string.Empty);
                 tiparit = Functions.ParseBoolObject(drvComanda["b_tiparit"]);
             }
-            db_DISABLE = this._bon.StareBon != StareComanda.D;
+            db_DISABLE = this._bon.StareBon != StareComanda.Deschisa;
             this.extendedDataGridView_Clienti.Enabled = !db_nrfactura;
             this.richTextBox_CautaClient.ReadOnly = db_nrfactura;
             this.vistaButton_AcceptClient.Enabled = !db_nrfactura;
@@ -101,17 +101,17 @@ namespace MarketLine.Forms
             this.vistaButton_ScadeCantitate.Enabled = (anulat || db_DISCOUNT || db_DISABLE ? false : this.bs_ComenziDetalii.Count > 0);
             this.vistaButton_StergeArticol.Enabled = (anulat || db_DISABLE ? false : this.bs_ComenziDetalii.Count > 0);
             this.panel_ButoaneOperatiiArticol.Visible = (!this.panel_ArticoleVandute.Visible || !this.vistaButton_ModificaArticol.Enabled && !this.vistaButton_StergeArticol.Enabled && !this.vistaButton_AdaugaCantitate.Enabled && !this.vistaButton_ScadeCantitate.Enabled ? false : true);
-            this.flowLayoutPanel_FastCash.Enabled = this._bon.StareBon == StareComanda.D;
+            this.flowLayoutPanel_FastCash.Enabled = this._bon.StareBon == StareComanda.Deschisa;
             this.flowLayoutPanel_FastCash.Visible = this.flowLayoutPanel_FastCash.Enabled;
-            this.btn_AnuleazaIncasare.Visible = (this._bon.StareBon == StareComanda.I || this._bon.StareBon == StareComanda.I);
+            this.btn_AnuleazaIncasare.Visible = (this._bon.StareBon == StareComanda.Incasata);
             this.vistaButton_Incasare.Enabled = (this._bon.StareBon == StareComanda.DeschisaOffLine || this.TOTALPLATA() == decimal.Zero ? false : true);
             this.vistaButton_Incasare.Visible = this.vistaButton_Incasare.Enabled;
-            this.vistaButton_AcceptIncasare.Enabled = this._bon.StareBon == StareComanda.D;
+            this.vistaButton_AcceptIncasare.Enabled = this._bon.StareBon == StareComanda.Deschisa;
             this.vistaButton_AcceptIncasareTiparireBon.Enabled = this._bon.NrFactura == string.Empty;
-            this.vistaButton_Client.Enabled = this._bon.StareBon != StareComanda.A;
-            this.vistaButton_TiparesteBon.Enabled = this._bon.StareBon == StareComanda.I;
+            this.vistaButton_Client.Enabled = this._bon.StareBon != StareComanda.Anulata;
+            this.vistaButton_TiparesteBon.Enabled = this._bon.StareBon == StareComanda.Incasata;
             this.vistaButton_TiparesteBon.Visible = (!this.vistaButton_TiparesteBon.Enabled || tiparit ? false : true);
-            this.toolStripMenuItemCustomText_RetiparesteBonFiscal.Visible = (this._bon.StareBon != StareComanda.I ? false : tiparit);
+            this.toolStripMenuItemCustomText_RetiparesteBonFiscal.Visible = (this._bon.StareBon != StareComanda.Incasata ? false : tiparit);
             if (this.vistaButton_TiparesteBon.Enabled)
             {
                 if (tiparit)

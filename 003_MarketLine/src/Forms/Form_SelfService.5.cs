@@ -222,7 +222,7 @@ namespace MarketLine.Forms
         {
           Functions.OpenConnection(command.Connection);
           command.Transaction = command.Connection.BeginTransaction();
-          if (_bon.IdComanda == 0 || _bon.StareBon != StareComanda.D)
+          if (_bon.IdComanda == 0 || _bon.StareBon != StareComanda.Deschisa)
           {
             DeschideBonNou(command.Transaction);
             isNewBon = true;

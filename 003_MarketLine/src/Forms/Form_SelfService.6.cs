@@ -277,7 +277,7 @@ namespace MarketLine.Forms
 
         private void vsButton_Click(object sender, EventArgs e)
         {
-            if (_bon.StareBon == StareComanda.D)//bon neincasat
+            if (_bon.StareBon == StareComanda.Deschisa)//bon neincasat
             {
                 foreach (DataRow rowIncasare in ds_Tables.incasari.Rows)
                 {
@@ -294,20 +294,20 @@ namespace MarketLine.Forms
             if (bs_ComenziDetalii.Count == 0)
                 return false;
 
-            if (_bon.StareBon == StareComanda.D)
+            if (_bon.StareBon == StareComanda.Deschisa)
             {
                 Form_MessageBox.Show("Bonul nu fost incasat." + Environment.NewLine + "Incasati bonul inainte de tiparirea bonului fiscal.", ESVGImage.Alert, null);
 
                 return false;
             }
 
-            if (_bon.StareBon == StareComanda.P)
+            if (_bon.StareBon == StareComanda.IncasataProtocol)
             {
                 Form_MessageBox.Show("Vanzarea a fost incasata prin protocol." + Environment.NewLine + " Nu poate fi tiparit bonul fiscal.", ESVGImage.Alert, null);
                 return false;
             }
 
-            if (_bon.StareBon == StareComanda.M)
+            if (_bon.StareBon == StareComanda.IncasataAltaModalitate)
             {
                 Form_MessageBox.Show("Bonul a fost incasata prin alte modalitati de plata." + Environment.NewLine + " Nu poate fi tiparit bonul fiscal.", ESVGImage.Alert, null);
                 return false;

@@ -146,7 +146,7 @@ namespace MarketLine.Forms
 
             if (contextMenuStrip_Bonuri.Items.Count == 2)
             {
-                if (_bon.StareBon != StareComanda.D)
+                if (_bon.StareBon != StareComanda.Deschisa)
                 {
                     contextMenuStrip_Bonuri.Items.Clear();
                 }

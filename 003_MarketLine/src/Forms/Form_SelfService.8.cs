@@ -303,7 +303,7 @@ namespace MarketLine.Forms
 
 		private void vistaButton_AdaugaCantitate_Click(object sender, EventArgs e)
 		{
-			if (_bon.StareBon != StareComanda.D) return;
+			if (_bon.StareBon != StareComanda.Deschisa) return;
 			var drv = bs_ComenziDetalii.Current as DataRowView;
 			if (drv == null) return;
 			ActualizeazaCantitate(drv.Row, int.Parse(drv["tva"].ToString()), decimal.Parse(drv["pret_tva"].ToString()), decimal.Parse(drv["cantitate"].ToString()) + 1, drv["denumire_articol"].ToString(), drv["um"].ToString(), drv["cod_gestiune"].ToString(), drv["denumire_gestiune"].ToString(), drv["cont_ven"].ToString(), drv["categorie"].ToString());
@@ -311,7 +311,7 @@ namespace MarketLine.Forms
 
 		private void vistaButton_ScadeCantitate_Click(object sender, EventArgs e)
 		{
-			if (_bon.StareBon != StareComanda.D) return;
+			if (_bon.StareBon != StareComanda.Deschisa) return;
 			var drv = bs_ComenziDetalii.Current as DataRowView;
 			if (drv == null) return;
 			ActualizeazaCantitate(drv.Row, int.Parse(drv["tva"].ToString()), decimal.Parse(drv["pret_tva"].ToString()), decimal.Parse(drv["cantitate"].ToString()) - 1, drv["denumire_articol"].ToString(), drv["um"].ToString(), drv["cod_gestiune"].ToString(), drv["denumire_gestiune"].ToString(), drv["cont_ven"].ToString(), drv["categorie"].ToString());
@@ -323,7 +323,7 @@ namespace MarketLine.Forms
 			if (bs_ComenziDetalii.Count == 0) return;
 
 			//Verific daca bonul se poate anula
-			if (_bon.StareBon != StareComanda.D) return;
+			if (_bon.StareBon != StareComanda.Deschisa) return;
 
 
 			//Se determina articolul ce trebuie sters

@@ -159,7 +159,7 @@ namespace BaseLine.Classes
             string analiticClient = ConfigGlobal.clientiModalitatiPlata["implicit"].Analitic.Trim();
             int id = 0;
             SortableBindingList<FacturaSAGA> facturi = null;
-            facturi = new SortableBindingList<FacturaSAGA>(dsData.COMENZI.Where(drComanda => drComanda.NR_FACTURA == string.Empty && drComanda.TOTAL != 0 && drComanda.STARE_COMANDA != StareComanda.A.ToString() && drComanda.STARE_COMANDA != StareComanda.D.ToString())
+            facturi = new SortableBindingList<FacturaSAGA>(dsData.COMENZI.Where(drComanda => drComanda.NR_FACTURA == string.Empty && drComanda.TOTAL != 0 && drComanda.STARE_COMANDA != StareComanda.Anulata.Litera() && drComanda.STARE_COMANDA != StareComanda.Deschisa.Litera())
                     .Select(drComanda => new FacturaSAGA
                     {
                         Articole = new List<ArticolFacturaSAGA>(),

@@ -1,21 +1,24 @@
 namespace BaseLine.Classes
 {
-    /// <summary>The state of an order (comenzi.stare_comanda): the name is what the column holds.</summary>
+    /// <summary>The state of an order; a state that is stored has for value the letter comenzi.stare_comanda holds.</summary>
     public enum StareComanda
     {
-        /// <summary>cancelled</summary>
-        A,
-        /// <summary>open</summary>
-        D,
-        /// <summary>paid</summary>
-        I,
-        /// <summary>paid by protocol</summary>
-        P,
-        /// <summary>paid by other methods</summary>
-        M,
+        /// <summary>a new receipt not yet written to the database (or none)</summary>
+        DeschisaOffLine,
         /// <summary>storno with the services included</summary>
         STORNO,
-        /// <summary>a new receipt not yet written to the database (or none)</summary>
-        DeschisaOffLine
+        Deschisa = 'D',
+        Anulata = 'A',
+        Incasata = 'I',
+        IncasataProtocol = 'P',
+        IncasataAltaModalitate = 'M'
+    }
+
+    /// <summary>A state as the letter comenzi.stare_comanda holds, and back.</summary>
+    public static class StareComandaExtensions
+    {
+        public static string Litera(this StareComanda stare) => ((char)stare).ToString();
+
+        public static StareComanda ParseStareComanda(this object litera) => (StareComanda)litera.ToString().Trim()[0];
     }
 }

@@ -138,7 +138,8 @@ namespace BaseLine.Classes
                 var cmd = new FbCommand("DELETE FROM comenzi_incasari WHERE id_comanda=@id", connection, transaction);
                 cmd.Parameters.Add("@id", FbDbType.Integer).Value = idComanda;
                 cmd.ExecuteNonQuery();
-                cmd.CommandText = "UPDATE comenzi SET stare_comanda='D' WHERE id=@id";
+                cmd.CommandText = "UPDATE comenzi SET stare_comanda=@stare_comanda WHERE id=@id";
+                cmd.Parameters.AddWithValue("@stare_comanda", StareComanda.Deschisa.Litera());
                 cmd.ExecuteNonQuery();
                 transaction.Commit();
             }

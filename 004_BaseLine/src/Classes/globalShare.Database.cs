@@ -135,12 +135,13 @@ namespace BaseLine.Classes
                 cmd.ExecuteNonQuery();
         }
 
-        /// <summary>The total of the receipts still open (state D) made in the period.</summary>
+        /// <summary>The total of the receipts still open (Deschisa) made in the period.</summary>
         public static decimal CitesteTotalBonuriDeschise(DateTime dataInceput, DateTime dataSfarsit)
         {
             using (var connection = GetDataConnectionServer())
-            using (var cmd = new FbCommand("SELECT COALESCE(SUM(total),0) FROM comenzi WHERE stare_comanda='D' AND data_comanda BETWEEN @data_inceput AND @data_sfarsit", connection))
+            using (var cmd = new FbCommand("SELECT COALESCE(SUM(total),0) FROM comenzi WHERE stare_comanda=@stare_comanda AND data_comanda BETWEEN @data_inceput AND @data_sfarsit", connection))
             {
+                cmd.Parameters.AddWithValue("@stare_comanda", StareComanda.Deschisa.Litera());
                 cmd.Parameters.AddWithValue("@data_inceput", dataInceput);
                 cmd.Parameters.AddWithValue("@data_sfarsit", dataSfarsit);
                 return Convert.ToDecimal(cmd.ExecuteScalar());
@@ -155,7 +156,9 @@ namespace BaseLine.Classes
         {
             using (var connection = GetDataConnectionServer())
             {
-                new FbCommand("UPDATE articole a SET stoc_tmp=COALESCE((SELECT SUM(cd.cantitate) FROM comenzi_detalii cd JOIN comenzi c ON c.id=cd.id_comanda WHERE cd.anulat=0 AND c.nr_factura='' AND c.stare_comanda<>'A' AND cd.cod_articol=a.cod AND cd.cod_gestiune=a.cod_gestiune),0)", connection).ExecuteNonQuery();
+                var cmd = new FbCommand("UPDATE articole a SET stoc_tmp=COALESCE((SELECT SUM(cd.cantitate) FROM comenzi_detalii cd JOIN comenzi c ON c.id=cd.id_comanda WHERE cd.anulat=0 AND c.nr_factura='' AND c.stare_comanda<>@stare_comanda AND cd.cod_articol=a.cod AND cd.cod_gestiune=a.cod_gestiune),0)", connection);
+                cmd.Parameters.AddWithValue("@stare_comanda", StareComanda.Anulata.Litera());
+                cmd.ExecuteNonQuery();
                 new FbCommand("INSERT INTO gestiuni_setari (cod_gestiune, denumire_gestiune) SELECT a.cod_gestiune, MIN(a.denumire_gestiune) FROM articole a WHERE a.cod_gestiune<>'' AND NOT EXISTS (SELECT 1 FROM gestiuni_setari gs WHERE gs.cod_gestiune=a.cod_gestiune) GROUP BY a.cod_gestiune", connection).ExecuteNonQuery();
             }
         }
