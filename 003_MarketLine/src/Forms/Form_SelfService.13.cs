@@ -72,7 +72,7 @@ namespace MarketLine.Forms
 		{
 			#region Verific datele
 
-			if (_bon.StareBon == StareComanda.D)
+			if (_bon.StareBon == StareComanda.Deschisa)
 			{
 				Form_MessageBox.Show(
 					"Pentru a genera factura trebuie sa inchideti bonul.",
@@ -133,7 +133,7 @@ namespace MarketLine.Forms
 								select new Incasare { Incasari = (from a in g select (DataRow)a).ToList(), ModalitatePlata = g.Key.ModalitatePlata, Valoare = (from x in g select x.valoare).Sum(), Data = g.Key.Data }).ToList();
 
 			// generez factura fizica
-			if (factura.GenereazaFactura(globalShare.firmaSaga).Success)
+			if (factura.GenereazaFactura(globalShare.firmaSaga))
 			{
 				// accept modificarile pe date
 				ds_Data.COMENZI.AcceptChanges();
