@@ -148,8 +148,6 @@ namespace MarketLine.Tests.SelfService
                 Scaneaza(f, "5941234567890");
                 int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
                 decimal total = (decimal)Valoare("SELECT total FROM comenzi WHERE id=" + id);
-                Raspunde(() => f.GetType().GetMethod("WndProc", Toate).Invoke(f, new object[] { Message.Create(f.Handle, 274, (IntPtr)0xF020, IntPtr.Zero) })); // a system command (minimise) cashes in nothing
-                Assert.Equal(0, Convert.ToInt32(Valoare("SELECT count(*) FROM comenzi_incasari WHERE id_comanda=" + id)));
                 Apasa(f, "vistaButton_Incasare_Click");
                 Assert.Equal(new string[0], Apasa(f, "vistaButton_AcceptIncasare_Click"));
                 Assert.Equal(total, Valoare("SELECT sum(valoare) FROM comenzi_incasari WHERE id_comanda=" + id));

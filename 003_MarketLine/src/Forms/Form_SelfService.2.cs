@@ -319,13 +319,12 @@ namespace MarketLine.Forms
 
         protected override void WndProc(ref Message m)
         {
-            // Ctrl+F6 reaches this MDI child as the system command "next window": it cashes in the receipt; other system
-            // commands (close, minimise, menu) are swallowed, the maximizing that opens the screen passes
-            if (m.Msg == WM_SYSCOMMAND && (m.WParam.ToInt32() & 0xFFF0) == SC_NEXTWINDOW)
+            // the maximizing that opens the screen is no key of its own
+            if (m.Msg == WM_SYSCOMMAND && (m.WParam.ToInt32() & 0xFFF0) != SC_MAXIMIZE)
             {
                 OnKeyDown(new KeyEventArgs(Keys.F6 | Keys.Control));
             }
-            else if (m.Msg != WM_SYSCOMMAND || (m.WParam.ToInt32() & 0xFFF0) == SC_MAXIMIZE)
+            else
             {
                 base.WndProc(ref m);
             }

@@ -102,8 +102,6 @@ namespace MarketLine.Forms
 
 		private const int SC_MAXIMIZE = 0xF030;
 
-		private const int SC_NEXTWINDOW = 0xF040;
-
 		private bool modificareLocala = true;
 
 		private bool dontSetTipDoc;
