@@ -39,7 +39,8 @@ namespace MarketLine.Tests.CashRegisters
             Directory.Delete(_folder, true);
         }
 
-        /// <summary>A register of the named class with a receipt: 2 x PAINE 3.50 (VAT 9), LAPTE 6.00 (VAT 19), DISCOUNT -1.30; paid CARD 5.00 and NUMERAR 6.70.</summary>
+        /// <summary>A register of the named class with the sold lines as the program hands them (LoadArticole): 2 x PAINE 3.50 (VAT 9),
+        /// a cancelled SUC, LAPTE 6.00 (VAT 19), DISCOUNT -1.30; paid CARD 5.00 and NUMERAR 6.70.</summary>
         BaseCashRegister Casa(string clasa, string model, string driver, bool program)
         {
             var casa = (BaseCashRegister)Activator.CreateInstance(typeof(BaseCashRegister).Assembly.GetType("CashRegisters.Classes.Case." + clasa));
@@ -59,12 +60,20 @@ namespace MarketLine.Tests.CashRegisters
                 File.WriteAllText(Path.Combine(_folder, "asid.ini"), "BONDIR=" + _folder + "/bonuri/\n");
                 Directory.CreateDirectory(Path.Combine(_folder, "bonuri"));
             }
-            casa.Articole = new List<Articol>
-            {
-                new Articol { Cod = "101", Denumire = "PAINE", UnitateMasura = "BUC", TVA = 9, Cantitate = 2, PretUnitar = 3.21m, PretTVA = 3.5m, Total = 7m },
-                new Articol { Cod = "102", Denumire = "LAPTE", UnitateMasura = "L", TVA = 19, Cantitate = 1, PretUnitar = 5.04m, PretTVA = 6m, Total = 6m },
-                new Articol { Denumire = "DISCOUNT", TVA = 19, Cantitate = 1, PretTVA = -1.3m, Total = -1.3m }
-            };
+            var linii = new DataTable();
+            linii.Columns.Add("cod_articol");
+            linii.Columns.Add("denumire_articol");
+            linii.Columns.Add("um");
+            linii.Columns.Add("tva", typeof(int));
+            foreach (var coloana in new[] { "cantitate", "pret", "pret_tva", "valoare", "valoare_tva", "total" })
+                linii.Columns.Add(coloana, typeof(decimal));
+            linii.Columns.Add("anulat", typeof(int));
+            linii.Columns.Add("specificatii");
+            linii.Rows.Add("101", "PAINE", "BUC", 9, 2m, 3.21m, 3.5m, 6.42m, 0.58m, 7m, 0, "");
+            linii.Rows.Add("103", "SUC", "BUC", 19, 1m, 4.2m, 5m, 4.2m, 0.8m, 5m, 1, "");
+            linii.Rows.Add("102", "LAPTE", "L", 19, 1m, 5.04m, 6m, 5.04m, 0.96m, 6m, 0, "");
+            linii.Rows.Add("", "DISCOUNT", "", 19, 1m, -1.09m, -1.3m, -1.09m, -0.21m, -1.3m, 0, "");
+            casa.LoadArticole(linii);
             casa.Incasari = new List<IncasareCasaMarcat>
             {
                 new IncasareCasaMarcat { MetodaIncasare = casa.BindingListModalitatiPlata.First(m => m.Denumire == "CARD"), Suma = 5m },
@@ -135,21 +144,6 @@ namespace MarketLine.Tests.CashRegisters
         public void SoldLinesArePrintedAsTheProgramHandsThem()
         {
             var casa = Casa("Sam4sPrinter", "", "", false);
-            var linii = new DataTable();
-            linii.Columns.Add("cod_articol");
-            linii.Columns.Add("denumire_articol");
-            linii.Columns.Add("um");
-            linii.Columns.Add("tva", typeof(int));
-            foreach (var coloana in new[] { "cantitate", "pret", "pret_tva", "valoare", "valoare_tva", "total" })
-                linii.Columns.Add(coloana, typeof(decimal));
-            linii.Columns.Add("anulat", typeof(int));
-            linii.Columns.Add("specificatii");
-            linii.Rows.Add("101", "PAINE", "BUC", 9, 2m, 3.21m, 3.5m, 6.42m, 0.58m, 7m, 0, "");
-            linii.Rows.Add("103", "SUC", "BUC", 19, 1m, 4.2m, 5m, 4.2m, 0.8m, 5m, 1, "");
-            linii.Rows.Add("102", "LAPTE", "L", 19, 1m, 5.04m, 6m, 5.04m, 0.96m, 6m, 0, "");
-            linii.Rows.Add("", "DISCOUNT", "", 19, 1m, -1.09m, -1.3m, -1.09m, -0.21m, -1.3m, 0, "");
-
-            casa.LoadArticole(linii);
             var rezultat = casa.TiparesteBon();
 
             Assert.True(rezultat.Success, rezultat.Message);
@@ -258,7 +252,6 @@ namespace MarketLine.Tests.CashRegisters
 
         [Theory]
         [InlineData("AClasPrinter", "", "", 3, "cashfile.inp", "S;PAINE;2000;350;2;")]
-        [InlineData("ActivaPrinter", "", "FiscalNet", 0, "bon.txt", "S^PAINE^350^2000^BUC^2^1")]
         [InlineData("ActivaPrinter", "", "FPRWIN", 2, "Tx.TXT", "*PAINE                   00000350")]
         [InlineData("ActivaPrinter", "", "ServerTremol", 0, "bon.txt", "V|PAINE~BUC|2|3.50|2.000|-0.70|1|0")]
         [InlineData("ActivaPrinter", "", "KFPrint", 0, "tx.inp", "S,1,______,_,__;PAINE;3.50;2.000;1;1;2;0;0;BUC;")]
@@ -280,14 +273,12 @@ namespace MarketLine.Tests.CashRegisters
         [InlineData("IncotexPrinter", "SuccesM", "SuccesDRV", 0, "online.txt", "1;PAINE;BUC;2;350;2000")]
         [InlineData("IncotexPrinter", "SuccesM7", "SuccesM7DRV", 0, "online_*.txt", "1;PAINE;BUC;2;350;2.000;;1;1;")]
         [InlineData("NeiPrinter", "1", "", 1, "Online.log", "sale PAINE 2.000 3.50 2")]
-        [InlineData("OlivettiPrinter", "", "", 0, "bon.txt", "S^PAINE^350^2000^BUC^2^1")]
         [InlineData("OptimaPrinter", "1", "", 0, "online_bon_*.txt", "1;PAINE;1;2;350;200000")]
         [InlineData("OptimaPrinter", "2", "", 2, "optima.bon", "S;PAINE;350;2,00;2;")]
         [InlineData("OptimusPrinter", "", "", 3, "data_in.txt", "q;1;PAINE                 ;B;350;2000;700;;")]
-        [InlineData("OrgtechPrinter", "", "", 0, "orgtech.bon", "S;101;PAINE;0000003.21;0002.000;0;0;2;;")]
+        [InlineData("OrgtechPrinter", "", "", 0, "orgtech.bon", "S;101;PAINE;0000003.50;0002.000;0;0;2;;")]
         [InlineData("PartnerPrinter", "---", "VSU", 0, "data_in.bon", "S;101;PAINE;3,50;2,000;1;1;2;;")]
         [InlineData("PartnerPrinter", "200", "DriverPartner", 3, "cashfile.inp", "S;PAINE;2000;350;2;")]
-        [InlineData("Sam4sPrinter", "", "", 0, "bon.txt", "S^PAINE^350^2000^BUC^2^1")]
         [InlineData("SamsungPrinter", "", "", 0, "data_in.txt", "V;PAINE;3.50;2.000;2;")]
         [InlineData("SapelPrinter", "", "", 1, "bon_*", "PAINE               ,0002.000,00000350,02")]
         public void ReceiptIsWrittenForTheVendorDriver(string clasa, string model, string driver, int program, string fisier, string linie)

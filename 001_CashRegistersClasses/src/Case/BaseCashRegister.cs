@@ -516,8 +516,8 @@ namespace CashRegisters.Classes.Case
 		public List<Articol> Articole { get; set; }
 
 		/// <summary>
-		/// Fills Articole from the sold lines (cod_articol, denumire_articol, um, tva, cantitate, pret,
-		/// pret_tva, total, anulat, specificatii); cancelled lines are left out.
+		/// Fills Articole from the sold lines (cod_articol, denumire_articol, um, tva, cantitate,
+		/// pret_tva (the unit price paid, which every register prints), total, anulat, specificatii); cancelled lines are left out.
 		/// </summary>
 		public void LoadArticole(DataTable articole)
 		{
@@ -530,7 +530,7 @@ namespace CashRegisters.Classes.Case
 					UnitateMasura = row["um"].ToString(),
 					TVA = Convert.ToInt32(row["tva"]),
 					Cantitate = Convert.ToDecimal(row["cantitate"]),
-					PretUnitar = Convert.ToDecimal(row["pret"]),
+					PretUnitar = Convert.ToDecimal(row["pret_tva"]),
 					PretTVA = Convert.ToDecimal(row["pret_tva"]),
 					Total = Convert.ToDecimal(row["total"]),
 					InformatiiSuplimentare = row["specificatii"].ToString()
