@@ -38,9 +38,10 @@ namespace MarketLine.Tests.Menu
 			{
 				timer.Tick += (s, e) =>
 				{
-					foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+					foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" || f is ControlLibrary2015.Forms.Form_MessageBox).ToList())
 					{
-						mesaje.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+						mesaje.Add(f is ControlLibrary2015.Forms.Form_MessageBox ? f.Controls[0].Controls.OfType<Label>().First().Text
+							: (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
 						f.AcceptButton.PerformClick();
 					}
 				};

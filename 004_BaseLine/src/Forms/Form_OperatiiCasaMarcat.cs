@@ -24,7 +24,7 @@ namespace BaseLine.Forms
 			Controls.Add(panel);
 			button_RaportX = Buton(panel, "Raport X", casaMarcat.PoateTipariRaportX, () => casaMarcat.TiparesteRaportX());
 			button_RaportZ = Buton(panel, "Raport Z", casaMarcat.PoateTipariRaportZ, () =>
-				MessageBox.Show(this, "Tipariti raportul Z (inchiderea zilei)?", Text, MessageBoxButtons.YesNo) == DialogResult.Yes ? casaMarcat.TiparesteRaportZ() : null);
+				Form_MessageBox.Show("Tipariti raportul Z (inchiderea zilei)?", globalShare.messageBoxTitle, Form_MessageBox.MessageBoxButtons.YesNo, ESVGImage.Question) == DialogResult.Yes ? casaMarcat.TiparesteRaportZ() : null);
 			panel.Controls.Add(new Label { Text = "Suma", AutoSize = true });
 			txt_Suma = new TextBox { Width = 150 };
 			panel.Controls.Add(txt_Suma);

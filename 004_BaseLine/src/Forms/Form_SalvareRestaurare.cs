@@ -1,4 +1,5 @@
 using BaseLine.Classes;
+using ControlLibrary2015.Forms;
 using FirebirdSql.Data.FirebirdClient;
 using FirebirdSql.Data.Services;
 using System;
@@ -32,7 +33,7 @@ namespace BaseLine.Forms
 			button_Salvare.Click += (s, e) => Executa(Salvare);
 			button_Restaurare.Click += (s, e) =>
 			{
-				if (MessageBox.Show(this, "Baza de date va fi inlocuita cu cea din fisierul ales. Continuati?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+				if (Form_MessageBox.Show("Baza de date va fi inlocuita cu cea din fisierul ales. Continuati?", globalShare.messageBoxTitle, Form_MessageBox.MessageBoxButtons.YesNo, ESVGImage.Warning) == DialogResult.Yes)
 					Executa(Restaurare);
 			};
 			panel.Controls.AddRange(new Control[] { button_Restaurare, button_Salvare });
