@@ -14,6 +14,10 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
+// The runtime version the reports are made for; an installed runtime of an older version is removed by the program's
+// "uninstallCR" argument (globalShare.UninstallOldCrystalReports).
+[assembly: System.Reflection.AssemblyVersion("13.0.0.0")]
+
 namespace CrystalDecisions.Shared
 {
     public struct PageMargins

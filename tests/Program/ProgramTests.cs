@@ -3,6 +3,7 @@ using BaseLine.Forms;
 using FirebirdSql.Data.FirebirdClient;
 using MarketLine.Classes;
 using MarketLine.Forms;
+using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -48,7 +49,7 @@ namespace MarketLine.Tests.Program
                 {
                     foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
                     {
-                        _dialoguri.Add(f.GetType().Name + ": " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                        _dialoguri.Add(f.GetType().Name + ": " + string.Join(" ", f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Prepend(c)).Select(c => c.Text)));
                         if (!(f is Form_Autentificare))
                         {
                             f.Close();
@@ -97,6 +98,40 @@ namespace MarketLine.Tests.Program
             // log-off on the sales screen asks for an operator again; the administrator gets the administration screen
             Asteapta(Camp<ControlLibrary2015.Buttons.VistaButton>(ecran, "vistaButton_LogOff").PerformClick, () => _main.MdiChildren.Length == 0 && _main.MainMenuStrip.Visible);
             Assert.Equal(new[] { "Form_Autentificare", "Form_Autentificare" }, _dialoguri.Select(d => d.Split(':')[0]));
+        }
+
+        [Fact]
+        public void UninstallCrRemovesTheOlderCrystalReportsRuntimeAndSaysSo()
+        {
+            // the user's uninstall entries in Mono's registry (under HOME): an older runtime and the one the program loads
+            string script = _firma + "/dezinstaleaza.sh";
+            File.WriteAllText(script, "#!/bin/sh\necho \"$@\" >> " + _firma + "/dezinstalat.log\n");
+            Process.Start("chmod", "+x " + script).WaitForExit();
+            const string programe = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\";
+            foreach (var (cheie, versiune) in new[] { ("CR_Vechi", "10.5.3700.0"), ("CR_Actual", "13.0.30.3805") })
+                using (var intrare = Registry.CurrentUser.CreateSubKey(programe + cheie))
+                {
+                    intrare.SetValue("DisplayName", "Crystal Reports runtime");
+                    intrare.SetValue("DisplayVersion", versiune);
+                    intrare.SetValue("UninstallString", script + " /x " + cheie);
+                }
+            try
+            {
+                _main = new Form_MAIN(new[] { "uninstallCR" });
+                global.frmMain = _main;
+                globalShare.MainForm = _main;
+                globalShare.UserAuthentication = new UserAutentication_MarketLine();
+                globalShare.currentUser = null;
+
+                Asteapta(_main.Show, () => globalShare.currentUser?.Username == "admin");
+                Assert.Equal("/x CR_Vechi\n", File.ReadAllText(_firma + "/dezinstalat.log"));
+                Assert.Contains("Crystal Reports runtime 10.5.3700.0: dezinstalat", _dialoguri.First());
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(programe + "CR_Vechi");
+                Registry.CurrentUser.DeleteSubKeyTree(programe + "CR_Actual");
+            }
         }
 
         public void Dispose()
