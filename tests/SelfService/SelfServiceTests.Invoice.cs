@@ -44,16 +44,16 @@ namespace MarketLine.Tests.SelfService
                     clienti.Position = clienti.Find("cod", "00003");
                     Camp<ComboBox>(f, "cbo_TipDocumentTransfer").SelectedValue = "C";
                     Apasa(f, "vistaButton_AcceptClient_Click");
-                    Assert.Equal("00003 C", Valoare("SELECT cod_client||' '||tip_doc FROM comenzi WHERE id=" + id));
+                    Assert.Equal("00003 C", Valoare("SELECT cod_client||' '||tip_doc FROM comenzi WHERE id=@p0", id));
                     Assert.Equal(new[] { "Pentru a genera factura trebuie sa inchideti bonul." }, Apasa(f, "vistaButton_GenereazaFactura_Click"));
                     Apasa(f, "vistaButton_Incasare_Click");
                     Apasa(f, "vistaButton_AcceptIncasare_Click");
                     Assert.Empty(Apasa(f, "vistaButton_GenereazaFactura_Click"));
-                    string nr = Valoare("SELECT nr_factura FROM comenzi WHERE id=" + id).ToString().Trim();
+                    string nr = Valoare("SELECT nr_factura FROM comenzi WHERE id=@p0", id).ToString().Trim();
                     using (var c = new FbConnection(globalShare.FbServer.GetConnectionString(true, firma + "/firma.fdb")))
                     {
                         c.Open();
-                        Assert.Equal(Valoare("SELECT total FROM comenzi WHERE id=" + id), new FbCommand("SELECT total FROM iesiri WHERE serie='SS' AND tip='C' AND cod_client='00003' AND nr=" + nr, c).ExecuteScalar());
+                        Assert.Equal(Valoare("SELECT total FROM comenzi WHERE id=@p0", id), new FbCommand("SELECT total FROM iesiri WHERE serie='SS' AND tip='C' AND cod_client='00003' AND nr=@nr", c) { Parameters = { new FbParameter("@nr", nr) } }.ExecuteScalar());
                     }
                     Apasa(f, "vistaButton_GenereazaFactura_Click"); // now it shows the invoice, then prints it
                     Assert.True(Camp<Control>(f, "panel_Rapoarte").Visible);

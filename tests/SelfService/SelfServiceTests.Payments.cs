@@ -56,15 +56,15 @@ namespace MarketLine.Tests.SelfService
                     grid[colVal, rand("CARD")].Value = grid[colVal, rand("NUMERAR")].Value; // and types the rest as card
 
                     Assert.Equal(new[] { "Nu aveti drepturi suficiente pentru aceasta operatie." }, Apasa(f, "vistaButton_AcceptIncasare_Click")); // 10 lei above the ceiling of 5
-                    Assert.Equal("D", Valoare("SELECT stare_comanda FROM comenzi WHERE id=" + id).ToString().Trim());
+                    Assert.Equal("D", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", id).ToString().Trim());
                     _db.Execute("INSERT INTO ospatari_drepturi (cod_ospatar, drept) VALUES (1, 'CELE_Depasire_Plafon')");
                     Assert.Empty(Apasa(f, "vistaButton_AcceptIncasare_Click"));
                     Apasa(f, "vistaButton_TiparesteBon_Click");
 
-                    Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=" + id).ToString().Trim());
-                    decimal card = (decimal)Valoare("SELECT total FROM comenzi WHERE id=" + id) - 3m;
-                    Assert.Equal("1 tichete x 3.00", Valoare("SELECT explicatie FROM comenzi_incasari WHERE mod_plata='BONURI' AND valoare=3 AND id_comanda=" + id));
-                    Assert.Equal(card, Valoare("SELECT sum(valoare) FROM comenzi_incasari WHERE mod_plata='CARD' AND id_comanda=" + id));
+                    Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", id).ToString().Trim());
+                    decimal card = (decimal)Valoare("SELECT total FROM comenzi WHERE id=@p0", id) - 3m;
+                    Assert.Equal("1 tichete x 3.00", Valoare("SELECT explicatie FROM comenzi_incasari WHERE mod_plata='BONURI' AND valoare=3 AND id_comanda=@p0", id));
+                    Assert.Equal(card, Valoare("SELECT sum(valoare) FROM comenzi_incasari WHERE mod_plata='CARD' AND id_comanda=@p0", id));
                     Assert.Equal("P^1^300\nP^3^" + (card * 100).ToString("0"), string.Join("\n", File.ReadAllLines(Path.Combine(cale, "bon.txt")).Where(l => l.StartsWith("P^")))); // vouchers and card, each by its register index
                 }));
             }
@@ -85,8 +85,8 @@ namespace MarketLine.Tests.SelfService
                     _db.Execute("INSERT INTO ospatari_drepturi (cod_ospatar, drept) VALUES (1, 'INCASARE')");
                     Assert.Empty(Apasa(f, "vistaButton_AlteMijloaceDeIncasare_Click"));
                     Assert.Empty(Apasa(f, "vistaButton_AcceptIncasare_Click"));
-                    Assert.Equal(Valoare("SELECT total FROM comenzi WHERE id=" + id), Valoare("SELECT sum(valoare) FROM comenzi_incasari WHERE mod_plata='ALTE_MODALITATI' AND id_comanda=" + id));
-                    Assert.Equal("M NA", Valoare("SELECT stare_comanda||' '||tip_doc FROM comenzi WHERE id=" + id).ToString().Trim());
+                    Assert.Equal(Valoare("SELECT total FROM comenzi WHERE id=@p0", id), Valoare("SELECT sum(valoare) FROM comenzi_incasari WHERE mod_plata='ALTE_MODALITATI' AND id_comanda=@p0", id));
+                    Assert.Equal("M NA", Valoare("SELECT stare_comanda||' '||tip_doc FROM comenzi WHERE id=@p0", id).ToString().Trim());
                     Assert.StartsWith("Bonul a fost incasata prin alte modalitati de plata.", Assert.Single(Apasa(f, "vistaButton_TiparesteBon_Click")));
                 });
             }

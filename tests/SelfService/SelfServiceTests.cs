@@ -31,8 +31,8 @@ namespace MarketLine.Tests.SelfService
             db.Execute("UPDATE OR INSERT INTO articole_grupe (cod, denumire) VALUES ('01', 'Bauturi') MATCHING (cod)");
             db.Execute("UPDATE OR INSERT INTO gestiuni_setari (cod_gestiune, denumire_gestiune) VALUES ('G1', 'Magazin') MATCHING (cod_gestiune)");
             db.Execute("UPDATE OR INSERT INTO clienti (cod, denumire, cod_fiscal) VALUES ('C1', 'Client SRL', 'RO123') MATCHING (cod)");
-            foreach (var a in new[] { "'A1', 'Apa plata', 'buc', 19, 4.2, 5, 5941234567890, 0", "'A2', 'Branza', 'kg', 9, 18.35, 20, 0, 123" })
-                db.Execute("UPDATE OR INSERT INTO articole (cod, denumire, um, tva, pret, pret_tva, cod_bare, cod_plu, cod_gestiune, denumire_gestiune, cod_grupa, stoc, den_tip) VALUES (" + a + ", 'G1', 'Magazin', '01', 100, 'Marfuri') MATCHING (cod, cod_gestiune)");
+            foreach (var a in new[] { new object[] { "A1", "Apa plata", "buc", 19, 4.2m, 5m, 5941234567890L, 0 }, new object[] { "A2", "Branza", "kg", 9, 18.35m, 20m, 0L, 123 } })
+                db.Execute("UPDATE OR INSERT INTO articole (cod, denumire, um, tva, pret, pret_tva, cod_bare, cod_plu, cod_gestiune, denumire_gestiune, cod_grupa, stoc, den_tip) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, 'G1', 'Magazin', '01', 100, 'Marfuri') MATCHING (cod, cod_gestiune)", a);
         }
 
         /// <summary>Runs the action, answering each message box with its first button and each log-in with admin (or this operator); gives the messages.</summary>
@@ -65,9 +65,14 @@ namespace MarketLine.Tests.SelfService
         private static T Camp<T>(object o, string nume) => (T)o.GetType().GetField(nume, Toate).GetValue(o);
         private static List<string> Apasa(object o, string handler) => Raspunde(() => o.GetType().GetMethod(handler, Toate).Invoke(o, new object[] { null, EventArgs.Empty }));
 
-        private object Valoare(string sql)
+        private object Valoare(string sql, params object[] values)
         {
-            using (var c = globalShare.GetDataConnectionServer()) return new FbCommand(sql, c).ExecuteScalar();
+            using (var c = globalShare.GetDataConnectionServer())
+            {
+                var cmd = new FbCommand(sql, c);
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                return cmd.ExecuteScalar();
+            }
         }
 
         /// <summary>The program's start: the main window logs the operator in; then the screen opens as the code opens it.</summary>
@@ -121,10 +126,10 @@ namespace MarketLine.Tests.SelfService
 
                 Scaneaza(f, "5941234567890");
                 int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
-                decimal total = (decimal)Valoare("SELECT total FROM comenzi WHERE id=" + id);
+                decimal total = (decimal)Valoare("SELECT total FROM comenzi WHERE id=@p0", id);
                 Scaneaza(f, "2100123012503"); // scale label: PLU 123, 1.250 kg
-                Assert.Equal(total + 25m, Valoare("SELECT total FROM comenzi WHERE id=" + id));
-                Assert.Equal(1.25m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE cod_articol='A2' AND id_comanda=" + id));
+                Assert.Equal(total + 25m, Valoare("SELECT total FROM comenzi WHERE id=@p0", id));
+                Assert.Equal(1.25m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE cod_articol='A2' AND id_comanda=@p0", id));
             });
         }
 
@@ -136,7 +141,7 @@ namespace MarketLine.Tests.SelfService
                 Scaneaza(f, "5941234567890");
                 Apasa(f, "vistaButton_AdaugaCantitate_Click");
                 int id = Convert.ToInt32(Valoare("SELECT max(id) FROM comenzi_detalii"));
-                Assert.Equal(2m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE id=" + id));
+                Assert.Equal(2m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE id=@p0", id));
             });
         }
 
@@ -147,15 +152,15 @@ namespace MarketLine.Tests.SelfService
             {
                 Scaneaza(f, "5941234567890");
                 int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
-                decimal total = (decimal)Valoare("SELECT total FROM comenzi WHERE id=" + id);
+                decimal total = (decimal)Valoare("SELECT total FROM comenzi WHERE id=@p0", id);
                 Raspunde(() => f.GetType().GetMethod("WndProc", Toate).Invoke(f, new object[] { Message.Create(f.Handle, 274, (IntPtr)0xF020, IntPtr.Zero) })); // a system command (minimise) cashes in nothing
-                Assert.Equal(0, Convert.ToInt32(Valoare("SELECT count(*) FROM comenzi_incasari WHERE id_comanda=" + id)));
+                Assert.Equal(0, Convert.ToInt32(Valoare("SELECT count(*) FROM comenzi_incasari WHERE id_comanda=@p0", id)));
                 Apasa(f, "vistaButton_Incasare_Click");
                 Assert.Equal(new string[0], Apasa(f, "vistaButton_AcceptIncasare_Click"));
-                Assert.Equal(total, Valoare("SELECT sum(valoare) FROM comenzi_incasari WHERE id_comanda=" + id));
-                Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=" + id).ToString().Trim());
+                Assert.Equal(total, Valoare("SELECT sum(valoare) FROM comenzi_incasari WHERE id_comanda=@p0", id));
+                Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", id).ToString().Trim());
                 Assert.Equal("Sunteti sigur ca doriti sa tipariti bonul?", Assert.Single(Apasa(f, "vistaButton_TiparesteBon_Click").Distinct()));
-                Assert.Equal(1, Convert.ToInt32(Valoare("SELECT b_tiparit FROM comenzi WHERE id=" + id)));
+                Assert.Equal(1, Convert.ToInt32(Valoare("SELECT b_tiparit FROM comenzi WHERE id=@p0", id)));
                 Assert.Contains("Apa plata", string.Concat(Directory.GetFiles(cale, "*", SearchOption.AllDirectories).Select(File.ReadAllText)));
             }));
         }
@@ -177,7 +182,7 @@ namespace MarketLine.Tests.SelfService
                     Scaneaza(f, "5941234567890");
                     int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
                     Apasa(f, "vistaButton_AfiseazaTotal_Click");
-                    string total = ((decimal)Valoare("SELECT total FROM comenzi WHERE id=" + id)).ToString("N2");
+                    string total = ((decimal)Valoare("SELECT total FROM comenzi WHERE id=@p0", id)).ToString("N2");
                     Assert.Contains("TOTAL", File.ReadAllText(Setari.AfisajClientFisier));
                     Assert.Contains(total, File.ReadAllText(Setari.AfisajClientFisier));
 
