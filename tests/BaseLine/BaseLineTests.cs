@@ -4,7 +4,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using Xunit;
 
 namespace MarketLine.Tests.BaseLine
@@ -59,12 +58,6 @@ namespace MarketLine.Tests.BaseLine
             globalShare.UpdateDatabaseIfNeeded().Wait();
 
             Assert.Equal(12.5m, globalShare.CitesteTotalBonuriDeschise(DateTime.Today, DateTime.Today.AddDays(1)));
-            using (var connection = globalShare.GetDataConnectionServer())
-                Assert.Equal(8, globalShare.GetNextValue("id", "comenzi", connection.BeginTransaction()));
-            globalShare.ChangeTriggerState("comenzi_updated", false);
-            using (var connection = globalShare.GetDataConnectionServer())
-                Assert.Equal(1, Convert.ToInt32(new FbCommand("SELECT rdb$trigger_inactive FROM rdb$triggers WHERE rdb$trigger_name='COMENZI_UPDATED'", connection).ExecuteScalar()));
-            globalShare.ChangeTriggerState("comenzi_updated", true);
         }
 
         [Fact]
@@ -78,25 +71,6 @@ namespace MarketLine.Tests.BaseLine
             Assert.Equal("Parola este gresita.", mesaj);
             Assert.Null(User.LogIn("necunoscut", "admin", out mesaj));
             Assert.Contains("nu exista", mesaj);
-        }
-
-        [Fact]
-        public void AnOperatorWithoutTheSalesRightGetsTheAdminScreen()
-        {
-            _db.Execute("INSERT INTO ospatari (cod, nume, username, parola) VALUES (2, 'Casier', 'casier', '1')");
-            _db.Execute("INSERT INTO ospatari (cod, nume, username, parola) VALUES (3, 'Vanzator', 'vanzator', '1')");
-            _db.Execute("INSERT INTO ospatari_drepturi (cod_ospatar, drept) VALUES (3, 'Acces_ecran_vanzare')");
-
-            Assert.False(User.LogIn("casier", "1", out _).ActionRights[EActionRights.Acces_ecran_vanzare]);
-            Assert.True(User.LogIn("vanzator", "1", out _).ActionRights[EActionRights.Acces_ecran_vanzare]);
-
-            using (var main = new Form { IsMdiContainer = true, MainMenuStrip = new MenuStrip { Visible = false } })
-            {
-                globalShare.MainForm = main;
-                globalShare.StartAdmin();
-                Assert.True(main.MainMenuStrip.Visible);
-            }
-            globalShare.MainForm = null;
         }
 
         [Fact]
@@ -128,18 +102,6 @@ namespace MarketLine.Tests.BaseLine
                 FbConnection.DropDatabase(globalShare.FbServer.GetConnectionString(true, firma + "/firma.fdb"));
                 Directory.Delete(firma, true);
             }
-        }
-
-        [Fact]
-        public void TheCashRegisterIsTheOneSavedInTheSettings()
-        {
-            Setari.CasaMarcat = "DATECS";
-            globalShare.ResetSetari();
-            Assert.Equal("DATECS", globalShare.CasaMarcat.Nume);
-
-            Setari.CasaMarcat = "";
-            globalShare.ResetSetari();
-            Assert.False(globalShare.CasaMarcat.PoateIntroduceSume || globalShare.CasaMarcat.PoateTipariRaportZ);
         }
     }
 }

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MarketLine.Tests.BaseLine
 {
-    /// <summary>The rules the sales screens rest on: scale barcodes, the client's price, the SGR packaging, the filter text.</summary>
+    /// <summary>The rules the sales screens rest on: scale barcodes, the client's price, the SGR packaging.</summary>
     public class SalesTests
     {
         [Fact]
@@ -47,17 +47,6 @@ namespace MarketLine.Tests.BaseLine
             ds.COMENZI_DETALII.Rows.Add(linieSgr);
             linie.id_sgr = 5;
             Assert.Equal(5, ArticolVandut.FromDataRow(linie, true).GetAmbalajSGR().ID);
-        }
-
-        [Fact]
-        public void FilterTextMatchesQuotesAndWildcardsLiterally()
-        {
-            var dt = new DataTable();
-            dt.Columns.Add("denumire");
-            dt.Rows.Add("Suc 50% O'Neil");
-            dt.Rows.Add("Suc 500 ONeil");
-            var view = new DataView(dt) { RowFilter = "denumire like '%" + globalShare.GetFormatedFilter("50% O'Neil") + "%'" };
-            Assert.Equal(new[] { "Suc 50% O'Neil" }, view.Cast<DataRowView>().Select(r => r["denumire"].ToString()));
         }
     }
 

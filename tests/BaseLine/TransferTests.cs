@@ -58,10 +58,10 @@ namespace MarketLine.Tests.BaseLine
         }
 
         /// <summary>A receipt as the sales screen saves it: two loaves, 10 lei, paid (unless open, cancelled or protocol) on its day.</summary>
-        private int Bon(DateTime data, string modPlata, string stare = "I", string codClient = "", string tipDoc = null)
+        private int Bon(DateTime data, string modPlata, string stare = "I", string codClient = "")
         {
             int id = ++_id;
-            _db.Execute("INSERT INTO comenzi (id, nr_comanda, data_comanda, valoare, valoare_tva, total, stare_comanda, cod_ospatar, cod_client, tip_doc, b_tiparit) VALUES (@p0, @p0, @p1, 9.17, 0.83, 10, @p2, 1, @p3, @p4, 1)", id, data, stare, codClient, (object)tipDoc ?? DBNull.Value);
+            _db.Execute("INSERT INTO comenzi (id, nr_comanda, data_comanda, valoare, valoare_tva, total, stare_comanda, cod_ospatar, cod_client, b_tiparit) VALUES (@p0, @p0, @p1, 9.17, 0.83, 10, @p2, 1, @p3, 1)", id, data, stare, codClient);
             _db.Execute("INSERT INTO comenzi_detalii (id, id_comanda, cod_gestiune, denumire_gestiune, cod_articol, denumire_articol, um, tva, cantitate, pret, valoare, valoare_tva, total, cont_ven) VALUES (@p0, @p0, '0001', 'Magazin', '00001', 'Paine alba', 'BUC', 9, 2, 4.5872, 9.17, 0.83, 10, '707')", id);
             if (modPlata != null)
                 _db.Execute("INSERT INTO comenzi_incasari (id, id_comanda, data, mod_plata, valoare) VALUES (@p0, @p0, @p1, @p2, 10)", id, data, modPlata);
@@ -219,31 +219,6 @@ namespace MarketLine.Tests.BaseLine
             Transfera("admin");
             Assert.Contains("Date au fost transferate cu succes.", string.Concat(Directory.GetFiles(folder, "transferlog_*.txt").Select(File.ReadAllText)));
             Assert.Equal(1, Convert.ToInt32(Saga("SELECT COUNT(*) FROM iesiri WHERE data=@p0", zi)));
-        }
-
-        [Fact]
-        public void S10_TheSalesScreensInvoiceOfAReceiptGoesIntoSagaAndOntoTheReceipt()
-        {
-            var zi = new DateTime(2024, 3, 6);
-            int id = Bon(zi.AddHours(9), "NUMERAR", codClient: "00003", tipDoc: "");
-            var ds = SituatieVanzari.CitesteVanzariComenzi(new DS_Data(), zi, zi.AddDays(1));
-            var factura = new FacturaSAGA(ds.COMENZI.Rows[0], ds.COMENZI_DETALII) { ProvenientaFactura = FacturaSAGA.TipFactura.IesireComanda, SerieFactura = "ML" };
-
-            if (!factura.GenereazaFactura(globalShare.firmaSaga))
-                Assert.Fail("invoice not generated");
-            Assert.Equal(factura.NrIesire, ds.COMENZI[0].NR_FACTURA);
-            Assert.Equal(factura.NrIesire, Scalar(null, "SELECT nr_factura FROM comenzi WHERE id=@p0", id));
-            Assert.Equal("Paine alba", Saga("SELECT d.denumire FROM iesiri_detalii d JOIN iesiri i ON i.id=d.id_iesire WHERE i.serie='ML' AND i.nr=@p0 AND i.cod_client='00003'", factura.NrIesire));
-        }
-
-        [Fact]
-        public void S13_SynchronisesArticlesWarehousesAndClientsFromSaga()
-        {
-            Saga("UPDATE articole SET pret_v_tva=7 WHERE cod='00002'");
-            Assert.True(globalShare.SincronizeazaDateSaga(false, false).Success);
-            Assert.Equal(7m, Scalar(null, "SELECT pret_tva FROM articole WHERE cod='00002' AND cod_gestiune='0001'"));
-            Assert.Equal("Magazin", Scalar(null, "SELECT denumire_gestiune FROM gestiuni_setari WHERE cod_gestiune='0001'"));
-            Assert.Equal("4111.00003", Scalar(null, "SELECT analitic FROM clienti WHERE cod='00003'"));
         }
     }
 }

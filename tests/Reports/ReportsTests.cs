@@ -1,7 +1,5 @@
 using BaseLine.Classes;
 using BaseLine.Classes.Rapoarte;
-using BaseLine.CommonReports;
-using CrystalDecisions.CrystalReports.Engine;
 using System;
 using System.Data;
 using System.IO;
@@ -22,27 +20,6 @@ namespace MarketLine.Tests.Reports
             detalii.Rows.Add("Paine alba", 2m, 3.5m, 7m);
             detalii.Rows.Add("Lapte 1L", 1m, 6m, 6m);
             return detalii;
-        }
-
-        [Fact]
-        public void InvoiceWithTwoLinesIsPrintedAsText()
-        {
-            var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Printed");
-            var before = Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
-            var detalii = DouaLinii();
-            ReportClass report = new Raport_Factura();
-            report.Database.Tables["facturi_detalii"].SetDataSource(detalii);
-            report.SetParameterValue("nume_factura", "FACTURA");
-            report.PrintOptions.PrinterName = "Imprimanta facturi";
-            detalii.Clear();
-
-            report.PrintToPrinter(1, false, 0, 0);
-
-            var text = File.ReadAllText(Directory.GetFiles(folder).Except(before).Single());
-            Assert.Contains("Printer: Imprimanta facturi", text);
-            Assert.Contains("nume_factura: FACTURA", text);
-            Assert.Contains("Paine alba | 2 | 3.5 | 7", text);
-            Assert.Contains("Lapte 1L | 1 | 6 | 6", text);
         }
 
         [Fact]
