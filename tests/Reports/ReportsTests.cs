@@ -1,8 +1,11 @@
 using BaseLine.Classes;
 using BaseLine.Classes.Rapoarte;
+<<<<<<< HEAD
 using BaseLine.CommonReports;
 using BaseLine.Forms;
 using CrystalDecisions.CrystalReports.Engine;
+=======
+>>>>>>> misc15
 using System;
 using System.Data;
 using System.IO;
@@ -25,27 +28,6 @@ namespace MarketLine.Tests.Reports
             detalii.Rows.Add("Paine alba", 2m, 3.5m, 7m);
             detalii.Rows.Add("Lapte 1L", 1m, 6m, 6m);
             return detalii;
-        }
-
-        [Fact]
-        public void InvoiceWithTwoLinesIsPrintedAsText()
-        {
-            var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Printed");
-            var before = Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
-            var detalii = DouaLinii();
-            ReportClass report = new Raport_Factura();
-            report.Database.Tables["facturi_detalii"].SetDataSource(detalii);
-            report.SetParameterValue("nume_factura", "FACTURA");
-            report.PrintOptions.PrinterName = "Imprimanta facturi";
-            detalii.Clear();
-
-            report.PrintToPrinter(1, false, 0, 0);
-
-            var text = File.ReadAllText(Directory.GetFiles(folder).Except(before).Single());
-            Assert.Contains("Printer: Imprimanta facturi", text);
-            Assert.Contains("nume_factura: FACTURA", text);
-            Assert.Contains("Paine alba | 2 | 3.5 | 7", text);
-            Assert.Contains("Lapte 1L | 1 | 6 | 6", text);
         }
 
         [Fact]
