@@ -1,11 +1,8 @@
 using BaseLine.Classes;
 using BaseLine.Classes.Rapoarte;
-<<<<<<< HEAD
 using BaseLine.CommonReports;
 using BaseLine.Forms;
 using CrystalDecisions.CrystalReports.Engine;
-=======
->>>>>>> misc15
 using System;
 using System.Data;
 using System.IO;
