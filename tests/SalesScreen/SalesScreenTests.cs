@@ -287,6 +287,8 @@ namespace MarketLine.Tests.SalesScreen
             Apel("richTextBox_CautaClient_KeyUp", cauta, new KeyEventArgs(Keys.A));
             var clienti = Camp<BindingSource>("bs_Clienti");
             Assert.Equal(new[] { "Firma Client SRL" }, clienti.Cast<DataRowView>().Select(r => r["denumire"].ToString().Trim()));
+            var tipDoc = (ControlLibrary2015.ComboBoxes.ComboBoxMultiColumn)Control("cbo_TipDocumentTransfer");
+            Assert.Same(tipDoc.DataSource, tipDoc.DataGridViewComboBox.DataSource); // its drop-down lists the document types
             ((ComboBox)Control("cbo_TipDocumentTransfer")).SelectedValue = "C";
             Click("vistaButton_AcceptClient_Click");
             Assert.Equal("00003 C", Valoare("SELECT TRIM(cod_client) || ' ' || tip_doc FROM comenzi WHERE id=@p0", Bon.IdComanda));

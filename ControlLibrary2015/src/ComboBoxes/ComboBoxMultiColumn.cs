@@ -90,6 +90,13 @@ namespace ControlLibrary2015.ComboBoxes
 			DataGridViewComboBox.BindingContext = BindingContext;
 		}
 
+		/// <summary>The drop-down grid lists the combo box's own data source.</summary>
+		protected override void OnDataSourceChanged(EventArgs e)
+		{
+			base.OnDataSourceChanged(e);
+			DataGridViewComboBox.DataSource = DataSource;
+		}
+
 		/// <summary>A data source set before the box stood on a form binds once its window exists (Mono may raise no binding-context change for it).</summary>
 		protected override void OnHandleCreated(EventArgs e)
 		{
@@ -116,6 +123,7 @@ namespace ControlLibrary2015.ComboBoxes
 					grid.CurrentCell = grid.Rows[index].Cells[column.Index];
 			}
 			_popup.Show(this, 0, Height);
+			grid.Location = Point.Empty; // Mono leaves the hosted grid where the drop-down laid it out before it was shown
 			grid.Focus();
 		}
 
