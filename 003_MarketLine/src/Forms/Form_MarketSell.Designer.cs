@@ -568,6 +568,7 @@ namespace MarketLine.Forms
             this.extendedDataGridView_Istoric.Location = new Point(0, 2);
             this.extendedDataGridView_Istoric.Name = "extendedDataGridView_Istoric";
             this.extendedDataGridView_Istoric.ReadOnly = true;
+            this.extendedDataGridView_Istoric.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.extendedDataGridView_Istoric.RowHeadersVisible = false;
             this.extendedDataGridView_Istoric.RowHeadersWidth = 25;
             this.extendedDataGridView_Istoric.RowTemplateEx.Height = 40;
