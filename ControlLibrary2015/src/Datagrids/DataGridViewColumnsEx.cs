@@ -47,10 +47,6 @@ namespace ControlLibrary2015.Datagrids
 		}
 	}
 
-	/// <summary>
-	/// A check box column whose header (<see cref="DataGridViewCheckBoxColumnHeaderCell"/>) shows and sets all its
-	/// cells at once through <see cref="CheckBox"/>.
-	/// </summary>
 	/// <summary>Ticked for a number flag of 1 too (the database's SMALLINT flags): Mono ticks a check box cell only for a bool value.</summary>
 	public class DataGridViewCheckBoxCellEx : DataGridViewCheckBoxCell
 	{
@@ -61,6 +57,10 @@ namespace ControlLibrary2015.Datagrids
 		}
 	}
 
+	/// <summary>
+	/// A check box column whose header (<see cref="DataGridViewCheckBoxColumnHeaderCell"/>) shows and sets all its
+	/// cells at once through <see cref="CheckBox"/>.
+	/// </summary>
 	public class DataGridViewCheckBoxColumnEx : DataGridViewCheckBoxColumn
 	{
 		public DataGridViewCheckBoxColumnEx()
