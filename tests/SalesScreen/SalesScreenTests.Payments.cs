@@ -49,6 +49,9 @@ namespace MarketLine.Tests.SalesScreen
             Client("00003", ""); // an invoice, made once the sale is paid
             int id = Bon.IdComanda;
             Click("vistaButton_Incasare_Click");
+            Clic((Control)Control("vistaButton_RenuntIncasare")); // Renunt leaves the payment
+            Assert.False(((Control)Control("panel_Incasare")).Visible);
+            Click("vistaButton_Incasare_Click");
             var plati = (DataGridView)Control("extendedDataGridView_Incasari");
             int coloana = ((DataGridViewColumn)Control("Column_ModPlata")).Index;
             var tichete = new DataGridViewCellEventArgs(coloana, plati.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[coloana].Value.ToString() == "BONURI").Index);

@@ -243,6 +243,7 @@ namespace MarketLine.Forms
 			this.vistaButton_RenuntIncasare.Name = "vistaButton_RenuntIncasare";
 			this.vistaButton_RenuntIncasare.Size = new Size(116, 60);
 			this.vistaButton_RenuntIncasare.Text = "Renunt";
+			this.vistaButton_RenuntIncasare.Click += new EventHandler(this.vistaButton_Return_Click);
 			this.vistaButton_AcceptIncasareTiparireBon.Name = "vistaButton_AcceptIncasareTiparireBon";
 			this.vistaButton_AcceptIncasareTiparireBon.Size = new Size(116, 60);
 			this.vistaButton_AcceptIncasareTiparireBon.Text = "Incaseaza si tipareste";
