@@ -34,7 +34,7 @@ namespace BaseLine.Classes
 				MessageBoxEx.Show("Aveti ultima versiune a programului (" + VersiuneProgram + ").", SystemIcons.Information);
 				return;
 			}
-			if (Form_MessageBox.Show(owner, "Este disponibila versiunea " + versiuneNoua + ". Actualizati programul acum?", messageBoxTitle, Form_MessageBox.MessageBoxButtons.YesNo, Form_MessageBox.MessageBoxDefaultButton.Button1, ESVGImage.Question, Color.Empty) == DialogResult.No)
+			if (Form_MessageBox.Show(owner, "Este disponibila versiunea " + versiuneNoua + ". Actualizati programul acum?", messageBoxTitle, Form_MessageBox.MessageBoxButtons.YesNo, Form_MessageBox.MessageBoxDefaultButton.Button1, ESVGImage.Question, Color.Empty) != DialogResult.Yes)
 				return;
 
 			string download = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "Download");
