@@ -62,9 +62,15 @@ namespace MarketLine.Tests.SalesScreen
             int primul = Bon.IdComanda;
             BonNou();
             Cauta("5940000000028");
+            Cauta("5940000000011");
+            Cauta("123", "cod_plu");
+            Cauta("00012", "cod");
             int alDoilea = Bon.IdComanda;
+            // its last line clicked, then the receipt of one line
+            var linii = (DataGridView)Control("extendedDataGridView_ArticoleVandute");
+            linii.CurrentCell = linii.Rows[3].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
             var buton = ((Control)Control("flowLayoutPanel_BonuriDeschise")).Controls.OfType<global::BaseLine.UserControls.VistaButtonBon>().Single(b => b.IDComanda == primul);
-            Assert.Empty(Dialog(buton.PerformClick));
+            Assert.Empty(Dialog(() => Clic(buton)));
             Assert.Equal(new[] { "Paine alba 1 5.00" }, Linii());
             // the list of all open receipts, in a popup: a click on a row opens that receipt and closes the list
             Click("vistaButton_BonuriDeschise_Click");
@@ -76,7 +82,7 @@ namespace MarketLine.Tests.SalesScreen
             Assert.Empty(Dialog(() => clic.Invoke(lista, new object[] { new DataGridViewCellEventArgs(0, rand) })));
             Assert.False(popup.Visible);
             Assert.Equal(alDoilea, Bon.IdComanda);
-            Assert.Equal(new[] { "Apa minerala 2L 1 6.00" }, Linii());
+            Assert.Equal(new[] { "Apa minerala 2L 1 6.00", "Paine alba 1 5.00", "Branza la kg 1 30.00", "Punga 1 0.50" }, Linii());
         }
 
         [Fact]
@@ -132,6 +138,11 @@ namespace MarketLine.Tests.SalesScreen
                 var ultima = Texte("flowLayoutPanel_Articole");
                 inainte(); // past the last page it stays there
                 Assert.Equal(ultima, Texte("flowLayoutPanel_Articole"));
+                // back to the receipt, then a name that fits one page: its tiles on page 1
+                Clic((Control)Control("vistaButton_ReturnArticole"));
+                Assert.Empty(Cauta("ain", "denumire"));
+                Assert.Equal(new[] { "Faina", "Paine alba" }, Texte("flowLayoutPanel_Articole"));
+                ((Control)Control("txt_CautaArticol")).Text = "";
                 ((VistaRadioButton)Butoane("flowLayoutPanel_GrupeGestiuni").Single(b => b.Text == "Panificatie")).PerformClick();
                 Assert.Equal(new[] { "Branza la kg", "Faina" }, Texte("flowLayoutPanel_Articole"));
                 // the warehouses: the one chosen keeps its articles of the group

@@ -393,11 +393,12 @@ namespace MarketLine.Tests.SalesScreen
             Client("00003", "NA");
             Assert.Equal("00003 NA " + id0, Valoare("SELECT TRIM(cod_client) || ' ' || tip_doc FROM comenzi WHERE id=@p0", id0) + " " + Bon.IdComanda);
             int id = IncaseazaNumerar();
-            var dialoguri = Dialog(() => Apel("vistaButton_GenereazaFactura_Click", null, EventArgs.Empty));
+            Assert.Empty(Dialog(((ToolStripItem)Control("toolStripMenuItemCustomText_TiparesteBonComanda")).PerformClick)); // an order ticket first
+            var dialoguri = Dialog(() => Clic((Control)Control("vistaButton_GenereazaFactura")));
             Assert.Empty(dialoguri);
             Assert.Equal(15m, Saga("SELECT total FROM iesiri WHERE serie='ML' AND nr=@p0 AND cod_client='00003'", Bon.NrFactura));
             Assert.Equal(Bon.NrFactura, Valoare("SELECT TRIM(nr_factura) FROM comenzi WHERE id=@p0", id));
-            Assert.True(((Control)Control("panel_Rapoarte")).Visible);
+            Assert.True(((Control)Control("panel_Rapoarte")).Visible && ((Control)Control("panel_RaportFactura")).Visible); // A4, A5, Personalizat, Refresh
             var tiparite = Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "/Printed");
             int inainte = tiparite.GetFiles().Length;
             Click("vistaButton_TiparesteFactura_Click");
@@ -412,6 +413,8 @@ namespace MarketLine.Tests.SalesScreen
             Cauta("5940000000028");
             int id = IncaseazaNumerar();
             BonNou();
+            Cauta("5940000000011"); // a later receipt stays open, its button the strip's last
+            BonNou();
             Cauta("5940000000011");
             int anulat = Bon.IdComanda;
             Assert.Contains("Form_Autentificare", Dialog(() => Apel("vistaButton_AnuleazaVanzare_Click", null, EventArgs.Empty), SalesScreenFixture.LogIn("admin", "admin")));
@@ -420,7 +423,7 @@ namespace MarketLine.Tests.SalesScreen
             var istoric = (DataGridView)Control("extendedDataGridView_Istoric");
             var rand = istoric.Rows.Cast<DataGridViewRow>().Single(r => ((DataRowView)r.DataBoundItem)["id"].Equals(id));
             istoric.ClearSelection(); rand.Selected = true;
-            Click("vistaButton_DeschideBon_Click");
+            Dialog(() => Clic((Control)Control("vistaButton_DeschideBon")));
             Assert.Equal(id, Bon.IdComanda);
             Assert.Equal(new[] { "Apa minerala 2L 1 6.00" }, Linii());
             // the payment cancelled by the administrator: the receipt is open again
@@ -445,15 +448,19 @@ namespace MarketLine.Tests.SalesScreen
             File.WriteAllText(_f.Casa + "/cantar.txt", "1.250");
             Click("vistaButton_CitesteGreutateCantar_Click");
             Assert.Equal(1.25m, decimal.Parse(((Control)Control("txt_Cantitate")).Text));
+            // the continuous read: the article scanned, then weighed again and accepted
             var continuu = (CheckBox)Control("vistaCheckBox_CitireContinuaCantar");
-            continuu.Checked = true;
-            Apel("vistaCheckBox_CitireContinua_CheckedChanged", continuu, EventArgs.Empty);
+            Clic(continuu);
             File.WriteAllText(_f.Casa + "/cantar.txt", "0.500");
             Assert.True(Asteapta(() => ((Control)Control("lbl_CantitateCantar")).Text == "0.500 KG"));
-            continuu.Checked = false;
-            Apel("vistaCheckBox_CitireContinua_CheckedChanged", continuu, EventArgs.Empty);
+            Cauta("123", "cod_plu");
+            File.WriteAllText(_f.Casa + "/cantar.txt", "0.900");
+            Assert.True(Asteapta(() => ((Control)Control("lbl_TotalProdusCantar")).Text == "27.00 RON"));
+            Clic((Control)Control("vistaButton_AcceptCitireCantar"));
+            Assert.False(((Control)Control("panel_CitireCantitateCantar")).Visible || continuu.Checked);
+            Assert.Equal(new[] { "Branza la kg 0.9 27.00" }, Linii());
             Cauta("123", "cod_plu", "0.500");
-            Assert.Equal(new[] { "Branza la kg 0.5 15.00" }, Linii());
+            Assert.Equal(new[] { "Branza la kg 1.4 42.00" }, Linii());
             Assert.Contains("Branza la kg", File.ReadAllText(_f.Casa + "/afisaj.txt"));
             Assert.Equal(new[] { "Nu puteti vinde 0.000 KG din produsul Branza la kg." }, Cauta("123", "cod_plu", "0"));
         }
@@ -465,6 +472,11 @@ namespace MarketLine.Tests.SalesScreen
             Cauta("5940000000011");
             Dialog(() => Apel("Form_MarketSell_KeyDown", Ecran, new KeyEventArgs(Keys.F5)));
             Assert.True(((Control)Control("panel_Incasare")).Visible);
+            // Ctrl+F6, as Mono hands a key to the focused control: the total paid in cash, the receipt printed
+            int id = Bon.IdComanda;
+            var tasta = typeof(Control).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance);
+            Dialog(() => tasta.Invoke(Control("txt_CautaArticol"), new object[] { new Message(), Keys.Control | Keys.F6 }));
+            Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", id));
             Dialog(() => Apel("vistaButton_LogOff_Click", null, EventArgs.Empty), SalesScreenFixture.LogIn("admin", "admin"));
             Assert.Equal("1", globalShare.currentUser.Cod);
             Dialog(() => Apel("vistaButton_Iesire_Click", null, EventArgs.Empty));

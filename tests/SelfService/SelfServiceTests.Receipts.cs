@@ -22,7 +22,10 @@ namespace MarketLine.Tests.SelfService
                 Assert.Empty(Apasa(f, "vistaButton_BonNou_Click"));
                 Assert.Empty(Apasa(f, "vistaButton_BonNou_Click")); // twice: the new receipt not yet written is taken again
                 Scaneaza(f, "5941234567890");
-                Assert.Equal(new[] { "Apa plata" }, Linii(f));
+                Scaneaza(f, "2100123012503");
+                Assert.Equal(new[] { "Apa plata", "Branza" }, Linii(f));
+                var linii = Camp<DataGridView>(f, "extendedDataGridView_ArticoleVandute"); // its last line clicked
+                linii.CurrentCell = linii.Rows[1].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
                 var bonuri = Camp<ContextMenuStrip>(f, "contextMenuStrip_Bonuri");
                 Apasa(f, "vistaButton_Bonuri_Click");
                 Assert.True(bonuri.Visible);

@@ -164,6 +164,20 @@ namespace MarketLine.Tests.SelfService
         }
 
         [Fact]
+        public void CtrlF6PaysInCashAndPrintsTheFiscalReceipt()
+        {
+            PeCasa(cale => PeEcran(f =>
+            {
+                Scaneaza(f, "5941234567890");
+                int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
+                // the key as Mono hands it to the focused control
+                Raspunde(() => typeof(Control).GetMethod("ProcessCmdKey", Toate).Invoke(Camp<Control>(f, "txt_CautaArticol"), new object[] { new Message(), Keys.Control | Keys.F6 }));
+                Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", id).ToString().Trim());
+                Assert.Contains("Apa plata", File.ReadAllText(Path.Combine(cale, "bon.txt")));
+            }));
+        }
+
+        [Fact]
         public void ReadsTheScaleShowsTheTotalOnThePoleDisplayAndListsTheHistory()
         {
             string cantar = Setari.CantarFisier, afisaj = Setari.AfisajClientFisier, fisier = "/tmp/marketline_ss_" + Guid.NewGuid().ToString("N");
@@ -176,6 +190,13 @@ namespace MarketLine.Tests.SelfService
                 {
                     Apasa(f, "vistaButton_CitesteGreutateCantar_Click");
                     Assert.Equal(0.75m, decimal.Parse(Camp<Control>(f, "txt_Cantitate").Text));
+                    // the continuous read: the article scanned, weighed again and accepted
+                    SalesScreen.SalesScreenTests.Clic(Camp<Control>(f, "vistaCheckBox_CitireContinuaCantar"));
+                    Scaneaza(f, "2100123012503");
+                    File.WriteAllText(fisier + ".cantar", "0.900");
+                    for (int i = 0; i < 100 && Camp<Control>(f, "lbl_TotalProdusCantar").Text != "18.00 RON"; i++) Asteapta();
+                    SalesScreen.SalesScreenTests.Clic(Camp<Control>(f, "vistaButton_AcceptCitireCantar"));
+                    Assert.Equal(0.9m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE cod_articol='A2' AND id_comanda=(SELECT max(id_comanda) FROM comenzi_detalii)"));
                     Camp<Control>(f, "txt_Cantitate").Text = "1.000";
                     Scaneaza(f, "5941234567890");
                     int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));

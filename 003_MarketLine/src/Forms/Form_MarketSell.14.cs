@@ -295,9 +295,10 @@ namespace MarketLine.Forms
                 Form_MessageBox.Show("Alegeti articolul.", ESVGImage.error_icon);
                 return;
             }
+            ArticolVandut articol = articolCantar; // unticking Citire continua forgets the article
             vistaCheckBox_CitireContinuaCantar.Checked = false;
             globalShare.CantarElectronic.StopContinuousRead();
-            AdaugaArticolLaComanda(articolCantar);
+            AdaugaArticolLaComanda(articol);
             articolCantar = null;
             panel_CitireCantitateCantar.Visible = false;
         }

@@ -17,6 +17,8 @@ namespace MarketLine.Forms
     {
         private void FiltreazaArticole() {
             string strSearchVocabulary = (searchControl as TextBoxBase).Text.Trim();
+            firstPage = 1;
+            currentPageArticole = 1;
             
             // A blank search shows the whole list and leaves SelectedArticol as it was.
             if (strSearchVocabulary == "") {

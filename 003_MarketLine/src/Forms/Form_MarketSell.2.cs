@@ -444,6 +444,18 @@ namespace MarketLine.Forms
             base.WndProc(ref m);
         }
 
+        // Mono's Form takes an MDI child's Ctrl+F6 as "next window" in ProcessCmdKey: no system command reaches WndProc
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData == (Keys.F6 | Keys.Control))
+            {
+                this.OnKeyDown(new KeyEventArgs(keyData));
+                return true;
+            }
+
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
         private void timer_Tick(object sender, EventArgs e)
         {
             globalShare._customerDisplay.ShowText("TOTAL", "", "", TOTALPLATA().ToString("N2"));

@@ -396,6 +396,7 @@ namespace MarketLine.Forms
                 ShowMainArticolePanel(panel_ArticoleVandute);
             }
 
+            bs_ComenziDetalii.Position = 0; // Mono's grid takes the old list's position when the new list is bound
             bs_Comenzi.RaiseListChangedEvents = false;
             bs_Comenzi.SuspendBinding();
             bs_ComenziDetalii.RaiseListChangedEvents = false;

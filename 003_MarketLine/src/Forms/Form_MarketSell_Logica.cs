@@ -262,6 +262,8 @@ namespace MarketLine.Forms
             }
             ShowMainPanel(panel_Rapoarte);
             panel_Rapoarte.BringToFront();
+            panel_RaportGeneric.Visible = false;
+            panel_RaportFactura.Visible = true;
         }
 
         private void AfiseazaFacturaCustom(bool isProforma)
@@ -483,8 +485,7 @@ namespace MarketLine.Forms
             AdaugaButonComanda(int.Parse(drComenzi["id"].ToString()),
                 DateTime.Parse(drComenzi["data_comanda"].ToString()),
                 drComenzi["nr_comanda"].ToString(),
-                Decimal.Parse(drComenzi["total"].ToString()));
-            ((flowLayoutPanel_BonuriDeschise.Controls[flowLayoutPanel_BonuriDeschise.Controls.Count - 1] as VistaButtonBon)).PerformClick();
+                Decimal.Parse(drComenzi["total"].ToString())).PerformClick();
         }
 
         private void multiColumnComboboxEx_ArticoleGlobalValoric_KeyDown(object sender, KeyEventArgs e)

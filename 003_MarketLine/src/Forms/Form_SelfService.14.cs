@@ -311,10 +311,11 @@ namespace MarketLine.Forms
                 return;
             }
 
+            ArticolVandut articol = articolCantar; // unticking Citire continua forgets the article
             vistaCheckBox_CitireContinuaCantar.Checked = false;
             globalShare.CantarElectronic.StopContinuousRead();
 
-            AdaugaArticolLaComanda(articolCantar);
+            AdaugaArticolLaComanda(articol);
             articolCantar = null;
             panel_CitireCantitateCantar.Visible = false;
         }

@@ -330,6 +330,18 @@ namespace MarketLine.Forms
             }
         }
 
+        // Mono's Form takes an MDI child's Ctrl+F6 as "next window" in ProcessCmdKey: no system command reaches WndProc
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData == (Keys.F6 | Keys.Control))
+            {
+                OnKeyDown(new KeyEventArgs(keyData));
+                return true;
+            }
+
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
         #endregion
 
         #endregion

@@ -131,6 +131,7 @@ namespace MarketLine.Forms
         {
             _loading = true;
             ShowMainArticolePanel(this.panel_ArticoleVandute);
+            this.bs_ComenziDetalii.Position = 0; // Mono's grid takes the old list's position when the new list is bound
             this.bs_Comenzi.RaiseListChangedEvents = false;
             this.bs_Comenzi.SuspendBinding();
             this.bs_ComenziDetalii.RaiseListChangedEvents = false;
