@@ -163,6 +163,24 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
+        public void S3_SwitchesBetweenReceiptAndTilesKeepTheGridWidthAndTheTilesInSight()
+        {
+            BonNou();
+            var grila = (Control)Control("extendedDataGridView_ArticoleVandute");
+            var panou = (Control)Control("panel_MainArticole");
+            var tile = (Control)Control("flowLayoutPanel_Articole");
+            int latime = grila.Width;
+            for (int i = 0; i < 3; i++)
+            {
+                Clic((Control)Control("vistaButton_CautaArticole"));
+                // the rows of tiles are sized to the panel's display rectangle: it stays in sight
+                Assert.True(panou.RectangleToScreen(panou.ClientRectangle).Contains(tile.RectangleToScreen(tile.DisplayRectangle)), tile.Width + " > " + panou.Width);
+                Clic((Control)Control("vistaButton_ReturnArticole"));
+                Assert.Equal(latime, grila.Width);
+            }
+        }
+
+        [Fact]
         public void S17_TheCustomerDisplayWindowShowsTheReceipt()
         {
             var setari = global::BaseLine.Properties.Settings.Default;

@@ -58,7 +58,7 @@ namespace MarketLine.Forms
 			this.panel_MainArticole.Name =  "panel_MainArticole" ;
 			this.panel_MainArticole.Size =  new System.Drawing.Size ( 858 , 462 ) ;
 			this.panel_MainArticole.TabIndex =  30 ;
-			this.panel_ArticoleVandute.Anchor =  ( (System.Windows.Forms.AnchorStyles)( ( ( ( System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom )  | System.Windows.Forms.AnchorStyles.Left )  | System.Windows.Forms.AnchorStyles.Right ) ) ) ;
+			this.panel_ArticoleVandute.Dock =  System.Windows.Forms.DockStyle.Fill ;
 			this.panel_ArticoleVandute.BackColor =  System.Drawing.Color.Silver ;
 			this.panel_ArticoleVandute.Controls.Add ( (System.Windows.Forms.Control)extendedDataGridView_ArticoleVandute ) ;
 			this.panel_ArticoleVandute.Location =  new System.Drawing.Point ( 0 , 0 ) ;
@@ -151,7 +151,7 @@ namespace MarketLine.Forms
 			this.bs_ComenziDetalii.DataMember =  "COMENZI_DETALII" ;
 			this.bs_ComenziDetalii.DataSource =  this.ds_Data ;
 			this.bs_ComenziDetalii.PositionChanged +=  new System.EventHandler ( this.comenziDetaliiBindingSource_PositionChanged ) ;
-			this.panel_ArticoleDeVanzare.Anchor =  ( (System.Windows.Forms.AnchorStyles)( ( ( ( System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom )  | System.Windows.Forms.AnchorStyles.Left )  | System.Windows.Forms.AnchorStyles.Right ) ) ) ;
+			this.panel_ArticoleDeVanzare.Dock =  System.Windows.Forms.DockStyle.Fill ;
 			this.panel_ArticoleDeVanzare.Controls.Add ( (System.Windows.Forms.Control)this.panel_TopButoaneArticoleDeVanzare ) ;
 			this.panel_ArticoleDeVanzare.Controls.Add ( (System.Windows.Forms.Control)this.panel_ArticoleButtonView ) ;
 			this.panel_ArticoleDeVanzare.Controls.Add ( (System.Windows.Forms.Control)this.panel_ArticoleListView ) ;
