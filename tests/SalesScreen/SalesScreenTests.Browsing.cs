@@ -189,6 +189,8 @@ namespace MarketLine.Tests.SalesScreen
                 Clic((Control)Control("vistaButton_ReturnArticole"));
                 Assert.Equal(latime, grila.Width);
             }
+            Apel("Form_MarketSell_KeyDown", Ecran, new KeyEventArgs(Keys.F8)); // the history fills the screen's panel too
+            Assert.Equal(((Control)Control("panel_MAIN")).ClientSize.Width, ((Control)Control("panel_IstoricVanzari")).Width);
         }
 
         [Fact]

@@ -398,7 +398,8 @@ namespace MarketLine.Tests.SalesScreen
             Assert.Empty(dialoguri);
             Assert.Equal(15m, Saga("SELECT total FROM iesiri WHERE serie='ML' AND nr=@p0 AND cod_client='00003'", Bon.NrFactura));
             Assert.Equal(Bon.NrFactura, Valoare("SELECT TRIM(nr_factura) FROM comenzi WHERE id=@p0", id));
-            Assert.True(((Control)Control("panel_Rapoarte")).Visible && ((Control)Control("panel_RaportFactura")).Visible); // A4, A5, Personalizat, Refresh
+            Func<bool> factura = () => ((Control)Control("panel_Rapoarte")).Visible && ((Control)Control("panel_RaportFactura")).Visible; // with A4, A5, Personalizat, Refresh
+            Assert.False(Asteapta(() => !factura())); // and it stays: the receipt's own change is not read again
             var tiparite = Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "/Printed");
             int inainte = tiparite.GetFiles().Length;
             Click("vistaButton_TiparesteFactura_Click");

@@ -354,7 +354,8 @@ namespace MarketLine.Forms
 
         private void FbEvent_RemoteEventCounts(object sender, FbRemoteEventCountsEventArgs e)
         {
-            if (e.Counts > 1)
+            // a notification of a subscription already ended (the receipt read again) may still reach the screen
+            if (e.Counts > 1 || sender != fbEvent)
             {
                 return;
             }

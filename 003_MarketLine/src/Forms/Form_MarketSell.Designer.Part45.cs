@@ -64,7 +64,7 @@ namespace MarketLine.Forms
 			this.panel_Rapoarte.Controls.Add(this.tabControlCustom_Rapoarte);
 			this.panel_Rapoarte.Controls.Add(this.panel_RaportGeneric);
 			this.panel_Rapoarte.Controls.Add(this.panel_RaportFactura);
-			this.panel_Rapoarte.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.panel_Rapoarte.Dock = DockStyle.Fill;
 			this.panel_Rapoarte.Location = new Point(0, 0);
 			this.panel_Rapoarte.Name = "panel_Rapoarte";
 			this.panel_Rapoarte.Size = new Size(858, 460);
@@ -149,7 +149,7 @@ namespace MarketLine.Forms
 			this.panel_Incasare.Controls.Add(this.flowLayoutPanel_FastCash);
 			this.panel_Incasare.Controls.Add(this.flowLayoutPanel5);
 			this.panel_Incasare.Controls.Add(this.flowLayoutPanel4);
-			this.panel_Incasare.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.panel_Incasare.Dock = DockStyle.Fill;
 			this.panel_Incasare.Location = new Point(0, 0);
 			this.panel_Incasare.Name = "panel_Incasare";
 			this.panel_Incasare.Size = new Size(858, 460);

@@ -202,7 +202,7 @@ namespace MarketLine.Forms
             // 
             // panel_Clienti
             // 
-            this.panel_Clienti.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.panel_Clienti.Dock = DockStyle.Fill;
             this.panel_Clienti.Controls.Add(this.richTextBox_CautaClient);
             this.panel_Clienti.Controls.Add(this.panel_TipDocumentTransfer);
             this.panel_Clienti.Controls.Add(this.vistaButton_ReturnClient);
@@ -530,7 +530,7 @@ namespace MarketLine.Forms
             // 
             // panel_IstoricVanzari
             // 
-            this.panel_IstoricVanzari.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.panel_IstoricVanzari.Dock = DockStyle.Fill;
             this.panel_IstoricVanzari.Controls.Add(this.extendedDataGridView_Istoric);
             this.panel_IstoricVanzari.Controls.Add(this.complexDateTimeCustom_Istoric);
             this.panel_IstoricVanzari.Location = new Point(0, -1);
