@@ -48,7 +48,11 @@ namespace MarketLine.Tests.SelfService
                     Assert.Equal(new[] { "Pentru a genera factura trebuie sa inchideti bonul." }, Apasa(f, "vistaButton_GenereazaFactura_Click"));
                     Apasa(f, "vistaButton_Incasare_Click");
                     Apasa(f, "vistaButton_AcceptIncasare_Click");
+                    Asteapta();
+                    Apasa(f, "vistaButton_Factura_Click");
                     Assert.Empty(Apasa(f, "vistaButton_GenereazaFactura_Click"));
+                    Asteapta(); // the invoice's own mark of the receipt does not read it again over the client panel
+                    Assert.True(Camp<Control>(f, "panel_Clienti").Visible);
                     string nr = Valoare("SELECT nr_factura FROM comenzi WHERE id=@p0", id).ToString().Trim();
                     using (var c = new FbConnection(globalShare.FbServer.GetConnectionString(true, firma + "/firma.fdb")))
                     {

@@ -197,6 +197,9 @@ namespace MarketLine.Tests.SelfService
                     for (int i = 0; i < 100 && Camp<Control>(f, "lbl_TotalProdusCantar").Text != "18.00 RON"; i++) Asteapta();
                     SalesScreen.SalesScreenTests.Clic(Camp<Control>(f, "vistaButton_AcceptCitireCantar"));
                     Assert.Equal(0.9m, Valoare("SELECT cantitate FROM comenzi_detalii WHERE cod_articol='A2' AND id_comanda=(SELECT max(id_comanda) FROM comenzi_detalii)"));
+                    SalesScreen.SalesScreenTests.Clic(Camp<Control>(f, "vistaCheckBox_CitireContinuaCantar"));
+                    SalesScreen.SalesScreenTests.Clic(Camp<Control>(f, "vistaButton_RenuntCitireCantar")); // one click hides it
+                    Assert.False(Camp<Control>(f, "panel_CitireCantitateCantar").Visible);
                     Camp<Control>(f, "txt_Cantitate").Text = "1.000";
                     Scaneaza(f, "5941234567890");
                     int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));

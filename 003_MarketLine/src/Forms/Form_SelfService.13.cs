@@ -133,6 +133,7 @@ namespace MarketLine.Forms
 								select new Incasare { Incasari = (from a in g select (DataRow)a).ToList(), ModalitatePlata = g.Key.ModalitatePlata, Valoare = (from x in g select x.valoare).Sum(), Data = g.Key.Data }).ToList();
 
 			// generez factura fizica
+			modificareLocala = true; // the invoice marks the receipt (nr_factura)
 			if (factura.GenereazaFactura(globalShare.firmaSaga))
 			{
 				// accept modificarile pe date

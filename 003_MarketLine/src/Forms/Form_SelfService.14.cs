@@ -323,8 +323,8 @@ namespace MarketLine.Forms
         private void vistaButton_RenuntCitireCantar_Click(object sender, EventArgs e)
         {
             globalShare.CantarElectronic.StopContinuousRead();
+            vistaCheckBox_CitireContinuaCantar.Checked = false; // unticking toggles the panel: hidden after it
             panel_CitireCantitateCantar.Visible = false;
-            vistaCheckBox_CitireContinuaCantar.Checked = false;
         }
 
         #endregion
