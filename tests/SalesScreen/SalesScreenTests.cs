@@ -460,6 +460,9 @@ namespace MarketLine.Tests.SalesScreen
             Clic((Control)Control("vistaButton_AcceptCitireCantar"));
             Assert.False(((Control)Control("panel_CitireCantitateCantar")).Visible || continuu.Checked);
             Assert.Equal(new[] { "Branza la kg 0.9 27.00" }, Linii());
+            Clic(continuu);
+            Clic((Control)Control("vistaButton_RenuntCitireCantar")); // one click leaves it
+            Assert.False(((Control)Control("panel_CitireCantitateCantar")).Visible);
             Cauta("123", "cod_plu", "0.500");
             Assert.Equal(new[] { "Branza la kg 1.4 42.00" }, Linii());
             Assert.Contains("Branza la kg", File.ReadAllText(_f.Casa + "/afisaj.txt"));

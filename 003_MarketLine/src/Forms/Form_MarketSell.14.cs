@@ -307,8 +307,8 @@ namespace MarketLine.Forms
         {
             globalShare.CantarElectronic.StopContinuousRead();
             searchControl.Focus();
+            vistaCheckBox_CitireContinuaCantar.Checked = false; // unticking toggles the panel: hidden after it
             panel_CitireCantitateCantar.Visible = false;
-            vistaCheckBox_CitireContinuaCantar.Checked = false;
         }
 
         #endregion Cantar
