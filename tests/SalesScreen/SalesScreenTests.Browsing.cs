@@ -179,13 +179,13 @@ namespace MarketLine.Tests.SalesScreen
             BonNou();
             var grila = (Control)Control("extendedDataGridView_ArticoleVandute");
             var panou = (Control)Control("panel_MainArticole");
-            var tile = (Control)Control("flowLayoutPanel_Articole");
+            var articole = (Control)Control("flowLayoutPanel_Articole");
             int latime = grila.Width;
             for (int i = 0; i < 3; i++)
             {
                 Clic((Control)Control("vistaButton_CautaArticole"));
                 // the rows of tiles are sized to the panel's display rectangle: it stays in sight
-                Assert.True(panou.RectangleToScreen(panou.ClientRectangle).Contains(tile.RectangleToScreen(tile.DisplayRectangle)), tile.Width + " > " + panou.Width);
+                Assert.True(panou.RectangleToScreen(panou.ClientRectangle).Contains(articole.RectangleToScreen(articole.DisplayRectangle)), articole.Width + " > " + panou.Width);
                 Clic((Control)Control("vistaButton_ReturnArticole"));
                 Assert.Equal(latime, grila.Width);
             }
