@@ -12,6 +12,19 @@ namespace MarketLine.Tests.SelfService
     {
         private static string[] Linii(Form_SelfService f) => Camp<BindingSource>(f, "bs_ComenziDetalii").Cast<DataRowView>().Select(r => r["denumire_articol"].ToString().Trim()).ToArray();
 
+        private static string[] Totaluri(Form_SelfService f, params int[] bonuri) => bonuri.Select(id => Camp<ContextMenuStrip>(f, "contextMenuStrip_Bonuri").Items.OfType<ControlLibrary2015.Menus.ToolStripMenuItemCustomText>().Single(i => i.Tag.ToString() == id.ToString()).TextCustom.Text).ToArray();
+
+        /// <summary>The receipts list opened by its button, and the receipt's entry clicked, as the operator does.</summary>
+        private static void Alege(Form_SelfService f, int id)
+        {
+            SalesScreen.SalesScreenTests.Clic(Camp<Control>(f, "vistaButton_Bonuri"));
+            var bonuri = Camp<ContextMenuStrip>(f, "contextMenuStrip_Bonuri");
+            Assert.True(bonuri.Visible);
+            var bon = bonuri.Items.Cast<ToolStripItem>().Single(i => i.Tag.ToString() == id.ToString());
+            var mouse = new MouseEventArgs(MouseButtons.Left, 1, bon.Bounds.X + 5, bon.Bounds.Y + 5, 0);
+            Raspunde(() => { foreach (var pas in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" }) typeof(ToolStrip).GetMethod(pas, Toate).Invoke(bonuri, new object[] { mouse }); });
+        }
+
         [Fact]
         public void SwitchesBetweenOpenReceiptsAndReprintsAPrintedOneFromTheHistory()
         {
@@ -24,12 +37,19 @@ namespace MarketLine.Tests.SelfService
                 Scaneaza(f, "5941234567890");
                 Scaneaza(f, "2100123012503");
                 Assert.Equal(new[] { "Apa plata", "Branza" }, Linii(f));
+                int y = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
                 var linii = Camp<DataGridView>(f, "extendedDataGridView_ArticoleVandute"); // its last line clicked
                 linii.CurrentCell = linii.Rows[1].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-                var bonuri = Camp<ContextMenuStrip>(f, "contextMenuStrip_Bonuri");
-                Apasa(f, "vistaButton_Bonuri_Click");
-                Assert.True(bonuri.Visible);
-                Raspunde(() => bonuri.Items.Cast<ToolStripItem>().Single(i => i.Tag.ToString() == x.ToString()).PerformClick());
+                Alege(f, x);
+                Assert.Equal(new[] { "Branza" }, Linii(f));
+                Assert.Equal(new[] { "25.00 RON", "30.00 RON" }, Totaluri(f, x, y)); // each entry its own receipt's total, both ways
+                Alege(f, y);
+                Assert.Equal(new[] { "25.00 RON", "30.00 RON" }, Totaluri(f, x, y));
+
+                // a sale paid and printed (Ctrl+F6), then the other open receipt chosen
+                Raspunde(() => typeof(Control).GetMethod("ProcessCmdKey", Toate).Invoke(Camp<Control>(f, "txt_CautaArticol"), new object[] { new Message(), Keys.Control | Keys.F6 }));
+                Asteapta();
+                Alege(f, x);
                 Assert.Equal(new[] { "Branza" }, Linii(f));
 
                 Apasa(f, "vistaButton_Incasare_Click");

@@ -160,8 +160,10 @@ namespace MarketLine.Forms
 
 		private void vistaRadioButtonBon_Click(object sender, EventArgs e)
 		{
-			DeschideBon(int.Parse(((ToolStripItem)sender).Tag.ToString()));
-			bonCurent = sender as ControlLibrary2015.Menus.ToolStripMenuItemCustomText; // after: a new receipt's item (tag 0) opens through ResetBon, which forgets the current item
+			bonCurent = sender as ControlLibrary2015.Menus.ToolStripMenuItemCustomText;
+
+			DeschideBon(int.Parse(bonCurent.Tag.ToString()));
+			bonCurent = sender as ControlLibrary2015.Menus.ToolStripMenuItemCustomText; // again: a new receipt's item (tag 0) opens through ResetBon, which forgets the current item
 			vistaButton_Bonuri.Text = bonCurent.Text;
 			if (_bon.DataComanda.Date== DateTime.Now.Date)
 			{
