@@ -47,7 +47,7 @@ namespace MarketLine.Tests.SelfService
                 Assert.Equal(new[] { "25.00 RON", "30.00 RON" }, Totaluri(f, x, y));
 
                 // a sale paid and printed (Ctrl+F6), then the other open receipt chosen
-                Raspunde(() => typeof(Control).GetMethod("ProcessCmdKey", Toate).Invoke(Camp<Control>(f, "txt_CautaArticol"), new object[] { new Message(), Keys.Control | Keys.F6 }));
+                CtrlF6(f);
                 Asteapta();
                 Alege(f, x);
                 Assert.Equal(new[] { "Branza" }, Linii(f));

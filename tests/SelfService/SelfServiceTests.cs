@@ -108,6 +108,9 @@ namespace MarketLine.Tests.SelfService
             for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
         }
 
+        /// <summary>Ctrl+F6 (cash, then the fiscal receipt), as Mono hands the key to the focused control.</summary>
+        private static void CtrlF6(Form_SelfService f) => Raspunde(() => typeof(Control).GetMethod("ProcessCmdKey", Toate).Invoke(Camp<Control>(f, "txt_CautaArticol"), new object[] { new Message(), Keys.Control | Keys.F6 }));
+
         private static void Scaneaza(Form_SelfService f, string cod)
         {
             Camp<Control>(f, "txt_CautaArticol").Text = cod;
@@ -170,8 +173,7 @@ namespace MarketLine.Tests.SelfService
             {
                 Scaneaza(f, "5941234567890");
                 int id = Convert.ToInt32(Valoare("SELECT max(id_comanda) FROM comenzi_detalii"));
-                // the key as Mono hands it to the focused control
-                Raspunde(() => typeof(Control).GetMethod("ProcessCmdKey", Toate).Invoke(Camp<Control>(f, "txt_CautaArticol"), new object[] { new Message(), Keys.Control | Keys.F6 }));
+                CtrlF6(f);
                 Assert.Equal("I", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", id).ToString().Trim());
                 Assert.Contains("Apa plata", File.ReadAllText(Path.Combine(cale, "bon.txt")));
             }));
