@@ -78,7 +78,7 @@ namespace CashRegisters.Classes.Case
                 cNume = rec.Denumire.Trim();
                 cPretUnitar = (rec.PretTVA * 100).ToString("N0", FormatInvariant);
                 cCantitate = (rec.Cantitate * 1000).ToString("N0", FormatInvariant);
-                cIndexCotaTVA = BindingListCoteTVA.Where(a => a.TVA == rec.TVA).DefaultIfEmpty(new CotaTVA(0, "1")).Single().Indice;
+                cIndexCotaTVA = BindingListCoteTVA.Where(a => a.TVA == rec.TVA).DefaultIfEmpty(new CotaTVA(0, "1")).First().Indice;
 
 
                 if (cNume != "ADAOS" && !cNume.StartsWith("DISCOUNT"))
@@ -130,7 +130,7 @@ namespace CashRegisters.Classes.Case
                 if (AfiseazaOperatorPeBon)
                 {
                     Comenzi.AppendLine("T;" + "-".PadLeft(cSizeStep, '-') + ";");
-                    Comenzi.AppendLine("T;" + LEFT("Operator " + Operator, cSizeStep));
+                    Comenzi.AppendLine("T;" + LEFT("Operator " + Operator, cSizeStep) + ";");
                 }
 
                 Comenzi.AppendLine("T;" + "-".PadLeft(cSizeStep, '-') + ";");
@@ -138,7 +138,7 @@ namespace CashRegisters.Classes.Case
                 if (AfiseazaComandaPeBon)
                 {
                     Comenzi.AppendLine("T;" + "-".PadLeft(cSizeStep, '-') + ";");
-                    Comenzi.AppendLine("T;" + LEFT("Comanda " + Comanda, cSizeStep));
+                    Comenzi.AppendLine("T;" + LEFT("Comanda " + Comanda, cSizeStep) + ";");
                 }
 
                 Comenzi.AppendLine("T;" + "-".PadLeft(cSizeStep, '-') + ";");
