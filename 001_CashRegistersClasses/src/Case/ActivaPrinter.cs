@@ -114,7 +114,7 @@ namespace CashRegisters.Classes.Case
             foreach (Articol current in this.Articole)
             {
                 string str = current.Denumire.Trim();
-                string indice = this.BindingListCoteTVA.Where<CotaTVA>(a => a.TVA == current.TVA).DefaultIfEmpty<CotaTVA>(new CotaTVA(0.0M, "0")).Single<CotaTVA>().Indice;
+                string indice = this.BindingListCoteTVA.Where<CotaTVA>(a => a.TVA == current.TVA).DefaultIfEmpty<CotaTVA>(new CotaTVA(0.0M, "0")).First<CotaTVA>().Indice;
                 if (!current.Denumire.StartsWith("DISCOUNT") && !(current.Cantitate < 0M))
                 {
                     string chars1 = VFP.PADL((current.PretTVA * 100M).ToString("N0", numberFormatInfo), 8, '0');
@@ -140,7 +140,7 @@ namespace CashRegisters.Classes.Case
             }
             if (this.TotalDiscountIncludingStorno != 0M)
             {
-                string chars = VFP.PADL(Math.Abs(this.TotalDiscountIncludingStorno * 100M).ToString("N0").Replace(" ", ""), 8, '0');
+                string chars = VFP.PADL(Math.Abs(this.TotalDiscountIncludingStorno * 100M).ToString("N0", numberFormatInfo).Replace(" ", ""), 8, '0');
                 stringBuilder1.Append("RM-$s");
                 stringBuilder1.Append(chars);
                 stringBuilder1.Append("2");
@@ -167,7 +167,7 @@ namespace CashRegisters.Classes.Case
                 stringBuilder1.Append("RQ");
                 stringBuilder1.Append(casaMarcat.MetodaIncasare.Indice);
                 stringBuilder1.Append(VFP.PADR(casaMarcat.MetodaIncasare.Denumire, 10, ' '));
-                stringBuilder1.Append(VFP.PADL((casaMarcat.Suma * 100M).ToString("N0").Replace(" ", ""), 8, '0'));
+                stringBuilder1.Append(VFP.PADL((casaMarcat.Suma * 100M).ToString("N0", numberFormatInfo).Replace(" ", ""), 8, '0'));
                 stringBuilder1.Append("2");
                 stringBuilder1.AppendLine();
             }
@@ -195,11 +195,11 @@ namespace CashRegisters.Classes.Case
             {
                 string str1 = current.Denumire.Trim();
                 decimal pretTva = current.PretTVA;
-                string str2 = VFP.PADL((current.Cantitate * 1000M).ToString("N0").Replace(" ", ""), 9, '0');
-                string indice = this.BindingListCoteTVA.Where<CotaTVA>(a => a.TVA == current.TVA).DefaultIfEmpty<CotaTVA>(new CotaTVA(0.0M, "0")).Single<CotaTVA>().Indice;
+                string str2 = VFP.PADL((current.Cantitate * 1000M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 9, '0');
+                string indice = this.BindingListCoteTVA.Where<CotaTVA>(a => a.TVA == current.TVA).DefaultIfEmpty<CotaTVA>(new CotaTVA(0.0M, "0")).First<CotaTVA>().Indice;
                 if (str1.StartsWith("DISCOUNT"))
                 {
-                    string str3 = VFP.PADL(Math.Abs(current.Total * 100M).ToString("N0").Replace(" ", ""), 8, '0');
+                    string str3 = VFP.PADL(Math.Abs(current.Total * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0');
                     stringBuilder1.Append("-");
                     stringBuilder1.Append(str3);
                     stringBuilder1.Append("2");
@@ -208,7 +208,7 @@ namespace CashRegisters.Classes.Case
                 }
                 else if (str1 == "ADAOS")
                 {
-                    string str3 = VFP.PADL(Math.Abs(current.Total * 100M).ToString("N0").Replace(" ", ""), 8, '0');
+                    string str3 = VFP.PADL(Math.Abs(current.Total * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0');
                     stringBuilder1.Append("+");
                     stringBuilder1.Append(str3);
                     stringBuilder1.Append("2");
@@ -229,7 +229,7 @@ namespace CashRegisters.Classes.Case
                     string str4 = VFP.PADR(str1, 24, ' ');
                     stringBuilder1.Append("*");
                     stringBuilder1.Append(str4);
-                    stringBuilder1.Append(VFP.PADL((pretTva * 100M).ToString("N0").Replace(" ", ""), 8, '0'));
+                    stringBuilder1.Append(VFP.PADL((pretTva * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0'));
                     stringBuilder1.Append("2");
                     stringBuilder1.Append(str2);
                     stringBuilder1.Append(indice);
@@ -269,7 +269,7 @@ namespace CashRegisters.Classes.Case
                 stringBuilder1.Append("RQ");
                 stringBuilder1.Append(casaMarcat.MetodaIncasare.Indice);
                 stringBuilder1.Append(VFP.PADR(casaMarcat.MetodaIncasare.Denumire, 10, ' '));
-                stringBuilder1.Append(VFP.PADL((casaMarcat.Suma * 100M).ToString("N0").Replace(" ", ""), 8, '0'));
+                stringBuilder1.Append(VFP.PADL((casaMarcat.Suma * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0'));
                 stringBuilder1.Append("2");
                 stringBuilder1.AppendLine();
                 num1 += casaMarcat.Suma;
@@ -326,7 +326,7 @@ namespace CashRegisters.Classes.Case
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("KARAT");
             string indice = this.BindingListModalitatiPlata.Where<ModalitatePlata>(a => a.Denumire == "NUMERAR").DefaultIfEmpty<ModalitatePlata>(new ModalitatePlata("NUMERAR", "0", true, "", "")).Single<ModalitatePlata>().Indice;
-            sb.AppendLine("RI+" + VFP.PADL((suma * 100M).ToString("N0").Replace(" ", ""), 8, '0') + "2  Cash" + indice);
+            sb.AppendLine("RI+" + VFP.PADL((suma * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0') + "2  Cash" + indice);
             sb.AppendLine("T000001000" + indice + "   lei");
             sb.AppendLine("END KARAT");
             return this.SendToPrinter(sb);
@@ -339,7 +339,7 @@ namespace CashRegisters.Classes.Case
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("KARAT");
             string indice = this.BindingListModalitatiPlata.Where<ModalitatePlata>(a => a.Denumire == "NUMERAR").DefaultIfEmpty<ModalitatePlata>(new ModalitatePlata("NUMERAR", "0", true, "", "")).Single<ModalitatePlata>().Indice;
-            sb.AppendLine("RI-" + VFP.PADL((suma * 100M).ToString("N0").Replace(" ", ""), 8, '0') + "2  Cash" + indice);
+            sb.AppendLine("RI-" + VFP.PADL((suma * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0') + "2  Cash" + indice);
             sb.AppendLine("T000001000" + indice + "   lei");
             sb.AppendLine("END KARAT");
             return this.SendToPrinter(sb);
