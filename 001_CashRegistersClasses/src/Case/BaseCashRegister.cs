@@ -634,6 +634,7 @@ namespace CashRegisters.Classes.Case
 				{
 					Cale = fbd.SelectedPath;
 				}
+				fbd.Dispose();
 				return Cale;
 			}
 
