@@ -161,10 +161,9 @@ namespace CashRegisters.Classes.Case
                 denumire = item.Denumire.Trim();
                 pret = item.PretTVA.ToString("N2", n);
                 cantitate = item.Cantitate.ToString("N3", n);
-                // A rate with no match sends index "0". Two rates with the same TVA make Single
-                // throw, and this happens outside the try block, so it is not returned as a
-                // TaskResult.
-                indiceTVA = BindingListCoteTVA.Where(a => a.TVA == item.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                // A rate with no match sends index "0". Of two rates with the same TVA, the first
+                // one's index is sent.
+                indiceTVA = BindingListCoteTVA.Where(a => a.TVA == item.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
 
                 // Markup, discount and negative-quantity lines are not sent as sales. The receipt
                 // discount goes on its own line below.
@@ -228,8 +227,9 @@ namespace CashRegisters.Classes.Case
                     Process pr = new Process();
                     pr.StartInfo = new ProcessStartInfo(Path.GetFullPath(Cale), "Send 9 discount.txt");
                     pr.StartInfo.WorkingDirectory = Path.GetFullPath(path);
-                    // Not waited on. The receipt process below starts right after.
+                    // Waited on, so the receipt process below starts after the discount is defined.
                     pr.Start();
+                    pr.WaitForExit();
                 }
 
                 //scriere fisier
@@ -326,16 +326,16 @@ namespace CashRegisters.Classes.Case
                 switch (item.MetodaIncasare.Denumire)
                 {
                     case ModalitatiPlata.BONURI:
-                        comenzi.AppendLine("Tender: NAME = TENDER" + item.MetodaIncasare.Indice + sumaPlatita);
+                        comenzi.AppendLine("Tender: NAME = TENDER" + item.MetodaIncasare.Indice + "; AMOUNT = " + sumaPlatita);
                         break;
                     case ModalitatiPlata.CARD:
-                        comenzi.AppendLine("Tender: NAME = CARD; AMOUNT = " + item.MetodaIncasare.Indice + sumaPlatita);
+                        comenzi.AppendLine("Tender: NAME = CARD; AMOUNT = " + sumaPlatita);
                         break;
                     case ModalitatiPlata.NUMERAR:
                         comenzi.AppendLine("Tender: AMOUNT = " + sumaPlatita);
                         break;
                     default:
-                        comenzi.AppendLine("Tender: NAME = " + item.MetodaIncasare.Denumire + "; AMOUNT = " + item.MetodaIncasare.Indice + sumaPlatita);
+                        comenzi.AppendLine("Tender: NAME = " + item.MetodaIncasare.Denumire + "; AMOUNT = " + sumaPlatita);
                         break;
                 }
                 totalPlatit += item.Suma;
