@@ -106,7 +106,7 @@ namespace CashRegisters.Classes.Case
                 
                 pret = (articol.PretTVA * 100).ToString("N0", nfi);
                 cantitate = (articol.Cantitate * 10000).ToString("N0", nfi);
-                codTVA = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                codTVA = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 builder.AppendLine("1;" + VFP.LEFT(denumire, 32) + ";1;01;" + codTVA + ";" + VFP.LEFT(pret, 9) + ";" + VFP.LEFT(cantitate, 8) + ";0;1");
             }
             builder.AppendLine("2;3;" + VFP.PADR("-", 42, '-'));
@@ -182,7 +182,7 @@ namespace CashRegisters.Classes.Case
                 if (articol.Cantitate < decimal.Zero) continue;
                 pret = (articol.PretTVA * 100).ToString("N0", nfi);
                 cantitate = (articol.Cantitate * 100000).ToString("N0", nfi);
-                codTVA = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                codTVA = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 builder.AppendLine("1;" + VFP.LEFT(denumire, 42) + ";" + VFP.LEFT(articol.UnitateMasura, 4) + ";1;" + codTVA + ";" + pret + ";" + cantitate + ";1");
             }
             #endregion
@@ -191,7 +191,7 @@ namespace CashRegisters.Classes.Case
             {
                 foreach (var articol in ArticoleStorno)
                 {
-                    codTVA = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                    codTVA = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                     builder.AppendLine("100;" + (articol.Total * 100).ToString("N0", nfi) + ";" + codTVA);
                 }
             }
@@ -366,7 +366,10 @@ namespace CashRegisters.Classes.Case
                 System.IO.File.WriteAllText(fileName, comenzi);
 
                 string fileNameDst = System.IO.Path.GetFullPath(this.Cale) + "\\";
-                System.IO.File.Copy(fileName, fileNameDst + fileNameMask + "_" + DateTime.Now.ToString("hh_mm_ss") + ".txt", true);
+                string fileNameBase = fileNameDst + fileNameMask + "_" + DateTime.Now.ToString("HH_mm_ss_fff");
+                string fileNameFinal = fileNameBase + ".txt";
+                for (int i = 1; System.IO.File.Exists(fileNameFinal); i++) fileNameFinal = fileNameBase + "_" + i + ".txt";
+                System.IO.File.Copy(fileName, fileNameFinal, true);
             }
             catch (Exception ex)
             {
