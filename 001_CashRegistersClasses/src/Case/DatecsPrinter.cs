@@ -167,7 +167,7 @@ namespace CashRegisters.Classes.Case
                 var denumire = articol.Denumire.Trim().Replace(";", "");
                 var pret = articol.PretTVA;
                 var cantitateString = articol.Cantitate.ToString("N3").Replace(" ", "");
-                var indiceTva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                var indiceTva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
 
                 if (denumire == "ADAOS" || denumire.StartsWith("DISCOUNT") || articol.Cantitate < 0)
                 {
@@ -179,7 +179,7 @@ namespace CashRegisters.Classes.Case
                     string chunk;
                     int aux = 0;
                     string[] continut = new string[5];
-                    while (denumire.Length > 20) // un rand are 20 de caractere
+                    while (denumire.Length > 20 && aux < continut.Length) // un rand are 20 de caractere
                     {
                         chunk = denumire.Substring(0, 18);
                         denumire = denumire.Substring(chunk.Length);
@@ -328,7 +328,7 @@ namespace CashRegisters.Classes.Case
                 var denumire = articol.Denumire.Trim().Replace(";", "");
                 var pret = articol.PretTVA;
                 var cantitateString = articol.Cantitate.ToString("N3").Replace(" ", "");
-                var indiceTva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "A")).Single().Indice;
+                var indiceTva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "A")).First().Indice;
 
                 if (denumire == "ADAOS" || denumire.StartsWith("DISCOUNT") || articol.Cantitate < 0)
                 {
@@ -441,7 +441,7 @@ namespace CashRegisters.Classes.Case
                 var denumire = articol.Denumire.Trim().Replace(";", "");
                 var pret = articol.PretTVA.ToString("N2", nfi);
                 var cantitateString = articol.Cantitate.ToString("N3", nfi);
-                var indiceTva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                var indiceTva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 if (denumire == "ADAOS" || denumire.StartsWith("DISCOUNT"))
                 {
                     continue;
@@ -452,7 +452,7 @@ namespace CashRegisters.Classes.Case
                     string chunk;
                     int aux = 0;
                     string[] continut = new string[5];
-                    while (denumire.Length > 72) // un rand are 72 de caractere
+                    while (denumire.Length > 72 && aux < continut.Length) // un rand are 72 de caractere
                     {
                         chunk = denumire.Substring(0, 18);
                         denumire = denumire.Substring(chunk.Length);
@@ -519,7 +519,7 @@ namespace CashRegisters.Classes.Case
                 sb.Append("T," + NumarCasa + ",______,_,__;");
                 sb.Append(incasare.MetodaIncasare.Indice + ";");
                 decimal suma = incasare.Suma * (decimal)Math.Pow(10, 2 - NumarZecimale);
-                sb.Append(VFP.LEFT(suma.ToString("N" + NumarZecimale.ToString()), 7 + (int)Math.Pow(2, NumarZecimale)).Replace(" ", "") + ";");
+                sb.Append(VFP.LEFT(suma.ToString("N" + NumarZecimale.ToString(), nfi), 7 + (int)Math.Pow(2, NumarZecimale)).Replace(" ", "") + ";");
                 sb.AppendLine(";;;");
             }
 
