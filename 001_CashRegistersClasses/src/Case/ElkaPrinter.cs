@@ -110,7 +110,7 @@ namespace CashRegisters.Classes.Case
                 string service = art.Denumire.Trim();
                 string pret = Math.Round(art.PretTVA * (decimal)(Math.Pow(10, NumarZecimale)), NumarZecimale).ToString("N0", formatProvider);
                 string cantitate = (art.Cantitate * 1000).ToString("N0", formatProvider);
-                string tva = this.BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                string tva = this.BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 if (service == "ADAOS" || service.StartsWith("DISCOUNT") || art.Cantitate < 0)
                 {
                     continue;
@@ -135,7 +135,7 @@ namespace CashRegisters.Classes.Case
                 if (adaos >= TotalBon) break;
                 string suma = (plata.Suma * (decimal)Math.Pow(10, NumarZecimale)).ToString("N0", formatProvider);
                 comenzi.Append(plata.MetodaIncasare.Indice);
-                comenzi.Append("," + VFP.LEFT(suma, 15));
+                comenzi.AppendLine("," + VFP.LEFT(suma, 15));
                 adaos += plata.Suma;
             }
 
@@ -180,7 +180,7 @@ namespace CashRegisters.Classes.Case
                 string service = art.Denumire.Trim();
                 string pret = art.PretTVA.ToString("N2", formatProvider);
                 string cantitate = art.Cantitate.ToString("N3", formatProvider);
-                string tva = this.BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                string tva = this.BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 if (service == "ADAOS" || service.StartsWith("DISCOUNT") || art.Cantitate < 0)
                 {
                     continue;
