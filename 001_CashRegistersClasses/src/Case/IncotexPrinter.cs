@@ -195,7 +195,7 @@ namespace CashRegisters.Classes.Case
                     continue;
                 string pretStr = articol.PretTVA.ToString("N2", nfi);
                 string str2 = articol.Cantitate.ToString("N3", nfi);
-                string index = (this.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0"))).Single().Indice;
+                string index = (this.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0"))).First().Indice;
                 comenziDriver.AppendLine("R_TRP \"" + denArticol + "\"" + VFP.LEFT(str2, 8) + VFP.LEFT(articol.UnitateMasura, 5) + "*" + VFP.LEFT(pretStr, 9) + "V" + index);
             }
             if (this.TotalDiscountIncludingStorno != 0.0M)
@@ -376,6 +376,7 @@ namespace CashRegisters.Classes.Case
             {
                 case "180F":
                     return this.SendToPrinter("C_DYZ", "raport_z");
+                case "SuccesM":
                 case "SuccesM7":
                     return this.SendToPrinter("15", "online_z");
                 default:
@@ -416,7 +417,7 @@ namespace CashRegisters.Classes.Case
                     continue;
                 string pret = (articol.PretTVA * 100m).ToString("N0", nfi);
                 string cantitate = (articol.Cantitate * 1000m).ToString("N0", nfi);
-                string tva = this.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                string tva = this.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 comenziDriver.AppendLine("1;" + j + ";" + articol.UnitateMasura + ";" + tva + ";" + pret + ";" + cantitate);
             }
             bool linieText = false;
@@ -485,7 +486,7 @@ namespace CashRegisters.Classes.Case
                     continue;
                 string pret = (articol.PretTVA * 100m).ToString("N0", nfi);
                 string str = articol.Cantitate.ToString("N3", nfi);
-                string tva = this.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                string tva = this.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 comenziDriver.Append("1;");
                 comenziDriver.Append(j + ";");
                 comenziDriver.Append(articol.UnitateMasura + ";");
