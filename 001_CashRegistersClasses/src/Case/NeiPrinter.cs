@@ -138,6 +138,9 @@ namespace CashRegisters.Classes.Case
 				return new TaskResult(msg);
 			}
 
+			bool saleStarted = false;
+			try
+			{
 			Config(2, 3, 2, int.Parse(NumarCasa), IntPtr.Zero);
 
 			if (!StartSale(Country.cmRomania))
@@ -145,13 +148,14 @@ namespace CashRegisters.Classes.Case
 				ClosePort();
 				return new TaskResult("Bonul nu a putut fi tiparit.");
 			}
+			saleStarted = true;
 
 			foreach (Articol articol in Articole)
 			{
 				string denArticol = articol.Denumire.Trim();
 				double pret = (double)articol.PretTVA;
 				double cantitate = (double)articol.Cantitate;
-				string indice = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+				string indice = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
 				if (denArticol == "ADAOS" || denArticol.StartsWith("DISCOUNT") || articol.Cantitate < 0)
 					continue;
 
@@ -205,6 +209,14 @@ namespace CashRegisters.Classes.Case
 			ClosePort();
 
 			return new TaskResult(true);
+			}
+			catch (Exception ex)
+			{
+				if (saleStarted)
+					StopSale();
+				ClosePort();
+				return new TaskResult(ex.Message);
+			}
 		}
 
 		public override TaskResult TiparesteRaportZ()
