@@ -153,7 +153,7 @@ namespace CashRegisters.Classes.Case
                 {
                     string pretTVA = (articol.PretTVA * 100).ToString("N0", numberFormat);
                     string cantitate = (articol.Cantitate * 100 * 1000).ToString("N0", numberFormat);
-                    string tva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                    string tva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                     str.AppendLine("1;" + VFP.LEFT(denumire, 18) + ";1;" + tva + ";" + VFP.LEFT(pretTVA, 11) + ";" + VFP.LEFT(cantitate, 9));
                 }
             }
@@ -222,11 +222,11 @@ namespace CashRegisters.Classes.Case
                 {
                     string pretTVA = (articol.PretTVA * 100).ToString("N0", numberFormat);
                     string cantitate = (articol.Cantitate).ToString("N2", numberFormat);
-                    string tva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                    string tva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                     str.AppendLine("S;" + VFP.LEFT(denumire, model.MaxPluName) + ";" + VFP.LEFT(pretTVA, 8) + ";" + VFP.LEFT(cantitate, 8) + ";" + tva + ";");
                 }
             }
-            string formatedDiscount = (Math.Abs(TotalDiscountIncludingStorno) * 100 / (TotalBon - TotalDiscountIncludingStorno)).ToString("N2", numberFormat).Replace(" ", "");
+            string formatedDiscount = TotalDiscountIncludingStorno != 0 ? (Math.Abs(TotalDiscountIncludingStorno) * 100 / (TotalBon - TotalDiscountIncludingStorno)).ToString("N2", numberFormat).Replace(" ", "") : string.Empty;
             // Discount
             if (TotalDiscountIncludingStorno != 0)
             {
@@ -392,7 +392,10 @@ namespace CashRegisters.Classes.Case
 
                 string folder = Path.GetFullPath(Cale);
                 folder += "\\";
-                File.Copy(tempFilePath, folder + fileNameMask + "_" + DateTime.Now.ToString("HH_mm_ss") + ".txt", true);
+                string fileNameBase = folder + fileNameMask + "_" + DateTime.Now.ToString("HH_mm_ss_fff");
+                string fileNameFinal = fileNameBase + ".txt";
+                for (int i = 1; File.Exists(fileNameFinal); i++) fileNameFinal = fileNameBase + "_" + i + ".txt";
+                File.Copy(tempFilePath, fileNameFinal, true);
             }
             catch (Exception ex)
             {
