@@ -88,16 +88,16 @@ namespace CashRegisters.Classes.Case {
                 if(art.Cantitate < 0) continue;
                 cod = VFP.LEFT(art.Cod, 14);
                 descr = art.Denumire.Trim();
-                pret = VFP.PADL(art.PretUnitar.ToString("N2").Replace(" ", ""), 10, '0');
-                cantitate = VFP.PADL(art.Cantitate.ToString("N3").Replace(" ", ""), 8, '0');
+                pret = VFP.PADL(art.PretUnitar.ToString("F2", CultureInfo.InvariantCulture).Replace(" ", ""), 10, '0');
+                cantitate = VFP.PADL(art.Cantitate.ToString("F3", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0');
 
-                tva = BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                tva = BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
 
                 sb.AppendLine("S;" + cod + ";" + descr + ";" + pret + ";" + cantitate + ";" + adaos + ";" + discount + ";" + tva + ";;");
             }
 
             if(TotalDiscountIncludingStorno != 0)
-                sb.AppendLine("D;0;" + VFP.PADL(Math.Abs(this.TotalDiscountIncludingStorno).ToString("N2"), 10, '0'));
+                sb.AppendLine("D;0;" + VFP.PADL(Math.Abs(this.TotalDiscountIncludingStorno).ToString("F2", CultureInfo.InvariantCulture), 10, '0'));
 
             if(this.UseText) {
                 if(this.Client != null && Functions.IsCFValid(Client.CodFiscal)) { //logic -> IsCui
@@ -130,7 +130,7 @@ namespace CashRegisters.Classes.Case {
                 if(inc.MetodaIncasare.Denumire == "NUMERAR" && (this.AfiseazaRest == false || this.AchitatIntegral == true)) {
                     sb.AppendLine("T;" + inc.MetodaIncasare.Indice + ";;");
                 } else {
-                    sb.AppendLine("T;" + inc.MetodaIncasare.Indice + ";" + VFP.LEFT(inc.Suma.ToString("N2").Replace(" ", ""), 12) + ";");
+                    sb.AppendLine("T;" + inc.MetodaIncasare.Indice + ";" + VFP.LEFT(inc.Suma.ToString("F2", CultureInfo.InvariantCulture).Replace(" ", ""), 12) + ";");
                 }
                 sumaIncasari += inc.Suma;
             }
