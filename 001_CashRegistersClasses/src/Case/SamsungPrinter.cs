@@ -77,7 +77,7 @@ namespace CashRegisters.Classes.Case
                 pret = articol.PretTVA.ToString("N2", nfi);
                 cantitate = articol.Cantitate.ToString("N3", nfi);
 
-                indiceCotaTva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                indiceCotaTva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
 
                 sb.AppendLine("V;" + VFP.LEFT(den, 19) + ";" + VFP.LEFT(pret, 15) + ";" + VFP.LEFT(cantitate, 14) + ";" + indiceCotaTva + ";");
             }
@@ -132,6 +132,8 @@ namespace CashRegisters.Classes.Case
                 {
                     sb.AppendLine("P;" + VFP.LEFT(incasare.Suma.ToString("N2", nfi), 15) + ";" + incasare.MetodaIncasare.Indice + ";");
                 }
+
+                sumaIncasariAcceptaRest += incasare.Suma;
             }
 
             return SendToPrinter(sb.ToString(), "data_in");
