@@ -137,15 +137,15 @@ namespace CashRegisters.Classes.Case
                     continue;
                 }
                 descriere = VFP.PADR(descriere, int.Parse(setari["DESCRIERE"]), ' ');
-                cantitate = VFP.PADL(articol.Cantitate.ToString("N3").Replace(" ", ""), 8, '0');
-                pret = VFP.PADL((articol.PretTVA * 100).ToString("N0").Replace(" ", ""), int.Parse(setari["PRET"]), '0');
-                tva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "01")).Single().Indice;
+                cantitate = VFP.PADL(articol.Cantitate.ToString("F3", System.Globalization.CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0');
+                pret = VFP.PADL((articol.PretTVA * 100).ToString("F0").Replace(" ", ""), int.Parse(setari["PRET"]), '0');
+                tva = BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "01")).First().Indice;
                 sb.AppendLine(descriere + "," + cantitate + "," + pret + "," + tva);
             }
 
             if (TotalDiscountIncludingStorno != 0)
             {
-                sb.AppendLine(setari["CHREDAS"] + VFP.PADL((Math.Abs(TotalDiscountIncludingStorno) * 100).ToString("N0").Replace(" ", ""), 8, '0'));
+                sb.AppendLine(setari["CHREDAS"] + VFP.PADL((Math.Abs(TotalDiscountIncludingStorno) * 100).ToString("F0").Replace(" ", ""), 8, '0'));
             }
 
             var wrappingLength = 17;
@@ -212,7 +212,7 @@ namespace CashRegisters.Classes.Case
                     default:
                         return new TaskResult("Nu recunosc modalitatea de plata.");
                 }
-                sb.AppendLine(datePlata + VFP.PADL((incasare.Suma * 100).ToString("N0").Replace(" ", ""), 8, '0'));
+                sb.AppendLine(datePlata + VFP.PADL((incasare.Suma * 100).ToString("F0").Replace(" ", ""), 8, '0'));
             }
 
             return SendToPrinter(sb.ToString());
