@@ -51,7 +51,7 @@ namespace CashRegisters.Classes.Drivere
                 string denumire = articol.Denumire.Trim().Replace(";", "").Replace("%", "");
                 string pret = articol.PretTVA.ToString("N2", invariantInfo);
                 string cantitate = articol.Cantitate.ToString("N3", invariantInfo);
-                string codTVA = CasaMarcat.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                string codTVA = CasaMarcat.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
 
                 if (denumire != "ADAOS" && !denumire.StartsWith("DISCOUNT"))
                 {
@@ -63,7 +63,7 @@ namespace CashRegisters.Classes.Drivere
                             int adauga = 0;
                             string[] randuri = new string[5];
 
-                            while (denumire.Length > 72)
+                            while (denumire.Length > 72 && adauga < randuri.Length)
                             {
                                 subDenumire = denumire.Substring(0, 18);
                                 denumire = denumire.Substring(subDenumire.Length);
@@ -161,7 +161,7 @@ namespace CashRegisters.Classes.Drivere
                 //Metoda
                 sbBON.Append(inc.MetodaIncasare.Indice + ";");
                 decimal suma = inc.Suma * (decimal)Math.Pow(10, 2 - CasaMarcat.NumarZecimale);
-                sbBON.Append(VFP.LEFT(suma.ToString("N" + CasaMarcat.NumarZecimale.ToString()), 7 + (int)Math.Pow(2, CasaMarcat.NumarZecimale)).Replace(" ", "") + ";");
+                sbBON.Append(VFP.LEFT(suma.ToString("N" + CasaMarcat.NumarZecimale.ToString(), invariantInfo), 7 + (int)Math.Pow(2, CasaMarcat.NumarZecimale)).Replace(" ", "") + ";");
                 sbBON.AppendLine(";;;");
             }
 
