@@ -43,7 +43,7 @@ namespace CashRegisters.Classes.Drivere
                 string denumire = articol.Denumire.Trim().Replace(";", "");
                 string pret = articol.PretTVA.ToString("N2", nfi);
                 string cantitate = articol.Cantitate.ToString("N3", nfi);
-                string codTVA = CasaMarcat.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                string codTVA = CasaMarcat.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 if ((denumire != "ADAOS") && !denumire.StartsWith("DISCOUNT") && articol.Cantitate >= 0)
                 {
                     denumire = VFP.LEFT(denumire, 72);
@@ -82,7 +82,7 @@ namespace CashRegisters.Classes.Drivere
             if (CasaMarcat.TotalDiscountIncludingStorno != 0)
             {
                 sbBON.AppendLine("T," + CasaMarcat.NumarCasa + ",______,_,__;4;;;;;");
-                string val = VFP.LEFT(Math.Abs(CasaMarcat.TotalDiscountIncludingStorno).ToString("N2", nfi), 5);
+                string val = Math.Abs(CasaMarcat.TotalDiscountIncludingStorno).ToString("N2", nfi);
                 sbBON.AppendLine("C," + CasaMarcat.NumarCasa + ",______,_,__;3;" + val + ";;;;");
             }
 
@@ -105,7 +105,7 @@ namespace CashRegisters.Classes.Drivere
                 else
                 {
                     decimal suma = inc.Suma * (decimal)Math.Pow(10, 2 - CasaMarcat.NumarZecimale);
-                    sbBON.Append(VFP.LEFT(suma.ToString("N" + CasaMarcat.NumarZecimale.ToString()), 7 + (int)Math.Pow(2, CasaMarcat.NumarZecimale)).Replace(" ", "") + ";");
+                    sbBON.Append(VFP.LEFT(suma.ToString("N" + CasaMarcat.NumarZecimale.ToString(), nfi), 7 + (int)Math.Pow(2, CasaMarcat.NumarZecimale)).Replace(" ", "") + ";");
                 }
                 sbBON.AppendLine(";;;");
             }
