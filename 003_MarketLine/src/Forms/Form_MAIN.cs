@@ -144,7 +144,7 @@ namespace MarketLine.Forms
 				foreach (Control ctrl in Controls)
 				{
 					if (ctrl.GetType() == typeof(MdiClient))
-						ctrl.BackColor = Color.Blue;
+						ctrl.BackColor = value;
 				}
 			}
 		}
@@ -197,6 +197,7 @@ namespace MarketLine.Forms
 			globalShare.EnsureServerConnection();
 			var F = new BaseLine.Forms.Form_ConfigurareOspatari();
 			F.ShowDialog(this);
+			F.Dispose();
 		}
 
 		//Administrare baze de date
