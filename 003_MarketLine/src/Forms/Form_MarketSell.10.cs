@@ -194,15 +194,19 @@ namespace MarketLine.Forms
       {
         Form_Autentificare formAutentificare = new Form_Autentificare(true, "Anulare  articol" + Environment.NewLine + str, null);
         if (formAutentificare.ShowDialog(this) != DialogResult.OK)
+        {
+          formAutentificare.Dispose();
           return;
+        }
         if (!formAutentificare.SelectedUser.ActionRights[EActionRights.AnulareArticol])
         {
           formAutentificare.Dispose();
           Form_MessageBox.Show("Nu aveti drepturi suficiente pentru aceasta operatie.", ESVGImage.SVG_Care_Icon);
           return;
         }
+        formAutentificare.Dispose();
       }
-      if (Form_MessageBox.Show("Sigur doriti sa anulati acest articol?", globalShare.messageBoxTitle, Form_MessageBox.MessageBoxButtons.YesNo, ESVGImage.SVG_Question_Icon) == DialogResult.No)
+      if (confirmMessage && Form_MessageBox.Show("Sigur doriti sa anulati acest articol?", globalShare.messageBoxTitle, Form_MessageBox.MessageBoxButtons.YesNo, ESVGImage.SVG_Question_Icon) == DialogResult.No)
         return;
       drvArticol["anulat"] = (object) true;
       drvArticol.EndEdit();
@@ -249,7 +253,7 @@ namespace MarketLine.Forms
               dataRow.EndEdit();
             }
             command.CommandText = "UPDATE comenzi_detalii SET anulat=1,data_anulare=@data_anulare WHERE id=@id_sgr";
-            command.Parameters["@data_anulare"].Value = dataRow["data_anulare"];
+            command.Parameters["@data_anulare"].Value = dataRow != null ? dataRow["data_anulare"] : (object) DateTime.Now;
             command.Parameters.Add("@id_sgr", FbDbType.Integer).Value = drvArticol["id_sgr"];
             this.modificareLocala = true;
             command.ExecuteNonQuery();
