@@ -31,7 +31,7 @@ namespace MarketLine.Forms
             int        end         = Math.Min(start + nrMaxPaginiPeRand, nrTotalPaginiArticole);
 
             flowLayoutPanel_Pagini.SuspendLayout();
-            flowLayoutPanel_Pagini.Controls.Clear();
+            ElibereazaPagini();
 
             for (int i = start; i < end; i++)
             {
@@ -125,6 +125,20 @@ namespace MarketLine.Forms
             flowLayoutPanel_Pagini.ResumeLayout();
             flowLayoutPanel_Pagini.PerformLayout();
         }
+
+        private void ElibereazaPagini()
+        {
+            Font fontComun = ConfigGlobal.SetariGeneralePagina.Font;
+            Control[] controale = flowLayoutPanel_Pagini.Controls.Cast<Control>().ToArray();
+            flowLayoutPanel_Pagini.Controls.Clear();
+            foreach (Control c in controale)
+            {
+                Font f = c.Font;
+                bool fontPropriu = c is VistaButton && f != fontComun && f != flowLayoutPanel_Pagini.Font;
+                c.Dispose();
+                if (fontPropriu) f.Dispose();
+            }
+        }
         #endregion
         #region ActionsClick
         #region vistaButton_ButtonView_CheckedChanged
@@ -166,7 +180,7 @@ namespace MarketLine.Forms
                 if (ds_Data.ARTICOLE.Count == 0)
                 {
                     DataRowView grupa = bs_ArticoleGrupe.Current as DataRowView;
-                    codGrupa = grupa["cod"].ToString().Trim();
+                    if (grupa != null) codGrupa = grupa["cod"].ToString().Trim();
                     CitesteArticoleFirebird(true);
                 }
             }
@@ -186,9 +200,11 @@ namespace MarketLine.Forms
             if (_currentArticoleViewMode == ArticoleViewMode.ButtonView)
             {
                 if (SelectedArticol == null) return;
+                decimal cantitateVanduta;
+                if (!decimal.TryParse(txt_Cantitate.Text, out cantitateVanduta)) return;
 
                 SelectedArticol.Articol.Specificatii = "";
-                SelectedArticol.Articol.Cantitate    = decimal.Parse(txt_Cantitate.Text);
+                SelectedArticol.Articol.Cantitate    = cantitateVanduta;
                 AdaugaArticolLaComanda(SelectedArticol.Articol);
                 SelectedArticol                = null;
             }
@@ -202,8 +218,10 @@ namespace MarketLine.Forms
                 DataRowView current = bs_Articole.Current as DataRowView;
                 if (current != null)
                 {
+                    decimal cantitateVanduta;
+                    if (!decimal.TryParse(txt_Cantitate.Text, out cantitateVanduta)) return;
                     ArticolVandut articolVandut = ArticolVandut.FromDataRow(current.Row, false);
-                    articolVandut.Cantitate = decimal.Parse(txt_Cantitate.Text);
+                    articolVandut.Cantitate = cantitateVanduta;
                     AdaugaArticolLaComanda(articolVandut);
                 }
             }
@@ -215,7 +233,7 @@ namespace MarketLine.Forms
             VistaRadioButton pagina = sender as VistaRadioButton;
             if (!pagina.Checked) return;
 
-            flowLayoutPanel_Pagini.Controls.Clear();
+            ElibereazaPagini();
 
             // Se verifica daca este sub grupa corespondenta butonului apasat
             codGrupa = pagina.Tag.ToString().Trim();
