@@ -43,8 +43,8 @@ namespace MarketLine.Forms
             // Convert turns the numeric columns into text so LIKE can apply; leading zeros are
             // trimmed for the barcode so a padded scan still matches.
             bs_Articole.Filter = "(denumire like '%" + filteredSearchVocabulary + "%' or Convert(cod_bare,System.String) " +
-                                 "like '%" + filteredSearchVocabulary.TrimStart(new[] { '0' }) + "%' or cod like '%" + filteredSearchVocabulary + "%') " + 
-                                 mySecondaryFilter + " or Convert(cod_plu,System.String) like '%" + filteredSearchVocabulary + "%'";
+                                 "like '%" + (filteredSearchVocabulary.TrimStart(new[] { '0' }) == "" ? filteredSearchVocabulary : filteredSearchVocabulary.TrimStart(new[] { '0' })) + "%' or cod like '%" + filteredSearchVocabulary + "%'" + 
+                                 " or Convert(cod_plu,System.String) like '%" + filteredSearchVocabulary + "%') " + mySecondaryFilter;
             
             // Only when nothing matched is the text read as a scale label; a valid EAN-13 widens
             // the filter by its PLU and, on a hit, preloads the quantity.
@@ -53,7 +53,7 @@ namespace MarketLine.Forms
 
                 if (Ean13.IsEan13Valid((minienty.BarCode))) {
                     // Appended with "or", so the earlier terms still match.
-                    bs_Articole.Filter += " or Convert(cod_plu,System.String) like '%" + minienty.PluCode.Trim().TrimStart('0') + "%'";
+                    bs_Articole.Filter = "(" + bs_Articole.Filter + " or Convert(cod_plu,System.String) like '%" + minienty.PluCode.Trim().TrimStart('0') + "%') " + mySecondaryFilter;
                     if (bs_Articole.Count > 0)
                         txt_Cantitate.Text = (decimal.Parse(minienty.Cantitate) / 1000).ToString("N3");
                 }
@@ -101,6 +101,7 @@ namespace MarketLine.Forms
 
             dtBonuriDeschiseTemp = new DataTable();
             dtBonuriDeschiseTemp.LoadUsingDataAdapter(query);
+            query.Dispose();
 
             PopupControl.Popup popup = new PopupControl.Popup(new UserControl_BonuriDeschise(this)) {
                 AnimationDuration = 0,
