@@ -39,8 +39,14 @@ namespace MarketLine.Forms
             dtArticoleGlobalValoric.CaseSensitive = false;
 
             ControlLibrary2015.Functions.OpenConnection(cmd.Connection);
-            dtArticoleGlobalValoric.Load(cmd.ExecuteReader());
-            ControlLibrary2015.Functions.CloseConnection(cmd.Connection);
+            try
+            {
+                dtArticoleGlobalValoric.Load(cmd.ExecuteReader());
+            }
+            finally
+            {
+                ControlLibrary2015.Functions.CloseConnection(cmd.Connection);
+            }
 
             bs_ArticoleGlobalValoric.DataSource = dtArticoleGlobalValoric;
 
@@ -117,12 +123,17 @@ namespace MarketLine.Forms
                                                     WHERE id_comanda=@id_comanda", globalShare.GetDataConnectionServer(true));
             cmd.Parameters.Add("@id_comanda", FbDbType.Integer).Value = _bon.IdComanda;
 
-            ControlLibrary2015.Functions.OpenConnection(cmd.Connection);
-
             DataTable dt = new DataTable();
-            dt.Load(cmd.ExecuteReader());
 
-            ControlLibrary2015.Functions.CloseConnection(cmd.Connection);
+            ControlLibrary2015.Functions.OpenConnection(cmd.Connection);
+            try
+            {
+                dt.Load(cmd.ExecuteReader());
+            }
+            finally
+            {
+                ControlLibrary2015.Functions.CloseConnection(cmd.Connection);
+            }
 
             List<string> modalitati = new List<string>();
 
@@ -217,6 +228,10 @@ namespace MarketLine.Forms
 
         private void CitesteBonuriDeschise()
         {
+            foreach (Control ctrl in flowLayoutPanel_BonuriDeschise.Controls.Cast<Control>().ToList())
+            {
+                ctrl.Dispose();
+            }
             flowLayoutPanel_BonuriDeschise.Controls.Clear();
 
             FbCommand cmd = new FbCommand("", globalShare.GetDataConnectionServer(true));
