@@ -87,11 +87,18 @@ namespace MarketLine.Forms
             fbComm.Parameters.Add("@cod_locatie", FbDbType.Integer).Value = drNewComanda["cod_locatie"];
             fbComm.Parameters.Add("@denumire_locatie", FbDbType.VarChar).Value = drNewComanda["denumire_locatie"];
             ConnectionState cs = fbComm.Connection.State;
-            Functions.OpenConnection(fbComm.Connection);
-            fbComm.ExecuteNonQuery();
-            if (cs == ConnectionState.Closed)
+            try
             {
-                Functions.CloseConnection(fbComm.Connection);
+                Functions.OpenConnection(fbComm.Connection);
+                fbComm.ExecuteNonQuery();
+            }
+            finally
+            {
+                if (cs == ConnectionState.Closed)
+                {
+                    Functions.CloseConnection(fbComm.Connection);
+                }
+                fbComm.Dispose();
             }
             if (fbTrans == null)
             {
@@ -128,7 +135,7 @@ namespace MarketLine.Forms
                     frmAutentificare = new Form_Autentificare(true, "Anulare bon" + Environment.NewLine + "Bon nr. " + _bon.NrComanda.ToString(), null);
                     if ((frmAutentificare.ShowDialog(this)) == DialogResult.OK)
                     {
-                        if (!frmAutentificare.SelectedUser.ActionRights[EActionRights.UtilizareReduceri]) //DREPT UTILIZARE REDUCERI
+                        if (!frmAutentificare.SelectedUser.ActionRights[EActionRights.AnulareBon]) //DREPT ANULARE BON
                         {
                             frmAutentificare.Dispose();
                             Form_MessageBox.Show("Nu aveti drepturi suficiente pentru aceasta operatie.", ESVGImage.stop, null);
