@@ -178,9 +178,17 @@ namespace MarketLine.Forms
                 verificaStoc.CommandText = "SELECT (a.stoc-coalesce(a.stoc_tmp,0)) as stoc FROM articole a LEFT JOIN ospatari_gestiuni og on a.cod_gestiune = og.cod_gestiune AND og.cod_ospatar=0 WHERE (og.cod_gestiune is null) AND a.nestocat=0 AND a.cod=@cod AND a.cod_gestiune=@cod_gestiune";
                 verificaStoc.Parameters.AddWithValue("@cod", articol.Cod);
                 verificaStoc.Parameters.AddWithValue("@cod_gestiune", articol.CodGestiune);
-                verificaStoc.Connection.OpenConnection();
-                object verificaStocResult = verificaStoc.ExecuteScalar();
-                verificaStoc.Connection.CloseConnection();
+                object verificaStocResult;
+                try
+                {
+                    verificaStoc.Connection.OpenConnection();
+                    verificaStocResult = verificaStoc.ExecuteScalar();
+                }
+                finally
+                {
+                    verificaStoc.Connection.CloseConnection();
+                    verificaStoc.Dispose();
+                }
                 if (verificaStocResult != null)
                 {
                     decimal stocResult;
@@ -263,12 +271,12 @@ namespace MarketLine.Forms
                 cmd.Transaction = cmd.Connection.BeginTransaction();
 
                 cmd.CommandText = "UPDATE comenzi_detalii SET denumire_articol=@denumire_articol,um=@um,cod_gestiune=@cod_gestiune,denumire_gestiune=@denumire_gestiune,cont_ven=@cont_ven,categorie=@categorie,tva=@tva,pret=@pret,pret_tva=@pret_tva,cantitate=@cantitate,valoare=@valoare,valoare_tva=@valoare_tva,total=@total WHERE id=@id";
-                cmd.Parameters.Add("@denumire_articol", FbDbType.Integer).Value = rDetaliu["denumire_articol"];
-                cmd.Parameters.Add("@um", FbDbType.Integer).Value = rDetaliu["um"];
+                cmd.Parameters.Add("@denumire_articol", FbDbType.VarChar).Value = rDetaliu["denumire_articol"];
+                cmd.Parameters.Add("@um", FbDbType.VarChar).Value = rDetaliu["um"];
                 cmd.Parameters.Add("@cod_gestiune", FbDbType.Integer).Value = rDetaliu["cod_gestiune"];
-                cmd.Parameters.Add("@denumire_gestiune", FbDbType.Integer).Value = rDetaliu["denumire_gestiune"];
-                cmd.Parameters.Add("@cont_ven", FbDbType.Integer).Value = rDetaliu["cont_ven"];
-                cmd.Parameters.Add("@categorie", FbDbType.Integer).Value = rDetaliu["categorie"];
+                cmd.Parameters.Add("@denumire_gestiune", FbDbType.VarChar).Value = rDetaliu["denumire_gestiune"];
+                cmd.Parameters.Add("@cont_ven", FbDbType.VarChar).Value = rDetaliu["cont_ven"];
+                cmd.Parameters.Add("@categorie", FbDbType.VarChar).Value = rDetaliu["categorie"];
                 cmd.Parameters.Add("@tva", FbDbType.Integer).Value = rDetaliu["tva"];
                 cmd.Parameters.Add("@pret", FbDbType.Numeric).Value = rDetaliu["pret"];
                 cmd.Parameters.Add("@pret_tva", FbDbType.Numeric).Value = rDetaliu["pret_tva"];
