@@ -24,7 +24,7 @@ namespace MarketLine.Forms
   {
     private bool AdaugaArticolLaComanda(ArticolVandut articol)
     {
-      if (vistaCheckBox_CitireContinuaCantar.Checked)
+      if (articol != null && vistaCheckBox_CitireContinuaCantar.Checked)
       {
         articolCantar = articol;
         lbl_DenumireProdusCantar.Text = articolCantar.Denumire;
@@ -350,6 +350,9 @@ namespace MarketLine.Forms
         }
         globalShare.FbServer = (FirebirdServer) null;
         Form_MessageBox.Show(ex.Message + Environment.NewLine + ex.StackTrace, ESVGImage.Error);
+        if (flag2)
+          this.CitesteBonuriDeschise();
+        return false;
       }
       finally
       {
