@@ -63,7 +63,7 @@ namespace MarketLine.Forms
 
                             decimal t = 0;
                             if (pretVanzareArticol != null) t = decimal.Parse(pretVanzareArticol["tva"].ToString());
-                            articolDiscount["tva"] = pretVanzareArticol["tva"];
+                            if (pretVanzareArticol != null) articolDiscount["tva"] = pretVanzareArticol["tva"];
                             decimal totalDiscount = sumArticoleTvaInclus * clientDiscount / 100;
                             decimal pretDiscount = totalDiscount / ((100 + t) / 100);
                             articolDiscount["denumire_articol"] = denumireDiscount;
@@ -212,7 +212,7 @@ namespace MarketLine.Forms
                     }
                 }
 
-                flowLayoutPanel_FastCash.Controls.Clear();
+                GolesteFastCash();
 
                 int latimeButon = flowLayoutPanel_FastCash.Width -
                     flowLayoutPanel_FastCash.Padding.Left -
@@ -266,7 +266,20 @@ namespace MarketLine.Forms
             }
             catch
             {
-                flowLayoutPanel_FastCash.Controls.Clear();
+                GolesteFastCash();
+            }
+        }
+
+        private void GolesteFastCash()
+        {
+            Control[] butoane = flowLayoutPanel_FastCash.Controls.Cast<Control>().ToArray();
+            Font fontPanou = flowLayoutPanel_FastCash.Font;
+            Font[] fonturi = butoane.Select(b => b is VistaButton && b.Font != fontPanou ? b.Font : null).ToArray();
+            flowLayoutPanel_FastCash.Controls.Clear();
+            for (int i = 0; i < butoane.Length; i++)
+            {
+                butoane[i].Dispose();
+                if (fonturi[i] != null) fonturi[i].Dispose();
             }
         }
 
