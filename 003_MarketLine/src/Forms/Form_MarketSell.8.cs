@@ -85,9 +85,11 @@ namespace MarketLine.Forms
                             Form_MessageBox.Show("Nu aveti drepturi suficiente pentru aceasta operatie.");
                             return false;
                         }
+                        form_Expander.Dispose();
                     }
                     else
                     {
+                        form_Expander.Dispose();
                         return false;
                     }
                 }
@@ -105,9 +107,11 @@ namespace MarketLine.Forms
                             Form_MessageBox.Show("Nu aveti drepturi suficiente pentru aceasta operatie.");
                             return false;
                         }
+                        form_Expander2.Dispose();
                     }
                     else
                     {
+                        form_Expander2.Dispose();
                         return false;
                     }
                 }
@@ -212,8 +216,15 @@ namespace MarketLine.Forms
                     cmdUpdateIstoricBon.CommandText = "UPDATE comenzi_detalii SET b_tiparit=1 WHERE id=@id";
                     cmdUpdateIstoricBon.Parameters.Add("@id", FbDbType.Integer).Value = articolAvans.ID;
                     Functions.OpenConnection(cmdUpdateIstoricBon);
-                    cmdUpdateIstoricBon.ExecuteNonQuery();
-                    Functions.CloseConnection(cmdUpdateIstoricBon);
+                    try
+                    {
+                        cmdUpdateIstoricBon.ExecuteNonQuery();
+                    }
+                    finally
+                    {
+                        Functions.CloseConnection(cmdUpdateIstoricBon);
+                        cmdUpdateIstoricBon.Dispose();
+                    }
                 }
                 else
                 {
@@ -224,8 +235,15 @@ namespace MarketLine.Forms
                     cmdUpdateIstoricBon.CommandText = "UPDATE comenzi SET b_tiparit=1 WHERE id=@id";
                     cmdUpdateIstoricBon.Parameters.Add("@id", FbDbType.Integer).Value = current["id"];
                     Functions.OpenConnection(cmdUpdateIstoricBon);
-                    cmdUpdateIstoricBon.ExecuteNonQuery();
-                    Functions.CloseConnection(cmdUpdateIstoricBon);
+                    try
+                    {
+                        cmdUpdateIstoricBon.ExecuteNonQuery();
+                    }
+                    finally
+                    {
+                        Functions.CloseConnection(cmdUpdateIstoricBon);
+                        cmdUpdateIstoricBon.Dispose();
+                    }
                     SetButtonStates();
                     if (ConfigGlobal.close_sale_after_finish && _bon.TipDocumentTransfer != "")
                     {
@@ -347,7 +365,7 @@ namespace MarketLine.Forms
             // eliberam bonuri incasate
             if (flowLayoutPanel_BonuriDeschise.Controls.Count >= 8)
             {
-                for (int i = flowLayoutPanel_BonuriDeschise.Controls.Count - 1; i > 0; i--)
+                for (int i = flowLayoutPanel_BonuriDeschise.Controls.Count - 1; i >= 0; i--)
                 {
                     var btnBon = flowLayoutPanel_BonuriDeschise.Controls[i] as VistaButtonBon;
                     if (btnBon != null && (_bonuriIncasate.Contains(btnBon.IDComanda)))
