@@ -280,7 +280,7 @@ namespace MarketLine.Forms
         private void AfiseazaNotaPlata()
         {
             DS_Data.COMENZI_DETALIIDataTable dtReport = new DS_Data.COMENZI_DETALIIDataTable();
-            this.articoleNotaPlata = this.ds_Data.COMENZI_DETALII.Where(articol => articol.ANULAT == 0 && articol.DENUMIRE_ARTICOL != "DISCOUNT" | !articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT CLIENT") | !articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT MENIU") | articol.DENUMIRE_ARTICOL.Equals("ADAOS") && !articol.CANTITATE.Equals(0)).ToList();
+            this.articoleNotaPlata = this.ds_Data.COMENZI_DETALII.Where(articol => articol.ANULAT == 0 && (articol.DENUMIRE_ARTICOL != "DISCOUNT" && !articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT CLIENT") && !articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT MENIU") || articol.DENUMIRE_ARTICOL.Equals("ADAOS")) && !articol.CANTITATE.Equals(0)).ToList();
             if (this.articoleNotaPlata.Count() == 0)
             {
                 Form_MessageBox.Show("Pentru a tipari bonul de comanda trebuie sa aveti cel putin un articol adaugat.", globalShare.messageBoxTitle);
@@ -329,7 +329,7 @@ namespace MarketLine.Forms
                     rowArticol.COMANDAT = 1;
                     rowArticol["DATA_COMANDA"] = dr.Min(p => p["DATA_COMANDA"] == DBNull.Value ? p["DATA_ADAUGARE"] : p["DATA_COMANDA"]);
                     rowArticol.PREPARAT = 1;
-                    rowArticol["DATA_PREPARAT"] = dr.Min(p => p["DATA_SERVIRE"]);
+                    rowArticol["DATA_PREPARAT"] = dr.Min(p => p["DATA_PREPARAT"]);
                     rowArticol.SERVIT = 1;
                     rowArticol["DATA_SERVIRE"] = dr.Min(p => p["DATA_SERVIRE"]);
                     rowArticol.ANULAT = 0;
