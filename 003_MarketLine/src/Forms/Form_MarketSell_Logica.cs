@@ -434,9 +434,16 @@ namespace MarketLine.Forms
             deleteCommand.Parameters.Add("@adresa", FbDbType.VarChar).Value = drComanda["adresa"];
             deleteCommand.Parameters.Add("@tip_doc", FbDbType.VarChar).Value = drComanda["tip_doc"];
             deleteCommand.Parameters.Add("@id", FbDbType.Integer).Value = drComanda["id"];
-            ControlLibrary2015.Functions.OpenConnection(deleteCommand.Connection);
-            deleteCommand.ExecuteNonQuery();
-            ControlLibrary2015.Functions.CloseConnection(deleteCommand.Connection);
+            try
+            {
+                ControlLibrary2015.Functions.OpenConnection(deleteCommand.Connection);
+                deleteCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                ControlLibrary2015.Functions.CloseConnection(deleteCommand.Connection);
+                deleteCommand.Dispose();
+            }
         }
 
         private void vistaButton_RenuntClient_Click(object sender, EventArgs e)
@@ -535,8 +542,8 @@ namespace MarketLine.Forms
                 if (result == System.Windows.Forms.DialogResult.OK)
                 {
                     AdaugaArticolLaComanda(articolVandutNou);
+                    this.dtArticoleGlobalValoric.Rows.Add(new object[] { articolVandutNou.Denumire, articolVandutNou.Um, articolVandutNou.Tva, articolVandutNou.Pret, articolVandutNou.Pret_TVA, articolVandutNou.ContVenituri });
                 }
-                this.dtArticoleGlobalValoric.Rows.Add(new object[] { articolVandutNou.Denumire, articolVandutNou.Um, articolVandutNou.Tva, articolVandutNou.Pret, articolVandutNou.Pret_TVA, articolVandutNou.ContVenituri });
                 multiColumnComboboxEx_ArticoleGlobalValoric.Text = "";
             }
         }
