@@ -34,7 +34,7 @@ namespace MarketLine.Forms
                 flowLayoutPanel_Articole.Controls.Clear();
                 return;
             }
-            if (formHasResized)
+            if (formHasResized || (flowLayoutPanel_Articole.Controls.Count > 0 && flowLayoutPanel_Articole.Controls[0].Width != widthArticol))
             {
                 formHasResized = false;
                 flowLayoutPanel_Articole.Controls.Clear();
@@ -143,6 +143,8 @@ namespace MarketLine.Forms
                 }
                 catch
                 {
+                    btn.BackgroundImage = null;
+                    btn.LookAndFeel.DrawButtonColor = true;
                 }
 
             }
@@ -154,6 +156,18 @@ namespace MarketLine.Forms
         {
             VistaButtonArticol btn = sender as VistaButtonArticol;
             btn.Client = _bon.ClientBon;
+        }
+        private void DisposePagini(Control[] ctrls)
+        {
+            foreach (Control c in ctrls)
+            {
+                Font f = (c is VistaButton && !(c is VistaRadioButton) && c.Font != DefaultFont) ? c.Font : null;
+                c.Dispose();
+                if (f != null)
+                {
+                    f.Dispose();
+                }
+            }
         }
         void AfiseazaPaginiArticole()
         {
@@ -169,7 +183,12 @@ namespace MarketLine.Forms
             int maxBtnToShow = Math.Min(itr + nrMaxPaginiPeRand, nrPaginiArticole);
 
             flowLayoutPanel_Pagini.SuspendLayout();
+            Control[] vechi = flowLayoutPanel_Pagini.Controls.Cast<Control>().ToArray();
             flowLayoutPanel_Pagini.Controls.Clear();
+            if (vechi.Length > 0)
+            {
+                BeginInvoke(new Action(() => DisposePagini(vechi)));
+            }
             for (int k = itr; k < maxBtnToShow; k++)
             {
                 if (i == nrMaxPaginiPeRand) { break; }
@@ -342,7 +361,12 @@ namespace MarketLine.Forms
                 }
 
                 SelectedArticol.Articol.Specificatii = "";
-                SelectedArticol.Articol.Cantitate = decimal.Parse(txt_Cantitate.Text);
+                decimal cantitate;
+                if (!decimal.TryParse(txt_Cantitate.Text, out cantitate))
+                {
+                    return;
+                }
+                SelectedArticol.Articol.Cantitate = cantitate;
                 AdaugaArticolLaComanda(SelectedArticol.Articol);
                 SelectedArticol = null;
             }
@@ -358,7 +382,12 @@ namespace MarketLine.Forms
                 if (drv != null)
                 {
                     ArticolVandut articol = ArticolVandut.FromDataRow(drv.Row, false);
-                    articol.Cantitate = decimal.Parse(txt_Cantitate.Text);
+                    decimal cantitate;
+                    if (!decimal.TryParse(txt_Cantitate.Text, out cantitate))
+                    {
+                        return;
+                    }
+                    articol.Cantitate = cantitate;
 
                     AdaugaArticolLaComanda(articol);
                 }
@@ -599,7 +628,7 @@ namespace MarketLine.Forms
                     }
                     catch
                     {
-                        txt_Cantitate.Text = "1.000";
+                        txt_Cantitate.Text = 1m.ToString("N3");
                     }
 
                     SelectedArticol.Articol.Cantitate = decimal.Parse(txt_Cantitate.Text);
