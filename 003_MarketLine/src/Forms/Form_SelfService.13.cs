@@ -397,9 +397,16 @@ namespace MarketLine.Forms
 				fb.Parameters.Add("@tip_doc", FbDbType.VarChar).Value = bonCurent["tip_doc"];
 
 				fb.Parameters.Add("@id", FbDbType.Integer).Value = bonCurent["id"];
-				Functions.OpenConnection(fb.Connection);
-				fb.ExecuteNonQuery();
-				Functions.CloseConnection(fb.Connection);
+				try
+				{
+					Functions.OpenConnection(fb.Connection);
+					fb.ExecuteNonQuery();
+				}
+				finally
+				{
+					Functions.CloseConnection(fb.Connection);
+					fb.Dispose();
+				}
 
 			}
 		}
@@ -502,13 +509,13 @@ namespace MarketLine.Forms
 				if (dr == DialogResult.OK)
 				{
 					AdaugaArticolLaComanda(articolNou);
-				}
 
-				dtArticoleGlobalValoric.Rows.Add(new object[]
-				{
-					articolNou.Denumire, articolNou.Um, articolNou.Tva, articolNou.Pret, articolNou.Pret_TVA,
-					articolNou.ContVenituri
-				});
+					dtArticoleGlobalValoric.Rows.Add(new object[]
+					{
+						articolNou.Denumire, articolNou.Um, articolNou.Tva, articolNou.Pret, articolNou.Pret_TVA,
+						articolNou.ContVenituri
+					});
+				}
 				multiColumnComboboxEx_ArticoleGlobalValoric.Text = "";
 			}
 		}
@@ -533,7 +540,12 @@ namespace MarketLine.Forms
 			{
 				ArticolVandut articolVandut = new ArticolVandut("", articol["denumire_articol"].ToString());
 				articolVandut.Um = articol["um"].ToString();
-				articolVandut.Cantitate = decimal.Parse(txt_Cantitate.Text);
+				decimal cantitate;
+				if (!decimal.TryParse(txt_Cantitate.Text, out cantitate))
+				{
+					return;
+				}
+				articolVandut.Cantitate = cantitate;
 				articolVandut.Pret = decimal.Parse(articol["pret"].ToString());
 				articolVandut.Pret_TVA = decimal.Parse(articol["pret_tva"].ToString());
 				articolVandut.Tva = int.Parse(articol["tva"].ToString());
