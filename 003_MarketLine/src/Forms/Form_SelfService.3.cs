@@ -31,16 +31,23 @@ namespace MarketLine.Forms
             FbCommand mycmd = new FbCommand("", globalShare.GetDataConnectionServer(true));
             mycmd.CommandText = "SELECT * FROM comenzi WHERE cod_ospatar=@cod_ospatar and stare_comanda='D' and cod_masa=-1 order by ID asc";
             mycmd.Parameters.AddWithValue("@cod_ospatar", globalShare.currentUser.Cod);
+            FbDataReader mydatareader = null;
+            try
+            {
              Functions.OpenConnection(mycmd.Connection);
-            FbDataReader mydatareader = mycmd.ExecuteReader();
+            mydatareader = mycmd.ExecuteReader();
             while (mydatareader.Read())
             
             {
                 AdaugaButonBon(mydatareader["id"].ToString(), DateTime.Parse(mydatareader["data_comanda"].ToString()).Date, mydatareader["nr_comanda"].ToString(), decimal.Parse(mydatareader["total"].ToString()));
             }
-            mydatareader.Close();
-
-            Functions.CloseConnection(mycmd.Connection);
+            }
+            finally
+            {
+                if (mydatareader != null)
+                    mydatareader.Close();
+                Functions.CloseConnection(mycmd.Connection);
+            }
 
             if (this.contextMenuStrip_Bonuri.Items.Count == 1)
             {
@@ -230,6 +237,12 @@ namespace MarketLine.Forms
             {
                 _loading = false;
                 ResetBon();
+                bs_Comenzi.RaiseListChangedEvents = true;
+                bs_ComenziDetalii.RaiseListChangedEvents = true;
+                bs_Comenzi.ResumeBinding();
+                bs_ComenziDetalii.ResumeBinding();
+                bs_Comenzi.ResetBindings(true);
+                bs_ComenziDetalii.ResetBindings(true);
                 RefreshInformatiiComanda();
                 SetButtonStates();
 
@@ -389,7 +402,11 @@ namespace MarketLine.Forms
                         }
                     }
                     else
+                    {
+                        frm.Dispose();
                         return;
+                    }
+                    frm.Dispose();
                 }
             }
             
@@ -418,6 +435,7 @@ namespace MarketLine.Forms
             FbCommand mycmd = new FbCommand("", mycon);
             mycmd.CommandText = "UPDATE comenzi_detalii set anulat=1, data_anulare=current_timestamp where id=@id";
             mycmd.Parameters.Add("@id", FbDbType.Integer);
+            StareComanda stareInitiala = _bon.StareBon;
 
             try
             {
@@ -477,7 +495,7 @@ namespace MarketLine.Forms
             {
                 ds_Data.RejectChanges();
                 if (mycmd.Transaction != null)
-                    try { mycmd.Transaction.Rollback(); }
+                    try { mycmd.Transaction.Rollback(); _bon.StareBon = stareInitiala; }
                     catch { }
                 globalShare.FbServer = null;
                 Form_MessageBox.Show(ex.Message, ESVGImage.Exclamation);
