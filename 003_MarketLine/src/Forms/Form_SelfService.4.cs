@@ -261,9 +261,16 @@ namespace MarketLine.Forms
                 cmd.CommandText = "SELECT (a.stoc-coalesce(a.stoc_tmp,0)) as stoc FROM articole a LEFT JOIN ospatari_gestiuni og on a.cod_gestiune = og.cod_gestiune AND og.cod_ospatar=0 WHERE (og.cod_gestiune is null) AND a.nestocat=0 AND a.cod=@cod AND a.cod_gestiune=@cod_gestiune";
                 cmd.Parameters.Add("@cod", FbDbType.VarChar).Value = articolVandut.Cod;
                 cmd.Parameters.Add("@cod_gestiune", FbDbType.VarChar).Value = articolVandut.CodGestiune;
-                Functions.OpenConnection(cmd.Connection);
-                object obj = cmd.ExecuteScalar();
-                Functions.CloseConnection(cmd.Connection);
+                object obj;
+                try
+                {
+                    Functions.OpenConnection(cmd.Connection);
+                    obj = cmd.ExecuteScalar();
+                }
+                finally
+                {
+                    Functions.CloseConnection(cmd.Connection);
+                }
                 if (obj != null)
                 {
                     decimal stocDinBaza;
