@@ -66,9 +66,21 @@ namespace MarketLine.Forms
             cmdStoc.CommandText = "SELECT (a.stoc-coalesce(a.stoc_tmp,0)) as stoc FROM articole a LEFT JOIN ospatari_gestiuni og on a.cod_gestiune = og.cod_gestiune AND og.cod_ospatar=0 WHERE (og.cod_gestiune is null) AND a.cod=@cod AND a.cod_gestiune=@cod_gestiune";
             cmdStoc.Parameters.Add("@cod", FbDbType.VarChar).Value = articol.Cod ?? string.Empty;
             cmdStoc.Parameters.Add("@cod_gestiune", FbDbType.VarChar).Value = articol.CodGestiune ?? string.Empty;
-            Functions.OpenConnection(cmdStoc.Connection);
-            object results = cmdStoc.ExecuteScalar();
-            Functions.CloseConnection(cmdStoc.Connection);
+            object results;
+            try
+            {
+              Functions.OpenConnection(cmdStoc.Connection);
+              results = cmdStoc.ExecuteScalar();
+            }
+            catch (Exception exStoc)
+            {
+              Form_MessageBox.Show(exStoc.Message, globalShare.messageBoxTitle, Form_MessageBox.MessageBoxButtons.OK, ESVGImage.Error);
+              return;
+            }
+            finally
+            {
+              Functions.CloseConnection(cmdStoc.Connection);
+            }
             decimal result = 0;
             if (results != null)
             {
@@ -107,9 +119,11 @@ namespace MarketLine.Forms
               if (formModifica.ShowDialog() == DialogResult.OK)
               {
                 articol.Cantitate = formModifica.Cantitate;
+                formModifica.Dispose();
               }
               else
               {
+                formModifica.Dispose();
                 return;
               }
             }
@@ -170,11 +184,13 @@ namespace MarketLine.Forms
                 Form_AlegeGestiune formGestiuni = new Form_AlegeGestiune(articol.Denumire, codGestiune);
                 if (formGestiuni.ShowDialog() == DialogResult.Cancel)
                 {
+                  formGestiuni.Dispose();
                   return;
                 }
 
                 if (formGestiuni.CodGestiune == string.Empty)
                 {
+                  formGestiuni.Dispose();
                   Form_MessageBox.Show("Trebuie sa alegeti gestiunea de descarcare pentru a putea vinde acest articol.");
                   return;
                 }
