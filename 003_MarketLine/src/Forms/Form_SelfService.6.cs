@@ -329,7 +329,7 @@ namespace MarketLine.Forms
 
                 if (!globalShare.currentUser.ActionRights[EActionRights.BonQueue_RePrintFisaLegitimatie])
                 {
-                    var frm = new BaseLine.Forms.Form_Autentificare(true, "RE-Tiparire bon");
+                    using (var frm = new BaseLine.Forms.Form_Autentificare(true, "RE-Tiparire bon"))
                     if (frm.ShowDialog(this) == DialogResult.OK)
                     {
                         if (!frm.SelectedUser.ActionRights[EActionRights.BonQueue_RePrintFisaLegitimatie])
@@ -347,7 +347,7 @@ namespace MarketLine.Forms
             {
                 if (!globalShare.currentUser.ActionRights[EActionRights.BonQueue_PrintFisaLegitimatie])
                 {
-                    var frm = new BaseLine.Forms.Form_Autentificare(true, "Tiparire bon");
+                    using (var frm = new BaseLine.Forms.Form_Autentificare(true, "Tiparire bon"))
                     if (frm.ShowDialog(this) == DialogResult.OK)
                     {
                         if (!frm.SelectedUser.ActionRights[EActionRights.BonQueue_PrintFisaLegitimatie])
@@ -451,8 +451,14 @@ namespace MarketLine.Forms
                 SQLupd.CommandText = "UPDATE comenzi SET b_tiparit=1 WHERE id=@id";
                 SQLupd.Parameters.Add("@id", FbDbType.Integer).Value = _bon.IdComanda; // the receipt printed: its row may be reloaded by EndEdit's list events
                 Functions.OpenConnection(SQLupd.Connection);
-                SQLupd.ExecuteNonQuery();
-                Functions.CloseConnection(SQLupd.Connection);
+                try
+                {
+                    SQLupd.ExecuteNonQuery();
+                }
+                finally
+                {
+                    Functions.CloseConnection(SQLupd.Connection);
+                }
                 this.SetButtonStates();
 
                 if (ConfigGlobal.close_sale_after_finish)
