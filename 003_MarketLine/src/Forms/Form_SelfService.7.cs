@@ -342,9 +342,17 @@ namespace MarketLine.Forms
             com.CommandText += " ORDER BY id";
 
             DataTable bonuri = new DataTable();
-            ControlLibrary2015.Functions.OpenConnection(com.Connection);
-            bonuri.Load(com.ExecuteReader());
-            ControlLibrary2015.Functions.CloseConnection(com.Connection);
+            try
+            {
+                ControlLibrary2015.Functions.OpenConnection(com.Connection);
+                using (FbDataReader reader = com.ExecuteReader())
+                    bonuri.Load(reader);
+            }
+            finally
+            {
+                ControlLibrary2015.Functions.CloseConnection(com.Connection);
+                com.Dispose();
+            }
 
             extendedDataGridView_Istoric.DataSource = bonuri;
 
