@@ -19,7 +19,7 @@ namespace MarketLine.Forms
         private void AfiseazaNotaPlata()
 		{
 			const string masa = "Magazin";
-			articoleNotaPlata = (ds_Data.COMENZI_DETALII.Where(articol => articol.ANULAT == 0 && articol.DENUMIRE_ARTICOL != "DISCOUNT" | !articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT CLIENT") | !articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT MENIU")|articol.DENUMIRE_ARTICOL=="ADAOS" && articol.CANTITATE!=0)).ToList();
+			articoleNotaPlata = (ds_Data.COMENZI_DETALII.Where(articol => articol.ANULAT == 0 && (articol.DENUMIRE_ARTICOL != "DISCOUNT" && !articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT CLIENT") && !articol.DENUMIRE_ARTICOL.StartsWith("DISCOUNT MENIU") || articol.DENUMIRE_ARTICOL=="ADAOS") && articol.CANTITATE!=0)).ToList();
 
 			if (articoleNotaPlata.Count() == 0)
 			{
@@ -158,6 +158,11 @@ namespace MarketLine.Forms
 			AnuleazaBon();
 		}
 
+		private static readonly System.Drawing.Font fontBonSelectat = new System.Drawing.Font("Arial", 15F, System.Drawing.FontStyle.Bold);
+		private static readonly System.Drawing.Font fontTextBonSelectat = new System.Drawing.Font("Arial", 8F, System.Drawing.FontStyle.Bold);
+		private static readonly System.Drawing.Font fontBonNeselectat = new System.Drawing.Font("Arial", 15F, System.Drawing.FontStyle.Regular);
+		private static readonly System.Drawing.Font fontTextBonNeselectat = new System.Drawing.Font("Arial", 8F, System.Drawing.FontStyle.Regular);
+
 		private void vistaRadioButtonBon_Click(object sender, EventArgs e)
 		{
 			bonCurent = sender as ControlLibrary2015.Menus.ToolStripMenuItemCustomText;
@@ -179,14 +184,14 @@ namespace MarketLine.Forms
             {
                 if (((ToolStripMenuItemCustomText)mi).Tag == bonCurent.Tag)
                 {
-                    ((ToolStripMenuItemCustomText)mi).Font = new System.Drawing.Font("Arial", 15F, System.Drawing.FontStyle.Bold);
-                    ((ToolStripMenuItemCustomText)mi).TextCustom.Font = new System.Drawing.Font("Arial", 8F, System.Drawing.FontStyle.Bold);
+                    ((ToolStripMenuItemCustomText)mi).Font = fontBonSelectat;
+                    ((ToolStripMenuItemCustomText)mi).TextCustom.Font = fontTextBonSelectat;
                     ((ToolStripMenuItemCustomText)mi).Image = Properties.Resources.icon_report;
                 }
                 else
                 {
-                    ((ToolStripMenuItemCustomText)mi).Font = new System.Drawing.Font("Arial", 15F, System.Drawing.FontStyle.Regular);
-                    ((ToolStripMenuItemCustomText)mi).TextCustom.Font = new System.Drawing.Font("Arial", 8F, System.Drawing.FontStyle.Regular);
+                    ((ToolStripMenuItemCustomText)mi).Font = fontBonNeselectat;
+                    ((ToolStripMenuItemCustomText)mi).TextCustom.Font = fontTextBonNeselectat;
                     ((ToolStripMenuItemCustomText)mi).Image = null;
                 }
               
@@ -345,7 +350,12 @@ namespace MarketLine.Forms
 			            return;
 		            }
 	            }
-	            else return;
+	            else
+	            {
+		            f.Dispose();
+		            return;
+	            }
+	            f.Dispose();
 
             }
 			
@@ -424,6 +434,8 @@ namespace MarketLine.Forms
 			finally
 			{
 				ControlLibrary2015.Functions.CloseConnection(server);
+				if (cmd.Transaction != null) cmd.Transaction.Dispose();
+				cmd.Dispose();
 			}
 			RefreshInformatiiComanda();
 			SetButtonStates();
