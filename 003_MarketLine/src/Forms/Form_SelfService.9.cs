@@ -71,6 +71,13 @@ namespace MarketLine.Forms
                                 cantitate = 1;
                             }
                         }
+                        else
+                        {
+                            ArticolVandut articolAdaugat = ArticolVandut.FromDataRow(articole[0], false);
+                            articolAdaugat.Cantitate = 1;
+                            cantitate = 1;
+                            AdaugaArticolLaComanda(articolAdaugat);
+                        }
                     }
                     else
                     {
@@ -143,13 +150,13 @@ namespace MarketLine.Forms
                     {
                         filter += "and cod_gestiune= '" + codGestiune + "'";
                     }
-                    bs_Articole.Filter = "(denumire like '%" + denumireFormatata + "%' or Convert(cod_bare,System.String) like '%" + denumireFormatata.TrimStart('0') + "%' or cod like '%" + denumireFormatata + "%') " + filter + " or Convert(cod_plu,System.String) like '%" + denumireFormatata + "%'";
+                    bs_Articole.Filter = "(denumire like '%" + denumireFormatata + "%' or Convert(cod_bare,System.String) like '%" + (denumireFormatata.TrimStart('0') == "" ? denumireFormatata : denumireFormatata.TrimStart('0')) + "%' or cod like '%" + denumireFormatata + "%' or Convert(cod_plu,System.String) like '%" + denumireFormatata + "%') " + filter;
                     if (bs_Articole.Count == 0)
                     {
                         BarCodeScales datePeCod = new BarCodeScales(denumire);
                         if (Ean13.IsEan13Valid(datePeCod.BarCode))
                         {
-                            bs_Articole.Filter += " or Convert(cod_plu,System.String) like '%" + datePeCod.PluCode.Trim().TrimStart('0') + "%'";
+                            bs_Articole.Filter = "(" + bs_Articole.Filter + ") or (Convert(cod_plu,System.String) like '%" + datePeCod.PluCode.Trim().TrimStart('0') + "%' " + filter + ")";
                             if (bs_Articole.Count > 0)
                             {
                                 txt_Cantitate.Text = (decimal.Parse(datePeCod.Cantitate) / 1000).ToString("N3");
