@@ -65,7 +65,14 @@ namespace BaseLine.Forms
 			datagridViewEx_Transfer.DataSource = new BindingSource(_facturi.OrderBy(f => f.Data).ToList(), "");
 			datagridViewEx_Transfer.ShowHideScrollBarHelperColumn();
 
-			task = Task.Run(() => TransferaFacturi());
+			task = Task.Run(() => TransferaFacturi()).ContinueWith(t =>
+			{
+				if (t.IsFaulted)
+				{
+					Errors.Add(t.Exception.GetBaseException().Message);
+					globalShare.ChangeTriggerState("comenzi_updated", true);
+				}
+			});
 		}
 
 
@@ -77,11 +84,15 @@ namespace BaseLine.Forms
 			bool transferaAvengOK = false;
 
 			int count = 0;
-			datagridViewEx_Transfer.BS.Position = 0;
-
-			foreach (DataGridViewRow row in datagridViewEx_Transfer.Rows)
+			List<FacturaSAGA> facturi = null;
+			Invoke(new Action(() =>
 			{
-				FacturaSAGA factura = row.DataBoundItem as FacturaSAGA;
+				datagridViewEx_Transfer.BS.Position = 0;
+				facturi = datagridViewEx_Transfer.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem as FacturaSAGA).ToList();
+			}));
+
+			foreach (FacturaSAGA factura in facturi)
+			{
 
 				if (!factura.Use || !factura.IsValidForTransfer || !factura.NrIesire.IsNullOrEmpty() || (factura.CodClient.IsNullOrEmpty() && !factura.IsProtocol && !factura.IsConsum))
 				{
