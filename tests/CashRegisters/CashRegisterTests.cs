@@ -294,5 +294,37 @@ namespace MarketLine.Tests.CashRegisters
             if (program > 1)
                 Assert.Contains(program == 3 ? linie : "end", ProgramLog(program == 3 ? linie : "end"));
         }
+
+        /// <summary>A price and a card payment of 1250, and the VAT rate 19 listed twice: the amounts and lines reach the register whole.</summary>
+        [Theory]
+        [InlineData("AClasPrinter", "", "", 3, "cashfile.inp", "T;Operator Ana;")]
+        [InlineData("ActivaPrinter", "", "FPRWIN", 2, "Tx.TXT", "*PAINE                   001250002000002000")]
+        [InlineData("CHDPrinter", "3010t", "", 3, "data_in.txt", "Tender: NAME = CARD; AMOUNT = 1250.00")]
+        [InlineData("DatecsPrinter", "---", "FiscalWire", 0, "tx.inp", "T,1,______,_,__;3;1250.00;;;;")]
+        [InlineData("ElkaPrinter", "01", "", 3, "elka_bon.txt", "2,125000\n0,670\n")]
+        public void ReceiptAmountsAndLinesReachTheRegisterWhole(string clasa, string model, string driver, int program, string fisier, string linie)
+        {
+            var casa = Casa(clasa, model, driver, program > 0);
+            casa.Articole[0].PretTVA = 1250m;
+            casa.Articole[0].Total = 2500m;
+            casa.Incasari[0].Suma = 1250m;
+            casa.BindingListCoteTVA.Add(new CotaTVA(19, "9"));
+
+            var rezultat = casa.TiparesteBon();
+
+            Assert.True(rezultat.Success, rezultat.Message);
+            Assert.Contains(linie.Replace("\n", Environment.NewLine), Written(fisier));
+            if (program > 0)
+                ProgramLog("end");
+        }
+
+        [Fact]
+        public void TwoReceiptsInOneSecondAreBothLeftForTheDriver()
+        {
+            var casa = Casa("CustomPrinter", "XKUBE-F", "", false);
+
+            Assert.True(casa.TiparesteBon().Success && casa.TiparesteBon().Success);
+            Assert.Equal(2, Directory.GetFiles(_folder, "online_bon_*.txt").Length);
+        }
     }
 }
