@@ -326,5 +326,39 @@ namespace MarketLine.Tests.CashRegisters
             Assert.True(casa.TiparesteBon().Success && casa.TiparesteBon().Success);
             Assert.Equal(2, Directory.GetFiles(_folder, "online_bon_*.txt").Length);
         }
+
+        /// <summary>A 1,250.00 LAPTE and a 130.00 discount, the card paying the whole 1,127.00 while the cash row stays in the grid:
+        /// the amounts reach the register whole, without group separators or cut digits.</summary>
+        [Theory]
+        [InlineData("OrgtechPrinter", "", "", 0, "orgtech.bon", "LAPTE;0001250.00;")]
+        [InlineData("SapelPrinter", "", "", 1, "bon_*", ",00125000,")]
+        [InlineData("DaisyPrinter", "---", "Fisco", 0, "bon.txt", ";1127.00;;;;")]
+        [InlineData("ActivaPrinter", "", "KFPrint", 0, "tx.inp", ";3;130.00;;;;")]
+        [InlineData("ActivaPrinter", "", "KFPrint", 0, "tx.inp", ";1127.00;;;;")]
+        [InlineData("SamsungPrinter", "", "", 0, "data_in.txt", "P;1127.00;3;")]
+        public void LargeAmountsReachTheRegisterWhole(string clasa, string model, string driver, int program, string fisier, string linie)
+        {
+            var casa = Casa(clasa, model, driver, program > 0);
+            casa.Articole[1].PretUnitar = casa.Articole[1].PretTVA = casa.Articole[1].Total = 1250m;
+            casa.Articole[2].PretTVA = casa.Articole[2].Total = -130m;
+            casa.Incasari[0].Suma = 1127m;
+
+            var rezultat = casa.TiparesteBon();
+
+            Assert.True(rezultat.Success, rezultat.Message);
+            var scris = Written(fisier);
+            Assert.Contains(linie, scris);
+            if (clasa == "SamsungPrinter") // the card covers the total: the cash row is not sent
+                Assert.EndsWith(linie + Environment.NewLine, scris);
+        }
+
+        [Fact]
+        public void SuccesMZReportIsWritten()
+        {
+            var rezultat = Casa("IncotexPrinter", "SuccesM", "SuccesDRV", false).TiparesteRaportZ();
+
+            Assert.True(rezultat.Success, rezultat.Message);
+            Assert.Equal("15", Written("online_z.txt"));
+        }
     }
 }
