@@ -97,7 +97,7 @@ namespace CashRegisters.Classes.Case
                 denumire = item.Denumire.Trim();
                 pret = item.PretTVA.ToString("N2", n);
                 cantitate = item.Cantitate.ToString("N3", n);
-                indiceTVA = BindingListCoteTVA.Where(a => a.TVA == item.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                indiceTVA = BindingListCoteTVA.Where(a => a.TVA == item.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
 
                 // Negative quantities are not filtered out here, unlike the CHD formats.
                 if (denumire != "ADAOS" && !(denumire.StartsWith("DISCOUNT")))

@@ -76,7 +76,7 @@ namespace CashRegisters.Classes.Case
                 string service = art.Denumire.Trim();
                 string pret = Math.Round(art.PretTVA * (decimal)(Math.Pow(10, NumarZecimale)), NumarZecimale).ToString("N0", formatProvider);
                 string cantitate = (art.Cantitate * 1000).ToString("N0", formatProvider);
-                string tva = this.BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                string tva = this.BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 if (service == "ADAOS" || service.StartsWith("DISCOUNT") || art.Cantitate < 0)
                 {
                     continue;

@@ -116,7 +116,7 @@ namespace CashRegisters.Classes.Case
                 denumireArticol = item.Denumire.Trim();
                 pretArticol = Math.Round(item.PretTVA*(decimal)Math.Pow(10,NumarZecimale),NumarZecimale).ToString("N0", nfi);
                 cantitateArticol = (item.Cantitate*1000).ToString("N0", nfi);
-                cota = BindingListCoteTVA.Where(a => a.TVA == item.TVA).DefaultIfEmpty(new CotaTVA(0,"0")).Single().Indice;
+                cota = BindingListCoteTVA.Where(a => a.TVA == item.TVA).DefaultIfEmpty(new CotaTVA(0,"0")).First().Indice;
                 if (denumireArticol == "ADAOS" ||
                     denumireArticol.StartsWith("DISCOUNT") ||
                     item.Cantitate < 0) continue;
@@ -181,7 +181,7 @@ namespace CashRegisters.Classes.Case
 
                 pretArticol = Math.Round(item.PretTVA, NumarZecimale).ToString("N2", nfi).LEFT(8);
                 cantitateArticol = item.Cantitate.ToString("N3", nfi);
-                cota = BindingListCoteTVA.Where(a => a.TVA == item.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                cota = BindingListCoteTVA.Where(a => a.TVA == item.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 unitateMasura = item.UnitateMasura.LEFT(3);
 
                 comanda.Append("SI");

@@ -69,7 +69,7 @@ namespace CashRegisters.Classes.Case
 
                     string cantitate = (art.Cantitate * 1000).ToString("N0", numberFormat);
 
-                    string tva = BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                    string tva = BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
 
                     string valori = Math.Round((art.Total * (decimal)Math.Pow(10, NumarZecimale)), NumarZecimale).ToString("N0", numberFormat);
 

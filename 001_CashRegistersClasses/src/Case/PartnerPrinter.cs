@@ -129,7 +129,7 @@ namespace CashRegisters.Classes.Case {
                 pret = art.PretTVA.ToString("N2", nfi);
                 cantit = art.Cantitate.ToString("N3", nfi);
 
-                cota = this.BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                cota = this.BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 descr = VFP.LEFT(descr, 26);
                 sb.Append("S");
                 sb.Append(";" + cod);    //cod inventar
@@ -174,7 +174,7 @@ namespace CashRegisters.Classes.Case {
                 pret = (art.PretTVA * 100).ToString("N0", nfi).Replace(" ", "");
                 cantitate = (art.Cantitate * 1000).ToString("N0", nfi).Replace(" ", "");
 
-                string tva = BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                string tva = BindingListCoteTVA.Where(a => a.TVA == art.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
 
                 sb.AppendLine("S;" + VFP.LEFT(descr, ModelCasa.MaxPluName) + ";" + cantitate + ";" + pret + ";" + tva + ";");
             }

@@ -62,7 +62,7 @@ namespace CashRegisters.Classes.Drivere
                         }
                     }
                 }
-                string codTVA = CasaMarcat.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                string codTVA = CasaMarcat.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 sbBON.AppendLine("S^" + denumire + "^" + (articol.PretTVA * 100).ToString("N0", nfi) + "^" + (articol.Cantitate * 1000).ToString("N0", nfi) + "^" + VFP.LEFT(articol.UnitateMasura, 3) + "^" + codTVA + "^1");
             }
 

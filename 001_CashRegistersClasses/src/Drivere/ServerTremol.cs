@@ -59,7 +59,7 @@ namespace CashRegisters.Classes.Drivere
                 {
                     DenumireArticol				= articol.Denumire.Trim().Replace("|", "");
                     DenumireArticol				=	LEFT(DenumireArticol, 32);
-                    IndexTVA					=	CasaMarcat.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                    IndexTVA					=	CasaMarcat.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                     string	UM					= LEFT(articol.UnitateMasura, 3);
 
                     if (IsNullOrEmpty(UM) && DenumireArticol == "BACSIS")
@@ -82,7 +82,7 @@ namespace CashRegisters.Classes.Drivere
 
             if (!ARticolePeMaiMulteTVA && CasaMarcat.TotalDiscountIncludingStorno != 0)
             {
-                IndexTVA			=	CasaMarcat.BindingListCoteTVA.Where(a => a.TVA == CasaMarcat.Articole[0].TVA).DefaultIfEmpty(new CotaTVA(0, "0")).Single().Indice;
+                IndexTVA			=	CasaMarcat.BindingListCoteTVA.Where(a => a.TVA == CasaMarcat.Articole[0].TVA).DefaultIfEmpty(new CotaTVA(0, "0")).First().Indice;
                 s.AppendLine("U|0|-" + (Math.Abs(CasaMarcat.TotalDiscountIncludingStorno)).ToString("N2", nfi) + "|" + IndexTVA);
             }
 
