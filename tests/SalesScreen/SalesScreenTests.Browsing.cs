@@ -102,6 +102,34 @@ namespace MarketLine.Tests.SalesScreen
             Assert.True(Asteapta(() => tiparite.Exists && tiparite.GetFiles().Length > inainte));
         }
 
+        [Fact]
+        public void S11_NoOrderTicketForAReceiptLeftWithADiscountOnly()
+        {
+            BonNou();
+            Cauta("5940000000011");
+            Discount("1", false, false);
+            Linia(0);
+            Dialog(() => Clic((Control)Control("vistaButton_StergeArticol")), SalesScreenFixture.LogIn("admin", "admin"));
+            Assert.Equal(new[] { "Pentru a tipari bonul de comanda trebuie sa aveti cel putin un articol adaugat." }, Dialog(((ToolStripItem)Control("toolStripMenuItemCustomText_TiparesteBonComanda")).PerformClick));
+        }
+
+        [Fact]
+        public void S2_AtEightOpenReceiptsANewOneFreesThePaidFirst()
+        {
+            var banda = (Control)Control("flowLayoutPanel_BonuriDeschise");
+            while (banda.Controls.Count < 8) { BonNou(); Cauta("5940000000011"); }
+            ConfigGlobal.BonuriNelimitate = false;
+            try
+            {
+                Assert.Empty(Dialog(() => Clic(banda.Controls[0])));
+                Cauta("5940000000011");
+                int platit = IncaseazaNumerar();
+                Assert.Empty(Dialog(() => Clic((Control)Control("vistaButton_BonNou"))));
+                Assert.DoesNotContain(banda.Controls.OfType<global::BaseLine.UserControls.VistaButtonBon>(), b => b.IDComanda == platit);
+            }
+            finally { ConfigGlobal.BonuriNelimitate = true; }
+        }
+
         /// <summary>Clicks as the mouse does: the left button pressed on the control (which takes the capture, as a press does), then released there.</summary>
         internal static void Clic(Control control)
         {

@@ -167,6 +167,7 @@ namespace MarketLine.Tests.SalesScreen
             Assert.Equal(new[] { "Form_ModificaArticol" }, scrie("Gresit", null));
             Assert.Equal(new[] { "Flori 1 12.00" }, Linii());
             var lista = Camp<BindingSource>("bs_ArticoleGlobalValoric");
+            Assert.Equal(-1, lista.Find("denumire_articol", "Gresit")); // the cancelled one is not offered
             lista.Position = lista.Find("denumire_articol", "Flori");
             Apel("extendedDataGridView5_CellContentClick", null, new DataGridViewCellEventArgs(((DataGridViewColumn)Control("Column_Vinde")).Index, lista.Position));
             Assert.Equal(new[] { "Flori 1 12.00", "Flori 1 12.00" }, Linii());
