@@ -639,9 +639,16 @@ namespace MarketLine.Forms
                 cmd.Parameters.Add("@tip_doc", FbDbType.VarChar).Value = drv["tip_doc"];
                 cmd.Parameters.Add("@id", FbDbType.Integer).Value = drv["id"];
 
-                Functions.OpenConnection(cmd);
-                cmd.ExecuteNonQuery();
-                Functions.CloseConnection(cmd);
+                try
+                {
+                    Functions.OpenConnection(cmd);
+                    cmd.ExecuteNonQuery();
+                }
+                finally
+                {
+                    Functions.CloseConnection(cmd);
+                    cmd.Dispose();
+                }
 
                 RefreshInformatiiComanda();
             }
