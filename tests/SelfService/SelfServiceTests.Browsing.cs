@@ -48,5 +48,19 @@ namespace MarketLine.Tests.SelfService
                 Assert.True(Camp<Control>(f, "panel_ArticoleButtonView").Visible);
             });
         }
+
+        [Fact]
+        public void SellingFromTheListWithAnEmptyQuantitySellsNothing()
+        {
+            PeEcran(f =>
+            {
+                Apasa(f, "vistaButton_Articole_Click");
+                Raspunde(() => SalesScreen.SalesScreenTests.Clic(Camp<Control>(f, "vistaButton_ListView")));
+                object linii = Valoare("SELECT count(*) FROM comenzi_detalii");
+                Camp<Control>(f, "txt_Cantitate").Text = "";
+                Raspunde(() => SalesScreen.SalesScreenTests.Clic(Camp<Control>(f, "vistaButton_Vinde")));
+                Assert.Equal(linii, Valoare("SELECT count(*) FROM comenzi_detalii"));
+            });
+        }
     }
 }
