@@ -202,6 +202,21 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
+        public void S3_S6_AGroupsSearchKeepsToTheGroupAndAnEmptyQuantitySellsNothing()
+        {
+            BonNou();
+            Click("vistaButton_Cauta_Click");
+            Clic(Butoane("flowLayoutPanel_GrupeGestiuni").Single(b => b.Text == "Bauturi"));
+            ((Control)Control("txt_CautaArticol")).Text = "123"; // the PLU of a cheese of the other group
+            Assert.Empty(Camp<BindingSource>("bs_Articole"));
+            ((Control)Control("txt_CautaArticol")).Text = "apa";
+            ((VistaButton)Control("vistaButton_ChangeViewArticole")).PerformClick();
+            ((Control)Control("txt_Cantitate")).Text = "";
+            Assert.Empty(Dialog(() => Clic((Control)Control("vistaButton_Vinde"))));
+            Assert.Empty(Linii());
+        }
+
+        [Fact]
         public void S3_SwitchesBetweenReceiptAndTilesKeepTheGridWidthAndTheTilesInSight()
         {
             BonNou();

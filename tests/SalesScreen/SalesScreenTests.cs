@@ -418,6 +418,11 @@ namespace MarketLine.Tests.SalesScreen
             BonNou();
             Cauta("5940000000011");
             int anulat = Bon.IdComanda;
+            // a user who may give discounts but not cancel a receipt cannot authorise it
+            _f.Execute("INSERT INTO ospatari (cod, nume, username, parola, tip) VALUES (31, 'Dan Reduceri', 'dan', 'dan', 'User')");
+            _f.Execute("INSERT INTO ospatari_drepturi (cod_ospatar, drept) VALUES (31, 'UtilizareReduceri')");
+            Assert.Contains("Nu aveti drepturi suficiente pentru aceasta operatie.", Dialog(() => Apel("vistaButton_AnuleazaVanzare_Click", null, EventArgs.Empty), SalesScreenFixture.LogIn("dan", "dan")));
+            Assert.Equal("D", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", anulat));
             Assert.Contains("Form_Autentificare", Dialog(() => Apel("vistaButton_AnuleazaVanzare_Click", null, EventArgs.Empty), SalesScreenFixture.LogIn("admin", "admin")));
             Assert.Equal("A", Valoare("SELECT stare_comanda FROM comenzi WHERE id=@p0", anulat));
             Click("vistaButton_IstoricVanzari_Click");
