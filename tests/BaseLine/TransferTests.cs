@@ -121,7 +121,7 @@ namespace MarketLine.Tests.BaseLine
         }
 
         [Fact]
-        public void B1_ReadsTheReceiptsOfThePeriodWithLinesAndPayments()
+        public void ReadsTheReceiptsOfThePeriodWithLinesAndPayments()
         {
             var zi = new DateTime(2024, 3, 1);
             VanzariZi(zi);
@@ -137,7 +137,7 @@ namespace MarketLine.Tests.BaseLine
         }
 
         [Fact]
-        public void B2_GroupsTheReceiptsIntoInvoicesPerDayClientAndTypeAndChecksTheConfiguration()
+        public void GroupsTheReceiptsIntoInvoicesPerDayClientAndTypeAndChecksTheConfiguration()
         {
             var zi = new DateTime(2024, 3, 2);
             VanzariZi(zi);
@@ -164,7 +164,7 @@ namespace MarketLine.Tests.BaseLine
         }
 
         [Fact]
-        public void B3_TransfersTheInvoicesIntoSagaAndMarksTheReceipts()
+        public void TransfersTheInvoicesIntoSagaAndMarksTheReceipts()
         {
             var zi = new DateTime(2024, 3, 3);
             VanzariZi(zi);
@@ -183,7 +183,7 @@ namespace MarketLine.Tests.BaseLine
         }
 
         [Fact]
-        public void B3_StopsAfterMoreThanFiveErrorsAndOnALostConnection()
+        public void StopsAfterMoreThanFiveErrorsAndOnALostConnection()
         {
             var facturi = new SortableBindingList<FacturaSAGA>(Enumerable.Range(1, 8).Select(i => new FacturaSAGA { Use = true, IsValidForTransfer = true, CodClient = "X" + i, Data = new DateTime(2024, 3, 4), SerieFactura = "BF" }).ToList());
             var rezultat = CuInchide(() => SituatieVanzari.TransferaVanzari(facturi));
@@ -199,7 +199,7 @@ namespace MarketLine.Tests.BaseLine
         }
 
         [Fact]
-        public void B4_TransfersFromAJsonFileOnlyWithTheRightPasswordAndLogsTheResult()
+        public void TransfersFromAJsonFileOnlyWithTheRightPasswordAndLogsTheResult()
         {
             var zi = new DateTime(2024, 3, 5);
             Bon(zi.AddHours(9), "NUMERAR");

@@ -39,7 +39,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S18_AReceiptChangedByAnotherTerminalIsReread()
+        public void AReceiptChangedByAnotherTerminalIsReread()
         {
             BonNou();
             Cauta("5940000000011");
@@ -55,7 +55,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S2_SwitchesBetweenOpenReceiptsOnTheStripAndFromTheListOfAll()
+        public void SwitchesBetweenOpenReceiptsOnTheStripAndFromTheListOfAll()
         {
             BonNou();
             Cauta("5940000000011");
@@ -86,7 +86,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S11_OrderTicketShownThenPrinted()
+        public void OrderTicketShownThenPrinted()
         {
             BonNou();
             var bonComanda = (ToolStripItem)Control("toolStripMenuItemCustomText_TiparesteBonComanda");
@@ -103,7 +103,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S11_NoOrderTicketForAReceiptLeftWithADiscountOnly()
+        public void NoOrderTicketForAReceiptLeftWithADiscountOnly()
         {
             BonNou();
             Cauta("5940000000011");
@@ -114,7 +114,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S2_AtEightOpenReceiptsANewOneFreesThePaidFirst()
+        public void AtEightOpenReceiptsANewOneFreesThePaidFirst()
         {
             var banda = (Control)Control("flowLayoutPanel_BonuriDeschise");
             while (banda.Controls.Count < 8) { BonNou(); Cauta("5940000000011"); }
@@ -143,7 +143,7 @@ namespace MarketLine.Tests.SalesScreen
         private string[] Texte(string panou) => Butoane(panou).Select(b => b.Text.Split('\n')[0].Trim()).ToArray();
 
         [Fact]
-        public void S3_BrowsesGroupsWarehousesPagesListAndTilesThenSellsFromATile()
+        public void BrowsesGroupsWarehousesPagesListAndTilesThenSellsFromATile()
         {
             var marime = ConfigGlobal.SetariGeneraleArticol.Size;
             try
@@ -202,7 +202,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S3_S6_AGroupsSearchKeepsToTheGroupAndAnEmptyQuantitySellsNothing()
+        public void AGroupsSearchKeepsToTheGroupAndAnEmptyQuantitySellsNothing()
         {
             BonNou();
             Click("vistaButton_Cauta_Click");
@@ -217,7 +217,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S3_SwitchesBetweenReceiptAndTilesKeepTheGridWidthAndTheTilesInSight()
+        public void SwitchesBetweenReceiptAndTilesKeepTheGridWidthAndTheTilesInSight()
         {
             BonNou();
             var grila = (Control)Control("extendedDataGridView_ArticoleVandute");
@@ -237,7 +237,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S17_TheCustomerDisplayWindowShowsTheReceipt()
+        public void TheCustomerDisplayWindowShowsTheReceipt()
         {
             var setari = global::BaseLine.Properties.Settings.Default;
             try

@@ -13,7 +13,7 @@ namespace MarketLine.Tests.SalesScreen
 {
     public partial class SalesScreenTests
     {
-        /// <summary>Runs the action; gives the receipt files it leaves with the register (one name each), removed once read (S7_S8 counts its own).</summary>
+        /// <summary>Runs the action; gives the receipt files it leaves with the register (one name each), removed once read (PaidInCashAndByCardThroughTheTerminalThenTheFiscalReceipt counts its own).</summary>
         private string[] BonuriTiparite(Action actiune)
         {
             Func<string[]> bonuri = () => Directory.GetFiles(_f.Casa + "/casa", "bon*");
@@ -40,7 +40,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S7_MealVouchersWithTheRestInCash()
+        public void MealVouchersWithTheRestInCash()
         {
             global::BaseLine.Properties.Settings.Default.BonuriValorice = "7.5;10"; // Administrare / Tichete
             BonNou();
@@ -78,7 +78,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S8_ReprintFromTheHistoryAndStornoCashOutInQuickPayment()
+        public void ReprintFromTheHistoryAndStornoCashOutInQuickPayment()
         {
             BonNou();
             Assert.Empty(Cauta("5940000000011"));
@@ -117,7 +117,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S9_AdvancePaidOnTheOrderAndPrintedOnAReceiptOfItsOwn()
+        public void AdvancePaidOnTheOrderAndPrintedOnAReceiptOfItsOwn()
         {
             BonNou();
             Cauta("5940000000011", cantitate: "2");
@@ -140,7 +140,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S16_FreeArticlesSoldWhenAValueOnlyWarehouseExists()
+        public void FreeArticlesSoldWhenAValueOnlyWarehouseExists()
         {
             _f.Execute("INSERT INTO gestiuni_gv (cod_gestiune, denumire_gestiune) VALUES ('0009', 'Magazin valoric')");
             try { EcranNou(); }

@@ -181,7 +181,7 @@ namespace MarketLine.Tests.SalesScreen
         private void BonNou() => Assert.Empty(Dialog(() => Apel("vistaButton_BonNou_Click", null, EventArgs.Empty)));
 
         [Fact]
-        public void S1_OpensWithPaymentMethodsReceiptsGroupsWarehousesAndArticles()
+        public void OpensWithPaymentMethodsReceiptsGroupsWarehousesAndArticles()
         {
             Assert.True(Ecran.Visible);
             Assert.Same(_f.Main, Ecran.MdiParent);
@@ -192,7 +192,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S2_S3_NewReceiptSellsByBarcodeCodePluScaleAndName()
+        public void NewReceiptSellsByBarcodeCodePluScaleAndName()
         {
             BonNou();
             Assert.Empty(Cauta("5940000000011"));
@@ -214,7 +214,7 @@ namespace MarketLine.Tests.SalesScreen
         private void Click(string buton) => Dialog(() => Apel(buton, null, EventArgs.Empty));
 
         [Fact]
-        public void S4_QuantityModifyAndDeleteWithinTheRights()
+        public void QuantityModifyAndDeleteWithinTheRights()
         {
             BonNou();
             Cauta("5940000000011");
@@ -258,7 +258,7 @@ namespace MarketLine.Tests.SalesScreen
         });
 
         [Fact]
-        public void S5_DiscountAndMarkupOnTheLineOrTheTotalInPercentOrValue()
+        public void DiscountAndMarkupOnTheLineOrTheTotalInPercentOrValue()
         {
             BonNou();
             Cauta("5940000000011", cantitate: "2");
@@ -277,7 +277,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S6_ClientSearchedChosenAddedModifiedWithDocumentTypeAndCuiOnReceipt()
+        public void ClientSearchedChosenAddedModifiedWithDocumentTypeAndCuiOnReceipt()
         {
             BonNou();
             Cauta("5940000000011");
@@ -324,7 +324,7 @@ namespace MarketLine.Tests.SalesScreen
         private string[] Fisiere(string masca) => Directory.GetFiles(_f.Casa + "/casa", masca).Select(File.ReadAllText).ToArray();
 
         [Fact]
-        public void S7_S8_PaidInCashAndByCardThroughTheTerminalThenTheFiscalReceipt()
+        public void PaidInCashAndByCardThroughTheTerminalThenTheFiscalReceipt()
         {
             BonNou();
             Cauta("5940000000011", cantitate: "2");
@@ -385,7 +385,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S10_InvoiceGeneratedIntoSagaThenShownAndPrinted()
+        public void InvoiceGeneratedIntoSagaThenShownAndPrinted()
         {
             BonNou();
             Cauta("5940000000011", cantitate: "3");
@@ -408,7 +408,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S12_HistoryReopensAReceiptCancelsASaleAndAPayment()
+        public void HistoryReopensAReceiptCancelsASaleAndAPayment()
         {
             BonNou();
             Cauta("5940000000028");
@@ -439,7 +439,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S13_S14_SynchronisesArticlesFromSagaAndCountsTheDrawer()
+        public void SynchronisesArticlesFromSagaAndCountsTheDrawer()
         {
             Saga("UPDATE articole SET stoc=40 WHERE cod='00002'");
             Click("vistaButton_SincronizeazaArticole_Click");
@@ -448,7 +448,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S15_S17_ScaleReadOnceAndContinuouslyShownOnThePoleDisplay()
+        public void ScaleReadOnceAndContinuouslyShownOnThePoleDisplay()
         {
             BonNou();
             File.WriteAllText(_f.Casa + "/cantar.txt", "1.250");
@@ -475,7 +475,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         [Fact]
-        public void S19_ShortcutsLogOffAndExit()
+        public void ShortcutsLogOffAndExit()
         {
             BonNou();
             Cauta("5940000000011");
