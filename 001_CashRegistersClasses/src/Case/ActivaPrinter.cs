@@ -107,55 +107,55 @@ namespace CashRegisters.Classes.Case
             numberFormatInfo.NumberDecimalSeparator = ".";
             numberFormatInfo.CurrencyGroupSeparator = "";
             numberFormatInfo.CurrencyDecimalSeparator = ".";
-            StringBuilder stringBuilder1 = new StringBuilder();
-            stringBuilder1.AppendLine("KARAT");
+            StringBuilder comenzi = new StringBuilder();
+            comenzi.AppendLine("KARAT");
             if (this.Client != null && Functions.IsCFValid(this.Client.CodFiscal))
-                stringBuilder1.AppendLine("Rd0" + VFP.PADR(this.Client.CodFiscal.Trim().ToUpper(), 15, ' ') + VFP.PADR(this.Client.Denumire, 30, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(this.Client.Adresa, 30, ' '));
+                comenzi.AppendLine("Rd0" + VFP.PADR(this.Client.CodFiscal.Trim().ToUpper(), 15, ' ') + VFP.PADR(this.Client.Denumire, 30, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(" ", 20, ' ') + VFP.PADR(this.Client.Adresa, 30, ' '));
             foreach (Articol current in this.Articole)
             {
-                string str = current.Denumire.Trim();
+                string denumire = current.Denumire.Trim();
                 string indice = this.BindingListCoteTVA.Where<CotaTVA>(a => a.TVA == current.TVA).DefaultIfEmpty<CotaTVA>(new CotaTVA(0.0M, "0")).First<CotaTVA>().Indice;
                 if (!current.Denumire.StartsWith("DISCOUNT") && !(current.Cantitate < 0M))
                 {
-                    string chars1 = VFP.PADL((current.PretTVA * 100M).ToString("N0", numberFormatInfo), 8, '0');
-                    string chars2 = VFP.PADL((current.Cantitate * 1000M).ToString("N0", numberFormatInfo), 9, '0');
+                    string pret = VFP.PADL((current.PretTVA * 100M).ToString("N0", numberFormatInfo), 8, '0');
+                    string cantitate = VFP.PADL((current.Cantitate * 1000M).ToString("N0", numberFormatInfo), 9, '0');
                     if (this.PoateAfisaDenumireaCompleta && this.AfiseazaDenumireaCompleta)
                     {
-                        List<string> list = this.GetChunks(str, 20).ToList<string>();
-                        for (int index = 0; index < list.Count - 1; ++index)
-                            stringBuilder1.AppendLine("P" + list[index]);
-                        str = list[list.Count - 1];
+                        List<string> randuri = this.GetChunks(denumire, 20).ToList<string>();
+                        for (int index = 0; index < randuri.Count - 1; ++index)
+                            comenzi.AppendLine("P" + randuri[index]);
+                        denumire = randuri[randuri.Count - 1];
                     }
-                    string s = VFP.PADR(str, 20, ' ');
-                    stringBuilder1.Append("Rp");
-                    stringBuilder1.Append(s + "`" + VFP.PADR(current.UnitateMasura, 3, ' '));
-                    stringBuilder1.Append(chars1);
-                    stringBuilder1.Append("2");
-                    stringBuilder1.Append(chars2);
-                    stringBuilder1.Append(indice);
-                    stringBuilder1.Append("0");
-                    stringBuilder1.Append("0");
-                    stringBuilder1.AppendLine();
+                    string denumireRand = VFP.PADR(denumire, 20, ' ');
+                    comenzi.Append("Rp");
+                    comenzi.Append(denumireRand + "`" + VFP.PADR(current.UnitateMasura, 3, ' '));
+                    comenzi.Append(pret);
+                    comenzi.Append("2");
+                    comenzi.Append(cantitate);
+                    comenzi.Append(indice);
+                    comenzi.Append("0");
+                    comenzi.Append("0");
+                    comenzi.AppendLine();
                 }
             }
             if (this.TotalDiscountIncludingStorno != 0M)
             {
-                string chars = VFP.PADL(Math.Abs(this.TotalDiscountIncludingStorno * 100M).ToString("N0", numberFormatInfo).Replace(" ", ""), 8, '0');
-                stringBuilder1.Append("RM-$s");
-                stringBuilder1.Append(chars);
-                stringBuilder1.Append("2");
-                stringBuilder1.AppendLine();
+                string discount = VFP.PADL(Math.Abs(this.TotalDiscountIncludingStorno * 100M).ToString("N0", numberFormatInfo).Replace(" ", ""), 8, '0');
+                comenzi.Append("RM-$denumireRand");
+                comenzi.Append(discount);
+                comenzi.Append("2");
+                comenzi.AppendLine();
             }
             if (this.UseText)
             {
                 if (this.AfiseazaOperatorPeBon)
-                    stringBuilder1.AppendLine("P" + VFP.LEFT("Operator:" + this.Operator, 22));
+                    comenzi.AppendLine("P" + VFP.LEFT("Operator:" + this.Operator, 22));
                 if (this.AfiseazaComandaPeBon)
-                    stringBuilder1.AppendLine("P" + VFP.LEFT("Comanda:" + this.Comanda, 22));
+                    comenzi.AppendLine("P" + VFP.LEFT("Comanda:" + this.Comanda, 22));
                 if (this.Text != string.Empty)
                 {
                     foreach (string chunk in this.GetChunks(this.Text.Trim(), 22))
-                        stringBuilder1.AppendLine("P" + chunk);
+                        comenzi.AppendLine("P" + chunk);
                 }
             }
 
@@ -164,22 +164,21 @@ namespace CashRegisters.Classes.Case
                 .OrderBy<IncasareCasaMarcat, bool>(a => a.MetodaIncasare.AcceptaRest)
                 .ThenBy<IncasareCasaMarcat, string>(b => b.MetodaIncasare.Denumire))
             {
-                stringBuilder1.Append("RQ");
-                stringBuilder1.Append(casaMarcat.MetodaIncasare.Indice);
-                stringBuilder1.Append(VFP.PADR(casaMarcat.MetodaIncasare.Denumire, 10, ' '));
-                stringBuilder1.Append(VFP.PADL((casaMarcat.Suma * 100M).ToString("N0", numberFormatInfo).Replace(" ", ""), 8, '0'));
-                stringBuilder1.Append("2");
-                stringBuilder1.AppendLine();
+                comenzi.Append("RQ");
+                comenzi.Append(casaMarcat.MetodaIncasare.Indice);
+                comenzi.Append(VFP.PADR(casaMarcat.MetodaIncasare.Denumire, 10, ' '));
+                comenzi.Append(VFP.PADL((casaMarcat.Suma * 100M).ToString("N0", numberFormatInfo).Replace(" ", ""), 8, '0'));
+                comenzi.Append("2");
+                comenzi.AppendLine();
             }
 
-            string str1;
-            stringBuilder1.Append("T000001000" + (str1 = BindingListModalitatiPlata
+            comenzi.Append("T000001000" + (BindingListModalitatiPlata
                 .Where<ModalitatePlata>(item => item.Denumire.Trim().ToUpper() == "NUMERAR")
                 .Select<ModalitatePlata, string>(item => item.Indice)
                 .FirstOrDefault<string>() ?? "0") + " TOTAL");
-            stringBuilder1.AppendLine();
-            stringBuilder1.Append("END KARAT");
-            return this.SendToPrinter(stringBuilder1);
+            comenzi.AppendLine();
+            comenzi.Append("END KARAT");
+            return this.SendToPrinter(comenzi);
         }
 
         private TaskResult TiparesteBonServerTremol()
@@ -189,110 +188,110 @@ namespace CashRegisters.Classes.Case
 
         private TaskResult TiparesteBonFPRWIN_Vechi()
         {
-            StringBuilder stringBuilder1 = new StringBuilder();
-            stringBuilder1.AppendLine("KARAT");
+            StringBuilder comenzi = new StringBuilder();
+            comenzi.AppendLine("KARAT");
             foreach (Articol current in this.Articole)
             {
-                string str1 = current.Denumire.Trim();
+                string denumire = current.Denumire.Trim();
                 decimal pretTva = current.PretTVA;
-                string str2 = VFP.PADL((current.Cantitate * 1000M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 9, '0');
+                string cantitate = VFP.PADL((current.Cantitate * 1000M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 9, '0');
                 string indice = this.BindingListCoteTVA.Where<CotaTVA>(a => a.TVA == current.TVA).DefaultIfEmpty<CotaTVA>(new CotaTVA(0.0M, "0")).First<CotaTVA>().Indice;
-                if (str1.StartsWith("DISCOUNT"))
+                if (denumire.StartsWith("DISCOUNT"))
                 {
-                    string str3 = VFP.PADL(Math.Abs(current.Total * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0');
-                    stringBuilder1.Append("-");
-                    stringBuilder1.Append(str3);
-                    stringBuilder1.Append("2");
-                    stringBuilder1.Append(indice);
-                    stringBuilder1.AppendLine();
+                    string valoare = VFP.PADL(Math.Abs(current.Total * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0');
+                    comenzi.Append("-");
+                    comenzi.Append(valoare);
+                    comenzi.Append("2");
+                    comenzi.Append(indice);
+                    comenzi.AppendLine();
                 }
-                else if (str1 == "ADAOS")
+                else if (denumire == "ADAOS")
                 {
-                    string str3 = VFP.PADL(Math.Abs(current.Total * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0');
-                    stringBuilder1.Append("+");
-                    stringBuilder1.Append(str3);
-                    stringBuilder1.Append("2");
-                    stringBuilder1.Append(indice);
-                    stringBuilder1.AppendLine();
+                    string valoare = VFP.PADL(Math.Abs(current.Total * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0');
+                    comenzi.Append("+");
+                    comenzi.Append(valoare);
+                    comenzi.Append("2");
+                    comenzi.Append(indice);
+                    comenzi.AppendLine();
                 }
                 else
                 {
                     if (this.PoateAfisaDenumireaCompleta && this.AfiseazaDenumireaCompleta)
                     {
-                        while (str1.Length > 24)
+                        while (denumire.Length > 24)
                         {
-                            string str3 = str1.Substring(0, 22);
-                            str1 = str1.Substring(str3.Length);
-                            stringBuilder1.AppendLine("P" + str3);
+                            string rand = denumire.Substring(0, 22);
+                            denumire = denumire.Substring(rand.Length);
+                            comenzi.AppendLine("P" + rand);
                         }
                     }
-                    string str4 = VFP.PADR(str1, 24, ' ');
-                    stringBuilder1.Append("*");
-                    stringBuilder1.Append(str4);
-                    stringBuilder1.Append(VFP.PADL((pretTva * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0'));
-                    stringBuilder1.Append("2");
-                    stringBuilder1.Append(str2);
-                    stringBuilder1.Append(indice);
-                    stringBuilder1.Append("0");
-                    stringBuilder1.Append("0");
-                    stringBuilder1.AppendLine();
+                    string denumireRand = VFP.PADR(denumire, 24, ' ');
+                    comenzi.Append("*");
+                    comenzi.Append(denumireRand);
+                    comenzi.Append(VFP.PADL((pretTva * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0'));
+                    comenzi.Append("2");
+                    comenzi.Append(cantitate);
+                    comenzi.Append(indice);
+                    comenzi.Append("0");
+                    comenzi.Append("0");
+                    comenzi.AppendLine();
                 }
             }
             if (this.UseText)
             {
                 if (this.AfiseazaOperatorPeBon)
-                    stringBuilder1.AppendLine("P" + VFP.LEFT("Operator:" + this.Operator, 22));
+                    comenzi.AppendLine("P" + VFP.LEFT("Operator:" + this.Operator, 22));
                 if (this.AfiseazaComandaPeBon)
-                    stringBuilder1.AppendLine("P" + VFP.LEFT("Comanda:" + this.Comanda, 22));
+                    comenzi.AppendLine("P" + VFP.LEFT("Comanda:" + this.Comanda, 22));
                 if (this.Client != null && Functions.IsCFValid(this.Client.CodFiscal))
                 {
-                    stringBuilder1.AppendLine("P" + VFP.LEFT("*************************************************************", 24));
+                    comenzi.AppendLine("P" + VFP.LEFT("*************************************************************", 24));
                     if (this.Client.Denumire.Trim() != string.Empty)
-                        stringBuilder1.AppendLine("P" + VFP.LEFT(this.Client.Denumire.Trim().ToUpper(), 24));
-                    stringBuilder1.AppendLine("PCUI: " + this.Client.CodFiscal.Trim().ToUpper());
-                    stringBuilder1.AppendLine("P" + VFP.LEFT("*************************************************************", 24));
+                        comenzi.AppendLine("P" + VFP.LEFT(this.Client.Denumire.Trim().ToUpper(), 24));
+                    comenzi.AppendLine("PCUI: " + this.Client.CodFiscal.Trim().ToUpper());
+                    comenzi.AppendLine("P" + VFP.LEFT("*************************************************************", 24));
                     if (this.Text != string.Empty)
                     {
                         foreach (string chunk in this.GetChunks(this.Text.Trim(), 22))
-                            stringBuilder1.AppendLine("P" + chunk);
+                            comenzi.AppendLine("P" + chunk);
                     }
                 }
             }
-            decimal num1 = 0M;
+            decimal sumaIncasata = 0M;
             foreach (IncasareCasaMarcat casaMarcat in Incasari
                 .Where<IncasareCasaMarcat>(a => a.Suma > 0M && a.MetodaIncasare.Denumire != "NUMERAR")
                 .OrderBy<IncasareCasaMarcat, bool>(a => a.MetodaIncasare.AcceptaRest)
                 .ThenBy<IncasareCasaMarcat, string>(b => b.MetodaIncasare.Denumire))
             {
-                if (num1 + casaMarcat.Suma > this.TotalBon && !casaMarcat.MetodaIncasare.AcceptaRest)
+                if (sumaIncasata + casaMarcat.Suma > this.TotalBon && !casaMarcat.MetodaIncasare.AcceptaRest)
                     break;
-                stringBuilder1.Append("RQ");
-                stringBuilder1.Append(casaMarcat.MetodaIncasare.Indice);
-                stringBuilder1.Append(VFP.PADR(casaMarcat.MetodaIncasare.Denumire, 10, ' '));
-                stringBuilder1.Append(VFP.PADL((casaMarcat.Suma * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0'));
-                stringBuilder1.Append("2");
-                stringBuilder1.AppendLine();
-                num1 += casaMarcat.Suma;
+                comenzi.Append("RQ");
+                comenzi.Append(casaMarcat.MetodaIncasare.Indice);
+                comenzi.Append(VFP.PADR(casaMarcat.MetodaIncasare.Denumire, 10, ' '));
+                comenzi.Append(VFP.PADL((casaMarcat.Suma * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0'));
+                comenzi.Append("2");
+                comenzi.AppendLine();
+                sumaIncasata += casaMarcat.Suma;
             }
-            string str5 = this.BindingListModalitatiPlata
+            string indiceNumerar = this.BindingListModalitatiPlata
                 .Where<ModalitatePlata>(item => item.Denumire.Trim().ToUpper() == "NUMERAR")
                 .Select<ModalitatePlata, string>(item => item.Indice)
                 .FirstOrDefault<string>() ?? "0";
-            stringBuilder1.Append("T000001000");
-            stringBuilder1.Append(str5);
-            stringBuilder1.Append(" TOTAL");
-            stringBuilder1.AppendLine();
-            stringBuilder1.Append("END KARAT");
-            return this.SendToPrinter(stringBuilder1);
+            comenzi.Append("T000001000");
+            comenzi.Append(indiceNumerar);
+            comenzi.Append(" TOTAL");
+            comenzi.AppendLine();
+            comenzi.Append("END KARAT");
+            return this.SendToPrinter(comenzi);
         }
 
         private TaskResult SendToPrinter(StringBuilder sb)
         {
             try
             {
-                string str = Application.StartupPath + "/bon_activa.inp";
-                File.WriteAllText(str, sb.ToString());
-                File.Copy(str, Path.GetDirectoryName(this.Cale) + "/Tx.TXT", true);
+                string fisier = Application.StartupPath + "/bon_activa.inp";
+                File.WriteAllText(fisier, sb.ToString());
+                File.Copy(fisier, Path.GetDirectoryName(this.Cale) + "/Tx.TXT", true);
                 Process.Start(new ProcessStartInfo(this.Cale)
                 {
                     WorkingDirectory = Path.GetDirectoryName(this.Cale)

@@ -194,9 +194,9 @@ namespace CashRegisters.Classes.Case
                 if (articol.Cantitate < 0m)
                     continue;
                 string pretStr = articol.PretTVA.ToString("N2", nfi);
-                string str2 = articol.Cantitate.ToString("N3", nfi);
+                string cantitate = articol.Cantitate.ToString("N3", nfi);
                 string index = (this.BindingListCoteTVA.Where(a => a.TVA == articol.TVA).DefaultIfEmpty(new CotaTVA(0, "0"))).First().Indice;
-                comenziDriver.AppendLine("R_TRP \"" + denArticol + "\"" + VFP.LEFT(str2, 8) + VFP.LEFT(articol.UnitateMasura, 5) + "*" + VFP.LEFT(pretStr, 9) + "V" + index);
+                comenziDriver.AppendLine("R_TRP \"" + denArticol + "\"" + VFP.LEFT(cantitate, 8) + VFP.LEFT(articol.UnitateMasura, 5) + "*" + VFP.LEFT(pretStr, 9) + "V" + index);
             }
             if (this.TotalDiscountIncludingStorno != 0.0M)
             {
@@ -321,13 +321,13 @@ namespace CashRegisters.Classes.Case
                     return new TaskResult("Operatia nu a fost implementata.");
                 case "SuccesM":
                 case "SuccesM7":
-                    StringBuilder stringBuilder1 = new StringBuilder();
+                    StringBuilder comenzi = new StringBuilder();
                     NumberFormatInfo numberFormatInfo1 = new NumberFormatInfo();
                     numberFormatInfo1.NumberGroupSeparator = "";
                     numberFormatInfo1.NumberDecimalSeparator = ".";
                     NumberFormatInfo nfi = numberFormatInfo1;
-                    stringBuilder1.AppendLine("25;2;" + VFP.LEFT((suma * 100M).ToString("N0", nfi), 9) + ";" + VFP.LEFT(explicatie, 32) + ";1");
-                    return SendToPrinter(stringBuilder1.ToString(), "online_CashIn");
+                    comenzi.AppendLine("25;2;" + VFP.LEFT((suma * 100M).ToString("N0", nfi), 9) + ";" + VFP.LEFT(explicatie, 32) + ";1");
+                    return SendToPrinter(comenzi.ToString(), "online_CashIn");
                 default:
                     return new TaskResult("Operatia nu a fost implementata.");
             }
@@ -342,13 +342,13 @@ namespace CashRegisters.Classes.Case
                     return new TaskResult("Operatia nu a fost implementata.");
                 case "SuccesM":
                 case "SuccesM7":
-                    StringBuilder stringBuilder1 = new StringBuilder();
+                    StringBuilder comenzi = new StringBuilder();
                     NumberFormatInfo numberFormatInfo1 = new NumberFormatInfo();
                     numberFormatInfo1.NumberGroupSeparator = "";
                     numberFormatInfo1.NumberDecimalSeparator = ".";
                     NumberFormatInfo nfi = numberFormatInfo1;
-                    stringBuilder1.AppendLine("25;1;" + VFP.LEFT((suma * 100M).ToString("N0", nfi), 9) + ";" + VFP.LEFT(explicatie, 32) + ";1");
-                    return this.SendToPrinter(stringBuilder1.ToString(), "online_CashOut");
+                    comenzi.AppendLine("25;1;" + VFP.LEFT((suma * 100M).ToString("N0", nfi), 9) + ";" + VFP.LEFT(explicatie, 32) + ";1");
+                    return this.SendToPrinter(comenzi.ToString(), "online_CashOut");
                 default:
                     return new TaskResult("Operatia nu a fost implementata.");
             }

@@ -49,9 +49,9 @@ namespace MarketLine.Forms
         return false;
       if (this.TOTALPLATA() == 0M && this._bon.DataComanda.Date < DateTime.Now.Date)
         this.AnuleazaBon();
-      int num1 = articol.Denumire == "DISCOUNT" || articol.Denumire.StartsWith("DISCOUNT CLIENT") || articol.Denumire == "ADAOS" ? 1 : 0;
-      bool flag = !articol.Nestocat;
-      if (articol.Cod != string.Empty && flag && (num1 == 0 && !articol.IsServiciu) && (articol.Cantitate >= 0M && !ConfigGlobal.allow_negative_stock))
+      bool isNonStockArticol = articol.Denumire == "DISCOUNT" || articol.Denumire.StartsWith("DISCOUNT CLIENT") || articol.Denumire == "ADAOS";
+      bool isDeductFromGestiuneWhenSold = !articol.Nestocat;
+      if (articol.Cod != string.Empty && isDeductFromGestiuneWhenSold && (!isNonStockArticol && !articol.IsServiciu) && (articol.Cantitate >= 0M && !ConfigGlobal.allow_negative_stock))
       {
         FbCommand dataConnectionServer = new FbCommand("", globalShare.GetDataConnectionServer(true, null));
         dataConnectionServer.CommandText = "SELECT (a.stoc-coalesce(a.stoc_tmp,0)) as stoc FROM articole a LEFT JOIN ospatari_gestiuni og on a.cod_gestiune = og.cod_gestiune AND og.cod_ospatar=0 WHERE (og.cod_gestiune is null) AND a.cod=@cod AND a.cod_gestiune=@cod_gestiune";
@@ -92,41 +92,41 @@ namespace MarketLine.Forms
       {
         if (!articol.PoateVindeFractionat())
           return false;
-        if (articol.CodGestiune == string.Empty && num1 == 0 && !articol.IsServiciu && this.dtToateGestiunile.Rows.Count == 1)
+        if (articol.CodGestiune == string.Empty && !isNonStockArticol && !articol.IsServiciu && this.dtToateGestiunile.Rows.Count == 1)
         {
           articol.CodGestiune = this.dtToateGestiunile.Rows[0]["cod_gestiune"].ToString();
           articol.DenumireGestiune = this.dtToateGestiunile.Rows[0]["denumire_gestiune"].ToString();
         }
-        if (articol.CodGestiune == string.Empty && num1 == 0 && !articol.IsServiciu)
+        if (articol.CodGestiune == string.Empty && !isNonStockArticol && !articol.IsServiciu)
         {
-          string str1 = ConfigGlobal.cod_gestiune_implicita;
+          string cod_gestiune_implicita = ConfigGlobal.cod_gestiune_implicita;
           string denumire_gestiune_implicita = ConfigGlobal.denumire_gestiune_implicita;
-          bool flag1 = false;
-          string str2 = articol.CodGrupa.Trim();
-          while (!flag1 && str2 != string.Empty)
+          bool isfoundImplicita = false;
+          string codGrupa = articol.CodGrupa.Trim();
+          while (!isfoundImplicita && codGrupa != string.Empty)
           {
-            DataRow dataRow = ds_Data.ARTICOLE_GRUPE.Where(gr => gr.COD.Trim() == str2).SingleOrDefault();
+            DataRow dataRow = ds_Data.ARTICOLE_GRUPE.Where(gr => gr.COD.Trim() == codGrupa).SingleOrDefault();
             if (dataRow != null)
             {
               if (dataRow["cod_gestiune"].ToString().Trim() != string.Empty)
               {
-                str1 = dataRow["cod_gestiune"].ToString().Trim();
+                cod_gestiune_implicita = dataRow["cod_gestiune"].ToString().Trim();
                 denumire_gestiune_implicita = dataRow["denumire_gestiune"].ToString().Trim();
-                flag1 = true;
+                isfoundImplicita = true;
               }
               else
-                str2 = str2.Remove(str2.LastIndexOf(".") > 0 ? str2.LastIndexOf(".") : 0);
+                codGrupa = codGrupa.Remove(codGrupa.LastIndexOf(".") > 0 ? codGrupa.LastIndexOf(".") : 0);
             }
             else
             {
-              str2 = string.Empty;
-              flag1 = true;
+              codGrupa = string.Empty;
+              isfoundImplicita = true;
             }
           }
-          if (!articol.IsAmbalajSGR && (str2.Trim() != articol.CodGrupa.Trim() || articol.CodGrupa.Trim() == string.Empty || ds_Data.GESTIUNI_SETARI.Where(a => a.COD_GESTIUNE == str1).Count() == 0) && !articol.IsServiciu)
+          if (!articol.IsAmbalajSGR && (codGrupa.Trim() != articol.CodGrupa.Trim() || articol.CodGrupa.Trim() == string.Empty || ds_Data.GESTIUNI_SETARI.Where(a => a.COD_GESTIUNE == cod_gestiune_implicita).Count() == 0) && !articol.IsServiciu)
           {
-            Form_AlegeGestiune formAlegeGestiune = new Form_AlegeGestiune(articol.Denumire, str1);
-            DialogResult dialogResult = formAlegeGestiune.ShowDialog((IWin32Window) this);
+            Form_AlegeGestiune formAlegeGestiune = new Form_AlegeGestiune(articol.Denumire, cod_gestiune_implicita);
+            DialogResult dialogResult = formAlegeGestiune.ShowDialog(this);
             string codGestiune = formAlegeGestiune.CodGestiune;
             string gestiune = formAlegeGestiune.DenumireGestiune;
             formAlegeGestiune.Dispose();
@@ -137,12 +137,12 @@ namespace MarketLine.Forms
               Form_MessageBox.Show("Trebuie sa alegeti gestiunea de descarcare pentru a putea vinde acest articol.", ESVGImage.Error);
               return false;
             }
-            str1 = codGestiune;
+            cod_gestiune_implicita = codGestiune;
             denumire_gestiune_implicita = gestiune;
           }
-          articol.CodGestiune = str1;
+          articol.CodGestiune = cod_gestiune_implicita;
           articol.DenumireGestiune = denumire_gestiune_implicita;
-          articol.Row["cod_gestiune"] = str1;
+          articol.Row["cod_gestiune"] = cod_gestiune_implicita;
           articol.Row["denumire_gestiune"] = denumire_gestiune_implicita;
           articol.Row.AcceptChanges();
           FbCommand dataConnectionServer = new FbCommand("", globalShare.GetDataConnectionServer(true, null));
@@ -167,21 +167,21 @@ namespace MarketLine.Forms
       articol.GetPret(this._bon.ClientBon);
       if (articol.Pret_TVA == 0M && articol.QueryUserForData() == DialogResult.Cancel)
         return false;
-      decimal num3 = Math.Round(articol.Pret_TVA * articol.Cantitate, 2, MidpointRounding.AwayFromZero);
-      articol.Pret_TVA = Math.Round(num3 / articol.Cantitate, 2, MidpointRounding.AwayFromZero);
-      decimal num4 = Math.Round(articol.Pret_TVA * articol.Cantitate, 2, MidpointRounding.AwayFromZero);
-      decimal num5 = Math.Round(num4 * articol.Tva / (100M + articol.Tva), 2, MidpointRounding.AwayFromZero);
+      decimal valoareInitiala = Math.Round(articol.Pret_TVA * articol.Cantitate, 2, MidpointRounding.AwayFromZero);
+      articol.Pret_TVA = Math.Round(valoareInitiala / articol.Cantitate, 2, MidpointRounding.AwayFromZero);
+      decimal valoare = Math.Round(articol.Pret_TVA * articol.Cantitate, 2, MidpointRounding.AwayFromZero);
+      decimal tva = Math.Round(valoare * articol.Tva / (100M + articol.Tva), 2, MidpointRounding.AwayFromZero);
       if (articol.IDComandaAvans > 0)
       {
-        articol.Valoare_TVA = num5;
-        articol.Total = num4;
+        articol.Valoare_TVA = tva;
+        articol.Total = valoare;
         articol.Valoare = articol.Total - articol.Valoare_TVA;
         articol.Pret = Math.Abs(articol.Valoare);
       }
       FbConnection dataConnectionServer1 = globalShare.GetDataConnectionServer(true, null);
       FbCommand command = dataConnectionServer1.CreateCommand();
-      bool flag2 = false;
-      DataRow drComandaDetalii = (DataRow) null;
+      bool bonNou = false;
+      DataRow drComandaDetalii = null;
       try
       {
         Functions.OpenConnection(command.Connection);
@@ -189,7 +189,7 @@ namespace MarketLine.Forms
         if (this._bon.IdComanda == 0 || this._bon.StareBon != StareComanda.Deschisa)
         {
           this.DeschideBonNou(command.Transaction, false);
-          flag2 = true;
+          bonNou = true;
         }
         try
         {
@@ -198,10 +198,10 @@ namespace MarketLine.Forms
             DataRow dataRow = this.ds_Data.COMENZI_DETALII.Where(articolComanda => articolComanda.COD_ARTICOL == articol.Cod && articolComanda.COD_ARTICOL != string.Empty && (articolComanda.COD_GESTIUNE == articol.CodGestiune && articolComanda.PRET_TVA == articol.Pret_TVA) && (!Functions.ParseBoolObject(articolComanda.COMANDAT) && !Functions.ParseBoolObject(articolComanda.ANULAT) && !Functions.ParseBoolObject(articolComanda.SERVIT))).FirstOrDefault();
             if (dataRow != null)
             {
-              int num7 = this.bs_ComenziDetalii.Find("id", dataRow["id"]);
-              if (num7 >= 0)
+              int findComanda = this.bs_ComenziDetalii.Find("id", dataRow["id"]);
+              if (findComanda >= 0)
               {
-                this.bs_ComenziDetalii.Position = num7;
+                this.bs_ComenziDetalii.Position = findComanda;
                 command.Transaction.Commit();
                 this.ActualizeazaCantitate(ArticolVandut.FromDataRow(dataRow, true), int.Parse(dataRow["tva"].ToString()), decimal.Parse(dataRow["pret"].ToString()), decimal.Parse(dataRow["pret_tva"].ToString()), decimal.Parse(dataRow["cantitate"].ToString()) + articol.Cantitate, dataRow["denumire_articol"].ToString(), dataRow["um"].ToString(), dataRow["cod_gestiune"].ToString(), dataRow["denumire_gestiune"].ToString(), dataRow["cont_ven"].ToString(), dataRow["categorie"].ToString(), "-1");
                 articol.Stoc -= articol.Cantitate;
@@ -240,9 +240,9 @@ namespace MarketLine.Forms
         drComandaDetalii["cantitate"] = articol.Cantitate;
         drComandaDetalii["pret"] = articol.Pret;
         drComandaDetalii["pret_tva"] = articol.Pret_TVA;
-        drComandaDetalii["total"] = num4;
-        drComandaDetalii["valoare_tva"] = num5;
-        drComandaDetalii["valoare"] = num4 - num5;
+        drComandaDetalii["total"] = valoare;
+        drComandaDetalii["valoare_tva"] = tva;
+        drComandaDetalii["valoare"] = valoare - tva;
         drComandaDetalii["cont_ven"] = articol.ContVenituri.Trim();
         drComandaDetalii["cont_che"] = articol.ContCheltuieli.Trim();
         drComandaDetalii["data_adaugare"] = DateTime.Now;
@@ -350,7 +350,7 @@ namespace MarketLine.Forms
         }
         globalShare.FbServer = (FirebirdServer) null;
         Form_MessageBox.Show(ex.Message + Environment.NewLine + ex.StackTrace, ESVGImage.Error);
-        if (flag2)
+        if (bonNou)
           this.CitesteBonuriDeschise();
         return false;
       }
@@ -360,7 +360,7 @@ namespace MarketLine.Forms
       }
       this.txt_CautaArticol.Text = "";
       this.txt_Cantitate.Text = "1.000";
-      if (flag2)
+      if (bonNou)
         this.CitesteBonuriDeschise();
       if (articol.IsAmbalajSGR)
       {

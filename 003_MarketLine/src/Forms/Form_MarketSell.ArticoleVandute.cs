@@ -136,11 +136,11 @@ namespace MarketLine.Forms
         string um = formModificaArticol.UM;
         string contVenituri = formModificaArticol.ContVenituri;
         string categorie = formModificaArticol.Categorie;
-        string str1 = formModificaArticol.DrvGestiune["cod_gestiune"].ToString();
-        string str2 = formModificaArticol.DrvGestiune["denumire_gestiune"].ToString();
+        string codGestiuneAleasa = formModificaArticol.DrvGestiune["cod_gestiune"].ToString();
+        string denumireGestiuneAleasa = formModificaArticol.DrvGestiune["denumire_gestiune"].ToString();
         formModificaArticol.Dispose();
         if (dialogResult == DialogResult.OK)
-          this.ActualizeazaCantitate(ArticolVandut.FromDataRow(current.Row, true), tva, pret, pretTva, cantitate, denumireArticol, um, str1, str2, contVenituri, categorie, "-1");
+          this.ActualizeazaCantitate(ArticolVandut.FromDataRow(current.Row, true), tva, pret, pretTva, cantitate, denumireArticol, um, codGestiuneAleasa, denumireGestiuneAleasa, contVenituri, categorie, "-1");
       }
       this.SetButtonStates();
     }

@@ -56,43 +56,43 @@ namespace MarketLine.Forms
 
 				foreach (var dr in grupChelner.ToList())
 				{
-					var dr1 = ds.NewCOMENZI_DETALIIRow();
-					dr1.ID = id++;
-					dr1.ID_COMANDA = -1;
+					var rowArticol = ds.NewCOMENZI_DETALIIRow();
+					rowArticol.ID = id++;
+					rowArticol.ID_COMANDA = -1;
 
-					dr1.NR_DESCARCARE = "";
-					dr1.COD_GESTIUNE = dr.Key.COD_GESTIUNE;
-					dr1.DENUMIRE_GESTIUNE = dr.Key.DENUMIRE_GESTIUNE;
-					dr1.COD_ARTICOL = dr.Key.COD_ARTICOL;
-					dr1.DENUMIRE_ARTICOL = dr.Key.DENUMIRE_ARTICOL;
-					dr1.DENUMIRE_TIP = dr.Key.DENUMIRE_TIP;
-					dr1.UM = dr.Key.UM;
-					dr1.TVA = dr.Key.TVA;
-					dr1.CANTITATE = dr.Sum(p => p.CANTITATE);
-					dr1.PRET = dr.Key.PRET;
-					dr1.PRET_TVA = dr.Key.PRET_TVA;
-					dr1.VALOARE = dr.Sum(p => p.VALOARE);
-					dr1.VALOARE_TVA = dr.Sum(p => p.VALOARE_TVA);
-					dr1.TOTAL = dr.Sum(p => p.TOTAL);
-					dr1.CONT_VEN = dr.Key.CONT_VEN;
-					dr1.CONT_CHE = dr.Key.CONT_CHE;
-					dr1.DATA_ADAUGARE = dr.Min(p => p.DATA_ADAUGARE);
+					rowArticol.NR_DESCARCARE = "";
+					rowArticol.COD_GESTIUNE = dr.Key.COD_GESTIUNE;
+					rowArticol.DENUMIRE_GESTIUNE = dr.Key.DENUMIRE_GESTIUNE;
+					rowArticol.COD_ARTICOL = dr.Key.COD_ARTICOL;
+					rowArticol.DENUMIRE_ARTICOL = dr.Key.DENUMIRE_ARTICOL;
+					rowArticol.DENUMIRE_TIP = dr.Key.DENUMIRE_TIP;
+					rowArticol.UM = dr.Key.UM;
+					rowArticol.TVA = dr.Key.TVA;
+					rowArticol.CANTITATE = dr.Sum(p => p.CANTITATE);
+					rowArticol.PRET = dr.Key.PRET;
+					rowArticol.PRET_TVA = dr.Key.PRET_TVA;
+					rowArticol.VALOARE = dr.Sum(p => p.VALOARE);
+					rowArticol.VALOARE_TVA = dr.Sum(p => p.VALOARE_TVA);
+					rowArticol.TOTAL = dr.Sum(p => p.TOTAL);
+					rowArticol.CONT_VEN = dr.Key.CONT_VEN;
+					rowArticol.CONT_CHE = dr.Key.CONT_CHE;
+					rowArticol.DATA_ADAUGARE = dr.Min(p => p.DATA_ADAUGARE);
 
-					dr1.COMANDAT = 1;
-					dr1["DATA_COMANDA"] = dr.Min(p => p["DATA_COMANDA"] == DBNull.Value ? p["DATA_ADAUGARE"] : p["DATA_COMANDA"]);
-					dr1.PREPARAT = 1;
-					dr1["DATA_PREPARAT"] = dr.Min(p => p["DATA_SERVIRE"]);
-					dr1.SERVIT = 1;
-					dr1["DATA_SERVIRE"] = dr.Min(p => p["DATA_SERVIRE"]);
-					dr1.ANULAT = 0;
-					dr1["DATA_ANULARE"] = DBNull.Value;
-					dr1.SPECIFICATII = dr.Key.SPECIFICATII;
-					dr1.N_TIPARIT = 0;
-					dr1.ID_MENIU = 0;
-					dr1.ID_GRUP_MENIU = 0;
-					dr1.NR_MENIURI = 0;
-					dr1.CATEGORIE = "0";
-					ds.AddCOMENZI_DETALIIRow(dr1);
+					rowArticol.COMANDAT = 1;
+					rowArticol["DATA_COMANDA"] = dr.Min(p => p["DATA_COMANDA"] == DBNull.Value ? p["DATA_ADAUGARE"] : p["DATA_COMANDA"]);
+					rowArticol.PREPARAT = 1;
+					rowArticol["DATA_PREPARAT"] = dr.Min(p => p["DATA_SERVIRE"]);
+					rowArticol.SERVIT = 1;
+					rowArticol["DATA_SERVIRE"] = dr.Min(p => p["DATA_SERVIRE"]);
+					rowArticol.ANULAT = 0;
+					rowArticol["DATA_ANULARE"] = DBNull.Value;
+					rowArticol.SPECIFICATII = dr.Key.SPECIFICATII;
+					rowArticol.N_TIPARIT = 0;
+					rowArticol.ID_MENIU = 0;
+					rowArticol.ID_GRUP_MENIU = 0;
+					rowArticol.NR_MENIURI = 0;
+					rowArticol.CATEGORIE = "0";
+					ds.AddCOMENZI_DETALIIRow(rowArticol);
 				}
 			}
 			else
