@@ -52,7 +52,7 @@ namespace MarketLine.Forms
                 var minienty = new BaseLine.Classes.BarCodeScales(strSearchVocabulary);
 
                 if (Ean13.IsEan13Valid((minienty.BarCode))) {
-                    // Appended with "or", so the earlier terms still match.
+                    // Joined with "or", so the earlier terms still match; the group and warehouse still apply.
                     bs_Articole.Filter = "(" + bs_Articole.Filter + " or Convert(cod_plu,System.String) like '%" + minienty.PluCode.Trim().TrimStart('0') + "%') " + mySecondaryFilter;
                     if (bs_Articole.Count > 0)
                         txt_Cantitate.Text = (decimal.Parse(minienty.Cantitate) / 1000).ToString("N3");
