@@ -214,6 +214,8 @@ namespace MarketLine.Tests.SalesScreen
             ((Control)Control("txt_Cantitate")).Text = "";
             Assert.Empty(Dialog(() => Clic((Control)Control("vistaButton_Vinde"))));
             Assert.Empty(Linii());
+            ((VistaButton)Control("vistaButton_ChangeViewArticole")).PerformClick(); // a tile clicked with the box empty
+            Dialog(() => Clic(Butoane("flowLayoutPanel_Articole").First()));
         }
 
         [Fact]

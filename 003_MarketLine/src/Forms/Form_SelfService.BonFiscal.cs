@@ -268,7 +268,7 @@ namespace MarketLine.Forms
                     _selectedArticol = value;
                     if (value != null)
                     {
-                        _selectedArticol.Articol.Cantitate = decimal.Parse(txt_Cantitate.Text);
+                        _selectedArticol.Articol.Cantitate = decimal.TryParse(txt_Cantitate.Text, out decimal cantitate) ? cantitate : 0;
                         _selectedArticol.Invalidate();
                     }
                 }
