@@ -114,14 +114,14 @@ namespace CashRegisters.Classes.Case
             foreach (Articol current in this.Articole)
             {
                 string denumire = current.Denumire.Trim();
-                string indice = this.BindingListCoteTVA.Where<CotaTVA>(a => a.TVA == current.TVA).DefaultIfEmpty<CotaTVA>(new CotaTVA(0.0M, "0")).First<CotaTVA>().Indice;
+                string indice = this.BindingListCoteTVA.Where(a => a.TVA == current.TVA).DefaultIfEmpty(new CotaTVA(0.0M, "0")).First().Indice;
                 if (!current.Denumire.StartsWith("DISCOUNT") && !(current.Cantitate < 0M))
                 {
                     string pret = VFP.PADL((current.PretTVA * 100M).ToString("N0", numberFormatInfo), 8, '0');
                     string cantitate = VFP.PADL((current.Cantitate * 1000M).ToString("N0", numberFormatInfo), 9, '0');
                     if (this.PoateAfisaDenumireaCompleta && this.AfiseazaDenumireaCompleta)
                     {
-                        List<string> randuri = this.GetChunks(denumire, 20).ToList<string>();
+                        List<string> randuri = this.GetChunks(denumire, 20).ToList();
                         for (int index = 0; index < randuri.Count - 1; ++index)
                             comenzi.AppendLine("P" + randuri[index]);
                         denumire = randuri[randuri.Count - 1];
@@ -160,9 +160,9 @@ namespace CashRegisters.Classes.Case
             }
 
             foreach (IncasareCasaMarcat casaMarcat in Incasari
-                .Where<IncasareCasaMarcat>(a => a.Suma > 0M && a.MetodaIncasare.Denumire != "NUMERAR")
-                .OrderBy<IncasareCasaMarcat, bool>(a => a.MetodaIncasare.AcceptaRest)
-                .ThenBy<IncasareCasaMarcat, string>(b => b.MetodaIncasare.Denumire))
+                .Where(a => a.Suma > 0M && a.MetodaIncasare.Denumire != "NUMERAR")
+                .OrderBy(a => a.MetodaIncasare.AcceptaRest)
+                .ThenBy(b => b.MetodaIncasare.Denumire))
             {
                 comenzi.Append("RQ");
                 comenzi.Append(casaMarcat.MetodaIncasare.Indice);
@@ -173,9 +173,9 @@ namespace CashRegisters.Classes.Case
             }
 
             comenzi.Append("T000001000" + (BindingListModalitatiPlata
-                .Where<ModalitatePlata>(item => item.Denumire.Trim().ToUpper() == "NUMERAR")
-                .Select<ModalitatePlata, string>(item => item.Indice)
-                .FirstOrDefault<string>() ?? "0") + " TOTAL");
+                .Where(item => item.Denumire.Trim().ToUpper() == "NUMERAR")
+                .Select(item => item.Indice)
+                .FirstOrDefault() ?? "0") + " TOTAL");
             comenzi.AppendLine();
             comenzi.Append("END KARAT");
             return this.SendToPrinter(comenzi);
@@ -195,7 +195,7 @@ namespace CashRegisters.Classes.Case
                 string denumire = current.Denumire.Trim();
                 decimal pretTva = current.PretTVA;
                 string cantitate = VFP.PADL((current.Cantitate * 1000M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 9, '0');
-                string indice = this.BindingListCoteTVA.Where<CotaTVA>(a => a.TVA == current.TVA).DefaultIfEmpty<CotaTVA>(new CotaTVA(0.0M, "0")).First<CotaTVA>().Indice;
+                string indice = this.BindingListCoteTVA.Where(a => a.TVA == current.TVA).DefaultIfEmpty(new CotaTVA(0.0M, "0")).First().Indice;
                 if (denumire.StartsWith("DISCOUNT"))
                 {
                     string valoare = VFP.PADL(Math.Abs(current.Total * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0');
@@ -259,9 +259,9 @@ namespace CashRegisters.Classes.Case
             }
             decimal sumaIncasata = 0M;
             foreach (IncasareCasaMarcat casaMarcat in Incasari
-                .Where<IncasareCasaMarcat>(a => a.Suma > 0M && a.MetodaIncasare.Denumire != "NUMERAR")
-                .OrderBy<IncasareCasaMarcat, bool>(a => a.MetodaIncasare.AcceptaRest)
-                .ThenBy<IncasareCasaMarcat, string>(b => b.MetodaIncasare.Denumire))
+                .Where(a => a.Suma > 0M && a.MetodaIncasare.Denumire != "NUMERAR")
+                .OrderBy(a => a.MetodaIncasare.AcceptaRest)
+                .ThenBy(b => b.MetodaIncasare.Denumire))
             {
                 if (sumaIncasata + casaMarcat.Suma > this.TotalBon && !casaMarcat.MetodaIncasare.AcceptaRest)
                     break;
@@ -274,9 +274,9 @@ namespace CashRegisters.Classes.Case
                 sumaIncasata += casaMarcat.Suma;
             }
             string indiceNumerar = this.BindingListModalitatiPlata
-                .Where<ModalitatePlata>(item => item.Denumire.Trim().ToUpper() == "NUMERAR")
-                .Select<ModalitatePlata, string>(item => item.Indice)
-                .FirstOrDefault<string>() ?? "0";
+                .Where(item => item.Denumire.Trim().ToUpper() == "NUMERAR")
+                .Select(item => item.Indice)
+                .FirstOrDefault() ?? "0";
             comenzi.Append("T000001000");
             comenzi.Append(indiceNumerar);
             comenzi.Append(" TOTAL");
@@ -324,7 +324,7 @@ namespace CashRegisters.Classes.Case
                 return this.InternalDriver.IntroduSuma(suma, explicatie);
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("KARAT");
-            string indice = this.BindingListModalitatiPlata.Where<ModalitatePlata>(a => a.Denumire == "NUMERAR").DefaultIfEmpty<ModalitatePlata>(new ModalitatePlata("NUMERAR", "0", true, "", "")).Single<ModalitatePlata>().Indice;
+            string indice = this.BindingListModalitatiPlata.Where(a => a.Denumire == "NUMERAR").DefaultIfEmpty(new ModalitatePlata("NUMERAR", "0", true, "", "")).Single<ModalitatePlata>().Indice;
             sb.AppendLine("RI+" + VFP.PADL((suma * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0') + "2  Cash" + indice);
             sb.AppendLine("T000001000" + indice + "   lei");
             sb.AppendLine("END KARAT");
@@ -337,7 +337,7 @@ namespace CashRegisters.Classes.Case
                 return this.InternalDriver.ScoateSuma(suma, explicatie);
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("KARAT");
-            string indice = this.BindingListModalitatiPlata.Where<ModalitatePlata>(a => a.Denumire == "NUMERAR").DefaultIfEmpty<ModalitatePlata>(new ModalitatePlata("NUMERAR", "0", true, "", "")).Single<ModalitatePlata>().Indice;
+            string indice = this.BindingListModalitatiPlata.Where(a => a.Denumire == "NUMERAR").DefaultIfEmpty(new ModalitatePlata("NUMERAR", "0", true, "", "")).Single<ModalitatePlata>().Indice;
             sb.AppendLine("RI-" + VFP.PADL((suma * 100M).ToString("F0", CultureInfo.InvariantCulture).Replace(" ", ""), 8, '0') + "2  Cash" + indice);
             sb.AppendLine("T000001000" + indice + "   lei");
             sb.AppendLine("END KARAT");
