@@ -49,13 +49,13 @@ namespace MarketLine.Forms
             // Only when nothing matched is the text read as a scale label; a valid EAN-13 widens
             // the filter by its PLU and, on a hit, preloads the quantity.
             if (bs_Articole.Count == 0) {
-                var minienty = new BaseLine.Classes.BarCodeScales(strSearchVocabulary);
+                var datePeCod = new BaseLine.Classes.BarCodeScales(strSearchVocabulary);
 
-                if (Ean13.IsEan13Valid((minienty.BarCode))) {
+                if (Ean13.IsEan13Valid((datePeCod.BarCode))) {
                     // Joined with "or", so the earlier terms still match; the group and warehouse still apply.
-                    bs_Articole.Filter = "(" + bs_Articole.Filter + " or Convert(cod_plu,System.String) like '%" + minienty.PluCode.Trim().TrimStart('0') + "%') " + mySecondaryFilter;
+                    bs_Articole.Filter = "(" + bs_Articole.Filter + " or Convert(cod_plu,System.String) like '%" + datePeCod.PluCode.Trim().TrimStart('0') + "%') " + mySecondaryFilter;
                     if (bs_Articole.Count > 0)
-                        txt_Cantitate.Text = (decimal.Parse(minienty.Cantitate) / 1000).ToString("N3");
+                        txt_Cantitate.Text = (decimal.Parse(datePeCod.Cantitate) / 1000).ToString("N3");
                 }
             }
 
