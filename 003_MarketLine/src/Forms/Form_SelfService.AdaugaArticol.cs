@@ -19,7 +19,7 @@ namespace MarketLine.Forms
   {
     private void AdaugaArticolLaComanda(ArticolVandut articol)
     {
-      if (vistaCheckBox_CitireContinuaCantar.Checked)
+      if (articol != null && vistaCheckBox_CitireContinuaCantar.Checked)
       {
         articolCantar = articol;
         lbl_DenumireProdusCantar.Text = articolCantar.Denumire;
