@@ -81,7 +81,7 @@ namespace MarketLine.Forms
 					rowArticol.COMANDAT = 1;
 					rowArticol["DATA_COMANDA"] = dr.Min(p => p["DATA_COMANDA"] == DBNull.Value ? p["DATA_ADAUGARE"] : p["DATA_COMANDA"]);
 					rowArticol.PREPARAT = 1;
-					rowArticol["DATA_PREPARAT"] = dr.Min(p => p["DATA_SERVIRE"]);
+					rowArticol["DATA_PREPARAT"] = dr.Min(p => p["DATA_PREPARAT"]);
 					rowArticol.SERVIT = 1;
 					rowArticol["DATA_SERVIRE"] = dr.Min(p => p["DATA_SERVIRE"]);
 					rowArticol.ANULAT = 0;
