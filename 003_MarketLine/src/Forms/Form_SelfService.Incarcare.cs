@@ -514,8 +514,14 @@ namespace MarketLine.Forms
             dtArticoleGlobalValoric.CaseSensitive = false;
             comanda.Connection = BaseLine.Classes.globalShare.GetDataConnectionServer();
             Functions.OpenConnection(comanda.Connection);
-            dtArticoleGlobalValoric.Load(comanda.ExecuteReader());
-            Functions.CloseConnection(comanda.Connection);
+            try
+            {
+                dtArticoleGlobalValoric.Load(comanda.ExecuteReader());
+            }
+            finally
+            {
+                Functions.CloseConnection(comanda.Connection);
+            }
             bs_ArticoleGlobalValoric.DataSource = dtArticoleGlobalValoric;
 
             multiColumnComboboxEx_ArticoleGlobalValoric.SelectItemOnMouseClick = false;
@@ -583,8 +589,14 @@ namespace MarketLine.Forms
             comanda = new FbCommand(@"SELECT id,id_comanda as id_doc,data,cod_ospatar,cod_masa as cod_unitate,mod_plata,valoare,explicatie,incasat FROM comenzi_incasari WHERE id_comanda=" + _bon.IdComanda, globalShare.GetDataConnectionServer());
             Functions.OpenConnection(comanda.Connection);
             DataTable dt = new DataTable();
-            dt.Load(comanda.ExecuteReader());
-            Functions.CloseConnection(comanda.Connection);
+            try
+            {
+                dt.Load(comanda.ExecuteReader());
+            }
+            finally
+            {
+                Functions.CloseConnection(comanda.Connection);
+            }
 
             List<string> modalitatiPlataExistente = new List<string>();
             foreach (DataRow drIncasare in dt.Rows)
