@@ -69,8 +69,8 @@ namespace MarketLine.Forms
             if (bonCurent != null)
             {
                 bonCurent.Image = Resources.icon_report;
-                bonCurent.Font = new Font("Arial", 15, FontStyle.Bold);
-                bonCurent.TextCustom.Font = new Font("Arial", 8, FontStyle.Bold);
+                bonCurent.Font = fontBonSelectat;
+                bonCurent.TextCustom.Font = fontTextBonSelectat;
             }
 
             if (bonCurent.Tag.ToString() == "-1")
@@ -87,11 +87,11 @@ namespace MarketLine.Forms
             toolStripMenuItemCustomText1.TextAlign = ContentAlignment.MiddleLeft;
 
             toolStripMenuItemCustomText1.Text = "Bon " + nr_comanda.Trim();
-            toolStripMenuItemCustomText1.Font = new Font("Arial", 15, FontStyle.Regular);
+            toolStripMenuItemCustomText1.Font = fontBonNeselectat;
 
             toolStripMenuItemCustomText1.TextCustom.Text = total.ToString("N2").Trim() + " RON";
             toolStripMenuItemCustomText1.TextCustom.TextAlign = ContentAlignment.BottomRight;
-            toolStripMenuItemCustomText1.TextCustom.Font = new Font("Arial", 8, FontStyle.Regular);
+            toolStripMenuItemCustomText1.TextCustom.Font = fontTextBonNeselectat;
 
             toolStripMenuItemCustomText1.Click += vistaRadioButtonBon_Click;
             toolStripMenuItemCustomText1.ImageScaling = ToolStripItemImageScaling.None;
@@ -113,11 +113,11 @@ namespace MarketLine.Forms
                 if (bonCurent != null)
                 {
                     bonCurent.Image = null;
-                    bonCurent.Font = new Font("Arial", 15, FontStyle.Regular);
-                    bonCurent.TextCustom.Font = new Font("Arial", 8, FontStyle.Regular);
+                    bonCurent.Font = fontBonNeselectat;
+                    bonCurent.TextCustom.Font = fontTextBonNeselectat;
                 }
                 toolStripMenuItemCustomText1.Image = Resources.icon_report;
-                toolStripMenuItemCustomText1.Font = new Font("Arial", 15, FontStyle.Bold);
+                toolStripMenuItemCustomText1.Font = fontBonSelectat;
                 bonCurent = toolStripMenuItemCustomText1;
                 this.vistaButton_Bonuri.Text = bonCurent.Text;
             }
@@ -354,11 +354,18 @@ namespace MarketLine.Forms
             mycmd.Parameters.Add("@denumire_locatie", FbDbType.VarChar).Value = dr["denumire_locatie"];
 
             ConnectionState connectionState = mycmd.Connection.State;
-            Functions.OpenConnection(mycmd.Connection);
-            mycmd.ExecuteNonQuery();
-            if (connectionState == ConnectionState.Closed)
+            try
             {
-                Functions.CloseConnection(mycmd.Connection);
+                Functions.OpenConnection(mycmd.Connection);
+                mycmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                if (connectionState == ConnectionState.Closed)
+                {
+                    Functions.CloseConnection(mycmd.Connection);
+                }
+                mycmd.Dispose();
             }
 
             if (fbTrans == null)
