@@ -408,7 +408,9 @@ namespace MarketLine.Forms
                 return;
             }
 
+            Control[] vechi = flowLayoutPanel_Pagini.Controls.Cast<Control>().ToArray();
             flowLayoutPanel_Pagini.Controls.Clear();
+            DisposePagini(vechi);
 
             codGrupa = frdb.Tag.ToString().Trim();
             string denumireGrupa = frdb.Text.Trim();
