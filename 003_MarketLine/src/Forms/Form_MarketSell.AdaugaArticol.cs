@@ -57,9 +57,16 @@ namespace MarketLine.Forms
         dataConnectionServer.CommandText = "SELECT (a.stoc-coalesce(a.stoc_tmp,0)) as stoc FROM articole a LEFT JOIN ospatari_gestiuni og on a.cod_gestiune = og.cod_gestiune AND og.cod_ospatar=0 WHERE (og.cod_gestiune is null) AND a.cod=@cod AND a.cod_gestiune=@cod_gestiune";
         dataConnectionServer.Parameters.Add("@cod", FbDbType.VarChar).Value = articol.Cod;
         dataConnectionServer.Parameters.Add("@cod_gestiune", FbDbType.VarChar).Value = articol.CodGestiune;
-        Functions.OpenConnection(dataConnectionServer.Connection);
-        object obj = dataConnectionServer.ExecuteScalar();
-        Functions.CloseConnection(dataConnectionServer.Connection);
+        object obj;
+        try
+        {
+          Functions.OpenConnection(dataConnectionServer.Connection);
+          obj = dataConnectionServer.ExecuteScalar();
+        }
+        finally
+        {
+          Functions.CloseConnection(dataConnectionServer.Connection);
+        }
         decimal result = 0M;
         if (obj != null)
           decimal.TryParse(obj.ToString(), out result);
@@ -78,9 +85,15 @@ namespace MarketLine.Forms
           formModificaArticol.txt_UM.ReadOnly = true;
           formModificaArticol.Text = "Cantitatea maxima ce poate fi vanduta: " + articol.Stoc.ToString("N3");
           if (formModificaArticol.ShowDialog() == DialogResult.OK)
+          {
             articol.Cantitate = formModificaArticol.Cantitate;
+            formModificaArticol.Dispose();
+          }
           else
+          {
+            formModificaArticol.Dispose();
             return false;
+          }
         }
         if (articol.Stoc - articol.Cantitate < 0M)
         {
