@@ -265,9 +265,17 @@ namespace MarketLine.Forms
             }
             dataCommand.CommandText += " ORDER BY id";
             DataTable dt = new DataTable();
-            Functions.OpenConnection(dataCommand.Connection);
-            dt.Load(dataCommand.ExecuteReader());
-            Functions.CloseConnection(dataCommand.Connection);
+            try
+            {
+                Functions.OpenConnection(dataCommand.Connection);
+                using (FbDataReader reader = dataCommand.ExecuteReader())
+                    dt.Load(reader);
+            }
+            finally
+            {
+                Functions.CloseConnection(dataCommand.Connection);
+                dataCommand.Dispose();
+            }
             this.extendedDataGridView_Istoric.DataSource = dt;
             if (dt.Rows.Count > 0)
             {
