@@ -304,6 +304,8 @@ namespace MarketLine.Forms
       finally
       {
         Functions.CloseConnection((DbConnection) openConnectionServer);
+        if (command.Transaction != null) command.Transaction.Dispose();
+        command.Dispose();
       }
       this.RefreshInformatiiComanda();
       this.SetButtonStates();
