@@ -524,6 +524,12 @@ namespace MarketLine.Forms
                 {
                     _loading = false;
                     ResetBon();
+                    bs_Comenzi.RaiseListChangedEvents = true;
+                    bs_ComenziDetalii.RaiseListChangedEvents = true;
+                    bs_Comenzi.ResumeBinding();
+                    bs_ComenziDetalii.ResumeBinding();
+                    bs_Comenzi.ResetBindings(true);
+                    bs_ComenziDetalii.ResetBindings(true);
                     RefreshInformatiiComanda();
 
                     SetButtonStates();
@@ -589,6 +595,11 @@ namespace MarketLine.Forms
             StartMonitorizare();
         }
 
+        private static readonly Font fontBonSelectat = new Font("Arial", 9, FontStyle.Regular);
+        private static readonly Font fontTextBonSelectat = new Font("Arial", 20, FontStyle.Bold);
+        private static readonly Font fontBonNeselectat = new Font("Arial", 9, FontStyle.Bold);
+        private static readonly Font fontTextBonNeselectat = new Font("Arial", 9, FontStyle.Regular);
+
         private void SelectButtonComanda(int idComanda)
         {
             flowLayoutPanel_BonuriDeschise.SuspendLayout();
@@ -613,8 +624,8 @@ namespace MarketLine.Forms
 
                     bonCrt.Size = new Size(200, 60);
                     bonCrt.Padding = new Padding(2, 4, 2, 2);
-                    bonCrt.Font = new Font(bonCrt.Font.FontFamily, 9, FontStyle.Regular);
-                    bonCrt.TextCustom.Font = new Font(bonCrt.Font.FontFamily, 20, FontStyle.Bold);
+                    bonCrt.Font = fontBonSelectat;
+                    bonCrt.TextCustom.Font = fontTextBonSelectat;
 
                     if (bonCrt.DataComanda.Date != System.DateTime.Now.Date || bonCrt.Total<0)
                     {
@@ -632,8 +643,8 @@ namespace MarketLine.Forms
                     bonCrt.Text = bonCrt.NrComanda.ToString();
                     bonCrt.Size = new Size(70, 60);
                     bonCrt.Padding = new Padding(2, 10, 5, 5);
-                    bonCrt.Font = new Font(bonCrt.Font.FontFamily, 9, FontStyle.Bold);
-                    bonCrt.TextCustom.Font = new Font(bonCrt.Font.FontFamily, 9, FontStyle.Regular);
+                    bonCrt.Font = fontBonNeselectat;
+                    bonCrt.TextCustom.Font = fontTextBonNeselectat;
 
                     if (bonCrt.DataComanda.Date != System.DateTime.Now.Date || bonCrt.Total < 0)
                     {
