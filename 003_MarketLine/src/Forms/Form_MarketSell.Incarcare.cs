@@ -415,18 +415,21 @@ namespace MarketLine.Forms
             }            
         }
 
+        private static readonly Font fontCampCautareSelectat = new Font("Arial", 15F, FontStyle.Bold);
+        private static readonly Font fontCampCautareNeselectat = new Font("Arial", 15F, FontStyle.Regular);
+
         private void CheckSearchFieldMenuItem()
         {
             foreach (ToolStripMenuItemCustomText item in contextMenuStrip_CampuriCautare.Items.OfType<ToolStripMenuItemCustomText>())
             {
                 if (item.Tag.ToString() == ConfigGlobal.default_search_field)
                 {                    
-                    item.Font = new Font("Arial", 15F, FontStyle.Bold);
+                    item.Font = fontCampCautareSelectat;
                     item.SVGImage.SVGPath= "MarketLine.Resources.SVG.produse_search.svg";
                 }
                 else
                 {
-                    item.Font = new Font("Arial", 15F, FontStyle.Regular);
+                    item.Font = fontCampCautareNeselectat;
                     item.SVGImage.SVGPath = null;
                     item.Image = null;
                 }
