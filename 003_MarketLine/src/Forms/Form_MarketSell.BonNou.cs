@@ -144,8 +144,10 @@ namespace MarketLine.Forms
                     }
                     else
                     {
+                        frmAutentificare.Dispose();
                         return;
                     }
+                    frmAutentificare.Dispose();
                 }
             }
             if (_bon.StareBon == StareComanda.Incasata || _bon.StareBon == StareComanda.IncasataProtocol)
@@ -178,6 +180,7 @@ namespace MarketLine.Forms
             FbCommand fbCommLocal = new FbCommand("", conn);
             fbCommLocal.CommandText = "UPDATE comenzi_detalii set anulat=1, data_anulare=current_timestamp where id=@id";
             fbCommLocal.Parameters.Add("@id", FbDbType.Integer);
+            StareComanda stareInitiala = _bon.StareBon;
             try
             {
                 localEvents++;
@@ -238,6 +241,7 @@ namespace MarketLine.Forms
                     try
                     {
                         fbCommLocal.Transaction.Rollback();
+                        _bon.StareBon = stareInitiala;
                     }
                     catch { }
                 }
