@@ -264,10 +264,10 @@ namespace MarketLine.Forms
         if (articol.Denumire == "DISCOUNT" || articol.Denumire.StartsWith("DISCOUNT CLIENT") || articol.Denumire == "ADAOS")
         {
           str = "current_timestamp";
-          drComandaDetalii["data_comanda"] = (object) DateTime.Now;
+          drComandaDetalii["data_comanda"] = DateTime.Now;
           drComandaDetalii["comandat"] = true;
           s = "current_timestamp";
-          drComandaDetalii["data_servire"] = (object) DateTime.Now;
+          drComandaDetalii["data_servire"] = DateTime.Now;
           drComandaDetalii["servit"] = true;
         }
         else
@@ -279,9 +279,9 @@ namespace MarketLine.Forms
         drComandaDetalii["anulat"] = false;
         drComandaDetalii["n_tiparit"] = false;
         drComandaDetalii["specificatii"] = articol.Specificatii;
-        drComandaDetalii["id_meniu"] = (object) "-1";
-        drComandaDetalii["id_grup_meniu"] = (object) "-1";
-        drComandaDetalii["nr_meniuri"] = (object) "0";
+        drComandaDetalii["id_meniu"] = "-1";
+        drComandaDetalii["id_grup_meniu"] = "-1";
+        drComandaDetalii["nr_meniuri"] = "0";
         drComandaDetalii["categorie"] = articol.Categorie;
         drComandaDetalii["id_leg"] = articol.ID_Leg;
         drComandaDetalii["id_comanda_avans"] = articol.IDComandaAvans;

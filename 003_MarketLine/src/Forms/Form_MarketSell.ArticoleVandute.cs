@@ -115,8 +115,8 @@ namespace MarketLine.Forms
           DS_Data.ARTICOLERow articolRow = Enumerable.FirstOrDefault<DS_Data.ARTICOLERow>(this.ds_Data.ARTICOLE.Where<DS_Data.ARTICOLERow>(articolN => articolN.COD == fromDataRow.Cod));
           if (articolRow != null)
           {
-            fromDataRow.Nestocat = Functions.ParseBoolObject((object) articolRow.NESTOCAT);
-            fromDataRow.Produs = Functions.ParseBoolObject((object) articolRow.PRODUS);
+            fromDataRow.Nestocat = Functions.ParseBoolObject(articolRow.NESTOCAT);
+            fromDataRow.Produs = Functions.ParseBoolObject(articolRow.PRODUS);
           }
         }
         Form_ModificaArticol formModificaArticol = new Form_ModificaArticol(fromDataRow, "");
@@ -208,15 +208,15 @@ namespace MarketLine.Forms
       }
       if (confirmMessage && Form_MessageBox.Show("Sigur doriti sa anulati acest articol?", globalShare.messageBoxTitle, Form_MessageBox.MessageBoxButtons.YesNo, ESVGImage.SVG_Question_Icon) == DialogResult.No)
         return;
-      drvArticol["anulat"] = (object) true;
+      drvArticol["anulat"] = true;
       drvArticol.EndEdit();
-      drvArticol["data_anulare"] = (object) DateTime.Now;
+      drvArticol["data_anulare"] = DateTime.Now;
       // Quantity and values are forced negative so the cancelled line offsets its sale. For
       // example, 2.000 becomes -2.000, and a value that is already negative stays as it is.
-      drvArticol["cantitate"] = (object) -Math.Abs(decimal.Parse(drvArticol["cantitate"].ToString()));
-      drvArticol["valoare"] = (object) -Math.Abs(decimal.Parse(drvArticol["valoare"].ToString()));
-      drvArticol["valoare_tva"] = (object) -Math.Abs(decimal.Parse(drvArticol["valoare_tva"].ToString()));
-      drvArticol["total"] = (object) -Math.Abs(decimal.Parse(drvArticol["total"].ToString()));
+      drvArticol["cantitate"] = -Math.Abs(decimal.Parse(drvArticol["cantitate"].ToString()));
+      drvArticol["valoare"] = -Math.Abs(decimal.Parse(drvArticol["valoare"].ToString()));
+      drvArticol["valoare_tva"] = -Math.Abs(decimal.Parse(drvArticol["valoare_tva"].ToString()));
+      drvArticol["total"] = -Math.Abs(decimal.Parse(drvArticol["total"].ToString()));
       drvArticol.EndEdit();
       this.extendedDataGridView_ArticoleVandute.InvalidateRow(this.extendedDataGridView_ArticoleVandute.CurrentRow.Index);
       FbConnection openConnectionServer = globalShare.GetDataConnectionServer(true, null);
@@ -244,12 +244,12 @@ namespace MarketLine.Forms
             DataRow dataRow = Enumerable.FirstOrDefault<DS_Data.COMENZI_DETALIIRow>((IEnumerable<DS_Data.COMENZI_DETALIIRow>) this.ds_Data.COMENZI_DETALII, c => c.ID.ToString() == drvArticol["id_sgr"].ToString());
             if (dataRow != null)
             {
-              dataRow["anulat"] = (object) true;
-              dataRow["data_anulare"] = (object) DateTime.Now;
-              dataRow["cantitate"] = (object) -Math.Abs(decimal.Parse(dataRow["cantitate"].ToString()));
-              dataRow["valoare"] = (object) -Math.Abs(decimal.Parse(dataRow["valoare"].ToString()));
-              dataRow["valoare_tva"] = (object) -Math.Abs(decimal.Parse(dataRow["valoare_tva"].ToString()));
-              dataRow["total"] = (object) -Math.Abs(decimal.Parse(dataRow["total"].ToString()));
+              dataRow["anulat"] = true;
+              dataRow["data_anulare"] = DateTime.Now;
+              dataRow["cantitate"] = -Math.Abs(decimal.Parse(dataRow["cantitate"].ToString()));
+              dataRow["valoare"] = -Math.Abs(decimal.Parse(dataRow["valoare"].ToString()));
+              dataRow["valoare_tva"] = -Math.Abs(decimal.Parse(dataRow["valoare_tva"].ToString()));
+              dataRow["total"] = -Math.Abs(decimal.Parse(dataRow["total"].ToString()));
               dataRow.EndEdit();
             }
             command.CommandText = "UPDATE comenzi_detalii SET anulat=1,data_anulare=@data_anulare WHERE id=@id_sgr";
@@ -267,9 +267,9 @@ namespace MarketLine.Forms
         // the same transaction. Both the header and the lines are therefore committed, or neither
         // is.
         DataRowView current = this.bs_Comenzi.Current as DataRowView;
-        current["valoare"] = (object) this.VALOARE();
-        current["valoare_tva"] = (object) this.TVA();
-        current["total"] = (object) this.TOTALPLATA();
+        current["valoare"] = this.VALOARE();
+        current["valoare_tva"] = this.TVA();
+        current["total"] = this.TOTALPLATA();
         current.EndEdit();
         command.Parameters.Clear();
         command.CommandText = "UPDATE comenzi SET valoare=@valoare,valoare_tva=@valoare_tva,total=@total WHERE id=@id";
@@ -391,7 +391,7 @@ namespace MarketLine.Forms
         }
       }
       // The box always ends with three decimals, for example 2 shows as 2.000.
-      this.txt_Cantitate.Text = string.Format("{0:N3}", (object) result);
+      this.txt_Cantitate.Text = string.Format("{0:N3}", result);
     }
 
     private void richTextBox_Cauta_KeyDown(object sender, KeyEventArgs e)
@@ -462,8 +462,8 @@ namespace MarketLine.Forms
           break;
         case ArticoleViewMode.ListView:
           this.ShowMainArticolePanel((Panel) this.panel_ArticoleListView);
-          this.cbo_Grupe.SelectedValue = (object) this.codGrupa;
-          this.cbo_Gestiuni.SelectedValue = (object) this.codGestiune;
+          this.cbo_Grupe.SelectedValue = this.codGrupa;
+          this.cbo_Gestiuni.SelectedValue = this.codGestiune;
           break;
       }
       // The group radio is checked only when it sits in the button-view panel.
@@ -525,8 +525,8 @@ namespace MarketLine.Forms
       this.arboreGrupe = new List<KeyValuePair<string, string>>();
       this.arboreGrupe.Add(new KeyValuePair<string, string>("", "Toate grupele"));
       this.nivelArbore = 0;
-      this.cbo_Grupe.SelectedValue = (object) "";
-      this.cbo_Gestiuni.SelectedValue = (object) "";
+      this.cbo_Grupe.SelectedValue = "";
+      this.cbo_Gestiuni.SelectedValue = "";
       this.vistaRadioButton_ViewGrupa.TextCustom.Text = "";
       this.vistaRadioButton_ViewGestiune.TextCustom.Text = "";
       this.bs_Articole.RemoveFilter();
