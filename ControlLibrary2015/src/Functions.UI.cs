@@ -56,5 +56,19 @@ namespace ControlLibrary2015
 			using (var image = Image.FromStream(stream))
 				return new Bitmap(image);
 		}
+
+		/// <summary>Empties the panel and disposes the controls it held, with the fonts they were given of their own:
+		/// not the panel's, which a control without a font of its own shows, nor the shared ones named.</summary>
+		public static void GolestePanou(Control panou, params Font[] fonturiComune)
+		{
+			Control[] controale = panou.Controls.Cast<Control>().ToArray();
+			Font[] fonturi = controale.Select(c => c.Font == panou.Font || fonturiComune.Contains(c.Font) ? null : c.Font).ToArray();
+			panou.Controls.Clear();
+			for (int i = 0; i < controale.Length; i++)
+			{
+				controale[i].Dispose();
+				fonturi[i]?.Dispose();
+			}
+		}
 	}
 }

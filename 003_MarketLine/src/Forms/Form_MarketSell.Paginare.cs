@@ -31,7 +31,7 @@ namespace MarketLine.Forms
             int        end         = Math.Min(start + nrMaxPaginiPeRand, nrTotalPaginiArticole);
 
             flowLayoutPanel_Pagini.SuspendLayout();
-            ElibereazaPagini();
+            Functions.GolestePanou(flowLayoutPanel_Pagini, ConfigGlobal.SetariGeneralePagina.Font);
 
             for (int i = start; i < end; i++)
             {
@@ -124,20 +124,6 @@ namespace MarketLine.Forms
             }
             flowLayoutPanel_Pagini.ResumeLayout();
             flowLayoutPanel_Pagini.PerformLayout();
-        }
-
-        private void ElibereazaPagini()
-        {
-            Font fontComun = ConfigGlobal.SetariGeneralePagina.Font;
-            Control[] controale = flowLayoutPanel_Pagini.Controls.Cast<Control>().ToArray();
-            flowLayoutPanel_Pagini.Controls.Clear();
-            foreach (Control c in controale)
-            {
-                Font f = c.Font;
-                bool fontPropriu = c is VistaButton && f != fontComun && f != flowLayoutPanel_Pagini.Font;
-                c.Dispose();
-                if (fontPropriu) f.Dispose();
-            }
         }
         #endregion
         #region ActionsClick
@@ -233,7 +219,7 @@ namespace MarketLine.Forms
             VistaRadioButton pagina = sender as VistaRadioButton;
             if (!pagina.Checked) return;
 
-            ElibereazaPagini();
+            Functions.GolestePanou(flowLayoutPanel_Pagini, ConfigGlobal.SetariGeneralePagina.Font);
 
             // Se verifica daca este sub grupa corespondenta butonului apasat
             codGrupa = pagina.Tag.ToString().Trim();

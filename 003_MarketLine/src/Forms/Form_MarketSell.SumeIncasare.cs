@@ -212,7 +212,7 @@ namespace MarketLine.Forms
                     }
                 }
 
-                GolesteFastCash();
+                Functions.GolestePanou(flowLayoutPanel_FastCash);
 
                 int latimeButon = flowLayoutPanel_FastCash.Width -
                     flowLayoutPanel_FastCash.Padding.Left -
@@ -266,20 +266,7 @@ namespace MarketLine.Forms
             }
             catch
             {
-                GolesteFastCash();
-            }
-        }
-
-        private void GolesteFastCash()
-        {
-            Control[] butoane = flowLayoutPanel_FastCash.Controls.Cast<Control>().ToArray();
-            Font fontPanou = flowLayoutPanel_FastCash.Font;
-            Font[] fonturi = butoane.Select(b => b is VistaButton && b.Font != fontPanou ? b.Font : null).ToArray();
-            flowLayoutPanel_FastCash.Controls.Clear();
-            for (int i = 0; i < butoane.Length; i++)
-            {
-                butoane[i].Dispose();
-                if (fonturi[i] != null) fonturi[i].Dispose();
+                Functions.GolestePanou(flowLayoutPanel_FastCash);
             }
         }
 
