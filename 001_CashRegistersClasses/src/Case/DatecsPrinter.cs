@@ -581,7 +581,7 @@ namespace CashRegisters.Classes.Case
 
             if (Driver == "SellText")
             {
-                return SendToPrinterDatRec("A," + NumarCasa + ",______,_,__;;;X;;;");
+                return SendToPrinter("A," + NumarCasa + ",______,_,__;;;X;;;");
             }
 
             return SendToPrinter("Z," + NumarCasa + ",______,_,__;0;");
@@ -610,7 +610,7 @@ namespace CashRegisters.Classes.Case
 
             if (Driver == "SellText")
             {
-                return SendToPrinterDatRec("A," + NumarCasa + ",______,_,__;;;Z;;;");
+                return SendToPrinter("A," + NumarCasa + ",______,_,__;;;Z;;;");
             }
 
             return SendToPrinter("Z," + NumarCasa + ",______,_,__;1;");
