@@ -222,6 +222,7 @@ namespace MarketLine.Tests.CashRegisters
         [InlineData("CustomPrinter", "XKUBE-F", "", 0, "O", "online_CashOut_*", "25;1;1250;Fond")]
         [InlineData("DatecsPrinter", "---", "FPrint", 0, "X", "tx.inp", "Z,1,______,_,__;0;")]
         [InlineData("DatecsPrinter", "---", "FPrint", 0, "Z", "tx.inp", "Z,1,______,_,__;1;")]
+        [InlineData("DatecsPrinter", "---", "SellText", 0, "X", "tx.inp", "A,1,______,_,__;;;X;;;")]
         [InlineData("DatecsPrinter", "---", "FPrint", 0, "I", "tx.inp", "I,1,______,_,__;0;12.50;;;;")]
         [InlineData("DatecsPrinter", "---", "FPrint", 0, "O", "tx.inp", "I,1,______,_,__;1;12.50;;;;")]
         [InlineData("ElkaPrinter", "09", "", 0, "O", "elka_bon.txt", "I;1;-12.50;")]
@@ -314,6 +315,25 @@ namespace MarketLine.Tests.CashRegisters
 
             Assert.True(rezultat.Success, rezultat.Message);
             Assert.Contains(linie.Replace("\n", Environment.NewLine), Written(fisier));
+            if (program > 0)
+                ProgramLog("end");
+        }
+
+        /// <summary>A free text of two lines, the card and then the cash paying: each command stands on a line of its own.</summary>
+        [Theory]
+        [InlineData("---", "VSU", 0, "data_in.bon", "P;Multumim;\nP;Reveniti;\n", "T;3;5,00;;\nT;1;;;\n")]
+        [InlineData("200", "DriverPartner", 3, "cashfile.inp", "T;Multumim;0;\nT;Reveniti;0;\n", "P;3;500;\nP;1;670;\n")]
+        public void PartnerCommandsStandOnLinesOfTheirOwn(string model, string driver, int program, string fisier, string text, string plati)
+        {
+            var casa = Casa("PartnerPrinter", model, driver, program > 0);
+            casa.Text = "Multumim\nReveniti";
+
+            var rezultat = casa.TiparesteBon();
+
+            Assert.True(rezultat.Success, rezultat.Message);
+            var scris = Written(fisier);
+            Assert.Contains(text.Replace("\n", Environment.NewLine), scris);
+            Assert.EndsWith(plati.Replace("\n", Environment.NewLine), scris);
             if (program > 0)
                 ProgramLog("end");
         }

@@ -93,7 +93,9 @@ namespace CashRegisters.Classes.Case {
             StringBuilder sb = new StringBuilder();
             if(this.UseText) {
                 if(this.Text != string.Empty) {
-                    sb.AppendLine("P;" + this.Text + ";");
+                    foreach(string r in this.Text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries)) {
+                        sb.AppendLine("P;" + r + ";");
+                    }
                 }
 
                 if(this.AfiseazaOperatorPeBon == true) {
@@ -149,10 +151,10 @@ namespace CashRegisters.Classes.Case {
             foreach(IncasareCasaMarcat inc in this.Incasari.Where(a => a.Suma > 0).OrderBy(a => a.MetodaIncasare.AcceptaRest).ThenBy(b => b.MetodaIncasare.Denumire == "NUMERAR" ? "ZZZZZZZZZZZ" : b.MetodaIncasare.Denumire)) {
                 if(sumaIncasari >= TotalBon) break;
                 if(inc.MetodaIncasare.Denumire == "NUMERAR" && (this.AfiseazaRest == false || this.AchitatIntegral == true)) {
-                    sb.AppendLine(";;;");
+                    sb.AppendLine("T;" + inc.MetodaIncasare.Indice + ";;;");
                 } else {
                     //tip, SUMA
-                    sb.Append("T;" + inc.MetodaIncasare.Indice + ";" + VFP.LEFT(inc.Suma.ToString("N2", nfi), 15) + ";;");
+                    sb.AppendLine("T;" + inc.MetodaIncasare.Indice + ";" + VFP.LEFT(inc.Suma.ToString("N2", nfi), 15) + ";;");
                 }
                 sumaIncasari += inc.Suma;
             }
@@ -186,7 +188,9 @@ namespace CashRegisters.Classes.Case {
 
             if(this.UseText) {
                 if(this.Text != String.Empty) {
-                    sb.AppendLine("T;" + VFP.LEFT(this.Text, 32) + ";0;");
+                    foreach(string r in this.Text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries)) {
+                        sb.AppendLine("T;" + VFP.LEFT(r, 32) + ";0;");
+                    }
                 }
                 if(this.AfiseazaOperatorPeBon == true) {
                     sb.AppendLine("T;" + VFP.LEFT("Operator:" + this.Operator, ModelCasa.MaxPluName) + ";1;");
@@ -207,7 +211,7 @@ namespace CashRegisters.Classes.Case {
             decimal sumaIncasari = 0;
             foreach(IncasareCasaMarcat inc in this.Incasari.Where(a => a.Suma > 0).OrderBy(a => a.MetodaIncasare.AcceptaRest).ThenBy(b => b.MetodaIncasare.Denumire == "NUMERAR" ? "ZZZZZZZZZZZ" : b.MetodaIncasare.Denumire)) {
                 if(sumaIncasari >= TotalBon) break;
-                sb.Append("P;" + inc.MetodaIncasare.Indice + ";" + (inc.Suma * 100).ToString("N0", nfi).Replace(" ", "") + ";");
+                sb.AppendLine("P;" + inc.MetodaIncasare.Indice + ";" + (inc.Suma * 100).ToString("N0", nfi).Replace(" ", "") + ";");
                 sumaIncasari += inc.Suma;
             }
             return this.SendToPrinter(sb.ToString(), "cashfile.inp");
