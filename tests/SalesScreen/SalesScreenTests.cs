@@ -242,7 +242,7 @@ namespace MarketLine.Tests.SalesScreen
         }
 
         /// <summary>Opens the discount dialog and fills it: on the line or the total, percent or value.</summary>
-        private List<string> Discount(string valoare, bool articol, bool procent, bool autorizeaza = true) => Dialog(() => Apel("vistaButton_RA_Click", null, EventArgs.Empty), f =>
+        private List<string> Discount(string valoare, bool articol, bool procent, string autorizeaza = "admin") => Dialog(() => Apel("vistaButton_RA_Click", null, EventArgs.Empty), f =>
         {
             if (f is global::BaseLine.Forms.Form_Discount d)
             {
@@ -252,7 +252,7 @@ namespace MarketLine.Tests.SalesScreen
                 d.AcceptButton.PerformClick();
                 return true;
             }
-            if (autorizeaza) return SalesScreenFixture.LogIn("admin", "admin")(f);
+            if (autorizeaza != null) return SalesScreenFixture.LogIn(autorizeaza, autorizeaza)(f);
             f.CancelButton.PerformClick();
             return true;
         });
@@ -270,7 +270,12 @@ namespace MarketLine.Tests.SalesScreen
             Discount("1.5", false, false);
             Discount("-0.5", false, false);
             Assert.Equal(new[] { "Form_Discount", "Nu se poate face un discount/adaos cu valoarea 0." }, Discount("0", false, true));
-            Assert.Equal(new[] { "Form_Discount", "Form_Autentificare" }, Discount("50", false, true, false));
+            Assert.Equal(new[] { "Form_Discount", "Form_Autentificare" }, Discount("50", false, true, null));
+            // a user who may not give discounts cannot authorise one
+            _f.Execute("INSERT INTO ospatari (cod, nume, username, parola, tip) VALUES (32, 'Eva Stornari', 'eva', 'eva', 'User')");
+            foreach (var drept in new[] { "Discount", "PROD_VID_ECRAN_CASA_DECUPLARI" })
+                _f.Execute("INSERT INTO ospatari_drepturi (cod_ospatar, drept) VALUES (32, @p0)", drept);
+            Assert.Contains("Nu aveti drepturi suficiente pentru a efectua aceasta operatie.", Discount("2", false, false, "eva"));
             Assert.Equal(new[] { "Paine alba 2 10.00", "Apa minerala 2L 1 6.00", "DISCOUNT -1 -1.00", "DISCOUNT -1 -1.50", "DISCOUNT -1 0.50" }, Linii());
             Assert.Equal(14m, Valoare("SELECT total FROM comenzi WHERE id=@p0", Bon.IdComanda));
             Assert.Equal(Date.COMENZI_DETALII[0].ID, Valoare("SELECT id_leg FROM comenzi_detalii WHERE id_comanda=@p0 AND total=-1", Bon.IdComanda));
@@ -390,6 +395,11 @@ namespace MarketLine.Tests.SalesScreen
             BonNou();
             Cauta("5940000000011", cantitate: "3");
             int id0 = Bon.IdComanda;
+            // an invoice receipt whose payment is refused: no invoice is asked for
+            Client("00003", "");
+            Click("vistaButton_Incasare_Click");
+            Plata("NUMERAR")["valoare"] = 5m;
+            Assert.Equal(new[] { "Bonul nu poate fi inchis." + Environment.NewLine + "Mai aveti de incasat 10.00 lei." }, Dialog(() => Apel("vistaButton_AcceptIncasare_Click", null, EventArgs.Empty)));
             Client("00003", "NA");
             Assert.Equal("00003 NA " + id0, Valoare("SELECT TRIM(cod_client) || ' ' || tip_doc FROM comenzi WHERE id=@p0", id0) + " " + Bon.IdComanda);
             int id = IncaseazaNumerar();

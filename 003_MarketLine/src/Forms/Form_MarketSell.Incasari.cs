@@ -99,7 +99,7 @@ namespace MarketLine.Forms
                                 valoare.ToString("N2")));
                     if (formAutentificare.ShowDialog(this) == DialogResult.OK)
                     {
-                        if (formAutentificare.SelectedUser.ActionRights[EActionRights.Discount] == false)
+                        if (formAutentificare.SelectedUser.ActionRights[EActionRights.DiscountRights] == false)
                         {
                             formAutentificare.Dispose();
                             Form_MessageBox.Show("Nu aveti drepturi suficiente pentru a efectua aceasta operatie.",
@@ -166,7 +166,7 @@ namespace MarketLine.Forms
 
         private void vistaButton_AcceptIncasare_Click(object sender, EventArgs e)
         {
-            IncaseazaVanzareBon();
+            if (!IncaseazaVanzareBon()) return;
             //Daca nu am autorizat bonul prin casa marcat, generez o factura sa stie contabilul ca s-a incasat
             if ((_bon.TipDocumentTransfer == "") && (HasFactura == false))
             {
