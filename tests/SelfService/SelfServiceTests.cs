@@ -141,6 +141,11 @@ namespace MarketLine.Tests.SelfService
         {
             PeEcran(f =>
             {
+                // the client chosen first opens the receipt: F11 and F12 on it, still without lines, change nothing
+                Apasa(f, "vistaButton_Factura_Click");
+                Apasa(f, "vistaButton_AcceptClient_Click");
+                foreach (var tasta in new[] { Keys.F11, Keys.F12 })
+                    Raspunde(() => typeof(Form_SelfService).GetMethod("Form_MarketSell_KeyDown", Toate).Invoke(f, new object[] { f, new KeyEventArgs(tasta) }));
                 Scaneaza(f, "5941234567890");
                 Apasa(f, "vistaButton_AdaugaCantitate_Click");
                 int id = Convert.ToInt32(Valoare("SELECT max(id) FROM comenzi_detalii"));

@@ -182,7 +182,7 @@ namespace MarketLine.Forms
                         e.SuppressKeyPress = true;
                         break;
                     case Keys.F11:
-                        if (_bon.StareBon != StareComanda.Deschisa)
+                        if (_bon.StareBon != StareComanda.Deschisa || bs_ComenziDetalii.Count == 0)
                         {
                             return;
                         }
@@ -195,7 +195,7 @@ namespace MarketLine.Forms
                         }
                         break;
                     case Keys.F12:
-                        if (_bon.StareBon != StareComanda.Deschisa)
+                        if (_bon.StareBon != StareComanda.Deschisa || bs_ComenziDetalii.Count == 0)
                         {
                             return;
                         }

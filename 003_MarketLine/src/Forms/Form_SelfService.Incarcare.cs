@@ -167,7 +167,7 @@ namespace MarketLine.Forms
                     // adaug cant
                     case Keys.F11:
                         {
-                            if (_bon.StareBon != StareComanda.Deschisa)
+                            if (_bon.StareBon != StareComanda.Deschisa || bs_ComenziDetalii.Count == 0)
                             {
                                 return;
                             }
@@ -180,7 +180,7 @@ namespace MarketLine.Forms
                     // scad cant
                     case Keys.F12:
                         {
-                            if (_bon.StareBon != StareComanda.Deschisa)
+                            if (_bon.StareBon != StareComanda.Deschisa || bs_ComenziDetalii.Count == 0)
                             {
                                 return;
                             }
