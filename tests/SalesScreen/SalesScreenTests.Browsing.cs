@@ -180,6 +180,10 @@ namespace MarketLine.Tests.SalesScreen
                 Assert.Equal(new[] { "Faina" }, Texte("flowLayoutPanel_Articole"));
                 Clic(Butoane("flowLayoutPanel_Articole").Single());
                 Assert.Equal(new[] { "Faina 1 4.00" }, Linii());
+                // back to the groups: the buttons the panel leaves are disposed
+                var gestiune = Butoane("flowLayoutPanel_GrupeGestiuni").First();
+                ((VistaRadioButton)Control("vistaRadioButton_ViewGrupa")).PerformClick();
+                Assert.True(gestiune.IsDisposed);
                 // the list: another group chosen in its combo, the article sold from the list
                 Click("vistaButton_Cauta_Click");
                 ((VistaButton)Control("vistaButton_ChangeViewArticole")).PerformClick();

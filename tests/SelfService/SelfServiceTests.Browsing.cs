@@ -15,6 +15,11 @@ namespace MarketLine.Tests.SelfService
         {
             _db.Execute("UPDATE OR INSERT INTO articole_grupe (cod, denumire) VALUES ('02', 'Lactate') MATCHING (cod)");
             _db.Execute("UPDATE articole SET cod_grupa='02' WHERE cod='A2'");
+            // a group with more subgroups than a page holds
+            _db.Execute("UPDATE OR INSERT INTO articole_grupe (cod, denumire) VALUES ('03', 'Dulciuri') MATCHING (cod)");
+            var subgrupe = Enumerable.Range(1, 30).Select(i => "03." + i.ToString("00")).ToList();
+            foreach (var cod in subgrupe)
+                _db.Execute("UPDATE OR INSERT INTO articole_grupe (cod, denumire) VALUES (@p0, @p0) MATCHING (cod)", cod);
             var marime = ConfigGlobal.SetariGeneraleArticol.Size;
             ConfigGlobal.SetariGeneraleArticol.Size = new Size(700, 400); // one tile a page
             try
@@ -32,9 +37,27 @@ namespace MarketLine.Tests.SelfService
                     Assert.DoesNotContain(pagini.Controls.Cast<Control>(), p => p.Text == "2"); // the group's one page
                     Raspunde(() => SalesScreen.SalesScreenTests.Clic(articole.Controls.Cast<Control>().First(c => c.Visible)));
                     Assert.Equal("A2 1.000", Valoare("SELECT list(cod_articol||' '||cantitate) FROM comenzi_detalii WHERE id_comanda=(SELECT max(id_comanda) FROM comenzi_detalii)"));
+                    // paged forward, each subgroup is shown once, and the buttons a page leaves are disposed
+                    Raspunde(() => SalesScreen.SalesScreenTests.Clic(grupe.Controls.OfType<VistaRadioButton>().Single(c => c.Tag.ToString().Trim() == "03")));
+                    var vazute = new System.Collections.Generic.List<string>();
+                    Control primul = null;
+                    for (int pagina = 0; pagina != Camp<int>(f, "currentPageGrupe");)
+                    {
+                        pagina = Camp<int>(f, "currentPageGrupe");
+                        var butoane = grupe.Controls.OfType<VistaRadioButton>().Where(c => c.Tag.ToString() != "up").ToList();
+                        primul = primul ?? butoane[0];
+                        vazute.AddRange(butoane.Select(c => c.Tag.ToString().Trim()));
+                        Raspunde(() => SalesScreen.SalesScreenTests.Clic(grupe.Controls[grupe.Controls.Count - 1]));
+                    }
+                    Assert.Equal(subgrupe, vazute.OrderBy(c => c));
+                    Assert.True(primul.IsDisposed);
                 });
             }
-            finally { ConfigGlobal.SetariGeneraleArticol.Size = marime; }
+            finally
+            {
+                ConfigGlobal.SetariGeneraleArticol.Size = marime;
+                _db.Execute("DELETE FROM articole_grupe WHERE cod STARTING WITH '03'");
+            }
         }
 
         [Fact]

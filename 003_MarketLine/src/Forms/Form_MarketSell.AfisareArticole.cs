@@ -235,7 +235,7 @@ namespace MarketLine.Forms
             dtGrupe = dtGrupa;
 
             flowLayoutPanel_GrupeGestiuni.SuspendLayout();
-            flowLayoutPanel_GrupeGestiuni.Controls.Clear();
+            Functions.GolestePanou(flowLayoutPanel_GrupeGestiuni, ConfigGlobal.SetariGeneraleGrupa.Font);
 
             BaseLine.UserControls.VistaRadioButtonGrupa btn;
             DataRow r = null;

@@ -26,7 +26,7 @@ namespace MarketLine.Forms
             dtGrupe = GetSubGrupe(codGrupaParinte);
 
             flowLayoutPanel_Grupe.SuspendLayout();
-            flowLayoutPanel_Grupe.Controls.Clear();
+            ControlLibrary2015.Functions.GolestePanou(flowLayoutPanel_Grupe, BaseLine.Classes.ConfigGlobal.SetariGeneraleGrupa.Font);
 
             BaseLine.UserControls.VistaRadioButtonGrupa radioButtonGrupa;
             DataRow dr = null;
@@ -34,6 +34,10 @@ namespace MarketLine.Forms
             var startIndex = 0;
 
             startIndex = (currentPageGrupe - 1) * ((nrMaxGrupePeColoana * nrMaxGrupePeRand) - 1);
+            if (arboreGrupe.Count > 0 && codGrupa != string.Empty)
+            {
+                startIndex = Math.Max(0, startIndex - 1); // the "up" button takes a slot of page 1
+            }
             var stopIndex = Math.Min(currentPageGrupe * ((nrMaxGrupePeColoana * nrMaxGrupePeRand) - 1), dtGrupe.Rows.Count);
 
             if (arboreGrupe.Count > 0 && startIndex == 0 && codGrupa != string.Empty)

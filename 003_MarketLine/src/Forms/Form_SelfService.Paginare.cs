@@ -515,7 +515,7 @@ namespace MarketLine.Forms
 
         private void vistaButton_PaginaGrupaForward_Click(object sender, EventArgs e)
         {
-            int nrMaxPageGrupe = (int)Math.Ceiling(((decimal)dtGrupe.Rows.Count / (decimal)(nrMaxGrupePeColoana * nrMaxArticolePeRand - 1)));
+            int nrMaxPageGrupe = (int)Math.Ceiling(((decimal)(dtGrupe.Rows.Count + (arboreGrupe.Count > 0 && codGrupa != string.Empty ? 1 : 0)) / (decimal)(nrMaxGrupePeColoana * nrMaxGrupePeRand - 1)));
             if (currentPageGrupe < nrMaxPageGrupe)
             {
                 currentPageGrupe = Math.Min(++currentPageGrupe, nrMaxPageGrupe);
