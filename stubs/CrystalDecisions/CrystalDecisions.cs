@@ -71,6 +71,15 @@ namespace CrystalDecisions.CrystalReports.Engine
             File.WriteAllText(file, text.ToString());
         }
 
+        /// <summary>Lets go of the data sources and parameter values the report was given.</summary>
+        public void Close()
+        {
+            parameters.Clear();
+            Database.Tables.Clear();
+        }
+
+        public void Dispose() => Close();
+
         internal string GetText()
         {
             var text = new StringBuilder();
@@ -127,6 +136,8 @@ namespace CrystalDecisions.CrystalReports.Engine
         }
 
         public IEnumerator GetEnumerator() => tables.GetEnumerator();
+
+        internal void Clear() => tables.Clear();
     }
 
     public class Table

@@ -70,6 +70,8 @@ namespace MarketLine.Forms
                     if ((tpe.Controls[0] as Control) is CrystalReportViewerEx)
                     {
                         ReportDocument rdTemp = ((tpe.Controls[0] as CrystalReportViewerEx).ReportSource as ReportDocument);
+                        rdTemp?.Close();
+                        rdTemp?.Dispose();
                     }
                 }
                 customTabControl_Rapoarte.TabPages.Clear();
