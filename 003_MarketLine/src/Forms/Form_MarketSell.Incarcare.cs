@@ -559,7 +559,7 @@ namespace MarketLine.Forms
             cmdTemp.CommandText = @"SELECT a.cod,TRIM(a.denumire) as denumire,a.um,a.tva,a.pret,a.pret_tva,a.tip,a.den_tip,a.cont_ven,a.cont_che
                            , a.cod_gestiune
                            , a.denumire_gestiune
-                           , (a.stoc-a.stoc_tmp) as stoc
+                           , (a.stoc-coalesce(a.stoc_tmp,0)) as stoc
                            , 0000000001.000 as cantitate
                            , a.cod_grupa as cod_grupa
                            , a.cod_bare as cod_bare
