@@ -1,5 +1,6 @@
 using BaseLine.Classes;
 using BaseLine.Classes.User_Autentication;
+using MarketLine.Forms;
 
 namespace MarketLine.Classes
 {
@@ -10,7 +11,7 @@ namespace MarketLine.Classes
             globalShare.currentUser = user; //setarea userului global
             if (globalShare.currentUser.StartRestaurant)
             {   //daca are drepturi de start in submodulul master.restaurant
-                @global.StartModVanzare();
+                @global.StartModVanzare<Form_MarketSell>();
             }
             else
             {
