@@ -1,6 +1,7 @@
 using BaseLine.Classes;
 using ControlLibrary2015.RadioButtons;
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -39,7 +40,7 @@ namespace MarketLine.Tests.SelfService
                     Assert.Equal("A2 1.000", Valoare("SELECT list(cod_articol||' '||cantitate) FROM comenzi_detalii WHERE id_comanda=(SELECT max(id_comanda) FROM comenzi_detalii)"));
                     // paged forward, each subgroup is shown once, and the buttons a page leaves are disposed
                     Raspunde(() => SalesScreen.SalesScreenTests.Clic(grupe.Controls.OfType<VistaRadioButton>().Single(c => c.Tag.ToString().Trim() == "03")));
-                    var vazute = new System.Collections.Generic.List<string>();
+                    var vazute = new List<string>();
                     Control primul = null;
                     for (int pagina = 0; pagina != Camp<int>(f, "currentPageGrupe");)
                     {
